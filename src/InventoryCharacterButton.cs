@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// A marker component with no behaviour.
+/// </summary>
+[System.Serializable]
+public class InventoryCharacterButton : MonoBehaviour
+{
+	public InventoryCharacterButton(){}
+}

@@ -1,0 +1,31 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+[System.Serializable]
+public class UIGameResult : MonoBehaviour 
+{
+	public Text desc;
+
+
+	static public UIGameResult code;
+	
+	public void Awake()
+	{
+		if (!code) code 	= this;
+	}
+	
+	public void Start()
+	{
+		// Hidden on Start like the other dialogs, after Awake has registered code.
+		this.gameObject.SetActive(false);
+	}
+	
+	public void ButtonDesktop()
+	{
+	}
+	
+	public void ButtonOK()
+	{
+	}
+}

@@ -1,0 +1,1351 @@
+using System;
+using System.Collections;
+using Boo.Lang;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityScript.Lang;
+
+[Serializable]
+public class UIParty : MonoBehaviour
+{
+    [NonSerialized]
+    public static UIParty code;
+
+    public Transform selectedUnit;
+
+    public Transform groupSquads;
+
+    public Transform unassignedUnitsGroup;
+
+    public Transform squadUnitsGroup;
+
+    public Transform unassignedUnitButtonPrefab;
+
+    public Text txtUnassignedUnits;
+
+    public Transform draggingUnitButton;
+
+    public Transform selectedSquad;
+
+    private Squad _Squad;
+
+    public Transform[] agentLocators;
+
+    public CommonArray agents;
+
+    public GameObject panelParty;
+
+    public GameObject nightLight;
+
+    public GameObject btnDisbandUnit;
+
+    public Button btnDisband;
+
+    public Button btnAddExp;
+
+    public Button btnPaySalery;
+
+    public GameObject btnRecruit;
+
+    public GameObject btnCancel;
+
+    public Button btnRewardSquad;
+
+    public GameObject btnChangeName;
+
+    public GameObject btnChangeIcon;
+
+    public Transform refillIconGroup;
+
+    public Transform refillIconPrefab;
+
+    public Transform btnUpgradePrefab;
+
+    public Transform upgradeButtonGroup;
+
+    public GameObject squadSubPanel;
+
+    public RawImage squadProfile;
+
+    public Text txtPopulation;
+
+    public Text txtSquadName;
+
+    public RawImage moraleIcon;
+
+    public Text moraleText;
+
+    public RawImage unitProfile;
+
+    public Text unitName;
+
+    public Text unitClass;
+
+    public Text unitWage;
+
+    public Text unitExp;
+
+    public Text unitRank;
+
+    public Text unitHealth;
+
+    public Text unitArmor;
+
+    public Text unitAccuracy;
+
+    public RawImage unitRankIcon;
+
+    public Transform weaponIconPref;
+
+    public Transform weaponsHolder;
+
+    public GameObject issuedEquipmentGroup;
+
+    public Transform issuedRifleSlot;
+
+    public Transform issuedPistolSlot;
+
+    public Transform issuedLauncherSlot;
+
+    public Transform issuedShirtSlot;
+
+    public Transform issuedPantsSlot;
+
+    public Transform issuedShoesSlot;
+
+    public Transform issuedMaskSlot;
+
+    public Transform issuedGloveSlot;
+
+    public Transform issuedHelmetSlot;
+
+    public Transform issuedArmorSlot;
+
+    public Transform issuedRifleScopeSlot;
+
+    public GameObject iconChangerPanel;
+
+    public Transform squadIconButtonPrefab;
+
+    public Transform squadIconButtonGroup;
+
+    public GameObject unitInfoSubPanel;
+
+    public GameObject dropZonePanel;
+
+    public CommonArray tempNPCGens;
+
+    public Text title;
+
+    public virtual void Awake()
+    {
+        // Only the first instance becomes the static UIParty.code. A later instance skips all
+        // setup but is not destroyed.
+        if (!(bool)code)
+        {
+            code = this;
+            // Initiate deactivates the panel one frame later, so Awake and Start have finished on
+            // the panel and its children first.
+            StartCoroutine(Initiate());
+            Transform transform = default(Transform);
+            IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(groupSquads);
+            while (enumerator.MoveNext())
+            {
+                object current = enumerator.Current;
+                if (!(current is Transform))
+                    current = RuntimeServices.Coerce(current, typeof(Transform));
+                transform = (Transform)current;
+                if ((bool)transform)
+                {
+                    UnityEngine.Object.Destroy(transform.gameObject);
+                    UnityRuntimeServices.Update(enumerator, transform);
+                }
+            }
+
+            Transform transform2 = default(Transform);
+            IEnumerator enumerator2 = UnityRuntimeServices.GetEnumerator(upgradeButtonGroup);
+            while (enumerator2.MoveNext())
+            {
+                object current2 = enumerator2.Current;
+                if (!(current2 is Transform))
+                    current2 = RuntimeServices.Coerce(current2, typeof(Transform));
+                transform2 = (Transform)current2;
+                if ((bool)transform2)
+                {
+                    UnityEngine.Object.Destroy(transform2.gameObject);
+                    UnityRuntimeServices.Update(enumerator2, transform2);
+                }
+            }
+
+            iconChangerPanel.SetActive(false);
+            // The add-experience cheat button is only available inside the editor.
+            if (!Application.isEditor)
+            {
+                btnAddExp.gameObject.SetActive(false);
+            }
+        }
+    }
+
+    public virtual IEnumerator Initiate()
+    {
+        yield return null;
+        gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// Full party view. The panel is moved to x = -192 and the management buttons are shown, while
+    /// the hire-only recruit and cancel buttons are hidden.
+    /// </summary>
+    public virtual void OpenPartyPanel()
+    {
+        Vector3 localPosition2 = transform.localPosition;
+        localPosition2.x = -192f;
+        transform.localPosition = localPosition2;
+        gameObject.SetActive(true);
+        panelParty.gameObject.SetActive(true);
+        btnDisband.gameObject.SetActive(true);
+        btnChangeName.gameObject.SetActive(true);
+        btnChangeIcon.gameObject.SetActive(true);
+        issuedEquipmentGroup.SetActive(true);
+        btnRecruit.gameObject.SetActive(false);
+        btnCancel.gameObject.SetActive(false);
+        iconChangerPanel.SetActive(false);
+        btnDisbandUnit.gameObject.SetActive(true);
+        btnRewardSquad.gameObject.SetActive(true);
+        if (Global.code.atNight)
+            nightLight.SetActive(true);
+        else
+            nightLight.SetActive(false);
+        RefreshSquad();
+        // After the lists are rebuilt, the first squad is selected. With no squads, null is passed
+        // to hide the squad sub-panel.
+        if (((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).squads.items.Length > 0)
+            ButtonSelectSquad(((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).squads.items[0]);
+        else
+            ButtonSelectSquad(null);
+    }
+
+    /// <summary>
+    /// Hire preview. The town UI is hidden, the panel is moved to x = -413, and the management
+    /// controls are swapped for recruit and cancel. The squad passed in must have a Squad
+    /// component.
+    /// </summary>
+    public virtual void OpenHireSquad(Transform squad)
+    {
+        ((Component)UITown.code).gameObject.SetActive(false);
+        Vector3 localPosition = this.transform.localPosition;
+        localPosition.x = -413f;
+        this.transform.localPosition = localPosition;
+        gameObject.SetActive(true);
+        panelParty.SetActive(false);
+        RefreshSquad();
+        ButtonSelectSquad(squad);
+        btnDisband.gameObject.SetActive(false);
+        btnDisbandUnit.gameObject.SetActive(false);
+        btnRewardSquad.gameObject.SetActive(false);
+        btnRecruit.gameObject.SetActive(true);
+        btnCancel.gameObject.SetActive(true);
+        btnChangeName.gameObject.SetActive(false);
+        btnChangeIcon.gameObject.SetActive(false);
+        issuedEquipmentGroup.SetActive(false);
+        int num = 0;
+        Transform[] originalUnits = ((Squad)((Component)squad).GetComponent(typeof(Squad))).originalUnits;
+        // Previews each unit of the hired squad in turn. The unit panel ends on the last non-null
+        // unit.
+        for (int length = originalUnits.Length; num < length; num++)
+        {
+            if ((bool)originalUnits[num])
+                ShowUnit(originalUnits[num]);
+        }
+
+        // Only language codes 0 and 1 are handled. Any other code leaves the recruit label
+        // unchanged.
+        switch (UISettings.code.language)
+        {
+            case 0:
+                ((Text)((Component)((Component)btnRecruit.transform.GetChild(0)).GetComponent(typeof(Text)))).text =
+                    RuntimeServices.op_Addition(
+                        RuntimeServices.op_Addition("Hire($",
+                            ((Squad)((Component)squad).GetComponent(typeof(Squad))).GetCost().ToString()), ")");
+                break;
+            case 1:
+                ((Text)((Component)((Component)btnRecruit.transform.GetChild(0)).GetComponent(typeof(Text)))).text =
+                    RuntimeServices.op_Addition(
+                        RuntimeServices.op_Addition("雇佣($",
+                            ((Squad)((Component)squad).GetComponent(typeof(Squad))).GetCost().ToString()), ")");
+                break;
+        }
+    }
+
+    public virtual void ButtonChangeIcon()
+    {
+        iconChangerPanel.SetActive(true);
+        Transform transform = null;
+        IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(squadIconButtonGroup);
+        while (enumerator.MoveNext())
+        {
+            object current = enumerator.Current;
+            if (!(current is Transform))
+                current = RuntimeServices.Coerce(current, typeof(Transform));
+            transform = (Transform)current;
+            if ((bool)transform)
+            {
+                UnityEngine.Object.Destroy(transform.gameObject);
+                UnityRuntimeServices.Update(enumerator, transform);
+            }
+        }
+
+        // One icon button is made per texture in RM.code.squadIcons. ChangeSquadIcon reads the
+        // chosen texture from the clicked button's RawImage.
+        Texture2D[] squadIcons = RM.code.squadIcons;
+        int i = 0;
+        for (int length = squadIcons.Length; i < length; i++)
+        {
+            transform = Utility.Instantiate(squadIconButtonPrefab);
+            transform.SetParent(squadIconButtonGroup);
+            transform.localScale = Vector3.one;
+            ((RawImage)((Component)transform.GetChild(0)).GetComponent(typeof(RawImage))).texture = squadIcons[i];
+        }
+    }
+
+    /// <summary>
+    /// Hides the picker even when no squad is selected. The list is then rebuilt so the squad
+    /// button shows the new icon.
+    /// </summary>
+    public virtual void ChangeSquadIcon(Transform btn)
+    {
+        iconChangerPanel.SetActive(false);
+        if ((bool)selectedSquad)
+        {
+            ((Squad)((Component)selectedSquad).GetComponent(typeof(Squad))).icon =
+                (Texture2D)((RawImage)((Component)btn).GetComponent(typeof(RawImage))).texture;
+            RefreshSquad();
+            ButtonSelectSquad(selectedSquad);
+        }
+    }
+
+    public virtual void ButtonHireSquad()
+    {
+        UITown.code.HireSquad(selectedSquad);
+    }
+
+    public virtual void ButtonCancelHireSquad()
+    {
+        ((Component)UITown.code).gameObject.SetActive(true);
+        gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// Does nothing until the map agent exists. The squad and unassigned-unit button lists are
+    /// always destroyed and rebuilt from the Army, never updated in place.
+    /// </summary>
+    public virtual void RefreshSquad()
+    {
+        if ((bool)MapAgent.code)
+        {
+            Transform transform = null;
+            Transform transform2 = null;
+            Transform transform3 = null;
+            // The disband button stays disabled until ButtonSelectSquad picks a squad, which
+            // enables it again.
+            btnDisband.interactable = false;
+            btnRecruit.SetActive(false);
+            btnCancel.SetActive(false);
+            Army army = (Army)((Component)MapAgent.code).GetComponent(typeof(Army));
+            switch (UISettings.code.language)
+            {
+                case 0:
+                    txtUnassignedUnits.text =
+                        RuntimeServices.op_Addition("Unassigned Units: ",
+                            army.unassignedUnits.items.Length.ToString());
+                    break;
+                case 1:
+                    txtUnassignedUnits.text =
+                        RuntimeServices.op_Addition("未编组士兵: ",
+                            army.unassignedUnits.items.Length.ToString());
+                    break;
+            }
+
+            IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(groupSquads);
+            while (enumerator.MoveNext())
+            {
+                object current = enumerator.Current;
+                if (!(current is Transform))
+                    current = RuntimeServices.Coerce(current, typeof(Transform));
+                transform2 = (Transform)current;
+                if ((bool)transform2)
+                {
+                    UnityEngine.Object.Destroy(transform2.gameObject);
+                    UnityRuntimeServices.Update(enumerator, transform2);
+                }
+            }
+
+            IEnumerator enumerator2 = UnityRuntimeServices.GetEnumerator(unassignedUnitsGroup);
+            while (enumerator2.MoveNext())
+            {
+                object current2 = enumerator2.Current;
+                if (!(current2 is Transform))
+                    current2 = RuntimeServices.Coerce(current2, typeof(Transform));
+                transform3 = (Transform)current2;
+                if ((bool)transform3)
+                {
+                    UnityEngine.Object.Destroy(transform3.gameObject);
+                    UnityRuntimeServices.Update(enumerator2, transform3);
+                }
+            }
+
+            IEnumerator enumerator3 = army.squads.items.GetEnumerator();
+            while (enumerator3.MoveNext())
+            {
+                object current3 = enumerator3.Current;
+                if (!(current3 is Transform))
+                    current3 = RuntimeServices.Coerce(current3, typeof(Transform));
+                transform = (Transform)current3;
+                if (!transform)
+                {
+                    continue;
+                }
+
+                transform2 = UnityEngine.Object.Instantiate<Transform>(RM.code.squadButton,
+                        ((Component)this).transform.position,
+                        Quaternion.identity);
+                ((SquadMemberButton)((Component)transform2).GetComponent(typeof(SquadMemberButton))).Initiate(
+                    (Transform)transform);
+                transform2.parent = groupSquads;
+                transform2.localScale = Vector3.one;
+            }
+
+            // A positive wage due turns the pay button red and shows the amount. At zero or below,
+            // the button is disabled and white.
+            if (MapAgent.code.wageDue > 0)
+            {
+                btnPaySalery.interactable = true;
+                ((Graphic)((Image)((Component)btnPaySalery).GetComponent(typeof(Image)))).color = Color.red;
+                ((Text)((Component)((Component)btnPaySalery.transform.GetChild(0)).GetComponent(typeof(Text)))).text =
+                    RuntimeServices.op_Addition(
+                        RuntimeServices.op_Addition("Pay Salary", MapAgent.code.wageDue.ToString()), " (Due)");
+            }
+            else
+            {
+                btnPaySalery.interactable = false;
+                ((Graphic)((Image)((Component)btnPaySalery).GetComponent(typeof(Image)))).color = Color.white;
+                ((Text)((Component)((Component)btnPaySalery.transform.GetChild(0)).GetComponent(typeof(Text)))).text =
+                    "Pay Salary";
+            }
+
+            // The group is hidden while its children are added and shown again afterwards, so the
+            // layout is rebuilt once.
+            unassignedUnitsGroup.gameObject.SetActive(false);
+            int num = 0;
+            Transform[] unassignedUnits = army.unassignedUnits.items;
+            for (int length = unassignedUnits.Length; num < length; num++)
+            {
+                if (!unassignedUnits[num])
+                {
+                    continue;
+                }
+
+                transform2 = UnityEngine.Object.Instantiate<Transform>(unassignedUnitButtonPrefab,
+                    ((Component)this).transform.position, Quaternion.identity);
+                ((UnitButton)((Component)transform2).GetComponent(typeof(UnitButton))).Initiate(
+                    unassignedUnits[num], 0);
+                transform2.SetParent(unassignedUnitsGroup);
+                transform2.localScale = Vector3.one;
+            }
+
+            unassignedUnitsGroup.gameObject.SetActive(true);
+            switch (UISettings.code.language)
+            {
+                case 0:
+                    title.text = RuntimeServices.op_Addition(
+                        RuntimeServices.op_Addition(
+                            RuntimeServices.op_Addition("Party Size: ",
+                                ((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).GetUnitsLeft()
+                                .ToString()), "/"), MapAgent.code.GetPopulationCap().ToString());
+                    break;
+                case 1:
+                    title.text = RuntimeServices.op_Addition(
+                        RuntimeServices.op_Addition(
+                            RuntimeServices.op_Addition("部队人数: ",
+                                ((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).GetUnitsLeft()
+                                .ToString()), "/"), MapAgent.code.GetPopulationCap().ToString());
+                    break;
+            }
+        }
+    }
+
+    public virtual void PaySalery()
+    {
+        // AddCoin receives the negated wage. Morale is raised and the debt cleared only when the
+        // payment succeeds.
+        if (MapAgent.code.AddCoin(-MapAgent.code.wageDue))
+        {
+            MapAgent.code.wageDue = 0;
+            ((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).AddMorale(20f, false);
+            RefreshSquad();
+        }
+    }
+
+    /// <summary>
+    /// Makes gen the selected unit and rebuilds every part of the unit panel: stats, equipment
+    /// icons, issued slots and upgrade buttons.
+    /// </summary>
+    public virtual void ShowUnit(Transform gen)
+    {
+        selectedUnit = gen;
+        unitInfoSubPanel.SetActive(true);
+        NPCGen nPCGen = (NPCGen)((Component)gen).GetComponent(typeof(NPCGen));
+        Transform transform = default(Transform);
+        IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(weaponsHolder);
+        while (enumerator.MoveNext())
+        {
+            object current = enumerator.Current;
+            if (!(current is Transform))
+                current = RuntimeServices.Coerce(current, typeof(Transform));
+            transform = (Transform)current;
+            if ((bool)transform)
+            {
+                UnityEngine.Object.Destroy(transform.gameObject);
+                UnityRuntimeServices.Update(enumerator, transform);
+            }
+        }
+
+        nPCGen = (NPCGen)((Component)gen).GetComponent(typeof(NPCGen));
+        unitProfile.texture = nPCGen.icon;
+        unitRankIcon.texture = nPCGen.GetRank().icon;
+        switch (UISettings.code.language)
+        {
+            case 0:
+                unitName.text = RuntimeServices.op_Addition("Name:", nPCGen.GetName());
+                unitClass.text = RuntimeServices.op_Addition("Class:", nPCGen.GetName());
+                unitWage.text = RuntimeServices.op_Addition("Daily Wage:", nPCGen.GetWage().ToString());
+                unitExp.text = RuntimeServices.op_Addition(
+                    RuntimeServices.op_Addition(RuntimeServices.op_Addition("Exp:", nPCGen.curExp.ToString()),
+                        "/"), nPCGen.nextExp.ToString());
+                unitRank.text = RuntimeServices.op_Addition("Rank:", nPCGen.GetRank().GetName());
+                unitHealth.text = RuntimeServices.op_Addition(
+                    RuntimeServices.op_Addition(RuntimeServices.op_Addition("Health:", nPCGen.curHealth.ToString()),
+                        "/"), nPCGen.maxHealth.ToString());
+                unitArmor.text = RuntimeServices.op_Addition("Armor:", nPCGen.GetTotalArmor().ToString());
+                unitAccuracy.text = RuntimeServices.op_Addition("Accuracy:", nPCGen.marksmanship.ToString());
+                break;
+            default:
+                unitName.text = RuntimeServices.op_Addition("姓名:", nPCGen.GetName());
+                unitClass.text = RuntimeServices.op_Addition("类别:", nPCGen.GetName());
+                unitWage.text = RuntimeServices.op_Addition("日薪:", nPCGen.GetWage().ToString());
+                unitExp.text = RuntimeServices.op_Addition(
+                    RuntimeServices.op_Addition(RuntimeServices.op_Addition("经验:", nPCGen.curExp.ToString()),
+                        "/"), nPCGen.nextExp.ToString());
+                unitRank.text = RuntimeServices.op_Addition("军衔:", nPCGen.GetRank().GetName());
+                unitHealth.text = RuntimeServices.op_Addition(
+                    RuntimeServices.op_Addition(RuntimeServices.op_Addition("生命:", nPCGen.curHealth.ToString()),
+                        "/"), nPCGen.maxHealth.ToString());
+                unitArmor.text = RuntimeServices.op_Addition("护甲:", nPCGen.GetTotalArmor().ToString());
+                unitAccuracy.text = RuntimeServices.op_Addition("枪法:", nPCGen.marksmanship.ToString());
+                break;
+        }
+
+        if ((bool)nPCGen.rifle)
+            InstantiateEquipmentIcon(nPCGen.rifle);
+        if ((bool)nPCGen.launcher)
+            InstantiateEquipmentIcon(nPCGen.launcher);
+        if ((bool)nPCGen.pistol)
+            InstantiateEquipmentIcon(nPCGen.pistol);
+        if ((bool)nPCGen.armor)
+            InstantiateEquipmentIcon(nPCGen.armor);
+        if ((bool)nPCGen.shirt)
+            InstantiateEquipmentIcon(nPCGen.shirt);
+        if ((bool)nPCGen.helmet)
+            InstantiateEquipmentIcon(nPCGen.helmet);
+        if ((bool)nPCGen.mask)
+            InstantiateEquipmentIcon(nPCGen.mask);
+        if ((bool)nPCGen.pants)
+            InstantiateEquipmentIcon(nPCGen.pants);
+        if ((bool)nPCGen.shoes)
+            InstantiateEquipmentIcon(nPCGen.shoes);
+        if ((bool)nPCGen.glove)
+            InstantiateEquipmentIcon(nPCGen.glove);
+        if ((bool)nPCGen.rifleScope)
+            InstantiateEquipmentIcon(nPCGen.rifleScope);
+        if ((bool)nPCGen.rifleSilencer)
+            InstantiateEquipmentIcon(nPCGen.rifleSilencer);
+        ((IssuedEquipmentSlot)((Component)issuedRifleSlot).GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
+            nPCGen.issuedRifle);
+        ((IssuedEquipmentSlot)((Component)issuedPistolSlot).GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
+            nPCGen.issuedPistol);
+        ((IssuedEquipmentSlot)((Component)issuedLauncherSlot).GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
+            nPCGen.issuedLauncher);
+        ((IssuedEquipmentSlot)((Component)issuedArmorSlot).GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
+            nPCGen.issuedArmor);
+        ((IssuedEquipmentSlot)((Component)issuedShirtSlot).GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
+            nPCGen.issuedShirt);
+        ((IssuedEquipmentSlot)((Component)issuedPantsSlot).GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
+            nPCGen.issuedPants);
+        ((IssuedEquipmentSlot)((Component)issuedGloveSlot).GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
+            nPCGen.issuedGlove);
+        ((IssuedEquipmentSlot)((Component)issuedShoesSlot).GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
+            nPCGen.issuedShoes);
+        ((IssuedEquipmentSlot)((Component)issuedHelmetSlot).GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
+            nPCGen.issuedHelmet);
+        ((IssuedEquipmentSlot)((Component)issuedMaskSlot).GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
+            nPCGen.issuedMask);
+        ((IssuedEquipmentSlot)((Component)issuedRifleScopeSlot).GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
+            nPCGen.issuedRifleScope);
+        Transform transform2 = default(Transform);
+        IEnumerator enumerator2 = UnityRuntimeServices.GetEnumerator(upgradeButtonGroup);
+        while (enumerator2.MoveNext())
+        {
+            object current2 = enumerator2.Current;
+            if (!(current2 is Transform))
+                current2 = RuntimeServices.Coerce(current2, typeof(Transform));
+            transform2 = (Transform)current2;
+            if ((bool)transform2)
+            {
+                UnityEngine.Object.Destroy(transform2.gameObject);
+                UnityRuntimeServices.Update(enumerator2, transform2);
+            }
+        }
+
+        // A unit with no upgrade paths gets no upgrade buttons. The group was already emptied
+        // above.
+        if (nPCGen.nextUnits.Length <= 0)
+        {
+            return;
+        }
+
+        Transform transform3 = null;
+        int num2 = 0;
+        Transform[] nextUnits = nPCGen.nextUnits;
+        for (int length2 = nextUnits.Length; num2 < length2; num2++)
+        {
+            if (!nextUnits[num2])
+            {
+                continue;
+            }
+
+            transform3 = Utility.Instantiate(btnUpgradePrefab);
+            // The upgrade is enabled only when the current level is at least the target unit's
+            // level. The button is still created, but disabled, otherwise.
+            if (nPCGen.level >= ((NPCGen)((Component)nextUnits[num2]).GetComponent(typeof(NPCGen))).level)
+                ((Button)((Component)transform3).GetComponent(typeof(Button))).interactable = true;
+            else
+                ((Button)((Component)transform3).GetComponent(typeof(Button))).interactable = false;
+            transform3.name = nextUnits[num2].name;
+            transform3.parent = upgradeButtonGroup;
+            transform3.localScale = Vector3.one;
+            ((Text)((Component)((Component)transform3).transform.GetChild(0)).GetComponent(typeof(Text))).text =
+                RuntimeServices.op_Addition(
+                    RuntimeServices.op_Addition(
+                        RuntimeServices.op_Addition(
+                            ((NPCGen)((Component)nextUnits[num2]).GetComponent(typeof(NPCGen))).GetName(), " ($"),
+                        (((NPCGen)((Component)nextUnits[num2]).GetComponent(typeof(NPCGen))).GetCost() * 0.35f)
+                        .ToString()), ")");
+        }
+    }
+
+    /// <summary>
+    /// Adds one equipment icon under weaponsHolder. The item must carry an Item component.
+    /// </summary>
+    public virtual void InstantiateEquipmentIcon(Transform item)
+    {
+        Transform transform = UnityEngine.Object.Instantiate<Transform>(weaponIconPref,
+            ((Component)this).transform.position, Quaternion.identity);
+        ((UnitEquipmentSlot)((Component)transform).GetComponent(typeof(UnitEquipmentSlot))).Initiate(item);
+        transform.SetParent(weaponsHolder);
+        transform.localScale = Vector3.one;
+        ((Item)((Component)item).GetComponent(typeof(Item))).GetName();
+    }
+
+    /// <summary>
+    /// Only opens the confirmation dialog. Disband runs through UIConfirmation with the stats key
+    /// "Disband".
+    /// </summary>
+    public virtual void ButtonDisband()
+    {
+        if ((bool)selectedSquad)
+        {
+            ((Component)UIConfirmation.code).gameObject.SetActive(true);
+            switch (UISettings.code.language)
+            {
+                case 0:
+                    UIConfirmation.code.txt.text =
+                        RuntimeServices.op_Addition(
+                            RuntimeServices.op_Addition("Disband ",
+                                ((Squad)((Component)selectedSquad).GetComponent(typeof(Squad))).GetName()), "?");
+                    break;
+                case 1:
+                    UIConfirmation.code.txt.text =
+                        RuntimeServices.op_Addition(
+                            RuntimeServices.op_Addition("确定解散 ",
+                                ((Squad)((Component)selectedSquad).GetComponent(typeof(Squad))).GetName()), "?");
+                    break;
+            }
+
+            UIConfirmation.code.stats = "Disband";
+            UIConfirmation.code.groupYesNo.SetActive(true);
+        }
+    }
+
+    /// <summary>
+    /// Only removes the unit from the army's unassigned list before destroying it. The refresh
+    /// waits a frame until the Destroy has taken effect.
+    /// </summary>
+    public virtual void ButtonDisbandUnit()
+    {
+        UIParty uIParty = this;
+        if ((bool)selectedUnit)
+        {
+            ((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).unassignedUnits.RemoveItem(selectedUnit);
+            UnityEngine.Object.Destroy(selectedUnit.gameObject);
+            StartCoroutine(uIParty.DoDisbandUnit());
+        }
+    }
+
+    private IEnumerator DoDisbandUnit()
+    {
+        yield return null;
+        RefreshSquad();
+        if ((bool)selectedSquad)
+            ButtonSelectSquad(selectedSquad);
+    }
+
+    /// <summary>
+    /// Selects the first remaining squad, or hides the sub-panel when none are left, and then
+    /// rebuilds the lists.
+    /// </summary>
+    public virtual void Disband()
+    {
+        if ((bool)selectedSquad)
+        {
+            ((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).squads.RemoveItem(selectedSquad);
+            UnityEngine.Object.Destroy(selectedSquad.gameObject);
+        }
+
+        if (((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).squads.items.Length > 0)
+            ButtonSelectSquad(((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).squads.items[0]);
+        else
+            ButtonSelectSquad(null);
+        RefreshSquad();
+    }
+
+    /// <summary>
+    /// The new squad comes from the empty squad prefab. After it is added, the first squad in the
+    /// list is selected, which is not necessarily the new one.
+    /// </summary>
+    public virtual void ButtonNewSquad()
+    {
+        Transform squad = null;
+        squad =
+            ((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).InstantiateSquad(RM.code.emptySquadPrefab);
+        squad.name = "New Squad";
+        ((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).AddSquad(squad);
+        RefreshSquad();
+        if (((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).squads.items.Length > 0)
+            ButtonSelectSquad(((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).squads.items[0]);
+        else
+            ButtonSelectSquad(null);
+    }
+
+    public virtual void ButtonSelectSquad(Transform squad)
+    {
+        Transform transform = null;
+        // Clears the previous preview models and the slot buttons before building the new squad.
+        // Passing null only hides the squad sub-panel after that clearing.
+        agents.DeleteItems();
+        tempNPCGens.DeleteItems();
+        IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(squadUnitsGroup);
+        while (enumerator.MoveNext())
+        {
+            object current = enumerator.Current;
+            if (!(current is Transform))
+                current = RuntimeServices.Coerce(current, typeof(Transform));
+            transform = (Transform)current;
+            if ((bool)transform)
+            {
+                UnityEngine.Object.Destroy(transform.gameObject);
+                UnityRuntimeServices.Update(enumerator, transform);
+            }
+        }
+
+        if ((bool)squad)
+        {
+            squadSubPanel.SetActive(true);
+            btnDisband.interactable = true;
+            selectedSquad = squad;
+            _Squad = (Squad)((Component)squad).GetComponent(typeof(Squad));
+            txtSquadName.text = _Squad.GetName();
+            squadProfile.texture = _Squad.icon;
+            Color color = squadProfile.color;
+            float x;
+            color.a = x = 1f;
+            squadProfile.color = color;
+            // Morale bands set the icon colour: red below 30, yellow below 60, green below 80, and
+            // cyan at 80 or above.
+            if (((Squad)((Component)squad).GetComponent(typeof(Squad))).GetMorale() < 30)
+                moraleIcon.color = Color.red;
+            else if (((Squad)((Component)squad).GetComponent(typeof(Squad))).GetMorale() < 60)
+                moraleIcon.color = Color.yellow;
+            else if (((Squad)((Component)squad).GetComponent(typeof(Squad))).GetMorale() < 80)
+                moraleIcon.color = Color.green;
+            else
+                moraleIcon.color = Color.cyan;
+            if (UISettings.code.language == 0)
+                moraleText.text = RuntimeServices.op_Addition("Average Morale: ",
+                    Mathf.Floor((float)((Squad)((Component)squad).GetComponent(typeof(Squad))).GetMorale())
+                    .ToString());
+            else if (UISettings.code.language == 1)
+                moraleText.text = RuntimeServices.op_Addition("平均士气: ",
+                    Mathf.Floor((float)((Squad)((Component)squad).GetComponent(typeof(Squad))).GetMorale())
+                    .ToString());
+            Transform transform2 = null;
+            int num = 0;
+            // The reward is offered only below 100 morale. At 100 or more, the button is disabled
+            // and shows its label without a price.
+            if (_Squad.GetMorale() < 100)
+            {
+                btnRewardSquad.interactable = true;
+                switch (UISettings.code.language)
+                {
+                    case 0:
+                        ((Text)((Component)((Component)btnRewardSquad.transform.GetChild(0)).GetComponent(
+                                typeof(Text)))).text =
+                            RuntimeServices.op_Addition(
+                                RuntimeServices.op_Addition("Reward Troops($", (_Squad.GetCost() * 0.05f).ToString()),
+                                ")");
+                        break;
+                    case 1:
+                        ((Text)((Component)((Component)btnRewardSquad.transform.GetChild(0)).GetComponent(
+                                typeof(Text)))).text =
+                            RuntimeServices.op_Addition(
+                                RuntimeServices.op_Addition("奖励战士($", (_Squad.GetCost() * 0.05f).ToString()), ")");
+                        break;
+                }
+            }
+            else
+            {
+                btnRewardSquad.interactable = false;
+                switch (UISettings.code.language)
+                {
+                    case 0:
+                        ((Text)((Component)((Component)btnRewardSquad.transform.GetChild(0)).GetComponent(
+                            typeof(Text)))).text = "Reward Troops";
+                        break;
+                    case 1:
+                        ((Text)((Component)((Component)btnRewardSquad.transform.GetChild(0)).GetComponent(
+                            typeof(Text)))).text = "奖励战士";
+                        break;
+                }
+            }
+
+            Transform transform3 = null;
+            num = 0;
+            // One button is made per slot in originalUnits, and empty slots get a null placeholder
+            // button. This keeps each button index equal to its squad slot index, which UnitButton
+            // receives.
+            while (num < _Squad.originalUnits.Length)
+            {
+                if ((bool)_Squad.originalUnits[num])
+                {
+                    transform2 = _Squad.originalUnits[num];
+                    // The 3D preview shows a generated copy of each unit. DestroySelf is sent to
+                    // the copy, its NavMeshAgent is removed so the locator position holds, and it
+                    // is kept in tempNPCGens and agents so the next selection clears it.
+                    transform2 =
+                        ((NPCGen)((Component)transform2).GetComponent(typeof(NPCGen))).Generate(-1);
+                    tempNPCGens.AddItem(transform2);
+                    transform2.SendMessage("DestroySelf", SendMessageOptions.DontRequireReceiver);
+                    ((Animator)((Component)transform2).GetComponent(typeof(Animator))).cullingMode =
+                        AnimatorCullingMode.AlwaysAnimate;
+                    ((Character)((Component)transform2).GetComponent(typeof(Character))).isDisplay = true;
+                    DoRifle(transform2, num);
+                    UnityEngine.Object.Destroy((NavMeshAgent)((Component)transform2).GetComponent(typeof(NavMeshAgent)));
+                    // Each slot index uses the locator at the same index, so agentLocators needs
+                    // at least as many entries as the largest squad.
+                    SetPosition(transform2, agentLocators[num]);
+                    agents.AddItem(transform2);
+                    transform3 = UnityEngine.Object.Instantiate<Transform>(unassignedUnitButtonPrefab,
+                            ((Component)this).transform.position, Quaternion.identity);
+                    ((UnitButton)((Component)transform3).GetComponent(typeof(UnitButton))).Initiate(
+                        _Squad.originalUnits[num], num);
+                    ((UnitButton)((Component)transform3).GetComponent(typeof(UnitButton))).isInSquad = true;
+                    transform3.SetParent(squadUnitsGroup);
+                    transform3.localScale = Vector3.one;
+                    num++;
+                    continue;
+                }
+
+                transform3 = UnityEngine.Object.Instantiate<Transform>(unassignedUnitButtonPrefab,
+                        ((Component)this).transform.position, Quaternion.identity);
+                ((UnitButton)((Component)transform3).GetComponent(typeof(UnitButton))).Initiate(null, num);
+                transform3.SetParent(squadUnitsGroup);
+                transform3.localScale = Vector3.one;
+                num++;
+            }
+        }
+        else
+        {
+            squadSubPanel.SetActive(false);
+        }
+    }
+
+    /// <summary>
+    /// Picks an idle display pose from the slot index and the weapon carried. A rifle takes
+    /// priority over a pistol, and a unit with neither keeps its default animation.
+    /// </summary>
+    public virtual void DoRifle(Transform agent, int i)
+    {
+        if ((bool)((Character)((Component)agent).GetComponent(typeof(Character))).gen.rifle)
+        {
+            if (i == 0)
+            {
+                if (((Character)((Component)agent).GetComponent(typeof(Character))).gen.sex == Sex.female)
+                    ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8005);
+                else
+                    ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8005);
+            }
+            else if (i == 1)
+            {
+                ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8003);
+            }
+            else if (i == 2)
+            {
+                ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8004);
+            }
+            else if (i == 3)
+            {
+                ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8005);
+            }
+            else if (i == 4)
+            {
+                ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8003);
+            }
+            else if (i > 4)
+            {
+                ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8002);
+            }
+        }
+        else if ((bool)((Character)((Component)agent).GetComponent(typeof(Character))).gen.pistol)
+        {
+            if (i == 0)
+            {
+                if (((Character)((Component)agent).GetComponent(typeof(Character))).gen.sex == Sex.female)
+                    ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8006);
+                else
+                    ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8006);
+            }
+            else if (i == 1)
+            {
+                ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8008);
+            }
+            else if (i == 2)
+            {
+                ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8008);
+            }
+            else if (i == 3)
+            {
+                ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8008);
+            }
+            else if (i == 4)
+            {
+                ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8008);
+            }
+            else if (i > 4)
+            {
+                ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8007);
+            }
+        }
+    }
+
+    public virtual void SetPosition(Transform agent, Transform locator)
+    {
+        agent.rotation = locator.rotation;
+        agent.position = locator.position;
+    }
+
+    public virtual void ButtonRefill()
+    {
+        // The refill price is 40% of the squad cost per slot. For example, a cost of 1000 across 5
+        // slots gives 1000/5 × 0.4 = 80 coins. The cast to int truncates the result.
+        if ((bool)_Squad && MapAgent.code.AddCoin(
+                (int)(-(_Squad.GetCost() / _Squad.originalUnits.Length) * 0.4f)))
+        {
+            _Squad.Refill();
+            RefreshSquad();
+            ButtonSelectSquad(selectedSquad);
+        }
+    }
+
+    public virtual void ButtonRewardTroops()
+    {
+        // The army-wide reward costs 2.5% of total army strength. For example, a strength of 4000
+        // costs 100 coins. Payment has to succeed before any morale is added.
+        if (MapAgent.code.AddCoin(
+                (int)(-((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).GetStrength() * 0.025f)))
+        {
+            ((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).AddMorale(20f, true);
+            RefreshSquad();
+        }
+    }
+
+    public virtual void ButtonRewardSquad()
+    {
+        // Charges 5% of the squad cost, the amount printed on the reward button in
+        // ButtonSelectSquad. For example, a cost of 1000 charges 50 coins for +30 morale.
+        if ((bool)_Squad && MapAgent.code.AddCoin((int)(-(_Squad.GetCost() * 0.05f))))
+        {
+            _Squad.AddMorale(30f);
+            RefreshSquad();
+            ButtonSelectSquad(((Component)_Squad).transform);
+        }
+    }
+
+    public virtual void ButtonUpgrade(Transform button)
+    {
+        // Returns early when no unit is selected or the unit has no upgrade paths.
+        if (!selectedUnit || ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).nextUnits.Length <= 0)
+        {
+            return;
+        }
+
+        NPCGen nPCGen = (NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen));
+        Transform transform2 = null;
+        int num = 0;
+        Transform[] nextUnits = nPCGen.nextUnits;
+        int length = nextUnits.Length;
+        while (num < length)
+        {
+            // The upgrade button was named after its target prefab in ShowUnit, so the name match
+            // finds which next unit was clicked. Two next units with the same name would resolve
+            // to the first one.
+            if (button.name != nextUnits[num].name)
+            {
+                num++;
+                continue;
+            }
+
+            // The price is 35% of the target unit's cost, the same figure shown on the upgrade
+            // button. For example, a cost of 1000 charges 350. If AddCoin refuses the payment,
+            // nothing changes.
+            if (!MapAgent.code.AddCoin((int)(-((NPCGen)((Component)nextUnits[num]).GetComponent(typeof(NPCGen)))
+            .GetCost() * 0.35f)))
+            {
+                return;
+            }
+
+            // The upgraded unit is a fresh instance of the chosen prefab. Experience is copied
+            // from the selected squad (_Squad), not from the unit being replaced, and AddExp(0) is
+            // called afterwards.
+            transform2 = Utility.Instantiate(nextUnits[num]);
+            ((NPCGen)((Component)transform2).GetComponent(typeof(NPCGen))).curExp = _Squad.curExp;
+            ((NPCGen)((Component)transform2).GetComponent(typeof(NPCGen))).AddExp(0);
+            // A squad member is replaced in the same slot index it held. An unassigned unit is
+            // swapped in the army's unassigned list and parented under the map agent instead.
+            if ((bool)nPCGen.squad)
+            {
+                Squad squad = nPCGen.squad;
+                squad.RemoveUnit(selectedUnit);
+                squad.AddUnit(transform2, nPCGen.squadUnitIndex);
+            }
+            else
+            {
+                ((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).unassignedUnits.RemoveItem(selectedUnit);
+                ((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).unassignedUnits.AddItem(transform2);
+                transform2.parent = ((Component)MapAgent.code).transform;
+            }
+
+            // Only the issued rifle, helmet, armour and scope go back to storage here. The issued
+            // pistol, launcher, shirt, pants, glove, shoes and mask are not returned before the
+            // old unit is destroyed.
+            if ((bool)nPCGen.issuedRifle)
+                ((Storage)((Component)MapAgent.code).GetComponent(typeof(Storage))).AddItem(nPCGen.issuedRifle);
+            if ((bool)nPCGen.issuedHelmet)
+                ((Storage)((Component)MapAgent.code).GetComponent(typeof(Storage))).AddItem(nPCGen.issuedHelmet);
+            if ((bool)nPCGen.issuedArmor)
+                ((Storage)((Component)MapAgent.code).GetComponent(typeof(Storage))).AddItem(nPCGen.issuedArmor);
+            if ((bool)nPCGen.issuedRifleScope)
+                ((Storage)((Component)MapAgent.code).GetComponent(typeof(Storage))).AddItem(nPCGen.issuedRifleScope);
+            UnityEngine.Object.Destroy(selectedUnit.gameObject);
+            StartCoroutine(UpgradeUnit(transform2));
+            break;
+        }
+    }
+
+    /// <summary>
+    /// Runs one frame after ButtonUpgrade destroyed the old unit, so Destroy has taken effect
+    /// before the lists are rebuilt. The argument is typed object and coerced back to Transform
+    /// before use.
+    /// </summary>
+    public virtual IEnumerator UpgradeUnit(object newUnit)
+    {
+        yield return null;
+        UIParty uIParty = this;
+        UIParty uIParty2 = this;
+        object obj = newUnit;
+        if (!(obj is Transform))
+            obj = RuntimeServices.Coerce(obj, typeof(Transform));
+        uIParty.StartCoroutine(uIParty2.Upgrade((Transform)obj));
+        RefreshSquad();
+        if ((bool)selectedSquad)
+            ButtonSelectSquad(selectedSquad);
+    }
+
+    /// <summary>
+    /// Waits one more frame before ShowUnit, so the new unit's panel is filled after RefreshSquad
+    /// and ButtonSelectSquad have rebuilt the lists and the squad preview.
+    /// </summary>
+    public virtual IEnumerator Upgrade(Transform gen)
+    {
+        yield return null;
+        ShowUnit(gen);
+    }
+
+    /// <summary>
+    /// Hides the combat panels and resets the cursor. Any previous selection is redrawn first, and
+    /// then selectedSquad is cleared.
+    /// </summary>
+    public virtual void OnEnable()
+    {
+        if ((bool)UICombat.code)
+            UICombat.code.HidePanels();
+        if ((bool)RM.code)
+            Cursor.SetCursor(RM.code.cursorNormal, Vector2.zero, CursorMode.Auto);
+        if ((bool)selectedSquad)
+            ButtonSelectSquad(selectedSquad);
+        if ((bool)selectedUnit)
+            ShowUnit(selectedUnit);
+        selectedSquad = null;
+    }
+
+    /// <summary>
+    /// Clears the squad buttons and preview models. The town UI is reopened only when the agent
+    /// stands at a Location in the "World" scene.
+    /// </summary>
+    public virtual void OnDisable()
+    {
+        IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(groupSquads);
+        while (enumerator.MoveNext())
+        {
+            object current = enumerator.Current;
+            if (!(current is Transform))
+                current = RuntimeServices.Coerce(current, typeof(Transform));
+            Transform transform = (Transform)current;
+            if ((bool)transform)
+            {
+                UnityEngine.Object.Destroy(transform.gameObject);
+                UnityRuntimeServices.Update(enumerator, transform);
+            }
+        }
+
+        if ((bool)UICombat.code)
+            UICombat.code.HidePanels();
+        agents.DeleteItems();
+        if ((bool)MapAgent.code && (bool)MapAgent.code.curLocation &&
+            (bool)(Location)((Component)MapAgent.code.curLocation).GetComponent(typeof(Location)) &&
+            SceneManager.GetActiveScene().name == "World")
+            ((Component)UITown.code).gameObject.SetActive(true);
+    }
+
+    public virtual void AddExp()
+    {
+        ((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).AddExpToAllUnits(10000);
+    }
+
+    /// <summary>
+    /// While a refill is queued, the first queue icon tracks the progress. Update also moves the
+    /// dragged button with the mouse and hides panels whose selection is gone.
+    /// </summary>
+    public virtual void Update()
+    {
+        if ((bool)_Squad && _Squad.refillAmount > 0)
+        {
+            if (refillIconGroup.childCount > 0)
+                ((RefillQueueIcon)((Component)refillIconGroup.GetChild(0)).GetComponent(typeof(RefillQueueIcon)))
+                .progressBar.fillAmount = _Squad.refillProgress;
+        }
+
+        if ((bool)draggingUnitButton)
+        {
+            dropZonePanel.SetActive(true);
+            draggingUnitButton.position = Input.mousePosition;
+            // A right-click cancels the drag. The unit goes back to the unassigned list and its
+            // button is removed.
+            if (Input.GetMouseButtonDown(1))
+            {
+                ((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).unassignedUnits.AddItem(
+                    ((UnitButton)((Component)draggingUnitButton).GetComponent(typeof(UnitButton))).gen);
+                UnityEngine.Object.Destroy(draggingUnitButton.gameObject);
+                RefreshSquad();
+            }
+        }
+        else
+        {
+            dropZonePanel.SetActive(false);
+        }
+
+        if (!selectedUnit)
+            unitInfoSubPanel.SetActive(false);
+        if (!selectedSquad)
+            squadSubPanel.SetActive(false);
+    }
+
+    /// <summary>
+    /// Equips both the worn slot and the issued slot, then takes the item out of storage.
+    /// selectedUnit must be set, and an unlisted item type only removes the item from storage.
+    /// </summary>
+    public virtual void AssignEquipment(Transform item)
+    {
+        ItemType itemType = ((Item)((Component)item).GetComponent(typeof(Item))).itemType;
+        if (itemType == ItemType.rifle)
+        {
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).rifle = item;
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedRifle = item;
+        }
+        else if (itemType == ItemType.pistol)
+        {
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).pistol = item;
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedPistol = item;
+        }
+        else if (itemType == ItemType.launcher)
+        {
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).launcher = item;
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedLauncher = item;
+        }
+        else if (itemType == ItemType.helmet)
+        {
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).helmet = item;
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedHelmet = item;
+        }
+        else if (itemType == ItemType.armor)
+        {
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).armor = item;
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedArmor = item;
+        }
+        else if (itemType == ItemType.shirt)
+        {
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).shirt = item;
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedShirt = item;
+        }
+        else if (itemType == ItemType.glove)
+        {
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).glove = item;
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedGlove = item;
+        }
+        else if (itemType == ItemType.pants)
+        {
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).pants = item;
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedPants = item;
+        }
+        else if (itemType == ItemType.shoes)
+        {
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).shoes = item;
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedShoes = item;
+        }
+        else if (itemType == ItemType.mask)
+        {
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).mask = item;
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedMask = item;
+        }
+        else if (itemType == ItemType.rifleScope)
+        {
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).rifleScope = item;
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedRifleScope = item;
+        }
+
+        ((Storage)((Component)MapAgent.code).GetComponent(typeof(Storage))).RemoveItem(item);
+        ShowUnit(selectedUnit);
+        if ((bool)selectedSquad)
+            ButtonSelectSquad(selectedSquad);
+    }
+
+    /// <summary>
+    /// The inverse of AssignEquipment. Both slots of the item's type are cleared and the item
+    /// returns to storage.
+    /// </summary>
+    public virtual void UnassignEquipment(Transform item)
+    {
+        ItemType itemType = ((Item)((Component)item).GetComponent(typeof(Item))).itemType;
+        if (itemType == ItemType.rifle)
+        {
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).rifle = null;
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedRifle = null;
+        }
+        else if (itemType == ItemType.pistol)
+        {
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).pistol = null;
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedPistol = null;
+        }
+        else if (itemType == ItemType.launcher)
+        {
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).launcher = null;
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedLauncher = null;
+        }
+        else if (itemType == ItemType.helmet)
+        {
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).helmet = null;
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedHelmet = null;
+        }
+        else if (itemType == ItemType.armor)
+        {
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).armor = null;
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedArmor = null;
+        }
+        else if (itemType == ItemType.shirt)
+        {
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).shirt = null;
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedShirt = null;
+        }
+        else if (itemType == ItemType.glove)
+        {
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).glove = null;
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedGlove = null;
+        }
+        else if (itemType == ItemType.pants)
+        {
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).pants = null;
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedPants = null;
+        }
+        else if (itemType == ItemType.shoes)
+        {
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).shoes = null;
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedShoes = null;
+        }
+        else if (itemType == ItemType.mask)
+        {
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).mask = null;
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedMask = null;
+        }
+        else if (itemType == ItemType.rifleScope)
+        {
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).rifleScope = null;
+            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedRifleScope = null;
+        }
+
+        ((Storage)((Component)MapAgent.code).GetComponent(typeof(Storage))).AddItem(item);
+        ShowUnit(selectedUnit);
+        if ((bool)selectedSquad)
+            ButtonSelectSquad(selectedSquad);
+    }
+
+    /// <summary>
+    /// Dropping a dragged unit hands it to the army with AddUnit, then rebuilds the lists and the
+    /// current squad view.
+    /// </summary>
+    public virtual void ButtonDropZone()
+    {
+        if ((bool)draggingUnitButton)
+        {
+            ((Army)((Component)MapAgent.code).GetComponent(typeof(Army)))
+            .AddUnit(((UnitButton)((Component)draggingUnitButton).GetComponent(typeof(UnitButton))).gen);
+            UnityEngine.Object.Destroy(draggingUnitButton.gameObject);
+            RefreshSquad();
+            ButtonSelectSquad(selectedSquad);
+        }
+    }
+
+    public virtual void Main()
+    {
+    }
+}

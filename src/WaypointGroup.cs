@@ -1,0 +1,57 @@
+using System;
+using System.Collections;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using UnityScript.Lang;
+
+[Serializable]
+public class WaypointGroup : MonoBehaviour
+{
+	public Transform[] waypoints;
+
+	/// <summary>
+	/// This collects the direct children that carry a Waypoint, in hierarchy order. Other children
+	/// are skipped, and no match gives an empty array.
+	/// </summary>
+	public virtual void Start()
+	{
+		UnityScript.Lang.Array array = new UnityScript.Lang.Array();
+		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(transform);
+		while (enumerator.MoveNext())
+		{
+			object current;
+			Transform child = ((current = enumerator.Current) is Transform) ? ((Transform)current) : ((Transform)RuntimeServices.Coerce(current, typeof(Transform)));
+			if ((bool)(UnityEngine.Object)(child.GetComponent(typeof(Waypoint)) as Waypoint))
+			{
+				array.Push(child);
+				UnityRuntimeServices.Update(enumerator, child);
+			}
+		}
+		waypoints = (Transform[])array.ToBuiltin(typeof(Transform));
+		array = null;
+	}
+
+	public virtual void OnDrawGizmos()
+	{
+		// The collection repeats on every gizmo draw, so the array tracks hierarchy edits in the
+		// editor.
+		UnityScript.Lang.Array array = new UnityScript.Lang.Array();
+		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(transform);
+		while (enumerator.MoveNext())
+		{
+			object current;
+			Transform child = ((current = enumerator.Current) is Transform) ? ((Transform)current) : ((Transform)RuntimeServices.Coerce(current, typeof(Transform)));
+			if ((bool)(UnityEngine.Object)(child.GetComponent(typeof(Waypoint)) as Waypoint))
+			{
+				array.Push(child);
+				UnityRuntimeServices.Update(enumerator, child);
+			}
+		}
+		waypoints = (Transform[])array.ToBuiltin(typeof(Transform));
+		array = null;
+	}
+
+	public virtual void Main()
+	{
+	}
+}
