@@ -124,9 +124,9 @@ public class EquipmentSlot : MonoBehaviour
 	/// Redraws the slot: a locked slot gets the lock icon and cannot be clicked, an unlocked empty
 	/// one shows emptyIcon.
 	/// </summary>
-	public virtual void SetItem(bool unlocked, Transform _item)
+	public virtual void SetItem(bool change, Transform _item)
 	{
-		if (unlocked)
+		if (change)
 		{
 			((Button) GetComponent(typeof(Button))).interactable = true;
 			if ((bool) _item)

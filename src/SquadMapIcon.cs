@@ -118,7 +118,7 @@ public class SquadMapIcon : MonoBehaviour
 		{
 			int num = 0;
 			Transform[] items = ((Squad)squad.GetComponent(typeof(Squad))).waypoints.items;
-			for (int length = ((Array)items).Length; num < length; num++)
+			for (int length = ((System.Array)items).Length; num < length; num++)
 			{
 				Transform transform = items[num];
 				if ((bool)(SquadMapDestinationIcon)transform.GetComponent(typeof(SquadMapDestinationIcon)))

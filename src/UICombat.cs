@@ -258,7 +258,7 @@ public class UICombat : MonoBehaviour
 	{
 	}
 
-	public virtual void AddRollHint(string txt, Color color, Texture tex)
+	public virtual void AddRollHint(string txt, Color color, Texture tex = null)
 	{
 		if ((bool)RM.code)
 		{

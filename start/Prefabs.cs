@@ -1,0 +1,130 @@
+// The prefabs and Resources folders that src/ looks up: the smallest content that lets the jobs
+// run. A prefab is built like a scene object, filled with blanks and then made an asset (out of
+// every scene), so that only Instantiate copies it.
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    public static class Prefabs
+    {
+        /// <summary>A prefab: an asset hierarchy with the given components and blank art.</summary>
+        internal static GameObject Make(string name, params Type[] components)
+        {
+            GameObject go = null;
+            Host.Build(() =>
+            {
+                go = Obj(name, null, components);
+                Blanks.Fill(go, assets: true, transforms: true);
+                Host.MakeAsset(go);
+            });
+            return go;
+        }
+
+        internal static T Make<T>(string name, params Type[] more) where T : Component
+        {
+            var list = new System.Collections.Generic.List<Type> { typeof(T) };
+            list.AddRange(more);
+            return Make(name, list.ToArray()).GetComponent<T>();
+        }
+
+        internal static Transform Item(string folder, string name, ItemType type, int cost, params Type[] more)
+        {
+            var item = Make<Item>(name, more);
+            item.itemType = type;
+            item.names = new[] { name, name };
+            item.cost = cost;
+            item.amount = 1;
+            item.condition = 100;
+            Host.RegisterResource(folder + "/" + name, item.gameObject);
+            return item.transform;
+        }
+
+        internal static Transform Unit(string folder, string name, int level)
+        {
+            var unit = Make<NPCGen>(name);
+            unit.level = level;
+            if (folder != null) Host.RegisterResource(folder + "/" + name, unit.gameObject);
+            return unit.transform;
+        }
+
+        internal static Transform Squad(string folder, string name, FactionIndex faction, params Transform[] units)
+        {
+            var squad = Make<Squad>(name);
+            squad.factionIndex = faction;
+            squad.originalUnits = units;
+            if (folder != null) Host.RegisterResource(folder + "/" + name, squad.gameObject);
+            return squad.transform;
+        }
+
+        /// <summary>Registers the Resources folders (they must exist before RM loads them).</summary>
+        public static void Register()
+        {
+            Item("Props/Items", "M35 Frag Grenade", ItemType.misc, 50);
+            Item("Props/Items", "Medkit", ItemType.misc, 100, typeof(Medicine));
+            Item("Props/Weapons", "Rifle", ItemType.rifle, 800, typeof(Weapon));
+            Item("Props/Weapons", "Pistol", ItemType.pistol, 300, typeof(Weapon));
+            Item("Props/Clothing", "Armor", ItemType.armor, 400);
+            var rifleman = Unit("Factions/Player/Units", "Rifleman", 1);
+            var gunner = Unit("Factions/Player/Units", "Gunner", 2);
+            Squad("Factions/Player/Squads", "Mercenaries", FactionIndex.player, rifleman, gunner);
+            var soldier = Unit("Factions/FCA/Units", "FCA Soldier", 1);
+            Squad("Factions/FCA/Squads", "FCA Squad", FactionIndex.fca, soldier, soldier);
+            Host.RegisterResource("Flags/Flag 1", new Texture2D { name = "Flag 1" });
+            Host.RegisterResource("Flags/Flag 2", new Texture2D { name = "Flag 2" });
+            Host.RegisterResource("SquadIcons/Squad Icon 1", new Texture2D { name = "Squad Icon 1" });
+        }
+
+        /// <summary>Sets the prefab slots of RM that the code looks components up on; the rest are blanks.</summary>
+        public static void Fill(RM rm)
+        {
+            var flag = Make<Flag>("Flag", typeof(MeshRenderer));
+            flag.flag = flag.GetComponent<MeshRenderer>();
+            rm.flag = flag.transform;
+            rm.worldMapIconArmy = Make<WorldMapIcon>("World Map Icon Army").transform;
+            rm.worldMapIconLocation = Make<WorldMapIcon>("World Map Icon Location").transform;
+            rm.worldMapIconMission = Make<WorldMapIcon>("World Map Icon Mission").transform;
+            rm.questButton = Make<QuestButton>("Quest Button").transform;
+            rm.inventorySlot = Make<InventorySlot>("Inventory Slot").transform;
+            rm.trader = Make<Merchant>("Trader", typeof(Storage)).transform;
+            rm.townDialogButton = Make<TownDialogButton>("Town Dialog Button").transform;
+            rm.squadButton = Make<SquadMemberButton>("Squad Button").transform;
+            rm.squadInfo = Make<SquadInfo>("Squad Info").transform;
+            rm.squadMapIcon = Make<SquadMapIcon>("Squad Map Icon").transform;
+            rm.squadMapDestinationIcon = Make<SquadMapDestinationIcon>("Squad Map Destination Icon").transform;
+            rm.mapIcon = Make("Map Icon", typeof(MeshRenderer)).transform;
+            rm.unitMapIcon = Make("Unit Map Icon", typeof(MeshRenderer)).transform;
+            rm.hairColors = new[] { Color.black };
+            var formation = Make<Formation>("Formation V");
+            Host.Build(() =>
+            {
+                formation.locators = new Transform[9];
+                for (int i = 0; i < 9; i++)
+                {
+                    formation.locators[i] = new GameObject("Locator " + i).transform;
+                    formation.locators[i].SetParent(formation.transform, false);
+                    formation.locators[i].localPosition = new Vector3((i % 3 - 1) * 3, 0, -(i / 3) * 3);
+                }
+                Host.MakeAsset(formation.gameObject);
+            });
+            rm.formationV = formation.transform;
+            rm.maleVoices = new[] { Voice() };
+            rm.femaleVoices = new[] { Voice() };
+            rm.musicSets = new[] { new MusicSet() };
+            rm.lootPresets = new[] { new LootPreset { presetName = "Default", loots = new Transform[0] } };
+            Blanks.Fill(rm.gameObject, assets: true, transforms: true);
+        }
+
+        static Voice Voice()
+        {
+            AudioClip[] Clip(string n) => new[] { new AudioClip { name = n } };
+            return new Voice
+            {
+                idle = Clip("idle"), moving = Clip("moving"), ok = Clip("ok"), engaging = Clip("engaging"),
+                tangoDown = Clip("tango down"), clear = Clip("clear"), takecover = Clip("take cover"),
+                needHelp = Clip("need help"), takingCasualty = Clip("taking casualty"), retreat = Clip("retreat"), hurt = Clip("hurt")
+            };
+        }
+    }
+}

@@ -1,0 +1,114 @@
+// The scenes' objects, built in code as the engine's scene files would hold them: the first scene
+// (Mainframe, the Loader and the persistent Core tree) and "World". Content is the smallest that
+// lets the jobs run; every unset slot for art holds a blank (Blanks.Fill).
+using System;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    public const string First = "Mainframe";
+
+    /// <summary>A fresh engine with every scene and prefab registered, and the first scene loaded.</summary>
+    public static void Boot()
+    {
+        Host.Reset();
+        Register();
+        Host.LoadScene(First);
+    }
+
+    public static void Register()
+    {
+        Prefabs.Register();
+        Host.RegisterScene(First, BuildFirst);
+        Host.RegisterScene("World", BuildWorld);
+    }
+
+    internal static GameObject Obj(string name, Transform parent, params Type[] components)
+    {
+        var go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent, false);
+        foreach (var t in components) go.AddComponent(t);
+        return go;
+    }
+
+    internal static T Add<T>(string name, Transform parent) where T : Component => Obj(name, parent, typeof(T)).GetComponent<T>();
+
+    static void BuildFirst()
+    {
+        var main = Obj("Mainframe", null, typeof(Mainframe));
+        var loader = Obj("Loader", null, typeof(Loader)).GetComponent<Loader>();
+        loader.txt = Add<Text>("Text", loader.transform);
+        Blanks.Fill(main);
+        BuildCore();
+    }
+
+    static void BuildWorld()
+    {
+        var map = Obj("Terrain", null, typeof(Terrain), typeof(TerrainCollider), typeof(TerrainControl));
+        map.layer = 11;
+        var cam = Obj("World Camera", null, typeof(Camera), typeof(WorldCamera), typeof(AudioListener));
+        cam.tag = "MainCamera";
+        cam.transform.rotation = Quaternion.Euler(60, 0, 0);
+        Blanks.Fill(map);
+        Blanks.Fill(cam);
+        BuildCore();
+    }
+
+    /// <summary>The persistent tree: a later copy removes itself where one is kept.</summary>
+    static void BuildCore()
+    {
+        var core = Obj("Core", null, typeof(Core)).transform;
+
+        var rm = Obj("RM", core, typeof(RM), typeof(AudioSource)).GetComponent<RM>();
+        Prefabs.Fill(rm);
+
+        var global = Obj("Global", core, typeof(Global), typeof(AudioSource)).GetComponent<Global>();
+        global.audioSFX = global.GetComponent<AudioSource>();
+        global.sunLight = Add<Light>("Sun", global.transform);
+        global.armyFolder = Obj("Armies", core).transform;
+
+        var agent = Obj("MapAgent", core, typeof(MapAgent), typeof(Army), typeof(Storage), typeof(NavMeshAgent),
+            typeof(AudioSource), typeof(Animator), typeof(CapsuleCollider)).GetComponent<MapAgent>();
+        agent.GetComponent<Army>().factionIndex = FactionIndex.player;
+        agent.gen = Obj("Player Character", agent.transform, typeof(NPCGen)).GetComponent<NPCGen>();
+        agent.transform.position = new Vector3(500, 0, 500);
+
+        var factions = Obj("Factions", core).transform;
+        var player = Add<Faction>("Player", factions);
+        player.factionIndex = FactionIndex.player;
+        player.names = new[] { "Player", "Player" };
+        var fca = Add<Faction>("FCA", factions);
+        fca.factionIndex = FactionIndex.fca;
+        fca.names = new[] { "FCA", "FCA" };
+        fca.enemyFactions.AddItem(player.transform);
+        fca.basicSquad = Resources.Load<Transform>("Factions/FCA/Squads/FCA Squad");
+
+        var towns = Obj("Locations", core).transform;
+        var town = Obj("Town", towns, typeof(Location), typeof(Army), typeof(Storage), typeof(BoxCollider)).GetComponent<Location>();
+        town.GetComponent<Army>().factionIndex = FactionIndex.fca;
+        town.transform.position = new Vector3(600, 0, 600);
+        town.GetComponent<BoxCollider>().size = new Vector3(10, 10, 10);
+
+        var canvas = Obj("Canvas", core, typeof(Canvas)).transform;
+        foreach (var ui in new[] { typeof(UIDesktop), typeof(UISettings), typeof(UIGameMode), typeof(UIGovernment), typeof(UIParty),
+            typeof(UIConfirmation), typeof(UICombat), typeof(UIInventory), typeof(UITrading), typeof(UITown), typeof(UIData),
+            typeof(UIDialog), typeof(UIMission), typeof(UIGarrison), typeof(UIInstruction), typeof(UIPrisoners), typeof(UIGameResult),
+            typeof(UICheat), typeof(UINotice), typeof(UIMenu), typeof(UIEvent), typeof(UIArmy), typeof(UIAchievement) })
+            Obj(ui.Name, canvas, ui);
+        canvas.Find("UIDesktop").GetComponent<UIDesktop>().version = "1.0";
+        var inventory = canvas.Find("UIInventory").GetComponent<UIInventory>();
+        inventory.playerInventory = Add<Inventory>("Player Inventory", inventory.transform);
+        var trading = canvas.Find("UITrading").GetComponent<UITrading>();
+        trading.playerInventory = Add<Inventory>("Player Inventory", trading.transform);
+        trading.merchantInventory = Add<Inventory>("Merchant Inventory", trading.transform);
+        Obj("Fader", canvas, typeof(Image), typeof(Fader));
+        Obj("Sky", core, typeof(Sky));
+        Obj("MusicPlayer", core, typeof(MusicPlayer));
+        Obj("ObjectPoolManager", core, typeof(ObjectPoolManager));
+
+        Blanks.Fill(canvas.gameObject, transforms: true);
+        Blanks.Fill(core.gameObject);
+    }
+}
