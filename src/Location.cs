@@ -81,6 +81,8 @@ public class Location : MonoBehaviour
 
     public virtual IEnumerator EndDay ()
     {
+        // A day lasts 300 ticks of the clock.
+        time = 0;
         yield return null;
         // Each day's tax is added to the uncollected total.
         tax = tax + taxperday;
@@ -224,6 +226,8 @@ public class Location : MonoBehaviour
         if (Application.loadedLevelName == "World" && !Global.code.onGUI && !UICombat.code.pausePanel.activeSelf)
         {
             time++;
+            if (time > 300)
+                StartCoroutine(EndDay());
         }
         // Totals are rebuilt from scratch each tick so that removed buildings stop counting.
         prosperity = 0;

@@ -35,6 +35,12 @@ public class UIDesktop : MonoBehaviour
 	public IEnumerator Initiate()
 	{
 		yield return null;
+		// A World loaded by New game opens on the new-game screens instead of the menu.
+		if (Mainframe.code && Mainframe.code.newgamePressed)
+		{
+			UIGameMode.code.gameObject.SetActive(true);
+			this.gameObject.SetActive(false);
+		}
 	}
 
 	public void OnEnable()

@@ -96,6 +96,8 @@ public static partial class Scenes
             rm.mapIcon = Make("Map Icon", typeof(MeshRenderer)).transform;
             rm.unitMapIcon = Make("Unit Map Icon", typeof(MeshRenderer)).transform;
             rm.hairColors = new[] { Color.black };
+            rm.grenade = Make<Grenade>("Grenade", typeof(Explosive), typeof(SphereCollider)).transform;
+            rm.rifleGrenade = Make<Grenade>("Rifle Grenade", typeof(Explosive), typeof(SphereCollider)).transform;
             var formation = Make<Formation>("Formation V");
             Host.Build(() =>
             {

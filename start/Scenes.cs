@@ -51,6 +51,10 @@ public static partial class Scenes
         var cam = Obj("World Camera", null, typeof(Camera), typeof(WorldCamera), typeof(AudioListener));
         cam.tag = "MainCamera";
         cam.transform.rotation = Quaternion.Euler(60, 0, 0);
+        // The party's gear is reckoned against the battle screen, which the world map keeps hidden.
+        var ui = Obj("World Canvas", null, typeof(Canvas));
+        Obj("UIStrategy", ui.transform, typeof(UIStrategy));
+        Blanks.Fill(ui, transforms: true);
         Blanks.Fill(map);
         Blanks.Fill(cam);
         BuildCore();
@@ -68,6 +72,10 @@ public static partial class Scenes
         global.audioSFX = global.GetComponent<AudioSource>();
         global.sunLight = Add<Light>("Sun", global.transform);
         global.armyFolder = Obj("Armies", core).transform;
+        var companion = Obj("Companion", global.transform, typeof(NPCGen)).GetComponent<NPCGen>();
+        companion.isCompanion = true;
+        companion.characterName = "Companion";
+        global.companions.AddItem(companion.transform);
 
         var agent = Obj("MapAgent", core, typeof(MapAgent), typeof(Army), typeof(Storage), typeof(NavMeshAgent),
             typeof(AudioSource), typeof(Animator), typeof(CapsuleCollider)).GetComponent<MapAgent>();
@@ -79,6 +87,7 @@ public static partial class Scenes
         var player = Add<Faction>("Player", factions);
         player.factionIndex = FactionIndex.player;
         player.names = new[] { "Player", "Player" };
+        player.basicSquad = Resources.Load<Transform>("Factions/Player/Squads/Mercenaries");
         var fca = Add<Faction>("FCA", factions);
         fca.factionIndex = FactionIndex.fca;
         fca.names = new[] { "FCA", "FCA" };
@@ -98,13 +107,15 @@ public static partial class Scenes
             typeof(UICheat), typeof(UINotice), typeof(UIMenu), typeof(UIEvent), typeof(UIArmy), typeof(UIAchievement) })
             Obj(ui.Name, canvas, ui);
         canvas.Find("UIDesktop").GetComponent<UIDesktop>().version = "1.0";
+        Blanks.Fill(canvas.gameObject, transforms: true);
+        canvas.Find("UICombat").GetComponent<UICombat>().pausePanel.SetActive(false);
         var inventory = canvas.Find("UIInventory").GetComponent<UIInventory>();
         inventory.playerInventory = Add<Inventory>("Player Inventory", inventory.transform);
         var trading = canvas.Find("UITrading").GetComponent<UITrading>();
         trading.playerInventory = Add<Inventory>("Player Inventory", trading.transform);
         trading.merchantInventory = Add<Inventory>("Merchant Inventory", trading.transform);
         Obj("Fader", canvas, typeof(Image), typeof(Fader));
-        Obj("Sky", core, typeof(Sky));
+        Obj("Sky", core, typeof(Sky)).GetComponent<Sky>().hour = 12;
         Obj("MusicPlayer", core, typeof(MusicPlayer));
         Obj("ObjectPoolManager", core, typeof(ObjectPoolManager));
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -26,7 +27,7 @@ public abstract class GameTest : IDisposable
 
     public void Dispose()
     {
-        Assert.Equal(0, Host.exceptions);
+        Assert.True(Host.exceptions == 0, string.Join("\n", Host.log.Where(l => l.Contains("Exception")).Take(3)));
         Host.Reset();
         try { Directory.Delete(saveDir, true); } catch (IOException) { }
     }

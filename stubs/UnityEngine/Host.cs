@@ -221,7 +221,7 @@ namespace UnityEngine
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(obj, Activator.CreateInstance(ft));
                 else if (IsSerializableClass(ft))
                 {
-                    var v = Activator.CreateInstance(ft, true);
+                    var v = NewSerializable(ft);
                     f.SetValue(obj, v);
                     SerializerDefaults(v, depth + 1);
                 }
@@ -230,8 +230,13 @@ namespace UnityEngine
 
         static bool IsSerializableClass(Type t) =>
             t.IsClass && !typeof(Object).IsAssignableFrom(t) && t != typeof(string) && !t.IsArray && !t.IsAbstract
-            && t.IsDefined(typeof(SerializableAttribute), false) && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-            && !typeof(Delegate).IsAssignableFrom(t);
+            && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t);
+
+        /// <summary>A serializable class's instance, as the serializer makes it: through its own
+        /// constructor when it has one without arguments, else with none run.</summary>
+        static object NewSerializable(Type t) =>
+            t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
         /// <summary>Public or [SerializeField] instance fields, not [NonSerialized], up the game's own classes.</summary>
@@ -344,7 +349,7 @@ namespace UnityEngine
                     case Coroutine c: if (c.done) continue; co.waitFor = c; return;
                     case AsyncOperation a: if (a.isDone) continue; co.waitFor = a; return;
                     case IEnumerator e: co.stack.Push(e); continue;
-                    default: return;
+                    default: co.resumeFrame = frameCount + 1; return;
                 }
             }
             co.done = true;
@@ -359,6 +364,7 @@ namespace UnityEngine
                 {
                     if (co.stopped || co.done || mb.destroyed || !mb.gameObject.activeInHierarchy) { co.done = true; mb.coroutines.Remove(co); continue; }
                     if (co.waitUntil >= 0 && Time.time < co.waitUntil) continue;
+                    if (frameCount < co.resumeFrame) continue;
                     if (co.waitFor is Coroutine c && !c.done) continue;
                     if (co.waitFor is AsyncOperation a && !a.isDone) continue;
                     Advance(co);
@@ -558,7 +564,7 @@ namespace UnityEngine
             var t = v.GetType();
             if (depth < 8 && IsSerializableClass(t))
             {
-                var n = Activator.CreateInstance(t, true);
+                var n = NewSerializable(t);
                 foreach (var f in SerializedFields(t)) f.SetValue(n, CopyValue(f.GetValue(v), map, depth + 1));
                 return n;
             }

@@ -350,6 +350,7 @@ namespace UnityEngine
         internal string method;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal float waitUntil = -1;
+        internal int resumeFrame;
         internal object waitFor;
         internal bool done, stopped;
     }
