@@ -7,26 +7,49 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    public static class Prefabs
+    public static partial class Prefabs
     {
-        /// <summary>A prefab: an asset hierarchy with the given components and blank art.</summary>
-        internal static GameObject Make(string name, params Type[] components)
+        // Each job area adds its own prefabs and Resources in its own file (start/*Content.cs).
+        static partial void SettingsPrefabs(RM rm);
+        static partial void TownPrefabs(RM rm);
+        static partial void PartyPrefabs(RM rm);
+        static partial void DataPrefabs(RM rm);
+        static partial void WorldPrefabs(RM rm);
+        static partial void SettingsResources();
+        static partial void TownResources();
+        static partial void PartyResources();
+        static partial void DataResources();
+        static partial void WorldResources();
+
+        /// <summary>A prefab: an asset hierarchy with the given components and blank art. A widget's
+        /// Transform slots (its holders and parts) get blanks too; a world object's stay empty.</summary>
+        internal static GameObject Make(string name, bool widget, params Type[] components)
         {
             GameObject go = null;
             Host.Build(() =>
             {
                 go = Obj(name, null, components);
-                Blanks.Fill(go, assets: true, transforms: true);
+                Blanks.Fill(go, assets: true, transforms: widget);
                 Host.MakeAsset(go);
             });
             return go;
         }
 
+        internal static GameObject Make(string name, params Type[] components) => Make(name, false, components);
+
         internal static T Make<T>(string name, params Type[] more) where T : Component
         {
             var list = new System.Collections.Generic.List<Type> { typeof(T) };
             list.AddRange(more);
-            return Make(name, list.ToArray()).GetComponent<T>();
+            return Make(name, false, list.ToArray()).GetComponent<T>();
+        }
+
+        /// <summary>A widget prefab (a button, a slot, an icon of the screens).</summary>
+        internal static T Widget<T>(string name, params Type[] more) where T : Component
+        {
+            var list = new System.Collections.Generic.List<Type> { typeof(T) };
+            list.AddRange(more);
+            return Make(name, true, list.ToArray()).GetComponent<T>();
         }
 
         internal static Transform Item(string folder, string name, ItemType type, int cost, params Type[] more)
@@ -71,6 +94,7 @@ public static partial class Scenes
             Squad("Factions/Player/Squads", "Mercenaries", FactionIndex.player, rifleman, gunner);
             var soldier = Unit("Factions/FCA/Units", "FCA Soldier", 1);
             Squad("Factions/FCA/Squads", "FCA Squad", FactionIndex.fca, soldier, soldier);
+            SettingsResources(); TownResources(); PartyResources(); DataResources(); WorldResources();
             Host.RegisterResource("Flags/Flag 1", new Texture2D { name = "Flag 1" });
             Host.RegisterResource("Flags/Flag 2", new Texture2D { name = "Flag 2" });
             Host.RegisterResource("SquadIcons/Squad Icon 1", new Texture2D { name = "Squad Icon 1" });
@@ -82,19 +106,19 @@ public static partial class Scenes
             var flag = Make<Flag>("Flag", typeof(MeshRenderer));
             flag.flag = flag.GetComponent<MeshRenderer>();
             rm.flag = flag.transform;
-            rm.worldMapIconArmy = Make<WorldMapIcon>("World Map Icon Army").transform;
-            rm.worldMapIconLocation = Make<WorldMapIcon>("World Map Icon Location").transform;
-            rm.worldMapIconMission = Make<WorldMapIcon>("World Map Icon Mission").transform;
-            rm.questButton = Make<QuestButton>("Quest Button").transform;
-            rm.inventorySlot = Make<InventorySlot>("Inventory Slot").transform;
+            rm.worldMapIconArmy = Widget<WorldMapIcon>("World Map Icon Army").transform;
+            rm.worldMapIconLocation = Widget<WorldMapIcon>("World Map Icon Location").transform;
+            rm.worldMapIconMission = Widget<WorldMapIcon>("World Map Icon Mission").transform;
+            rm.questButton = Widget<QuestButton>("Quest Button").transform;
+            rm.inventorySlot = Widget<InventorySlot>("Inventory Slot").transform;
             rm.trader = Make<Merchant>("Trader", typeof(Storage)).transform;
-            rm.townDialogButton = Make<TownDialogButton>("Town Dialog Button").transform;
-            rm.squadButton = Make<SquadMemberButton>("Squad Button").transform;
-            rm.squadInfo = Make<SquadInfo>("Squad Info").transform;
-            rm.squadMapIcon = Make<SquadMapIcon>("Squad Map Icon").transform;
-            rm.squadMapDestinationIcon = Make<SquadMapDestinationIcon>("Squad Map Destination Icon").transform;
-            rm.mapIcon = Make("Map Icon", typeof(MeshRenderer)).transform;
-            rm.unitMapIcon = Make("Unit Map Icon", typeof(MeshRenderer)).transform;
+            rm.townDialogButton = Widget<TownDialogButton>("Town Dialog Button").transform;
+            rm.squadButton = Widget<SquadMemberButton>("Squad Button").transform;
+            rm.squadInfo = Widget<SquadInfo>("Squad Info").transform;
+            rm.squadMapIcon = Widget<SquadMapIcon>("Squad Map Icon").transform;
+            rm.squadMapDestinationIcon = Widget<SquadMapDestinationIcon>("Squad Map Destination Icon").transform;
+            rm.mapIcon = Make("Map Icon", true, typeof(MeshRenderer)).transform;
+            rm.unitMapIcon = Make("Unit Map Icon", true, typeof(MeshRenderer)).transform;
             rm.hairColors = new[] { Color.black };
             rm.grenade = Make<Grenade>("Grenade", typeof(Explosive), typeof(SphereCollider)).transform;
             rm.rifleGrenade = Make<Grenade>("Rifle Grenade", typeof(Explosive), typeof(SphereCollider)).transform;
@@ -115,6 +139,7 @@ public static partial class Scenes
             rm.femaleVoices = new[] { Voice() };
             rm.musicSets = new[] { new MusicSet() };
             rm.lootPresets = new[] { new LootPreset { presetName = "Default", loots = new Transform[0] } };
+            SettingsPrefabs(rm); TownPrefabs(rm); PartyPrefabs(rm); DataPrefabs(rm); WorldPrefabs(rm);
             Blanks.Fill(rm.gameObject, assets: true, transforms: true);
         }
 

@@ -119,7 +119,15 @@ public static partial class Scenes
         Obj("MusicPlayer", core, typeof(MusicPlayer));
         Obj("ObjectPoolManager", core, typeof(ObjectPoolManager));
 
+        SettingsContent(core); TownContent(core); PartyContent(core); DataContent(core); WorldContent(core);
         Blanks.Fill(canvas.gameObject, transforms: true);
         Blanks.Fill(core.gameObject);
     }
+
+    // Each job area adds its own scene content in its own file (start/*Content.cs).
+    static partial void SettingsContent(Transform core);
+    static partial void TownContent(Transform core);
+    static partial void PartyContent(Transform core);
+    static partial void DataContent(Transform core);
+    static partial void WorldContent(Transform core);
 }
