@@ -163,6 +163,8 @@ public class Global : MonoBehaviour {
 		}
 		ES2.Save(Sky.code.day, "Global.txt?tag=day");
 		ES2.Save(Sky.code.hour, "Global.txt?tag=hour");
+		// There is a save to load now.
+		UIDesktop.code.btnLoadGame.SetActive(true);
 	}
 
 	private string[] Names(Transform[] list){

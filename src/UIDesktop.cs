@@ -82,6 +82,37 @@ public class UIDesktop : MonoBehaviour
 		this.gameObject.SetActive(false);
 	}
 
+	public void ButtonResume()
+	{
+		this.gameObject.SetActive(false);
+	}
+
+	/// <summary>
+	/// New game, Load and Save ask first; the confirmation runs the action under its key.
+	/// </summary>
+	public void ButtonNewGame()
+	{
+		Confirm("NewGame", "Start a new game? Progress that is not saved will be lost.");
+	}
+
+	public void ButtonLoadGame()
+	{
+		Confirm("LoadGame", "Load the saved game? Progress that is not saved will be lost.");
+	}
+
+	public void ButtonSaveGame()
+	{
+		Confirm("SaveGame", "Save the game? The previous save will be replaced.");
+	}
+
+	void Confirm(string stats, string question)
+	{
+		UIConfirmation.code.gameObject.SetActive(true);
+		UIConfirmation.code.groupYesNo.SetActive(true);
+		UIConfirmation.code.stats = stats;
+		UIConfirmation.code.txt.text = question;
+	}
+
 	public void OnDisable()
 	{
 	}

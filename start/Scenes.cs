@@ -107,6 +107,7 @@ public static partial class Scenes
             typeof(UICheat), typeof(UINotice), typeof(UIMenu), typeof(UIEvent), typeof(UIArmy), typeof(UIAchievement) })
             Obj(ui.Name, canvas, ui);
         canvas.Find("UIDesktop").GetComponent<UIDesktop>().version = "1.0";
+        canvas.Find("UIGovernment").GetComponent<UIGovernment>().flagButtonPref = Prefabs.Widget<FlagButton>("Flag Button", typeof(RawImage)).transform;
         Blanks.Fill(canvas.gameObject, transforms: true);
         canvas.Find("UICombat").GetComponent<UICombat>().pausePanel.SetActive(false);
         var inventory = canvas.Find("UIInventory").GetComponent<UIInventory>();
@@ -122,6 +123,8 @@ public static partial class Scenes
         SettingsContent(core); TownContent(core); PartyContent(core); DataContent(core); WorldContent(core);
         Blanks.Fill(canvas.gameObject, transforms: true);
         Blanks.Fill(core.gameObject);
+        // the banner is the player's choice, not a slot of the scene
+        canvas.Find("UIGovernment").GetComponent<UIGovernment>().playerGuildIcon = null;
     }
 
     // Each job area adds its own scene content in its own file (start/*Content.cs).
