@@ -133,6 +133,8 @@ public static partial class Scenes
             rm.mapIcon = Make("Map Icon", true, typeof(MeshRenderer)).transform;
             rm.unitMapIcon = Make("Unit Map Icon", true, typeof(MeshRenderer)).transform;
             rm.hairColors = new[] { Color.black };
+            rm.plainforestsSmall = new[] { SmallMap };
+            rm.plainforestsLarge = new[] { LargeMap };
             var rollHint = Widget<Text>("Roll Hint Text");
             Child(rollHint, "Icon", typeof(RawImage));
             rm.rollHintText = rollHint.transform;

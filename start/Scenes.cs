@@ -23,6 +23,7 @@ public static partial class Scenes
         Prefabs.Register();
         Host.RegisterScene(First, BuildFirst);
         Host.RegisterScene("World", BuildWorld);
+        RegisterBattles();
     }
 
     internal static GameObject Obj(string name, Transform parent, params Type[] components)
@@ -104,7 +105,7 @@ public static partial class Scenes
         foreach (var ui in new[] { typeof(UIDesktop), typeof(UISettings), typeof(UIGameMode), typeof(UIGovernment), typeof(UIParty),
             typeof(UIConfirmation), typeof(UICombat), typeof(UIInventory), typeof(UITrading), typeof(UITown), typeof(UIData),
             typeof(UIDialog), typeof(UIMission), typeof(UIGarrison), typeof(UIInstruction), typeof(UIPrisoners), typeof(UIGameResult),
-            typeof(UICheat), typeof(UINotice), typeof(UIMenu), typeof(UIEvent), typeof(UIArmy), typeof(UIAchievement) })
+            typeof(UICheat), typeof(UINotice), typeof(UIResult), typeof(UIGame), typeof(UIMenu), typeof(UIEvent), typeof(UIArmy), typeof(UIAchievement) })
             Obj(ui.Name, canvas, ui);
         canvas.Find("UIDesktop").GetComponent<UIDesktop>().version = "1.0";
         canvas.Find("UIGovernment").GetComponent<UIGovernment>().flagButtonPref = Prefabs.Widget<FlagButton>("Flag Button", typeof(RawImage)).transform;
@@ -118,6 +119,7 @@ public static partial class Scenes
         Obj("Fader", canvas, typeof(Image), typeof(Fader));
         Obj("Sky", core, typeof(Sky)).GetComponent<Sky>().hour = 12;
         Obj("MusicPlayer", core, typeof(MusicPlayer));
+        Obj("Listener", core, typeof(Listener), typeof(AudioListener));
         Obj("ObjectPoolManager", core, typeof(ObjectPoolManager));
 
         SettingsContent(core); TownContent(core); PartyContent(core); DataContent(core); WorldContent(core);
