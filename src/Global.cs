@@ -55,6 +55,14 @@ public class Global : MonoBehaviour {
 			atNight = Sky.code.hour >= 20 || Sky.code.hour < 6;
 			sunLight.intensity = atNight ? 0.1f : 1;
 		}
+		// While the map holds the input, the keys that the settings bind open the datapad and the
+		// prisoners, and quick-save or quick-load the campaign.
+		if(!onGUI){
+			if(Input.GetKeyDown(UISettings.code.keyDatapad)) UIData.code.gameObject.SetActive(true);
+			if(Input.GetKeyDown(UISettings.code.keyPrisoners)){ UIPrisoners.code.isCapture = false; UIPrisoners.code.gameObject.SetActive(true); }
+			if(Input.GetKeyDown(UISettings.code.keyQuickSave)) SaveGame();
+			if(Input.GetKeyDown(UISettings.code.keyQuickLoad)) LoadGame();
+		}
 	}
 
 	private bool IsOpen(MonoBehaviour screen){

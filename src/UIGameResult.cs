@@ -23,9 +23,12 @@ public class UIGameResult : MonoBehaviour
 	
 	public void ButtonDesktop()
 	{
+		UIDesktop.code.gameObject.SetActive(true);
+		this.gameObject.SetActive(false);
 	}
 	
 	public void ButtonOK()
 	{
+		this.gameObject.SetActive(false);
 	}
 }

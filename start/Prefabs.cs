@@ -29,7 +29,7 @@ public static partial class Scenes
             Host.Build(() =>
             {
                 go = Obj(name, null, components);
-                Blanks.Fill(go, assets: true, transforms: widget);
+                Blanks.Fill(go, assets: !widget, transforms: widget);
                 Host.MakeAsset(go);
             });
             return go;
