@@ -44,19 +44,6 @@ public static partial class Scenes
             return Make(name, false, list.ToArray()).GetComponent<T>();
         }
 
-        /// <summary>Adds a part to a prefab, with blank art.</summary>
-        internal static GameObject Child(Component prefab, string name, params Type[] components)
-        {
-            GameObject child = null;
-            Host.Build(() =>
-            {
-                child = Obj(name, prefab.transform, components);
-                Blanks.Fill(child, assets: true, transforms: true);
-                Host.MakeAsset(prefab.gameObject);
-            });
-            return child;
-        }
-
         /// <summary>A widget prefab (a button, a slot, an icon of the screens).</summary>
         internal static T Widget<T>(string name, params Type[] more) where T : Component
         {
@@ -135,9 +122,6 @@ public static partial class Scenes
             rm.hairColors = new[] { Color.black };
             rm.plainforestsSmall = new[] { SmallMap };
             rm.plainforestsLarge = new[] { LargeMap };
-            var rollHint = Widget<Text>("Roll Hint Text");
-            Child(rollHint, "Icon", typeof(RawImage));
-            rm.rollHintText = rollHint.transform;
             rm.grenade = Make<Grenade>("Grenade", typeof(Explosive), typeof(SphereCollider)).transform;
             rm.rifleGrenade = Make<Grenade>("Rifle Grenade", typeof(Explosive), typeof(SphereCollider)).transform;
             var formation = Make<Formation>("Formation V");
