@@ -490,7 +490,7 @@ public class UISettings : MonoBehaviour
 			if (ES2.Exists("Settings.txt?tag=grassDistance"))
 			{
 				grassDistance = ES2.Load<float>("Settings.txt?tag=grassDistance");
-				ChangeGrassDistance(grassDistance);
+				ChangeGrassDistance((grassDistance + 20.76923f) / 1.1384616f);
 			}
 			if (ES2.Exists("Settings.txt?tag=scrollSpeedSM"))
 			{
@@ -799,7 +799,8 @@ public class UISettings : MonoBehaviour
 	public virtual void ChangeGrassDistance(float val)
 	{
 		// The incoming value is rescaled: 100 becomes 100 × 1.1384616 − 20.76923 ≈ 93.08, shown as
-		// "93.07". The field and the slider hold the rescaled value, not the input.
+		// "93.07". The field and the slider hold the rescaled value, not the input, so LoadSettings
+		// and ChangeLanguage undo the rescale when they pass the stored value back in.
 		val = val * 1.1384616f + -20.76923f;
 		txtGrassDistance.text = "Grass Distance " + (Mathf.Floor(val * 100) / 100).ToString();
 		grassDistance = val;
@@ -858,7 +859,7 @@ public class UISettings : MonoBehaviour
 		ChangeRadioVolume(radioVolume);
 		ChangeSensitivity(sensitivity);
 		ChangeShadowQuality(shadowQuality);
-		ChangeGrassDistance(grassDistance);
+		ChangeGrassDistance((grassDistance + 20.76923f) / 1.1384616f);
 		ChangeScrollSpeedSM(scrollSpeedSM);
 		ChangeVsync(vsync);
 	}
