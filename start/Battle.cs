@@ -44,8 +44,14 @@ public static partial class Scenes
         var ui = Obj("Battle Canvas", null, typeof(Canvas));
         Obj("UIStrategy", ui.transform, typeof(UIStrategy));
         Blanks.Fill(ui, transforms: true);
+        OrdersContent(logics, town); FightContent(logics, town); PlayerContent(logics, town);
         foreach (var go in new[] { map, logics.gameObject, zone, ev, cam }) Blanks.Fill(go);
     }
+
+    // Each battle job area adds its own content in its own file (start/*Content.cs).
+    static partial void OrdersContent(Logics logics, bool town);
+    static partial void FightContent(Logics logics, bool town);
+    static partial void PlayerContent(Logics logics, bool town);
 
     /// <summary>A mission set-up: where squads spawn and the waypoints they fight over.</summary>
     static GameObject SetUp(string name, Transform logics, Vector3 center)
@@ -62,5 +68,83 @@ public static partial class Scenes
             waypoint.transform.position = center + new Vector3((i - 1) * 100, 0, 50);
         }
         return set;
+    }
+}
+
+public static partial class Scenes
+{
+    public static partial class Prefabs
+    {
+        /// <summary>The parts of a body that the code finds by name or holds in its slots.</summary>
+        static Transform Part(GameObject body, string name, Vector3 at, params System.Type[] components)
+        {
+            var part = Obj(name, body.transform, components).transform;
+            part.localPosition = at;
+            return part;
+        }
+
+        /// <summary>A soldier's body (RM.baseMale/baseFemale), which NPCGen.Generate copies for a unit in battle.</summary>
+        static Transform Soldier(string name)
+        {
+            GameObject go = null;
+            Host.Build(() =>
+            {
+                go = Obj(name, null, typeof(Character), typeof(ID), typeof(Health), typeof(UnityEngine.AI.NavMeshAgent),
+                    typeof(Animator), typeof(AudioSource), typeof(CapsuleCollider));
+                var c = go.GetComponent<Character>();
+                foreach (var n in new[] { "body", "leg", "feet", "hands" }) Part(go, n, Vector3.zero);
+                c.locatorHead = c.headBone = c.head = Part(go, "head", new Vector3(0, 1.7f, 0), typeof(Health), typeof(SphereCollider));
+                c.head.GetComponent<Health>().bodyPart = BodyParts.head;
+                c.pelvis = Part(go, "pelvis", new Vector3(0, 1, 0), typeof(Health), typeof(BoxCollider));
+                c.pelvis.GetComponent<Health>().bodyPart = BodyParts.torso;
+                c.rGrip = Part(go, "r grip", new Vector3(0.3f, 1.2f, 0.3f));
+                c.lGrip = Part(go, "l grip", new Vector3(-0.3f, 1.2f, 0.3f));
+                c.holsterRifle = Part(go, "holster rifle", new Vector3(0, 1.3f, -0.2f));
+                c.holsterPistol = Part(go, "holster pistol", new Vector3(0.2f, 1, 0));
+                go.GetComponent<ID>().head = go.GetComponent<ID>().eye = c.head;
+                go.GetComponent<CapsuleCollider>().center = new Vector3(0, 1, 0);
+                Blanks.Fill(go, assets: true);
+                Host.MakeAsset(go);
+            });
+            return go.transform;
+        }
+
+        /// <summary>The first-person player (RM.fpsPlayer) that deployment puts on the map.</summary>
+        static Transform FirstPersonPlayer()
+        {
+            GameObject go = null;
+            Host.Build(() =>
+            {
+                go = Obj("FPS Player", null, typeof(Player), typeof(Health), typeof(ID), typeof(CharacterController), typeof(AudioSource), typeof(Rigidbody));
+                var player = go.GetComponent<Player>();
+                var view = Obj("View", go.transform, typeof(Camera), typeof(AudioListener), typeof(RPGCamera));
+                view.tag = "MainCamera";
+                view.transform.localPosition = new Vector3(0, 1.7f, 0);
+                player.cam = view.transform;
+                player.gunCamera = Obj("Weapon Camera", view.transform, typeof(Camera)).GetComponent<Camera>();
+                player.head = Obj("Head", go.transform, typeof(Health), typeof(SphereCollider)).transform;
+                player.head.localPosition = new Vector3(0, 1.7f, 0);
+                player.playerWeaponManager = Part(go, "Weapons", new Vector3(0, 1.5f, 0.3f));
+                player.followMePoints = new Transform[8];
+                for (int i = 0; i < 8; i++) player.followMePoints[i] = Part(go, "Follow Me " + i, new Vector3((i % 4 - 1.5f) * 3, 0, -3 - i / 4 * 3));
+                go.GetComponent<ID>().head = go.GetComponent<ID>().eye = player.head;
+                Blanks.Fill(go, assets: true);
+                Host.MakeAsset(go);
+            });
+            return go.transform;
+        }
+
+        static void BattlePrefabs(RM rm)
+        {
+            rm.baseMale = Soldier("Base Male");
+            rm.baseFemale = Soldier("Base Female");
+            rm.fpsPlayer = FirstPersonPlayer();
+            rm.inventoryBox = Make("Inventory Box", typeof(InventoryBox), typeof(Storage), typeof(BoxCollider)).transform;
+            OrdersPrefabs(rm); FightPrefabs(rm); PlayerPrefabs(rm);
+        }
+
+        static partial void OrdersPrefabs(RM rm);
+        static partial void FightPrefabs(RM rm);
+        static partial void PlayerPrefabs(RM rm);
     }
 }

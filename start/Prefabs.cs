@@ -76,7 +76,9 @@ public static partial class Scenes
         {
             var squad = Make<Squad>(name);
             squad.factionIndex = faction;
-            squad.originalUnits = units;
+            // a squad has nine places; the empty ones hold nobody
+            squad.originalUnits = new Transform[9];
+            units.CopyTo(squad.originalUnits, 0);
             if (folder != null) Host.RegisterResource(folder + "/" + name, squad.gameObject);
             return squad.transform;
         }
@@ -115,7 +117,7 @@ public static partial class Scenes
             rm.townDialogButton = Widget<TownDialogButton>("Town Dialog Button").transform;
             rm.squadButton = Widget<SquadMemberButton>("Squad Button").transform;
             rm.squadInfo = Widget<SquadInfo>("Squad Info").transform;
-            rm.squadMapIcon = Widget<SquadMapIcon>("Squad Map Icon").transform;
+            rm.squadMapIcon = Widget<SquadMapIcon>("Squad Map Icon", typeof(MeshRenderer)).transform;
             rm.squadMapDestinationIcon = Widget<SquadMapDestinationIcon>("Squad Map Destination Icon").transform;
             rm.mapIcon = Make("Map Icon", true, typeof(MeshRenderer)).transform;
             rm.unitMapIcon = Make("Unit Map Icon", true, typeof(MeshRenderer)).transform;
@@ -141,6 +143,7 @@ public static partial class Scenes
             rm.femaleVoices = new[] { Voice() };
             rm.musicSets = new[] { new MusicSet() };
             rm.lootPresets = new[] { new LootPreset { presetName = "Default", loots = new Transform[0] } };
+            BattlePrefabs(rm);
             SettingsPrefabs(rm); TownPrefabs(rm); PartyPrefabs(rm); DataPrefabs(rm); WorldPrefabs(rm);
             Blanks.Fill(rm.gameObject, assets: true, transforms: true);
         }

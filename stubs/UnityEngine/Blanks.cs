@@ -55,8 +55,8 @@ namespace UnityEngine
                 Object result = go;
                 if (t == typeof(Transform) || t == typeof(RectTransform) || t == typeof(GameObject) || t.Namespace == "UnityEngine.UI")
                 {
-                    // a blank slot is a blank widget: its image, text and button hold their values
-                    foreach (var w in new[] { typeof(UI.RawImage), typeof(UI.Image), typeof(UI.Text), typeof(UI.Button) })
+                    // a blank slot is a blank widget: its image, text, button and mesh hold their values
+                    foreach (var w in new[] { typeof(UI.RawImage), typeof(UI.Image), typeof(UI.Text), typeof(UI.Button), typeof(MeshRenderer) })
                         if (w != t) go.AddComponent(w);
                 }
                 if (t == typeof(Transform) || t == typeof(RectTransform)) result = go.transform;
