@@ -20,13 +20,20 @@ public class BattleTests : GameTest
         return army;
     }
 
-    [Fact]
-    public void AttackingAnArmyOpensTheSkirmishForDeployment()
+    /// <summary>Attacks the army beside the party and runs until the skirmish map is set up.</summary>
+    protected Army OpenSkirmish()
     {
         var enemy = StartWithEnemy();
         MapAgent.code.curLocation = enemy.transform;
         MapAgent.code.Attack();
         Assert.True(Host.RunUntil(() => Application.loadedLevelName == Scenes.SmallMap && Logics.code && Logics.code.initiated, 600));
+        return enemy;
+    }
+
+    [Fact]
+    public void AttackingAnArmyOpensTheSkirmishForDeployment()
+    {
+        var enemy = OpenSkirmish();
         Assert.True(UIStrategy.code.gameObject.activeSelf);
         Assert.False(UIStrategy.code.combatStarted);
         Assert.Equal("Skirmish", MapAgent.code.agentAction);
@@ -38,10 +45,7 @@ public class BattleTests : GameTest
     [Fact]
     public void DeployingTheSquadStartsTheFight()
     {
-        var enemy = StartWithEnemy();
-        MapAgent.code.curLocation = enemy.transform;
-        MapAgent.code.Attack();
-        Assert.True(Host.RunUntil(() => Application.loadedLevelName == Scenes.SmallMap && Logics.code && Logics.code.initiated, 600));
+        var enemy = OpenSkirmish();
         var squad = MapAgent.code.GetComponent<Army>().squads.items[0];
         var button = UIStrategy.code.groupSquads.GetComponentInChildren<SquadMemberButton>();
         button.Clicked();
