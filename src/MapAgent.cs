@@ -231,6 +231,15 @@ public class MapAgent : MonoBehaviour
 		// canMove is set. Otherwise the audio is muted.
 		if (!UIDesktop.code.gameObject.activeSelf && !UIGovernment.code.gameObject.activeSelf && !UIGameMode.code.gameObject.activeSelf && Application.loadedLevelName == "World" && (bool)Global.code && !Global.code.onGUI && this.canMove)
 		{
+			// The settings' keys open the party and the character screens.
+			if (Input.GetKeyDown(UISettings.code.keyParty))
+			{
+				UIParty.code.OpenPartyPanel();
+			}
+			if (Input.GetKeyDown(UISettings.code.keyCharacter) || Input.GetKeyDown(UISettings.code.keyInventory))
+			{
+				UIInventory.code.gameObject.SetActive(true);
+			}
 			if ((bool)this.mainCamera)
 			{
 				Ray ray = this.mainCamera.ScreenPointToRay(Input.mousePosition);

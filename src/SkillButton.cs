@@ -156,8 +156,7 @@ public class SkillButton : MonoBehaviour {
 					pointButton.SetActive(true);
 				}
 			}
-			// Matched against the literal name "rife", so the object must carry that name.
-			if (transform.name == "rife") {
+			if (transform.name == "rifle") {
 				pointsText.text = UIInventory.code.gen.riflePoints.ToString() + "/" + UIInventory.code.gen.GetMaxWeaponPoints().ToString();
 				if (UIInventory.code.gen.weaponPoints > 0 && UIInventory.code.gen.riflePoints < UIInventory.code.gen.GetMaxWeaponPoints()) {
 					pointButton.SetActive(true);

@@ -713,13 +713,15 @@ public class UIParty : MonoBehaviour
     }
 
     /// <summary>
-    /// Selects the first remaining squad, or hides the sub-panel when none are left, and then
-    /// rebuilds the lists.
+    /// The squad's units join the unassigned list. Selects the first remaining squad, or hides the
+    /// sub-panel when none are left, and then rebuilds the lists.
     /// </summary>
     public virtual void Disband()
     {
         if ((bool)selectedSquad)
         {
+            foreach (Transform unit in ((Squad)((Component)selectedSquad).GetComponent(typeof(Squad))).originalUnits)
+                ((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).AddUnit(unit);
             ((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).squads.RemoveItem(selectedSquad);
             UnityEngine.Object.Destroy(selectedSquad.gameObject);
         }
@@ -1035,11 +1037,10 @@ public class UIParty : MonoBehaviour
                 return;
             }
 
-            // The upgraded unit is a fresh instance of the chosen prefab. Experience is copied
-            // from the selected squad (_Squad), not from the unit being replaced, and AddExp(0) is
-            // called afterwards.
+            // The upgraded unit is a fresh instance of the chosen prefab. It keeps the experience
+            // of the unit being replaced, and AddExp(0) is called afterwards.
             transform2 = Utility.Instantiate(nextUnits[num]);
-            ((NPCGen)((Component)transform2).GetComponent(typeof(NPCGen))).curExp = _Squad.curExp;
+            ((NPCGen)((Component)transform2).GetComponent(typeof(NPCGen))).curExp = nPCGen.curExp;
             ((NPCGen)((Component)transform2).GetComponent(typeof(NPCGen))).AddExp(0);
             // A squad member is replaced in the same slot index it held. An unassigned unit is
             // swapped in the army's unassigned list and parented under the map agent instead.
