@@ -100,7 +100,7 @@ public class PartyTests : GameTest
     public void DisbandingASquadAsksFirstAndFreesItsUnits()
     {
         var merc = OpenParty();
-        var units = merc.originalUnits.ToArray();
+        var units = merc.originalUnits.Where(u => u).ToArray();
         party.ButtonDisband();
         Assert.True(UIConfirmation.code.gameObject.activeSelf);
         Assert.Equal("Disband Mercenaries?", UIConfirmation.code.txt.text);
@@ -137,7 +137,7 @@ public class PartyTests : GameTest
     public void WagesRefillsAndRewardsArePaidOnlyWithTheCoins()
     {
         var merc = OpenParty();
-        var gens = merc.originalUnits.Select(u => u.GetComponent<NPCGen>()).ToArray();
+        var gens = merc.originalUnits.Where(u => u).Select(u => u.GetComponent<NPCGen>()).ToArray();
         foreach (var gen in gens) gen.morale = 10;
         MapAgent.code.wageDue = 100;
         party.PaySalery();
@@ -157,7 +157,7 @@ public class PartyTests : GameTest
         party.ButtonRewardTroops();
         party.ButtonRefill();
         Assert.All(gens, g => Assert.Equal(80, g.morale));
-        Assert.Equal(900 - (int)(cost * 0.05f) - price - (int)(cost / 2 * 0.4f), storage.credits);
+        Assert.Equal(900 - (int)(cost * 0.05f) - price - (int)(cost / merc.originalUnits.Length * 0.4f), storage.credits);
     }
 
     [Fact]
