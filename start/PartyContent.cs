@@ -79,17 +79,8 @@ public static partial class Scenes
 
         static partial void PartyPrefabs(RM rm)
         {
-            var model = Make<Character>("Base Model", typeof(ID), typeof(Health), typeof(Animator), typeof(NavMeshAgent), typeof(AudioSource));
-            Host.Build(() =>
-            {
-                foreach (var part in new[] { "headBone", "pelvis" })
-                    typeof(Character).GetField(part).SetValue(model, Obj(part, model.transform, typeof(Health)).transform);
-                Host.MakeAsset(model.gameObject);
-            });
-            rm.baseMale = rm.baseFemale = model.transform;
             rm.ranks = new[] { new Rank { level = 1, names = new[] { "Private", "Private" } } };
             rm.inventorySlot = Holder("Inventory Slot", typeof(RawImage), typeof(InventorySlot));
-            rm.rollHintText = Holder("Roll Hint", typeof(RawImage), typeof(Text));
             rm.emptySquadPrefab = Squad(null, "Empty Squad", FactionIndex.player, new Transform[4]);
         }
 

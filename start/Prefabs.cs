@@ -112,7 +112,6 @@ public static partial class Scenes
             rm.worldMapIconLocation = Widget<WorldMapIcon>("World Map Icon Location").transform;
             rm.worldMapIconMission = Widget<WorldMapIcon>("World Map Icon Mission").transform;
             rm.questButton = Widget<QuestButton>("Quest Button").transform;
-            rm.inventorySlot = Widget<InventorySlot>("Inventory Slot").transform;
             rm.trader = Make<Merchant>("Trader", typeof(Storage)).transform;
             rm.townDialogButton = Widget<TownDialogButton>("Town Dialog Button").transform;
             rm.squadButton = Widget<SquadMemberButton>("Squad Button").transform;
