@@ -91,7 +91,11 @@ public class FPSWeapon : MonoBehaviour
 
 	public virtual void Reload()
 	{
-		MapAgent.code._Storage.DestroyItemWithName(this.weapon.ammoPrefab.name);
+		// A magazine is taken from the misc slots that UpdateAmmoGUI counts, as ThrowGrenade does.
+		if (!UICheat.code.infiniteAmmo)
+		{
+			MapAgent.code.gen.RemoveMisc(this.weapon.ammoPrefab.name);
+		}
 	}
 
 	public virtual void ShotsFired()

@@ -530,6 +530,8 @@ public class MapAgent : MonoBehaviour
 
 	public virtual void Enter()
 	{
+		// An exit leads back to the scene its entrance was in.
+		this.LoadScene(this.lastSceneName);
 	}
 
 	public virtual void Bar()

@@ -305,7 +305,7 @@ public class Player : MonoBehaviour {
 			if(hit.collider.GetComponent(typeof(Item))){	//take loot
 				if(dist < 2){
 					if(Input.GetKeyDown(UISettings.code.keyInteract)){
-						hit.collider.SendMessage("TakeItem (" + UISettings.code.keyInteract + ")", SendMessageOptions.DontRequireReceiver);
+						hit.collider.SendMessage("TakeItem", SendMessageOptions.DontRequireReceiver);
 					}
 					UICombat.code.AddHint(hit.collider.name);
 					show = false;

@@ -120,7 +120,7 @@ public static partial class Scenes
         Obj("Sky", core, typeof(Sky)).GetComponent<Sky>().hour = 12;
         Obj("MusicPlayer", core, typeof(MusicPlayer));
         Obj("Listener", core, typeof(Listener), typeof(AudioListener));
-        Obj("ObjectPoolManager", core, typeof(ObjectPoolManager));
+        Obj("ObjectPoolManager", core, typeof(ObjectPoolManager)).GetComponent<ObjectPoolManager>().poolObjects = Prefabs.HitEffects();
 
         SettingsContent(core); TownContent(core); PartyContent(core); DataContent(core); WorldContent(core);
         Blanks.Fill(canvas.gameObject, transforms: true);

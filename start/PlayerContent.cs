@@ -1,0 +1,126 @@
+// The first person's content: the kit on RM.fpsPlayer (its controller, the camera named FPSCamera,
+// the weapon manager with the weapons the hands hold, the player's storage and hit parts), the
+// items that its keys use, the hit effects' pool; and on each battle map what the player meets
+// there: a tree, loot, a crate to shoot at; in the town its dealers and a door into the bar, whose
+// own map has the exit back.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static partial class Scenes
+{
+    public const string BarMap = "Town Bar";
+
+    static partial void PlayerContent(Logics logics, bool town)
+    {
+        Host.RegisterScene(BarMap, () => BuildBattle(false));
+        var spot = new Vector3(500, 0, 300);
+        if (Application.loadedLevelName == BarMap)
+        {
+            Obj("Exit", null, typeof(Entrance), typeof(BoxCollider)).transform.position = spot + new Vector3(0, 1, 6);
+            return;
+        }
+        Terrain.activeTerrain.terrainData.treeInstances = new[] { new TreeInstance { position = new Vector3(0.5f, 0, 0.31f) } };
+        var loot = Utility.Instantiate(Resources.Load<Transform>("Props/Items/Medkit"));
+        loot.gameObject.AddComponent<BoxCollider>();
+        loot.position = spot + new Vector3(-6, 0, 0);
+        var crate = Obj("Crate", null, typeof(Health), typeof(BoxCollider));
+        crate.transform.position = spot + new Vector3(0, 1.5f, 20);
+        crate.GetComponent<BoxCollider>().size = new Vector3(2, 3, 2);
+        crate.GetComponent<Health>().health = new Stats { max = 100, cur = 100 };
+        if (!town) return;
+        var npcs = new[] { ("Weapon Dealer", NPCType.weapontrader), ("Mercenary", NPCType.merc) };
+        for (int i = 0; i < npcs.Length; i++)
+        {
+            var npc = Obj(npcs[i].Item1, null, typeof(NPC), typeof(Animator), typeof(CapsuleCollider));
+            npc.GetComponent<NPC>().npcType = npcs[i].Item2;
+            npc.transform.position = spot + new Vector3(10 + i * 10, 0, 0);
+        }
+        Obj("Bar Door", null, typeof(Entrance), typeof(BoxCollider)).GetComponent<Entrance>().sceneName = BarMap;
+        GameObject.Find("Bar Door").transform.position = spot + new Vector3(-15, 1, 0);
+    }
+
+    public static partial class Prefabs
+    {
+        /// <summary>The items that the player's keys and weapons use, by name.</summary>
+        public static readonly Dictionary<string, Transform> PlayerItems = new Dictionary<string, Transform>();
+
+        /// <summary>The pool of hit effects (Health.SprayBlood) for each material's index.</summary>
+        internal static PoolObject[] HitEffects()
+        {
+            var fx = Make("Hit Fx").transform;
+            var pool = new PoolObject[9];
+            for (int i = 0; i < pool.Length; i++) pool[i] = new PoolObject { pref = fx, counts = 2, pooledObjects = new CommonArray() };
+            return pool;
+        }
+
+        static Transform KitItem(string name, ItemType type, params System.Type[] more)
+        {
+            var item = Make<Item>(name, more);
+            item.itemType = type;
+            item.names = new[] { name, name };
+            return PlayerItems[name] = item.transform;
+        }
+
+        static partial void PlayerPrefabs(RM rm)
+        {
+            KitItem("First Aid Kit", ItemType.misc, typeof(Equipment)).GetComponent<Equipment>().health = 30;
+            KitItem("Night Vision Goggles", ItemType.mask, typeof(Equipment));
+            KitItem("Binocular", ItemType.misc);
+            var magazine = KitItem("Rifle Magazine", ItemType.misc, typeof(Ammo));
+            var rifle = KitItem("Assault Rifle", ItemType.rifle, typeof(Weapon)).GetComponent<Weapon>();
+            var launcher = KitItem("Launcher", ItemType.launcher, typeof(Weapon)).GetComponent<Weapon>();
+            var scope = Make<Scope>("Scope");
+            Host.Build(() =>
+            {
+                rifle.weaponType = WeaponType.assaultrifle;
+                rifle.damage = 40;
+                rifle.magSize = 30;
+                rifle.firingNoise = 50;
+                rifle.ammoPrefab = launcher.ammoPrefab = magazine;
+                var mount = Obj("Scope Mount", rifle.transform).transform;
+                rifle.attachments = new[] { new WeaponAttachment { model = mount, instantiated = scope.transform } };
+                scope.cam = Obj("Scope Camera", scope.transform, typeof(Camera));
+                foreach (var asset in new Component[] { rifle, scope }) Host.MakeAsset(asset.gameObject);
+            });
+            if (rm.bloodDecals.Length == 0) rm.bloodDecals = new[] { Make("Blood Decal").transform };
+
+            var player = rm.fpsPlayer.gameObject;
+            Host.Build(() =>
+            {
+                player.AddComponent<KitController>();
+                player.AddComponent<Storage>();
+                var view = player.GetComponent<Player>().cam;
+                Obj("FPSCamera", view, typeof(KitCamera));
+                var head = player.GetComponent<Player>().head.GetComponent<Health>();
+                head.bodyPart = BodyParts.head;
+                head.root = player;
+                head.gameObject.layer = 11;
+                // the eye that sight rays start from is a point of its own, not the head's collider
+                player.GetComponent<ID>().eye = Part(player, "Eye", head.transform.localPosition);
+                var torso = Part(player, "Torso", new Vector3(0, 1.2f, 0), typeof(Health), typeof(BoxCollider)).GetComponent<Health>();
+                torso.bodyPart = BodyParts.torso;
+                torso.root = player;
+                torso.gameObject.layer = 11;
+                player.GetComponent<Health>().root = player;
+                var hands = player.GetComponent<Player>().playerWeaponManager;
+                hands.gameObject.AddComponent<KitWeaponManager>();
+                foreach (var name in new[] { "Assault Rifle", "Launcher", "Pistol", "Binocular", "M35 Frag Grenade" })
+                {
+                    var weapon = Obj(name, hands, typeof(KitWeapon));
+                    weapon.SetActive(false);
+                    if (name == "Binocular") continue;
+                    if (name == "M35 Frag Grenade")
+                    {
+                        weapon.AddComponent<ThrowGrenade>().ammoPrefab = Resources.Load<Transform>("Props/Items/" + name);
+                        continue;
+                    }
+                    var fps = weapon.AddComponent<FPSWeapon>();
+                    fps.locator = Obj("Locator", weapon.transform).transform;
+                    fps.attachmentGroup = Obj("Attachments", weapon.transform).transform;
+                }
+                Blanks.Fill(player, assets: true);
+                Host.MakeAsset(player);
+            });
+        }
+    }
+}

@@ -1,0 +1,295 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PlayerTests : GameTest
+{
+    static NPCGen Gen => MapAgent.code.gen;
+    static UISettings Keys => UISettings.code;
+    static Transform Item(string name) => Utility.Instantiate(Scenes.Prefabs.PlayerItems[name]);
+
+    /// <summary>A started game whose party fights an FCA patrol in first person.</summary>
+    Army Fight()
+    {
+        Launch();
+        UIDesktop.code.Skip();
+        Host.Run(30);
+        MapAgent.code.GetComponent<Army>().AddSquad(Utility.Instantiate(RM.code.mercSquads.items[0]));
+        var army = new GameObject("FCA Patrol").AddComponent<Army>();
+        army.factionIndex = FactionIndex.fca;
+        army.squads.AddItem(Global.code.GetFactionByIndex(FactionIndex.fca).basicSquad);
+        army.transform.SetParent(Global.code.armyFolder);
+        army.transform.position = MapAgent.code.transform.position + new Vector3(5, 0, 0);
+        Host.Run(60);
+        MapAgent.code.curLocation = army.transform;
+        MapAgent.code.Attack();
+        Assert.True(Host.RunUntil(() => Logics.code && Logics.code.initiated, 600));
+        UIStrategy.code.groupSquads.GetComponentInChildren<SquadMemberButton>().Clicked();
+        Press(KeyCode.Escape);
+        Host.Run(100);
+        return army;
+    }
+
+    static void Press(KeyCode key)
+    {
+        Input.Press(key);
+        Host.Step();
+        Input.Release(key);
+    }
+
+    /// <summary>Stands the player a distance from the target and looks at it, as the mouse would.</summary>
+    static void Face(Transform target, float distance)
+    {
+        var p = Player.code.transform;
+        var flat = new Vector3(target.position.x, p.position.y, target.position.z);
+        p.position = flat + (p.position - flat).normalized * distance;
+        p.LookAt(flat);
+        Player.code.cam.LookAt(target);
+        Host.Step();
+    }
+
+    [Fact]
+    public void KeysToggleNightVisionHealAndDrawTheWeapons()
+    {
+        Fight();
+        Gen.mask = Item("Night Vision Goggles");
+        Press(Keys.keyNV);
+        Assert.True(Player.code.nvOn);
+        Assert.True(GameObject.Find("FPSCamera").GetComponent<KitCamera>().nvEnabled);
+
+        Gen.AutoAddItem(Item("First Aid Kit"));
+        MapAgent.code.firstaid = 5;
+        var health = Player.code.GetComponent<Health>().health;
+        Player.code.AddHealth(-50);
+        Host.Step();
+        float hurt = health.cur;
+        Press(Keys.keyMedkit);
+        Assert.True(UICombat.code.healingIndicatorPanel.activeSelf);
+        Host.Run(260);
+        Assert.False(UICombat.code.healingIndicatorPanel.activeSelf);
+        Assert.InRange(health.cur, hurt + 40, hurt + 41);
+        Assert.Equal(0, Gen.GetMiscItemCount("First Aid Kit"));
+
+        var hands = Player.code.playerWeaponManager.GetComponent<KitWeaponManager>();
+        Gen.rifle = Item("Assault Rifle");
+        Press(Keys.keyDrawRifle);
+        Assert.Equal("Assault Rifle", hands.inHand.name);
+        var rifle = hands.inHand.GetComponent<FPSWeapon>();
+        Assert.Same(Gen.rifle.GetComponent<Weapon>(), rifle.weapon);
+        Assert.Equal(30, hands.inHand.GetComponent<KitWeapon>().clipSize);
+        Gen.AutoAddItem(Item("Binocular"));
+        Press(Keys.keyBinocular);
+        Assert.Equal("Binocular", hands.inHand.name);
+        Assert.False(rifle.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void InteractPicksUpLootAndOpensTheInventoryBox()
+    {
+        Fight();
+        var loot = Object.FindObjectsOfType<Item>().First(i => i.name == "Medkit" && i.GetComponent<Collider>());
+        Face(loot.transform, 1.5f);
+        Assert.Equal("Medkit", UICombat.code.hint.text);
+        Press(Keys.keyInteract);
+        Assert.False(loot.gameObject.activeSelf);
+        Assert.Contains(loot.transform, Player.code.GetComponent<Storage>().items.items);
+
+        Face(Object.FindObjectOfType<InventoryBox>().transform, 3);
+        Press(Keys.keyInteract);
+        Assert.True(UIInventory.code.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void FPSWeaponFiresReloadsSwitchesModeAndThrowsGrenades()
+    {
+        Fight();
+        var hands = Player.code.playerWeaponManager;
+        Gen.rifle = Item("Assault Rifle");
+        for (int i = 0; i < 3; i++) Gen.AutoAddItem(Item("Rifle Magazine"));
+        Press(Keys.keyDrawRifle);
+        var rifle = hands.Find("Assault Rifle");
+        Assert.Single(rifle.GetComponent<FPSWeapon>().instantiatedAttachments.items);
+        Assert.True(rifle.GetComponent<KitWeapon>().scopeCamera);
+
+        var crate = GameObject.Find("Crate").GetComponent<Health>();
+        Face(crate.transform, 10);
+        rifle.SendMessage("OpenFire");
+        Assert.InRange(crate.health.cur, 55, 65);
+        Assert.True(Player.code.GetComponent<ID>().firingNoise > 0);
+
+        rifle.SendMessage("Reload");
+        rifle.SendMessage("UpdateAmmoGUI", 30);
+        Assert.Equal("30/2", UICombat.code.ammoText.text);
+        Assert.Equal(60, rifle.GetComponent<KitWeapon>().ammo);
+        rifle.SendMessage("SwitchToBurst");
+        Assert.Same(RM.code.iconBurst, UICombat.code.fireMode.texture);
+
+        Gen.AutoAddItem(Utility.Instantiate(Resources.Load<Transform>("Props/Items/M35 Frag Grenade")));
+        Gen.AutoAddItem(Utility.Instantiate(Resources.Load<Transform>("Props/Items/M35 Frag Grenade")));
+        var thrower = hands.Find("M35 Frag Grenade");
+        thrower.gameObject.SetActive(true);
+        var grenade = Object.Instantiate(RM.code.grenade, Player.code.transform.position, Quaternion.identity);
+        thrower.SendMessage("SpawnProjectile", grenade.gameObject);
+        Host.Step();
+        Assert.Equal(1, Gen.GetMiscItemCount("M35 Frag Grenade"));
+        Assert.Equal("1", UICombat.code.grenadeText.text);
+        Assert.Same(Player.code.transform, grenade.GetComponent<Explosive>().owner);
+    }
+
+    [Fact]
+    public void HitsWearArmourAndBleedAndNoHealthKillsThePlayer()
+    {
+        var enemy = Fight();
+        var source = enemy.squads.items[0].GetComponent<Squad>().units.items.First(u => u);
+        var health = Player.code.GetComponent<Health>().health;
+        float before = health.cur;
+        Player.code.head.GetComponent<Health>().TakeDamage(new Damage(20, 0, source));
+        Assert.True(health.cur < before);
+        Assert.True(BleedBehavior.BloodAmount > 0);
+        Assert.Equal(40, MusicPlayer.code.highTensionInt);
+        Player.code.GetComponentsInChildren<Health>().First(h => h.bodyPart == BodyParts.torso).TakeDamage(new Damage(1000, 0, source));
+        Assert.Equal(0, health.cur);
+        Assert.Equal("D", Player.code.tag);
+        Assert.True(Host.RunUntil(() => MapAgent.code.result == "PlayerDie", 400));
+    }
+
+    [Fact]
+    public void InTownInteractTalksToDealersAndGoesThroughTheBarDoorAndBack()
+    {
+        Launch();
+        UIDesktop.code.Skip();
+        Host.Run(30);
+        var town = GameObject.Find("Town").transform;
+        MapAgent.code.curLocation = MapAgent.code.curArmy = town;
+        MapAgent.code.Bar();
+        MapAgent.code.LoadScene("Town");
+        Assert.True(Host.RunUntil(() => Player.code && !UIStrategy.code.gameObject.activeSelf, 600));
+        Host.Run(10);
+        Face(GameObject.Find("Weapon Dealer").transform, 3);
+        Press(Keys.keyInteract);
+        Assert.True(UITrading.code.gameObject.activeSelf);
+        Assert.Same(town.GetComponent<Location>().traderWeapons.GetComponent<Storage>(), UITrading.code.merchantInventory.storage);
+        UITrading.code.gameObject.SetActive(false);
+        Host.Step();
+        Face(GameObject.Find("Mercenary").transform, 3);
+        Press(Keys.keyInteract);
+        Assert.True(UIDialog.code.gameObject.activeSelf);
+        UIDialog.code.gameObject.SetActive(false);
+        Host.Step();
+
+        Face(GameObject.Find("Bar Door").transform, 2);
+        Assert.Equal("Enter (" + Keys.keyInteract + ")", UICombat.code.hint.text);
+        Press(Keys.keyInteract);
+        Assert.True(Host.RunUntil(() => Application.loadedLevelName == Scenes.BarMap && Player.code, 300));
+        Host.Run(20);
+        Face(GameObject.Find("Exit").transform, 1);
+        Assert.Equal("Exit (" + Keys.keyInteract + ")", UICombat.code.hint.text);
+        Press(Keys.keyInteract);
+        Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Town", 300));
+    }
+
+    [Fact]
+    public void TouchingTheEVPointAsksToWithdrawUnlessBeingAttacked()
+    {
+        Fight();
+        Host.Run(120);
+        var ev = Object.FindObjectOfType<EVPoint>().transform;
+        var body = Player.code.GetComponent<Rigidbody>();
+        Player.code.transform.position = ev.position + new Vector3(0, 0.2f, -1);
+        body.velocity = new Vector3(0, 0, 30);
+        Host.Step();
+        Assert.True(UIConfirmation.code.gameObject.activeSelf);
+        Assert.Equal("Withdraw", UIConfirmation.code.stats);
+
+        UIConfirmation.code.gameObject.SetActive(false);
+        MapAgent.code.@event = "BeingAttacked";
+        Player.code.transform.position = ev.position + new Vector3(0, 0.2f, -1);
+        body.velocity = new Vector3(0, 0, 30);
+        Host.Step();
+        Assert.False(UIConfirmation.code.gameObject.activeSelf);
+        Assert.Equal("Cannot leave the battlefield!", UICombat.code.prompt.text);
+    }
+
+    [Fact]
+    public void RefusalsAndPromptsOfTheKeys()
+    {
+        Fight();
+        Press(Keys.keyNV);
+        Assert.False(Player.code.nvOn);
+        Assert.Equal("You don't have night vision goggles equipped", UICombat.code.prompt.text);
+        Press(Keys.keyBinocular);
+        Assert.Equal("You don't have a binocular equipped", UICombat.code.prompt.text);
+        Press(Keys.keyMedkit);
+        Assert.False(UICombat.code.healingIndicatorPanel.activeSelf);
+        Gen.AutoAddItem(Item("First Aid Kit"));
+        Press(Keys.keyMedkit);
+        Assert.False(UICombat.code.healingIndicatorPanel.activeSelf);
+
+        var loot = Object.FindObjectsOfType<Item>().First(i => i.name == "Medkit" && i.GetComponent<Collider>());
+        Face(loot.transform, 3);
+        Press(Keys.keyInteract);
+        Assert.True(loot.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void CheatButtonsDoWhatTheirNamesSay()
+    {
+        var enemy = Fight();
+        var cheat = UICheat.code;
+        var storage = MapAgent.code._Storage;
+        int credits = storage.credits, exp = Gen.curExp;
+        cheat.Add1000();
+        cheat.AddExp();
+        Assert.Equal(credits + 10000, storage.credits);
+        Assert.True(Gen.curExp > exp);
+        cheat.GetAllClothes();
+        cheat.GetAllWeapons();
+        foreach (var name in new[] { "Armor", "Rifle", "Pistol" }) Assert.Contains(storage.items.items, i => i && i.name == name);
+
+        var health = Player.code.GetComponent<Health>().health;
+        float before = health.cur;
+        cheat.Invinsible();
+        Player.code.HitHead(new Damage(50, 0, null));
+        Assert.Equal(before, health.cur);
+
+        Gen.rifle = Item("Assault Rifle");
+        Gen.AutoAddItem(Item("Rifle Magazine"));
+        Press(Keys.keyDrawRifle);
+        cheat.InfiniteAmmo();
+        Player.code.playerWeaponManager.Find("Assault Rifle").SendMessage("Reload");
+        Host.Step();
+        Assert.Equal(1, Gen.GetMiscItemCount("Rifle Magazine"));
+
+        var foes = enemy.squads.items.SelectMany(s => s.GetComponent<Squad>().units.items).Where(u => u).ToList();
+        var mates = MapAgent.code.GetComponent<Army>().squads.items.SelectMany(s => s.GetComponent<Squad>().units.items).Where(u => u).ToList();
+        cheat.KillAllEnemies();
+        cheat.KillCompanions();
+        Assert.All(foes.Concat(mates), u => Assert.Equal("D", u.tag));
+        Assert.NotEmpty(mates);
+        cheat.invinsible = false;
+        cheat.KillPlayer();
+        Assert.Equal("D", Player.code.tag);
+    }
+
+    [Fact]
+    public void MusicFollowsTensionAndTheVolumeSetting()
+    {
+        Launch();
+        var music = MusicPlayer.code;
+        Host.Run(100);
+        Assert.InRange(music.ambient.volume, 0.5f * UISettings.code.musicVolume, UISettings.code.musicVolume);
+        Fight();
+        music = MusicPlayer.code;
+        Player.code.HitTorso(new Damage(10, 0, null));
+        Host.Run(100);
+        Assert.True(music.high.enabled);
+        Assert.True(music.high.volume > music.low.volume);
+        Assert.InRange(music.highTensionInt, 37, 39);
+        music.highTensionInt = 0;
+        music.mediumTensionInt = 1;
+        Host.Run(150);
+        Assert.Equal(0, music.mediumTensionInt);
+        Assert.True(music.low.enabled);
+        Assert.True(music.low.volume > music.high.volume);
+    }
+}
