@@ -146,6 +146,10 @@ public class Character : MonoBehaviour
 
     public virtual void CS()
     {
+        ScanTargets();
+        CheckStats();
+        CheckCombatStats();
+        Strategy();
     }
 
     public virtual void LateUpdate()
@@ -380,9 +384,9 @@ public class Character : MonoBehaviour
             }
             float armorLoss;
             armorLoss = default(float);
-            // Head-armour wear is taken from MapAgent.code.gen.armorHead, divided by 200. For
-            // example 20 * 30 / 200 = 3 points lost for a 30-damage hit.
-            armorLoss = (float)((((((MapAgent.code.gen.armorHead) * 1.0f) * (damage.pd)) * 1.0f) / ((float)200)));
+            // Head-armour wear is taken from gen.armorHead, divided by 200. For example 20 * 30 /
+            // 200 = 3 points lost for a 30-damage hit.
+            armorLoss = (float)((((((gen.armorHead) * 1.0f) * (damage.pd)) * 1.0f) / ((float)200)));
             damage.pd -= armorHead;
             // The damage multiplier is chosen from armorHead after the subtraction above and
             // before the wear is applied. For example pd 30 with armorHead 5 gives (30 - 5) * 1.5
@@ -413,6 +417,16 @@ public class Character : MonoBehaviour
                 AddHealth(-(((float)(((double)UnityEngine.Random.Range(0.0f, 1.0f) * (double)5)))));
             }
         }
+    }
+
+    public virtual void HitArm(Damage damage)
+    {
+        HitTorso(damage);
+    }
+
+    public virtual void HitLeg(Damage damage)
+    {
+        HitTorso(damage);
     }
 
     public virtual void AddHealth(float point)
@@ -1324,6 +1338,9 @@ public class Character : MonoBehaviour
     {
         _Health.health.max = gen.maxHealth;
         _Health.health.cur = gen.curHealth;
+        armorHead = gen.armorHead;
+        armorTorso = gen.armorTorso;
+        armorLeg = gen.armorLeg;
         if ((((gen.sex) == (Sex.female))))
         {
             anim.SetBool("Female", true);

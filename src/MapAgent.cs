@@ -918,7 +918,7 @@ public class MapAgent : MonoBehaviour
 			UICombat.code.AddRollHint("你的部队获得经验+" + num.ToString() + " exp", Color.white, null);
 		}
 		this._Army.AddExpToAllUnits(num);
-		Transform[] builtinArray = RM.code.lootPresets[0].loots;
+		Transform[] builtinArray = RM.code.lootPresets[val.lootPresetIndex].loots;
 		bool flag = RM.code.lootPresets[val.lootPresetIndex].generateRandomItems;
 		int num2 = this.lootStorage.GetAllItemCost();
 		int num3=default(int);
@@ -935,9 +935,8 @@ public class MapAgent : MonoBehaviour
 			((Item)((Component)val4).GetComponent(typeof(Item))).cost = num3;
 			this.lootStorage.AddItem(val4);
 		}
-		// Up to 30 random items are then drawn, each adding its sellCost, until the budget is
-		// reached. Only preset 0's loot list is drawn from, whatever lootPresetIndex the enemy
-		// army has.
+		// Up to 30 random items are then drawn from the enemy army's loot preset, each adding its
+		// sellCost, until the budget is reached.
 		for (int i = 0; i < 30; i++)
 		{
 			if (num2 < this.GetMaxLootValue())

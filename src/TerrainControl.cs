@@ -65,9 +65,7 @@ public class TerrainControl : MonoBehaviour {
                 // normally.
                 if (minutes >= 0 && seconds != 0) {
                     seconds -= 1;
-                }
-
-                if (seconds <= 0 && minutes > 0) {
+                } else if (seconds <= 0 && minutes > 0) {
                     minutes -= 1;
                     seconds = 59;
                 }

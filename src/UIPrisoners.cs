@@ -487,6 +487,7 @@ public class UIPrisoners : MonoBehaviour
                 Global.code.surrenderedUnits.RemoveItem(gen.transform);
                 ((Army)MapAgent.code.GetComponent(typeof(Army))).prisoners.RemoveItem(gen.transform);
                 Destroy(gen.gameObject);
+                MapAgent.code.AddKarma(-3);
                 int l = UISettings.code.language;
                 if (l == 0) txtDesc.text = "You executed the prisoners and fear spread amoung the crowd.";
                 else if (l == 1) txtDesc.text = "你处决了俘虏并在军中散播恐惧。";
@@ -502,6 +503,8 @@ public class UIPrisoners : MonoBehaviour
                 Global.code.surrenderedUnits.RemoveItem(gen.transform);
                 ((Army)MapAgent.code.GetComponent(typeof(Army))).prisoners.RemoveItem(gen.transform);
                 Destroy(gen.gameObject);
+                MapAgent.code.AddKarma(1);
+                MapAgent.code.AddReputation(1);
                 int l = UISettings.code.language;
                 if (l == 0) txtDesc.text = "You released the prisoners. Reputation+1";
                 else if (l == 1) txtDesc.text = "你释放了俘虏。声望+1。";

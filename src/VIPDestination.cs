@@ -44,8 +44,8 @@ public class VIPDestination : MonoBehaviour
 				holdTime = 0;
 			}
 		}
-		// Fleeing or losing every unit fails the mission.
-		if (((Squad)vip.GetComponent(typeof(Squad))).fleeing || ((Squad)vip.GetComponent(typeof(Squad))).GetUnitsLeft() <= 0)
+		// Losing the VIP, its fleeing or losing every unit fails the mission.
+		if (!(bool)(UnityEngine.Object)vip || ((Squad)vip.GetComponent(typeof(Squad))).fleeing || ((Squad)vip.GetComponent(typeof(Squad))).GetUnitsLeft() <= 0)
 		{
 			UIResult.code.LoseMission();
 			CancelInvoke("CS");

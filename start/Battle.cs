@@ -90,7 +90,7 @@ public static partial class Scenes
             Host.Build(() =>
             {
                 go = Obj(name, null, typeof(Character), typeof(ID), typeof(Health), typeof(UnityEngine.AI.NavMeshAgent),
-                    typeof(Animator), typeof(AudioSource), typeof(CapsuleCollider));
+                    typeof(Animator), typeof(AudioSource));
                 var c = go.GetComponent<Character>();
                 foreach (var n in new[] { "body", "leg", "feet", "hands" }) Part(go, n, Vector3.zero);
                 c.locatorHead = c.headBone = c.head = Part(go, "head", new Vector3(0, 1.7f, 0), typeof(Health), typeof(SphereCollider));
@@ -102,7 +102,6 @@ public static partial class Scenes
                 c.holsterRifle = Part(go, "holster rifle", new Vector3(0, 1.3f, -0.2f));
                 c.holsterPistol = Part(go, "holster pistol", new Vector3(0.2f, 1, 0));
                 go.GetComponent<ID>().head = go.GetComponent<ID>().eye = c.head;
-                go.GetComponent<CapsuleCollider>().center = new Vector3(0, 1, 0);
                 Blanks.Fill(go, assets: true);
                 Host.MakeAsset(go);
             });

@@ -172,16 +172,40 @@ namespace UnityEngine
         public void SetLayerWeight(int l, float w) => parameters["layer" + l] = w;
         public void Rebind() { }
     }
+    /// <summary>Plays nothing, but a named clip's events reach the object (SendMessage) at their times.</summary>
     public class Animation : Behaviour
     {
         public AnimationClip clip;
         public bool isPlaying;
+        List<AnimationClip> clips = new List<AnimationClip>();
+        AnimationClip playing;
+        float time;
+        public void AddClip(AnimationClip c, string n) { c.name = n; clips.Add(c); }
+        public AnimationClip GetClip(string n) => clips.FirstOrDefault(c => c.name == n);
         public bool Play() => isPlaying = true;
-        public bool Play(string n) => isPlaying = true;
+        public bool Play(string n) { playing = GetClip(n); time = 0; return isPlaying = true; }
         public void Stop() => isPlaying = false;
-        public void CrossFade(string n) => isPlaying = true;
+        public void CrossFade(string n) => Play(n);
+
+        /// <summary>Called by the frame loop: the events that the clip's time passes this frame.</summary>
+        internal void Tick(float dt)
+        {
+            if (!enabled || !isPlaying || playing == null) return;
+            var clipNow = playing;
+            float from = time;
+            time += dt;
+            foreach (var e in clipNow.events)
+                if (e.time > from - 1e-6f && e.time <= time) gameObject.SendMessage(e.functionName, SendMessageOptions.RequireReceiver);
+            if (playing == clipNow && time >= clipNow.length) { isPlaying = false; playing = null; }
+        }
     }
-    public class AnimationClip : Object { public float length = 1; }
+    public class AnimationClip : Object
+    {
+        public float length = 1;
+        public AnimationEvent[] events = new AnimationEvent[0];
+        public void AddEvent(AnimationEvent e) => events = events.Append(e).ToArray();
+    }
+    public class AnimationEvent { public float time; public string functionName = ""; }
 
     public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
     public class Camera : Behaviour

@@ -407,6 +407,7 @@ namespace UnityEngine
             foreach (Rigidbody rb in LiveComponents(typeof(Rigidbody)).ToList()) rb.Tick(Time.deltaTime);
             Phase("Update");
             foreach (AI.NavMeshAgent agent in LiveComponents(typeof(AI.NavMeshAgent)).ToList()) agent.Tick(Time.deltaTime);
+            foreach (Animation clip in LiveComponents(typeof(Animation)).ToList()) clip.Tick(Time.deltaTime);
             RunInvokes();
             RunCoroutines();
             Phase("LateUpdate");

@@ -231,6 +231,8 @@ namespace UnityEngine
             {
                 if (ignore != null && (ignore.Contains(c) || ignore.Any(i => i.ignored.Contains(c)))) continue;
                 float t = c.Hit(o, d, out var n);
+                // a ray that starts inside a shape doesn't hit it (the ground still stops a body on it)
+                if (t == 0 && !(c is TerrainCollider) && (c.Closest(o) - o).sqrMagnitude < 1e-8f) continue;
                 if (t >= 0 && t <= max && t < best) { best = t; hit = new RaycastHit { point = o + d * t, normal = n, distance = t, collider = c }; }
             }
             return best < float.PositiveInfinity;
