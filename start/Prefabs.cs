@@ -95,7 +95,7 @@ public static partial class Scenes
             var gunner = Unit("Factions/Player/Units", "Gunner", 2);
             Squad("Factions/Player/Squads", "Mercenaries", FactionIndex.player, rifleman, gunner);
             var soldier = Unit("Factions/FCA/Units", "FCA Soldier", 1);
-            Squad("Factions/FCA/Squads", "FCA Squad", FactionIndex.fca, soldier, soldier);
+            Squad("Factions/FCA/Squads", "FCA Squad", FactionIndex.fca, soldier, soldier, soldier, soldier, soldier, soldier);
             SettingsResources(); TownResources(); PartyResources(); DataResources(); WorldResources();
             Host.RegisterResource("Flags/Flag 1", new Texture2D { name = "Flag 1" });
             Host.RegisterResource("Flags/Flag 2", new Texture2D { name = "Flag 2" });

@@ -67,6 +67,7 @@ public class FightTests : GameTest
         soldier.GetComponent<Character>().gen.armorHead = 20;
         soldier.GetComponent<Character>().armorHead = 20;
         MapAgent.code.gen.armorHead = 0;
+        soldier.GetComponent<Health>().health.max = soldier.GetComponent<Health>().health.cur = 500;
         float health = HealthOf(soldier);
         Hit(soldier, "head", 30, me);
         Assert.Equal(17, soldier.GetComponent<Character>().armorHead);
