@@ -536,6 +536,7 @@ public class MapAgent : MonoBehaviour
 	{
 		this.agentAction = "Enter";
 		UITown.code.gameObject.SetActive(false);
+		this.LoadScene(((UnityEngine.Object)this.curLocation).name);
 		// This polls every second until StrategyCamera is present, which is after the battle scene
 		// has loaded, then opens the strategy UI and stops polling.
 		this.InvokeRepeating("InitiateEnter", 1, 1);

@@ -709,7 +709,7 @@ public class Squad : MonoBehaviour
             ClearWaypoints();
             // AddItemDifferentObject is also used by CheckFollowMe every 3 seconds. Going by its
             // name it keeps the same point from being queued twice.
-            waypoints.AddItemDifferentObject(Player.code.followMePoints[squadIndex]);
+            waypoints.AddItemDifferentObject(Player.code.followMePoints[squadIndex - 1]);
             waypointBias = Vector3.zero;
             InvokeRepeating("CheckFollowMe", 3, 3);
         }
@@ -731,8 +731,7 @@ public class Squad : MonoBehaviour
         {
             if (situation == "safe" || onCharge)
             {
-                // FollowMe adds followMePoints[squadIndex] while this uses squadIndex - 1. A
-                // squadIndex of 0 makes this index -1 and throws.
+                // squadIndex counts from 1, so the squad's own point is squadIndex - 1.
                 waypoints.AddItemDifferentObject(Player.code.followMePoints[squadIndex - 1]);
                 waypointBias = Vector3.zero;
                 MoveToWaypoint();

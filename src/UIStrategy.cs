@@ -534,6 +534,7 @@ public class UIStrategy : MonoBehaviour{
 						avatar.forward = PlayerMapIcon.code.transform.forward;
 						ResetAbilities();
 						RefreshAbilities();
+						InvokeRepeating("RefreshAbilities", 1, 1);
 					}
 					
 					
