@@ -175,7 +175,7 @@ public class UITown : MonoBehaviour
                             int num = UISettings.code.language;
                             if (num == 0)
                             {
-                                desc.text = (("You are approaching the town of " + ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetName()) + ". This town is controlled by the") + ((Faction) ((Army) location.GetComponent(typeof(Army))).faction.GetComponent(typeof(Faction))).GetName() + ". They are hostile to you.";
+                                desc.text = (("You are approaching the town of " + ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetName()) + ". This town is controlled by the ") + ((Faction) ((Army) location.GetComponent(typeof(Army))).faction.GetComponent(typeof(Faction))).GetName() + ". They are hostile to you.";
                             }
                             else if (num == 1)
                             {
@@ -193,7 +193,7 @@ public class UITown : MonoBehaviour
                             int num = UISettings.code.language;
                             if (num == 0)
                             {
-                                desc.text = (("You are approaching the town of " + ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetName()) + ". This town is controlled by the") + ((Faction) ((Army) location.GetComponent(typeof(Army))).faction.GetComponent(typeof(Faction))).GetName() + ". They are hostile to you.";
+                                desc.text = (("You are approaching the town of " + ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetName()) + ". This town is controlled by the ") + ((Faction) ((Army) location.GetComponent(typeof(Army))).faction.GetComponent(typeof(Faction))).GetName() + ". They are hostile to you.";
                             }
                             else if (num == 1)
                             {
@@ -453,8 +453,7 @@ public class UITown : MonoBehaviour
                 transform.name = transform2.name;
                 ((TownDialogButton) ((TownDialogButton) transform.GetComponent(typeof(TownDialogButton)))).message = "ShowCompanionDialog";
                 ((TownDialogButton) ((TownDialogButton) transform.GetComponent(typeof(TownDialogButton)))).item = transform2;
-                // The companion icons go into the barracks holder.
-                transform.parent = baracksIconHolder.transform;
+                transform.parent = barIconHolder.transform;
                 ((UnityEngine.UI.RawImage) ((RawImage) transform.GetComponent(typeof(RawImage)))).texture = ((NPCGen) ((NPCGen) transform2.GetComponent(typeof(NPCGen)))).icon;
                 transform.localScale = Vector3.one;
             }
@@ -553,6 +552,7 @@ public class UITown : MonoBehaviour
                 // squad, so a job name must match a recruitable squad's name.
                 transform.name = item_.name;
                 ((TownDialogButton) ((TownDialogButton) transform.GetComponent(typeof(TownDialogButton)))).message = "ShowJobDialog";
+                ((TownDialogButton) ((TownDialogButton) transform.GetComponent(typeof(TownDialogButton)))).item = transform;
                 transform.parent = dialogJobs.transform;
                 ((UnityEngine.UI.Text) ((Text) transform.GetChild(0).GetComponent(typeof(Text)))).text = item_.name;
                 transform.localScale = Vector3.one;

@@ -1,0 +1,148 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class TownTests : GameTest
+{
+    Location town;
+    Storage Purse => MapAgent.code._Storage;
+    Army Party => MapAgent.code.GetComponent<Army>();
+
+    /// <summary>Starts a game, gives the town to the faction and walks the party into it.</summary>
+    void Arrive(FactionIndex owner = FactionIndex.fca, int credits = 0)
+    {
+        Launch();
+        UIDesktop.code.Skip();
+        Host.Run(5);
+        town = Global.code.locations.items[0].GetComponent<Location>();
+        if (owner != FactionIndex.fca) town.GetComponent<Army>().SetFaction(owner);
+        Purse.credits = credits;
+        MapAgent.code.GoToArmy(town.transform);
+        Assert.True(Host.RunUntil(() => UITown.code.gameObject.activeSelf, 2000));
+    }
+
+    static bool On(GameObject button) => button.activeSelf;
+    static bool Prompted(string text) => UICombat.code.promptPanel.activeSelf && UICombat.code.prompt.text == text;
+
+    [Fact]
+    public void AHostileTownAsksForTheFeeBeforeTradeAndRecruit()
+    {
+        Arrive(credits: 300);
+        var ui = UITown.code;
+        Assert.True(On(ui.btnPayAndGo) && On(ui.btnAttack) && On(ui.btnLeave));
+        Assert.False(On(ui.btnTrade) || On(ui.btnRecruit) || On(ui.btnDonate));
+        Assert.Contains("controlled by the FCA. They are hostile", ui.desc.text);
+        ui.PayAndEnter();
+        Assert.True(Prompted("You have not enough credits"));
+        Assert.False(On(ui.btnTrade));
+        Purse.credits = 600;
+        ui.PayAndEnter();
+        Assert.Equal(100, Purse.credits);
+        Assert.True(On(ui.btnTrade) && On(ui.btnRecruit) && On(ui.btnAttack));
+        Assert.False(On(ui.btnPayAndGo));
+    }
+
+    [Fact]
+    public void TheTownScreenOffersButtonsByTheTownsStanding()
+    {
+        Arrive(FactionIndex.player);
+        var ui = UITown.code;
+        var hospital = ui.btnGoToHospital.GetComponent<UnityEngine.UI.Button>();
+        Assert.True(new[] { ui.btnBaracks, ui.btnDonate, ui.btnCollectTax, ui.btnConstruction, ui.btnGarrison, ui.btnGoToHospital, ui.btnTrade, ui.btnRecruit }.All(On));
+        Assert.False(On(ui.btnDefend) || On(ui.btnPayAndGo));
+        Assert.False(hospital.interactable);
+        Assert.Contains("controlled by you", ui.desc.text);
+
+        var besieger = new GameObject("Besieger", typeof(Army)).GetComponent<Army>();
+        besieger.factionIndex = FactionIndex.fca;
+        Host.Run(2);
+        town.GetComponent<Army>().autoCombatTargetArmy = besieger.transform;
+        MapAgent.code.gen.curHealth = MapAgent.code.gen.maxHealth * 0.8f;
+        ui.ShowTown();
+        Assert.True(On(ui.btnDefend) && hospital.interactable);
+        Assert.Contains("under siege", ui.desc.text);
+
+        town.GetComponent<Army>().autoCombatTargetArmy = null;
+        town.GetComponent<Army>().SetFaction(FactionIndex.fca);
+        Global.code.GetFactionByIndex(FactionIndex.fca).enemyFactions.DeleteItems();
+        ui.ShowTown();
+        Assert.True(new[] { ui.btnGoToHospital, ui.btnTrade, ui.btnRecruit, ui.btnLeave }.All(On));
+        Assert.False(On(ui.btnDonate) || On(ui.btnCollectTax) || On(ui.btnGarrison) || On(ui.btnPayAndGo));
+        Assert.Contains("friendly forces of FCA", ui.desc.text);
+    }
+
+    [Fact]
+    public void DonateAndTheHospitalAskThenPayAndTheTownComesBack()
+    {
+        Arrive(FactionIndex.player, 600);
+        UITown.code.Donate();
+        Assert.True(UIConfirmation.code.gameObject.activeSelf && !UITown.code.gameObject.activeSelf);
+        UIConfirmation.code.Confirm();
+        Assert.Equal(100, Purse.credits);
+        Assert.Equal(90, town.loyalty);
+        Assert.True(UITown.code.gameObject.activeSelf && On(UITown.code.btnDonate));
+
+        var gen = MapAgent.code.gen;
+        gen.curHealth = 10;
+        UITown.code.GoToHospital();
+        UIConfirmation.code.Confirm();
+        Assert.True(Prompted("You have not enough credits") && UIConfirmation.code.gameObject.activeSelf);
+        Assert.Equal(10, gen.curHealth);
+        Purse.credits = 200;
+        UIConfirmation.code.Confirm();
+        Assert.Equal(gen.maxHealth, gen.curHealth);
+        Assert.Equal(50, Purse.credits);
+        Assert.True(UITown.code.gameObject.activeSelf);
+
+        UITown.code.Donate();
+        UIConfirmation.code.Confirm();
+        Assert.Equal(90, town.loyalty);
+    }
+
+    [Fact]
+    public void CollectTaxTakesTheTownsTax()
+    {
+        Arrive(FactionIndex.player);
+        town.tax = 700;
+        UITown.code.ShowTown();
+        Assert.True(UITown.code.btnCollectTax.GetComponent<UnityEngine.UI.Button>().interactable);
+        UITown.code.CollectTax();
+        Assert.Equal(700, Purse.credits);
+        Assert.Equal(0, town.tax);
+        Assert.False(UITown.code.btnCollectTax.GetComponent<UnityEngine.UI.Button>().interactable);
+    }
+
+    [Fact]
+    public void BuildPaysForAConstructionAndAddsItsBonusesAndSquad()
+    {
+        Arrive(FactionIndex.player);
+        UITown.code.ShowConstruction();
+        var icon = UITown.code.constructionIconHolder.GetChild(0).GetComponent<TownDialogButton>();
+        Assert.Equal("Barracks", icon.name);
+        int cost = icon.item.GetComponent<Construction>().GetCost();
+        Purse.credits = cost - 1;
+        icon.Click();
+        Assert.True(Prompted("You have not enough credits"));
+        Assert.Empty(town.builtConstructions.items);
+        Purse.credits = cost;
+        int squads = town.GetComponent<Army>().squads.items.Length;
+        icon.Click();
+        Assert.Equal(0, Purse.credits);
+        Assert.Equal("Barracks", town.builtConstructions.items.Single().name);
+        Assert.Equal((1, 1), (town.prosperity, town.security));
+        Assert.Equal(squads + 1, town.GetComponent<Army>().squads.items.Length);
+        Assert.Equal("Mercenaries", town.GetComponent<Army>().squads.items.Last().name);
+        Host.Step();
+        Assert.Equal(0, UITown.code.constructionIconHolder.childCount);
+        Assert.Equal("Barracks", UITown.code.groupConstructions.GetChild(0).name);
+    }
+
+    [Fact]
+    public void TheBarListsTheCompanions()
+    {
+        Arrive();
+        UITown.code.ShowBar();
+        Assert.True(UITown.code.dialogBar.activeSelf);
+        Assert.Equal("Companion", UITown.code.barIconHolder.GetChild(0).name);
+    }
+}
