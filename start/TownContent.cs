@@ -30,6 +30,10 @@ public static partial class Scenes
             construction.security = 1;
             construction.squad = Resources.Load<Transform>("Factions/Player/Squads/Mercenaries");
             Host.RegisterResource("Constructions/Barracks", construction.gameObject);
+            // a weapon's details on the trading screen name its ammunition
+            var ammo = Make<Item>("Ammo", typeof(Ammo)).transform;
+            foreach (var weapon in Resources.LoadAll<Weapon>("Props/Weapons"))
+                if (!weapon.ammoPrefab) weapon.ammoPrefab = ammo;
         }
 
         static partial void TownPrefabs(RM rm)

@@ -145,4 +145,77 @@ public class TownTests : GameTest
         Assert.True(UITown.code.dialogBar.activeSelf);
         Assert.Equal("Companion", UITown.code.barIconHolder.GetChild(0).name);
     }
+
+    /// <summary>Opens a trader of the town through the town's Trade dialog; the screen's slots fill a frame later.</summary>
+    Storage Trade(System.Action open)
+    {
+        UITown.code.ShowTrader();
+        open();
+        Host.Run(3);
+        return UITrading.code.merchantInventory.storage;
+    }
+
+    static InventorySlot SlotOf(Inventory inventory, Transform item) =>
+        inventory.slots.Select(s => s.GetComponent<InventorySlot>()).First(s => s.item == item);
+
+    [Fact]
+    public void TradeMovesItemsAcrossAndDealSettlesTheBalance()
+    {
+        Arrive(FactionIndex.player, 5000);
+        var merchant = Trade(MapAgent.code.TradeItems);
+        var trading = UITrading.code;
+        Assert.True(trading.gameObject.activeSelf && !UITown.code.gameObject.activeSelf);
+        Assert.Equal(town.traderItems, merchant.transform);
+        Assert.Equal(Purse, trading.playerInventory.storage);
+        var item = merchant.items.items.First(i => i.name != merchant.GetComponent<Merchant>().needItem.name);
+        int buy = item.GetComponent<Item>().buyCost, credits = merchant.credits;
+        SlotOf(trading.merchantInventory, item).Select();
+        Assert.Contains(item, Purse.items.items);
+        Assert.Equal(-buy, trading.balance);
+        trading.Deal();
+        Assert.Equal((5000 - buy, credits + buy, 0), (Purse.credits, merchant.credits, trading.balance));
+
+        var slot = SlotOf(trading.playerInventory, item);
+        slot.OnPointerEnter();
+        Input.Press(KeyCode.Mouse1);
+        Host.Step();
+        Input.Release(KeyCode.Mouse1);
+        Host.Step();
+        Assert.Contains(item, merchant.items.items);
+        int sell = item.GetComponent<Item>().sellCost;
+        Assert.True(buy > sell && sell > 0);
+        Assert.Equal(sell, trading.balance);
+        trading.Deal();
+        Assert.Equal(5000 - buy + sell, Purse.credits);
+        trading.Quit();
+        Assert.Contains(item, merchant.items.items);
+        Assert.True(UITown.code.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void DealPromptsWhenASideCannotPayAndQuitRevertsUnpaidMoves()
+    {
+        Arrive(FactionIndex.player);
+        var merchant = Trade(MapAgent.code.TradeItems);
+        var trading = UITrading.code;
+        var item = merchant.items.items.First(i => i.name != merchant.GetComponent<Merchant>().needItem.name);
+        SlotOf(trading.merchantInventory, item).Select();
+        trading.Deal();
+        Assert.True(Prompted("You have not enough credits"));
+        Assert.Contains(item, Purse.items.items);
+        trading.Quit();
+        Assert.Contains(item, merchant.items.items);
+        Assert.DoesNotContain(item, Purse.items.items);
+
+        var wanted = Utility.Instantiate(merchant.GetComponent<Merchant>().needItem);
+        Purse.AddItem(wanted);
+        Trade(MapAgent.code.TradeItems);
+        merchant.credits = 0;
+        SlotOf(trading.playerInventory, wanted).Select();
+        var rate = merchant.GetComponent<Merchant>().payMoreRate;
+        Assert.Equal((int)(wanted.GetComponent<Item>().buyCost * rate), trading.balance);
+        trading.Deal();
+        Assert.True(Prompted("This merchant doesn't have enough money."));
+        Assert.Equal(0, Purse.credits);
+    }
 }
