@@ -1,6 +1,7 @@
 // The town's content (jobs J11 to J14): the town screen's parts that the code looks components up
 // on, a construction, a job offer, and the labels that the screens write into a button's child.
 using UnityEngine;
+using UnityEngine.AI;
 using UnityEngine.UI;
 
 public static partial class Scenes
@@ -15,11 +16,27 @@ public static partial class Scenes
         var ui = canvas.Find("UITown").GetComponent<UITown>();
         ui.prefConstructionIcon = Prefabs.Widget<TownDialogButton>("Construction Icon", typeof(RawImage)).transform;
         Label(ui.btnCollectTax.transform);
-        Label(canvas.Find("UIParty").GetComponent<UIParty>().btnRecruit.transform);
+        var party = canvas.Find("UIParty").GetComponent<UIParty>();
+        Label(party.btnRecruit.transform);
+        Label(party.btnPaySalery.transform);
+        Label(party.btnRewardSquad.transform);
+        party.agentLocators = new Transform[9];
+        for (int i = 0; i < 9; i++) party.agentLocators[i] = Obj("Place " + i, party.transform).transform;
+        party.unassignedUnitButtonPrefab = Prefabs.Widget<UnitButton>("Unit", typeof(Image)).transform;
+        foreach (var f in typeof(UIParty).GetFields())
+            if (f.Name.StartsWith("issued") && f.Name.EndsWith("Slot"))
+            {
+                var slot = Obj(f.Name, party.transform, typeof(IssuedEquipmentSlot)).transform;
+                Label(slot);
+                f.SetValue(party, slot);
+            }
     }
 
-    /// <summary>A blank label under a button (the code writes child 0's text).</summary>
-    static Transform Label(Transform parent) => Obj("Label", parent, typeof(RawImage), typeof(Text)).transform;
+    /// <summary>A blank label under a button that has none (the code writes child 0's text).</summary>
+    static void Label(Transform parent)
+    {
+        if (parent.childCount == 0) Obj("Label", parent, typeof(RawImage), typeof(Text));
+    }
 
     public static partial class Prefabs
     {
@@ -30,6 +47,9 @@ public static partial class Scenes
             construction.security = 1;
             construction.squad = Resources.Load<Transform>("Factions/Player/Squads/Mercenaries");
             Host.RegisterResource("Constructions/Barracks", construction.gameObject);
+            // a squad's price comes from its units' strength
+            foreach (var unit in Resources.LoadAll<NPCGen>("Factions"))
+                if (unit.constitution == 0) unit.constitution = 5;
             // a weapon's details on the trading screen name its ammunition
             var ammo = Make<Item>("Ammo", typeof(Ammo)).transform;
             foreach (var weapon in Resources.LoadAll<Weapon>("Props/Weapons"))
@@ -41,6 +61,9 @@ public static partial class Scenes
             rm.rollHintText = Labelled<Text>("Roll Hint");
             rm.townDialogButton = Labelled<TownDialogButton>("Town Dialog Button");
             rm.inventorySlot = Labelled<InventorySlot>("Inventory Slot");
+            // the hire preview shows the squad's units on a model
+            rm.ranks = new[] { new Rank { level = 0, names = new[] { "Recruit", "Recruit" } } };
+            rm.baseMale = rm.baseFemale = Make<Character>("Model", typeof(ID), typeof(Health), typeof(Animator), typeof(NavMeshAgent)).transform;
         }
 
         /// <summary>A widget prefab with a blank label as its child 0.</summary>

@@ -22,6 +22,7 @@ public class TownTests : GameTest
     }
 
     static bool On(GameObject button) => button.activeSelf;
+    static bool In(Transform t, CommonArray list) => list.items.Contains(t);
     static bool Prompted(string text) => UICombat.code.promptPanel.activeSelf && UICombat.code.prompt.text == text;
 
     [Fact]
@@ -170,7 +171,7 @@ public class TownTests : GameTest
         var item = merchant.items.items.First(i => i.name != merchant.GetComponent<Merchant>().needItem.name);
         int buy = item.GetComponent<Item>().buyCost, credits = merchant.credits;
         SlotOf(trading.merchantInventory, item).Select();
-        Assert.Contains(item, Purse.items.items);
+        Assert.True(In(item, Purse.items));
         Assert.Equal(-buy, trading.balance);
         trading.Deal();
         Assert.Equal((5000 - buy, credits + buy, 0), (Purse.credits, merchant.credits, trading.balance));
@@ -181,14 +182,14 @@ public class TownTests : GameTest
         Host.Step();
         Input.Release(KeyCode.Mouse1);
         Host.Step();
-        Assert.Contains(item, merchant.items.items);
+        Assert.True(In(item, merchant.items));
         int sell = item.GetComponent<Item>().sellCost;
         Assert.True(buy > sell && sell > 0);
         Assert.Equal(sell, trading.balance);
         trading.Deal();
         Assert.Equal(5000 - buy + sell, Purse.credits);
         trading.Quit();
-        Assert.Contains(item, merchant.items.items);
+        Assert.True(In(item, merchant.items));
         Assert.True(UITown.code.gameObject.activeSelf);
     }
 
@@ -202,10 +203,10 @@ public class TownTests : GameTest
         SlotOf(trading.merchantInventory, item).Select();
         trading.Deal();
         Assert.True(Prompted("You have not enough credits"));
-        Assert.Contains(item, Purse.items.items);
+        Assert.True(In(item, Purse.items));
         trading.Quit();
-        Assert.Contains(item, merchant.items.items);
-        Assert.DoesNotContain(item, Purse.items.items);
+        Assert.True(In(item, merchant.items));
+        Assert.False(In(item, Purse.items));
 
         var wanted = Utility.Instantiate(merchant.GetComponent<Merchant>().needItem);
         Purse.AddItem(wanted);
@@ -217,5 +218,46 @@ public class TownTests : GameTest
         trading.Deal();
         Assert.True(Prompted("This merchant doesn't have enough money."));
         Assert.Equal(0, Purse.credits);
+    }
+
+    [Fact]
+    public void RecruitHiresTheSquadForItsCost()
+    {
+        Arrive(FactionIndex.player, 100000);
+        UITown.code.ShowRecruit();
+        var icon = UITown.code.recruitIconHolder.GetChild(0).GetComponent<TownDialogButton>();
+        var squad = icon.item;
+        icon.Click();
+        Assert.True(UIParty.code.gameObject.activeSelf && UIParty.code.btnRecruit.activeSelf && !UITown.code.gameObject.activeSelf);
+        int cost = squad.GetComponent<Squad>().GetCost();
+        UIParty.code.ButtonHireSquad();
+        Assert.Equal(100000 - cost, Purse.credits);
+        Assert.True(In(squad, Party.squads));
+        Assert.False(In(squad, town.recruitableSquads));
+        Assert.True(UITown.code.gameObject.activeSelf && !UIParty.code.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void HiringIsRefusedPastThePopulationCapOrWithoutTheCoins()
+    {
+        Arrive(FactionIndex.player);
+        UITown.code.ShowBaracks();
+        var squad = town.recruitableFactionSquads.items[0];
+        UITown.code.baracksIconHolder.GetChild(0).GetComponent<TownDialogButton>().Click();
+        UIParty.code.ButtonHireSquad();
+        Assert.True(Prompted("You have not enough credits"));
+        Assert.Empty(Party.squads.items);
+        UIParty.code.ButtonCancelHireSquad();
+        Assert.True(UITown.code.gameObject.activeSelf && !UIParty.code.gameObject.activeSelf);
+
+        Purse.credits = 100000;
+        MapAgent.code.gen.leadership = -2;
+        UITown.code.ShowJobs();
+        UITown.code.dialogJobs.transform.Cast<Transform>().Single(t => t.GetComponent<TownDialogButton>()).GetComponent<TownDialogButton>().Click();
+        Assert.Equal("Mercenaries", UIParty.code.selectedSquad.name);
+        UIParty.code.ButtonHireSquad();
+        Assert.True(Prompted("Increase Leadership skill to hire more squads!"));
+        Assert.Equal(100000, Purse.credits);
+        Assert.Empty(Party.squads.items);
     }
 }
