@@ -260,4 +260,47 @@ public class TownTests : GameTest
         Assert.Equal(100000, Purse.credits);
         Assert.Empty(Party.squads.items);
     }
+
+    static SquadMemberButton Button(Transform group, Transform squad) =>
+        group.Cast<Transform>().Select(t => t.GetComponent<SquadMemberButton>()).Last(b => b.squad == squad);
+
+    [Fact]
+    public void TheGarrisonTradesSquadsWithTheParty()
+    {
+        Arrive(FactionIndex.player);
+        var garrison = town.GetComponent<Army>();
+        var squad = garrison.squads.items[0];
+        squad.GetComponent<Squad>().SetFaction(FactionIndex.fca);
+        UITown.code.ShowGarrison();
+        var ui = UIGarrison.code;
+        Assert.True(ui.gameObject.activeSelf && !UITown.code.gameObject.activeSelf);
+        Assert.Equal(garrison.squads.items.Length, ui.garrisonSquadsGroup.childCount);
+        Button(ui.garrisonSquadsGroup, squad).Clicked();
+        Assert.True(In(squad, Party.squads) && !In(squad, garrison.squads));
+        Assert.Equal(FactionIndex.player, squad.GetComponent<Squad>().factionIndex);
+        Button(ui.partySquadsGroup, squad).Clicked();
+        Assert.True(In(squad, garrison.squads) && !In(squad, Party.squads));
+        ui.gameObject.SetActive(false);
+        Assert.True(UITown.code.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheGarrisonRefusesSquadsPastEitherCap()
+    {
+        Arrive(FactionIndex.player);
+        var garrison = town.GetComponent<Army>();
+        var squad = garrison.squads.items[0];
+        MapAgent.code.gen.leadership = -2;
+        UITown.code.ShowGarrison();
+        UIGarrison.code.ButtonSelectSquad(squad);
+        Assert.True(Prompted("You cannot take more squads!"));
+        Assert.True(In(squad, garrison.squads));
+
+        var big = Utility.Instantiate(RM.code.mercSquads.items[0]);
+        Party.AddSquad(big);
+        big.GetComponent<Squad>().originalUnits = new Transform[101];
+        UIGarrison.code.ButtonSelectSquad(big);
+        Assert.True(Prompted("Settlement cannot hold more garrison!"));
+        Assert.True(In(big, Party.squads));
+    }
 }
