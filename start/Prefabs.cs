@@ -29,7 +29,7 @@ public static partial class Scenes
             Host.Build(() =>
             {
                 go = Obj(name, null, components);
-                Blanks.Fill(go, assets: true, transforms: widget);
+                Blanks.Fill(go, assets: !widget, transforms: widget);
                 Host.MakeAsset(go);
             });
             return go;
@@ -76,7 +76,9 @@ public static partial class Scenes
         {
             var squad = Make<Squad>(name);
             squad.factionIndex = faction;
-            squad.originalUnits = units;
+            // a squad has nine places; the empty ones hold nobody
+            squad.originalUnits = new Transform[9];
+            units.CopyTo(squad.originalUnits, 0);
             if (folder != null) Host.RegisterResource(folder + "/" + name, squad.gameObject);
             return squad.transform;
         }
@@ -110,16 +112,17 @@ public static partial class Scenes
             rm.worldMapIconLocation = Widget<WorldMapIcon>("World Map Icon Location").transform;
             rm.worldMapIconMission = Widget<WorldMapIcon>("World Map Icon Mission").transform;
             rm.questButton = Widget<QuestButton>("Quest Button").transform;
-            rm.inventorySlot = Widget<InventorySlot>("Inventory Slot").transform;
             rm.trader = Make<Merchant>("Trader", typeof(Storage)).transform;
             rm.townDialogButton = Widget<TownDialogButton>("Town Dialog Button").transform;
             rm.squadButton = Widget<SquadMemberButton>("Squad Button").transform;
             rm.squadInfo = Widget<SquadInfo>("Squad Info").transform;
-            rm.squadMapIcon = Widget<SquadMapIcon>("Squad Map Icon").transform;
+            rm.squadMapIcon = Widget<SquadMapIcon>("Squad Map Icon", typeof(MeshRenderer)).transform;
             rm.squadMapDestinationIcon = Widget<SquadMapDestinationIcon>("Squad Map Destination Icon").transform;
             rm.mapIcon = Make("Map Icon", true, typeof(MeshRenderer)).transform;
             rm.unitMapIcon = Make("Unit Map Icon", true, typeof(MeshRenderer)).transform;
             rm.hairColors = new[] { Color.black };
+            rm.plainforestsSmall = new[] { SmallMap };
+            rm.plainforestsLarge = new[] { LargeMap };
             rm.grenade = Make<Grenade>("Grenade", typeof(Explosive), typeof(SphereCollider)).transform;
             rm.rifleGrenade = Make<Grenade>("Rifle Grenade", typeof(Explosive), typeof(SphereCollider)).transform;
             var formation = Make<Formation>("Formation V");
@@ -139,6 +142,7 @@ public static partial class Scenes
             rm.femaleVoices = new[] { Voice() };
             rm.musicSets = new[] { new MusicSet() };
             rm.lootPresets = new[] { new LootPreset { presetName = "Default", loots = new Transform[0] } };
+            BattlePrefabs(rm);
             SettingsPrefabs(rm); TownPrefabs(rm); PartyPrefabs(rm); DataPrefabs(rm); WorldPrefabs(rm);
             Blanks.Fill(rm.gameObject, assets: true, transforms: true);
         }
