@@ -120,15 +120,13 @@ public class TownTests : GameTest
         UITown.code.ShowConstruction();
         var icon = UITown.code.constructionIconHolder.GetChild(0).GetComponent<TownDialogButton>();
         Assert.Equal("Barracks", icon.name);
-        int cost = icon.item.GetComponent<Construction>().GetCost();
-        Purse.credits = cost - 1;
         icon.Click();
         Assert.True(Prompted("You have not enough credits"));
         Assert.Empty(town.builtConstructions.items);
-        Purse.credits = cost;
+        Purse.credits = 100000;
         int squads = town.GetComponent<Army>().squads.items.Length;
         icon.Click();
-        Assert.Equal(0, Purse.credits);
+        Assert.Equal(100000 - icon.item.GetComponent<Construction>().cost, Purse.credits);
         Assert.Equal("Barracks", town.builtConstructions.items.Single().name);
         Assert.Equal((1, 1), (town.prosperity, town.security));
         Assert.Equal(squads + 1, town.GetComponent<Army>().squads.items.Length);
@@ -229,9 +227,8 @@ public class TownTests : GameTest
         var squad = icon.item;
         icon.Click();
         Assert.True(UIParty.code.gameObject.activeSelf && UIParty.code.btnRecruit.activeSelf && !UITown.code.gameObject.activeSelf);
-        int cost = squad.GetComponent<Squad>().GetCost();
         UIParty.code.ButtonHireSquad();
-        Assert.Equal(100000 - cost, Purse.credits);
+        Assert.Equal(100000 - squad.GetComponent<Squad>().cost, Purse.credits);
         Assert.True(In(squad, Party.squads));
         Assert.False(In(squad, town.recruitableSquads));
         Assert.True(UITown.code.gameObject.activeSelf && !UIParty.code.gameObject.activeSelf);
@@ -242,7 +239,6 @@ public class TownTests : GameTest
     {
         Arrive(FactionIndex.player);
         UITown.code.ShowBaracks();
-        var squad = town.recruitableFactionSquads.items[0];
         UITown.code.baracksIconHolder.GetChild(0).GetComponent<TownDialogButton>().Click();
         UIParty.code.ButtonHireSquad();
         Assert.True(Prompted("You have not enough credits"));

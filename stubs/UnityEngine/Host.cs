@@ -44,7 +44,7 @@ namespace UnityEngine
             liveObjects.Clear(); behaviours.Clear(); pendingAwake.Clear(); destroyQueue.Clear();
             scenes.Clear(); resources.Clear(); log.Clear();
             building = 0; pendingScene = null; pendingOp = null; activeScene = "";
-            frameCount = 0; exceptions = 0; quitRequested = false;
+            frameCount = 0; exceptions = 0; quitRequested = false; frameTime = 0.02f;
             Time.Reset(); Input.Reset();
         }
 
