@@ -16,7 +16,6 @@ public abstract class GameTest : IDisposable
         Directory.CreateDirectory(saveDir);
         Application.persistentDataPath = saveDir;
         UnityEngine.Random.InitState(1);
-        Host.frameTime = 0.02f;
     }
 
     /// <summary>Boots the first scene and runs until the World's main menu is up.</summary>

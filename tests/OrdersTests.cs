@@ -4,8 +4,6 @@ using Xunit;
 
 public class OrdersTests : GameTest
 {
-    // clicks and cooldowns count in frames of the default length, whatever a test before set
-    public OrdersTests() => Host.frameTime = 0.02f;
 
     /// <summary>A started game whose party has the given number of squads, an FCA army beside it.</summary>
     Army StartWithEnemy(int squads = 1)
