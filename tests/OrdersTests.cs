@@ -4,7 +4,6 @@ using Xunit;
 
 public class OrdersTests : GameTest
 {
-
     /// <summary>A started game whose party has the given number of squads, an FCA army beside it.</summary>
     Army StartWithEnemy(int squads = 1)
     {
