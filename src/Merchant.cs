@@ -11,12 +11,10 @@ public class Merchant : MonoBehaviour
  public float payMoreRate;
  public MerchantType merchantType;
  /// <summary>
- /// Rolls the demand item, price markup and stock cap per merchant type; the restock coroutine
- /// starts first but yields before reading maxAmount, so the cap is set in time.
+ /// Rolls the demand item, price markup and stock cap per merchant type, then the first restock.
  /// </summary>
  public virtual void Start()
  {
-  StartCoroutine(Refresh());
   if(merchantType == MerchantType.items){
    needItem = RM.code.items[Random.Range(0, RM.code.items.Length)];
    payMoreRate = Random.Range(1.3f, 1.45f);
@@ -25,6 +23,7 @@ public class Merchant : MonoBehaviour
    maxAmount = Random.Range(80, 100);
   }else
    maxAmount = Random.Range(40, 50);
+  StartCoroutine(Refresh());
  }
  public virtual IEnumerator Refresh()
  {
