@@ -449,10 +449,11 @@ namespace UnityEngine
             {
                 case GameObject go:
                     bool active = go.activeInHierarchy;
+                    // every part stays reachable from OnDestroy until the whole tree is gone
                     foreach (var t in Walk(go.transform).Reverse().ToList())
                     {
                         foreach (var mb in t.gameObject.components.OfType<MonoBehaviour>().ToList())
-                            EndBehaviour(mb, active && t.gameObject.activeInHierarchy);
+                            EndBehaviour(mb, active && t.gameObject.activeInHierarchy, false);
                     }
                     foreach (var t in Walk(go.transform).ToList())
                     {
@@ -476,12 +477,12 @@ namespace UnityEngine
             }
         }
 
-        static void EndBehaviour(MonoBehaviour mb, bool active)
+        static void EndBehaviour(MonoBehaviour mb, bool active, bool mark = true)
         {
             if (mb.destroyed) return;
             if (mb.awoken && active && mb.enabled) Call(mb, "OnDisable");
             if (mb.awoken) Call(mb, "OnDestroy");
-            mb.destroyed = true;
+            mb.destroyed = mark;
             foreach (var co in mb.coroutines) co.stopped = true;
             behaviours.Remove(mb);
             pendingAwake.Remove(mb);

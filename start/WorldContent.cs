@@ -1,0 +1,53 @@
+// The world map's content (jobs J7 to J10): FCA at war with the player and asking a toll, the
+// spheres that the party follows a target by, a mission, an army spawner, the army that FCA raises
+// and the spawner places (a squad of militia each), and food for the party.
+using UnityEngine;
+using UnityEngine.AI;
+
+public static partial class Scenes
+{
+    static partial void WorldContent(Transform core)
+    {
+        // FCA lists the player as its enemy: the relationship that keeps it so (Faction.CheckRelationship)
+        var fca = core.Find("Factions/FCA").GetComponent<Faction>();
+        fca.relationship = -50;
+        fca.askPayment = true;
+        // the party chases its target while outside the target's sphere (MapAgent.CS)
+        var town = core.Find("Locations/Town");
+        if (!town.GetComponent<SphereCollider>()) town.gameObject.AddComponent<SphereCollider>().radius = 5;
+        var mission = Obj("Mission", core, typeof(Mission), typeof(Army), typeof(SphereCollider)).GetComponent<Army>();
+        mission.factionIndex = FactionIndex.fca;
+        mission.squadCountRange = new Range { min = 1, max = 1 };
+        mission.transform.position = new Vector3(400, 0, 600);
+        var spawner = Add<ArmySpawner>("Army Spawner", core);
+        spawner.transform.position = new Vector3(300, 0, 300);
+        spawner.range = 100;
+        spawner.maxAmount = 1;
+        spawner.possibleItems = new[] { Resources.Load<Transform>("Factions/FCA/Armies/FCA Army") };
+    }
+
+    public static partial class Prefabs
+    {
+        static partial void WorldResources()
+        {
+            // untrained men: no strength to go after anyone (MapArmy.Tactics)
+            var recruit = Unit(null, "FCA Recruit", 1);
+            var militia = Squad(null, "FCA Militia", FactionIndex.fca, recruit, recruit);
+            GameObject army = null;
+            Host.Build(() =>
+            {
+                army = Obj("FCA Army", null, typeof(Army), typeof(MapArmy), typeof(NavMeshAgent), typeof(SphereCollider));
+                Obj("Model", army.transform, typeof(Animator));
+                army.GetComponent<Army>().squadCountRange = new Range { min = 1, max = 1 };
+                army.GetComponent<Army>().possibleSquads = new[] { militia };
+                Blanks.Fill(army, assets: true);
+                Host.MakeAsset(army);
+            });
+            Host.RegisterResource("Factions/FCA/Armies/FCA Army", army);
+            // a ration pack: food by its amount (Storage.GetFoodAmount), worth half a credit a meal
+            var ration = Item("Props/Items", "Ration", ItemType.misc, 0, typeof(Food));
+            ration.GetComponent<Food>().isFood = true;
+            ration.GetComponent<Item>().amount = 100;
+        }
+    }
+}
