@@ -265,12 +265,14 @@ public class FightTests : GameTest
     [Fact]
     public void TheEscortWinsNearItsDestinationAndFailsWhenTheVipIsGone()
     {
-        Fight(mission: true);
+        var enemy = Fight(mission: true);
         Assert.Equal("Escort", MapAgent.code.agentAction);
         var destination = Object.FindObjectOfType<VIPDestination>();
         var vip = destination.vip.GetComponent<Squad>();
         Assert.True(vip.inCombat);
         Player.code.transform.position = new Vector3(500, 0, 100);
+        // the escort is judged by the VIP alone: with the enemy down, no chance shot decides it
+        foreach (var unit in Units(enemy)) Hit(unit, "head", 1000, Player.code.transform);
         Host.frameTime = 0.1f;
         vip.AIAddWaypoint(destination.transform.position, 0);
         vip.Charge();
