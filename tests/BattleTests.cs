@@ -4,22 +4,6 @@ using Xunit;
 
 public class BattleTests : GameTest
 {
-    /// <summary>A started game whose party has one squad, facing an FCA army on the map.</summary>
-    protected Army StartWithEnemy()
-    {
-        Launch();
-        UIDesktop.code.Skip();
-        Host.Run(30);
-        MapAgent.code.GetComponent<Army>().AddSquad(Utility.Instantiate(RM.code.mercSquads.items[0]));
-        var army = new GameObject("FCA Patrol").AddComponent<Army>();
-        army.factionIndex = FactionIndex.fca;
-        army.squads.AddItem(Global.code.GetFactionByIndex(FactionIndex.fca).basicSquad);
-        army.transform.SetParent(Global.code.armyFolder);
-        army.transform.position = MapAgent.code.transform.position + new Vector3(5, 0, 0);
-        Host.Run(60);
-        return army;
-    }
-
     /// <summary>Attacks the army beside the party and runs until the skirmish map is set up.</summary>
     protected Army OpenSkirmish()
     {

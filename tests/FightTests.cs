@@ -5,7 +5,7 @@ using Xunit;
 public class FightTests : GameTest
 {
     /// <summary>A started game whose party has one squad, facing an FCA army (of the given squads) on the map.</summary>
-    Army StartWithEnemy(int squads = 1, bool mission = false)
+    Army StartWithArmy(int squads = 1, bool mission = false)
     {
         Launch();
         UIDesktop.code.Skip();
@@ -24,7 +24,7 @@ public class FightTests : GameTest
     /// <summary>Attacks the army, deploys the party's squads (and so the player) and starts the fight.</summary>
     Army Fight(int squads = 1, bool mission = false, bool all = true)
     {
-        var enemy = StartWithEnemy(squads, mission);
+        var enemy = StartWithArmy(squads, mission);
         MapAgent.code.curLocation = enemy.transform;
         MapAgent.code.Attack();
         Assert.True(Host.RunUntil(() => Logics.code && Logics.code.initiated, 600));

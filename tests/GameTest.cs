@@ -25,6 +25,23 @@ public abstract class GameTest : IDisposable
         Assert.True(Host.RunUntil(() => Application.loadedLevelName == "World" && UIDesktop.code && Host.frameCount > 60, 500));
     }
 
+    /// <summary>A started game whose party has the given number of merc squads, an FCA army of one
+    /// squad beside it (under Global.armyFolder, so that it outlives the World scene).</summary>
+    protected Army StartWithEnemy(int squads = 1)
+    {
+        Launch();
+        UIDesktop.code.Skip();
+        Host.Run(30);
+        for (int i = 0; i < squads; i++) MapAgent.code.GetComponent<Army>().AddSquad(Utility.Instantiate(RM.code.mercSquads.items[0]));
+        var army = new GameObject("FCA Patrol").AddComponent<Army>();
+        army.factionIndex = FactionIndex.fca;
+        army.squads.AddItem(Global.code.GetFactionByIndex(FactionIndex.fca).basicSquad);
+        army.transform.SetParent(Global.code.armyFolder);
+        army.transform.position = MapAgent.code.transform.position + new Vector3(5, 0, 0);
+        Host.Run(60);
+        return army;
+    }
+
     public void Dispose()
     {
         Assert.True(Host.exceptions == 0, string.Join("\n", Host.log.Where(l => l.Contains("Exception")).Take(3)));

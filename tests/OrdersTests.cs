@@ -4,22 +4,6 @@ using Xunit;
 
 public class OrdersTests : GameTest
 {
-    /// <summary>A started game whose party has the given number of squads, an FCA army beside it.</summary>
-    Army StartWithEnemy(int squads = 1)
-    {
-        Launch();
-        UIDesktop.code.Skip();
-        Host.Run(30);
-        for (int i = 0; i < squads; i++) MapAgent.code.GetComponent<Army>().AddSquad(Utility.Instantiate(RM.code.mercSquads.items[0]));
-        var army = new GameObject("FCA Patrol").AddComponent<Army>();
-        army.factionIndex = FactionIndex.fca;
-        army.squads.AddItem(Global.code.GetFactionByIndex(FactionIndex.fca).basicSquad);
-        army.transform.SetParent(Global.code.armyFolder);
-        army.transform.position = MapAgent.code.transform.position + new Vector3(5, 0, 0);
-        Host.Run(60);
-        return army;
-    }
-
     static void WaitForMap(string scene) =>
         Assert.True(Host.RunUntil(() => Application.loadedLevelName == scene && Logics.code && Logics.code.initiated, 600));
 

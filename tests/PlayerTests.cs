@@ -11,16 +11,7 @@ public class PlayerTests : GameTest
     /// <summary>A started game whose party fights an FCA patrol in first person.</summary>
     Army Fight()
     {
-        Launch();
-        UIDesktop.code.Skip();
-        Host.Run(30);
-        MapAgent.code.GetComponent<Army>().AddSquad(Utility.Instantiate(RM.code.mercSquads.items[0]));
-        var army = new GameObject("FCA Patrol").AddComponent<Army>();
-        army.factionIndex = FactionIndex.fca;
-        army.squads.AddItem(Global.code.GetFactionByIndex(FactionIndex.fca).basicSquad);
-        army.transform.SetParent(Global.code.armyFolder);
-        army.transform.position = MapAgent.code.transform.position + new Vector3(5, 0, 0);
-        Host.Run(60);
+        var army = StartWithEnemy();
         MapAgent.code.curLocation = army.transform;
         MapAgent.code.Attack();
         Assert.True(Host.RunUntil(() => Logics.code && Logics.code.initiated, 600));
