@@ -1,25 +1,14 @@
 // What the fighting and the end of a battle find: the soldiers' rifle (WeaponRaycast) and its ammo,
-// their hit parts (an arm and a leg beside head and pelvis), the pooled muzzle flash and hit
-// effects, blood decals, a tree for cover, a grenade that falls and bursts, the enemy revealer, the
-// loot storage, coins and a second loot preset, the reinforcement dropship (its clips call Dropin
-// and Dropout), the escort's destination with the VIP squad, and the prisoners' option buttons.
+// their hit parts (an arm and a leg beside head and pelvis), blood decals, a grenade that falls and
+// bursts, the enemy revealer, the loot storage, coins and a second loot preset, the reinforcement
+// dropship (its clips call Dropin and Dropout), the escort's destination with the VIP squad, and
+// the prisoners' option buttons.
 using UnityEngine;
 
 public static partial class Scenes
 {
     static partial void FightContent(Logics logics, bool town)
     {
-        var pool = ObjectPoolManager.code;
-        if (pool.poolObjects.Length == 0)
-        {
-            // index 0 is the muzzle flash, the others the hit effects by physical material (Health)
-            pool.poolObjects = new PoolObject[9];
-            for (int i = 0; i < 9; i++)
-                pool.poolObjects[i] = new PoolObject { pref = Prefabs.Make("Fx " + i).transform, counts = 4, pooledObjects = new CommonArray() };
-            pool.Start();
-        }
-        if (Terrain.activeTerrain.terrainData.treeInstances.Length == 0)
-            Terrain.activeTerrain.terrainData.treeInstances = new[] { new TreeInstance { position = new Vector3(0.5f, 0, 0.45f) } };
         if (!MapAgent.code.lootStorage)
             MapAgent.code.lootStorage = Add<Storage>("Loot", MapAgent.code.transform);
         foreach (var w in logics.GetComponentsInChildren<Waypoint>(true))
@@ -45,7 +34,6 @@ public static partial class Scenes
             rm.coin = Make<Item>("Coin", typeof(Coin)).transform;
             rm.reinforcementDropship = Dropship();
             foreach (var body in new[] { rm.baseMale, rm.baseFemale }) Limbs(body.gameObject);
-            foreach (var part in rm.fpsPlayer.GetComponentsInChildren<Health>(true)) part.root = rm.fpsPlayer.gameObject;
             // a thrown grenade falls and bursts (Squad.UseGrenade)
             rm.grenade.gameObject.AddComponent<Rigidbody>();
             rm.grenade.GetComponent<Explosive>().damage = new Damage(100, 1, null);

@@ -1,5 +1,4 @@
-// What deployment, squad orders and heavy equipment find on a battle map: a tree on the terrain
-// (ID.CheckTerrain measures the player's cover from the nearest one), the strategy screen's
+// What deployment, squad orders and heavy equipment find on a battle map: the strategy screen's
 // equipment prefabs (ability button, equipment map icon, AoE marker), squad map icons and
 // waypoints that the strategy camera's ray can hit, and one heavy equipment with its ammo.
 using UnityEngine;
@@ -9,7 +8,6 @@ public static partial class Scenes
 {
     static partial void OrdersContent(Logics logics, bool town)
     {
-        Terrain.activeTerrain.terrainData.treeInstances = new[] { new TreeInstance { position = new Vector3(0.5f, 0, 0.45f) } };
         var ui = Object.FindObjectOfType<UIStrategy>();
         ui.abilityButtonPrefab = Prefabs.Widget<AbilityButton>("Ability Button", typeof(Button)).transform;
         ui.aoeMarkerPrefab = Prefabs.Make("AoE Marker", typeof(MeshRenderer)).transform;

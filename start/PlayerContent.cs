@@ -1,7 +1,7 @@
 // The first person's content: the kit on RM.fpsPlayer (its controller, the camera named FPSCamera,
 // the weapon manager with the weapons the hands hold, the player's storage and hit parts), the
 // items that its keys use, the hit effects' pool; and on each battle map what the player meets
-// there: a tree, loot, a crate to shoot at; in the town its dealers and a door into the bar, whose
+// there: loot, a crate to shoot at; in the town its dealers and a door into the bar, whose
 // own map has the exit back.
 using System.Collections.Generic;
 using UnityEngine;
@@ -19,7 +19,6 @@ public static partial class Scenes
             Obj("Exit", null, typeof(Entrance), typeof(BoxCollider)).transform.position = spot + new Vector3(0, 1, 6);
             return;
         }
-        Terrain.activeTerrain.terrainData.treeInstances = new[] { new TreeInstance { position = new Vector3(0.5f, 0, 0.31f) } };
         var loot = Utility.Instantiate(Resources.Load<Transform>("Props/Items/Medkit"));
         loot.gameObject.AddComponent<BoxCollider>();
         loot.position = spot + new Vector3(-6, 0, 0);
@@ -82,7 +81,6 @@ public static partial class Scenes
                 scope.cam = Obj("Scope Camera", scope.transform, typeof(Camera));
                 foreach (var asset in new Component[] { rifle, scope }) Host.MakeAsset(asset.gameObject);
             });
-            if (rm.bloodDecals.Length == 0) rm.bloodDecals = new[] { Make("Blood Decal").transform };
 
             var player = rm.fpsPlayer.gameObject;
             Host.Build(() =>

@@ -12,9 +12,6 @@ public static partial class Scenes
         var fca = core.Find("Factions/FCA").GetComponent<Faction>();
         fca.relationship = -50;
         fca.askPayment = true;
-        // the party chases its target while outside the target's sphere (MapAgent.CS)
-        var town = core.Find("Locations/Town");
-        if (!town.GetComponent<SphereCollider>()) town.gameObject.AddComponent<SphereCollider>().radius = 5;
         var mission = Obj("Mission", core, typeof(Mission), typeof(Army), typeof(SphereCollider)).GetComponent<Army>();
         mission.factionIndex = FactionIndex.fca;
         mission.squadCountRange = new Range { min = 1, max = 1 };
