@@ -3,10 +3,6 @@
 using System;
 using System.Collections;
 
-namespace Boo.Lang
-{
-}
-
 namespace Boo.Lang.Runtime
 {
     public static class RuntimeServices
@@ -35,7 +31,6 @@ namespace Boo.Lang.Runtime
             if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(type)) return Convert.ChangeType(value, type);
             throw new InvalidCastException("Cannot cast from source type '" + value.GetType() + "' to destination type '" + type + "'.");
         }
-        public static int UnboxInt(object o) => Convert.ToInt32(o);
         public static int UnboxInt32(object o) => Convert.ToInt32(o);
         public static bool ToBool(object o) => o switch
         {

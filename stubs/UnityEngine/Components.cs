@@ -17,10 +17,8 @@ namespace UnityEngine
         public Texture2D(int w, int h) { width = w; height = h; }
         readonly Dictionary<(int, int), Color> pixels = new Dictionary<(int, int), Color>();
         public void SetPixel(int x, int y, Color c) => pixels[(x, y)] = c;
-        public Color GetPixel(int x, int y) => pixels.TryGetValue((x, y), out var c) ? c : Color.white;
         public void Apply() { }
     }
-    public class RenderTexture : Texture { }
     public static class DynamicGI { public static void UpdateEnvironment() { } }
     public class AudioHighPassFilter : Behaviour { public float cutoffFrequency = 5000, highpassResonanceQ = 1; }
     public class Sprite : Object { public Texture2D texture; }
@@ -38,14 +36,9 @@ namespace UnityEngine
         public Material(Material source) { color = source.color; mainTexture = source.mainTexture; shader = source.shader; }
         public Material(Shader shader) { this.shader = shader; }
         public void SetColor(string n, Color c) { props[n] = c; if (n == "_Color") color = c; }
-        public Color GetColor(string n) => props.TryGetValue(n, out var v) ? (Color)v : color;
         public void SetTexture(string n, Texture t) { props[n] = t; if (n == "_MainTex") mainTexture = t; }
-        public Texture GetTexture(string n) => props.TryGetValue(n, out var v) ? (Texture)v : mainTexture;
         public void SetFloat(string n, float f) => props[n] = f;
         public float GetFloat(string n) => props.TryGetValue(n, out var v) ? (float)v : 0;
-        public bool HasProperty(string n) => true;
-        public void EnableKeyword(string k) { }
-        public void DisableKeyword(string k) { }
     }
     public class Mesh : Object { public Bounds bounds; }
 
@@ -54,14 +47,9 @@ namespace UnityEngine
         public bool enabled = true;
         Material _material;
         public Material[] sharedMaterialsField;
-        public Material sharedMaterial { get => material; set => material = value; }
         public Material material { get => _material ??= new Material(); set => _material = value; }
         public Material[] materials { get => sharedMaterialsField ??= new[] { material }; set => sharedMaterialsField = value; }
-        public Material[] sharedMaterials { get => materials; set => materials = value; }
         public Bounds bounds => new Bounds(transform.position, Vector3.one);
-        public bool isVisible => enabled;
-        public UnityEngine.Rendering.ShadowCastingMode shadowCastingMode;
-        public bool receiveShadows = true;
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer
@@ -78,35 +66,20 @@ namespace UnityEngine
         readonly Dictionary<int, Vector3> points = new Dictionary<int, Vector3>();
         public void SetPosition(int i, Vector3 p) => points[i] = p;
         public void SetPositions(Vector3[] ps) { for (int i = 0; i < ps.Length; i++) points[i] = ps[i]; }
-        public Vector3 GetPosition(int i) => points.TryGetValue(i, out var p) ? p : Vector3.zero;
-        public void SetVertexCount(int n) => positionCount = n;
-        public void SetColors(Color a, Color b) { startColor = a; endColor = b; }
-        public void SetWidth(float a, float b) { startWidth = a; endWidth = b; }
     }
-    public class TrailRenderer : Renderer { public float time; }
-    public class MeshFilter : Component { public Mesh mesh, sharedMesh; }
     public class TextMesh : Component
     {
         public string text = "";
         public Color color = Color.white;
         public int fontSize;
     }
-    public class ParticleSystem : Component
-    {
-        public bool isPlaying;
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
-        public void Emit(int count) { }
-    }
 
     public enum LightType { Spot, Directional, Point, Area }
-    public enum LightShadows { None, Hard, Soft }
     public class Light : Behaviour
     {
         public float intensity = 1, range = 10, spotAngle = 30;
         public Color color = Color.white;
         public LightType type = LightType.Point;
-        public LightShadows shadows;
     }
 
     public class AudioClip : Object { public float length = 1; }
@@ -115,16 +88,13 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1, pitch = 1, spatialBlend, minDistance = 1, maxDistance = 500, time;
         public bool loop, playOnAwake = true, mute;
-        public Audio.AudioMixerGroup outputAudioMixerGroup;
         public bool isPlaying { get; private set; }
         /// <summary>What was last started with PlayOneShot (nothing is heard).</summary>
         public AudioClip lastOneShot;
         public void Play() => isPlaying = clip != null;
         public void Play(ulong delay) => Play();
-        public void PlayDelayed(float delay) => Play();
         public void Stop() => isPlaying = false;
         public void Pause() => isPlaying = false;
-        public void UnPause() => isPlaying = clip != null;
         public void PlayOneShot(AudioClip c) => lastOneShot = c;
         public void PlayOneShot(AudioClip c, float volumeScale) => lastOneShot = c;
         public static void PlayClipAtPoint(AudioClip c, Vector3 p) { }
@@ -137,14 +107,11 @@ namespace UnityEngine
     }
 
     public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
-    public class RuntimeAnimatorController : Object { }
     public class Avatar : Object { }
     public struct AnimatorStateInfo
     {
         public int tagHash, shortNameHash, fullPathHash;
         public float normalizedTime, length;
-        public bool IsName(string n) => Animator.StringToHash(n) == shortNameHash;
-        public bool IsTag(string n) => Animator.StringToHash(n) == tagHash;
     }
     public class Animator : Behaviour
     {
@@ -153,24 +120,19 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo();
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public AnimatorCullingMode cullingMode;
-        public RuntimeAnimatorController runtimeAnimatorController;
         public Avatar avatar;
         public float speed = 1;
         public bool applyRootMotion;
         public void SetInteger(string n, int v) => parameters[n] = v;
-        public int GetInteger(string n) => parameters.TryGetValue(n, out var v) ? (int)v : 0;
         public void SetFloat(string n, float v) => parameters[n] = v;
         public void SetFloat(string n, float v, float damp, float dt) => parameters[n] = v;
         public float GetFloat(string n) => parameters.TryGetValue(n, out var v) ? (float)v : 0;
         public void SetBool(string n, bool v) => parameters[n] = v;
-        public bool GetBool(string n) => parameters.TryGetValue(n, out var v) && (bool)v;
         public void SetTrigger(string n) => parameters[n] = true;
-        public void ResetTrigger(string n) => parameters.Remove(n);
         public void Play(string state) => parameters["state"] = state;
         public void Play(string state, int layer) => Play(state);
         public void CrossFade(string state, float t) => Play(state);
         public void SetLayerWeight(int l, float w) => parameters["layer" + l] = w;
-        public void Rebind() { }
     }
     /// <summary>Plays nothing, but a named clip's events reach the object (SendMessage) at their times.</summary>
     public class Animation : Behaviour
@@ -207,23 +169,15 @@ namespace UnityEngine
     }
     public class AnimationEvent { public float time; public string functionName = ""; }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
     public class Camera : Behaviour
     {
         public float fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000, depth, orthographicSize = 5;
         public bool orthographic;
-        public int cullingMask = -1;
-        public Color backgroundColor;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public RenderTexture targetTexture;
         public float aspect => (float)Screen.width / Screen.height;
         public void Render() { }
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
         /// <summary>The first enabled camera tagged MainCamera.</summary>
         public static Camera main => (Camera)Host.LiveComponents(typeof(Camera)).FirstOrDefault(c => ((Camera)c).enabled && c.CompareTag("MainCamera"));
         public static Camera current => main;
-        public static Camera[] allCameras => Host.LiveComponents(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).ToArray();
 
         float TanY => Mathf.Sin(fieldOfView * Mathf.Deg2Rad / 2) / Mathf.Cos(fieldOfView * Mathf.Deg2Rad / 2);
         public Ray ViewportPointToRay(Vector3 p)
@@ -244,20 +198,12 @@ namespace UnityEngine
             return new Vector3((l.x / (l.z * TanY * aspect) + 1) / 2, (l.y / (l.z * TanY) + 1) / 2, l.z);
         }
         public Vector3 WorldToScreenPoint(Vector3 w) => ViewportToScreenPoint(WorldToViewportPoint(w));
-        public Vector3 ViewportToWorldPoint(Vector3 v)
-        {
-            float x = v.x * 2 - 1, y = v.y * 2 - 1;
-            if (orthographic) return transform.TransformPoint(new Vector3(x * orthographicSize * aspect, y * orthographicSize, v.z));
-            return transform.position + transform.rotation * new Vector3(x * TanY * aspect * v.z, y * TanY * v.z, v.z);
-        }
-        public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(ScreenToViewportPoint(p));
     }
 
     /// <summary>A tree on a terrain; position is normalised to the terrain's size.</summary>
     public struct TreeInstance
     {
         public Vector3 position;
-        public int prototypeIndex;
         public float widthScale, heightScale;
     }
     public class TerrainData : Object
@@ -272,18 +218,13 @@ namespace UnityEngine
             for (int i = 0; i < h; i++) for (int j = 0; j < w; j++) a[i, j, 0] = 1;
             return a;
         }
-        public float GetHeight(int x, int y) => 0;
-        public float GetInterpolatedHeight(float x, float y) => 0;
     }
     /// <summary>A terrain is flat here: its ground is the plane at its transform's height.</summary>
     public class Terrain : Behaviour
     {
         public TerrainData terrainData = new TerrainData();
         public float detailObjectDistance = 80, treeDistance = 2000, basemapDistance = 1000, heightmapPixelError = 5;
-        public bool drawTreesAndFoliage = true;
         public static Terrain activeTerrain => (Terrain)Host.LiveComponents(typeof(Terrain)).FirstOrDefault();
-        public static Terrain[] activeTerrains => Host.LiveComponents(typeof(Terrain)).Cast<Terrain>().ToArray();
-        public float SampleHeight(Vector3 p) => 0;
     }
 
     public class ScriptableObject : Object
@@ -291,18 +232,6 @@ namespace UnityEngine
         public static T CreateInstance<T>() where T : ScriptableObject, new() => new T();
     }
 
-    public static class RenderSettings
-    {
-        public static bool fog;
-        public static Color fogColor, ambientLight;
-        public static float fogDensity, ambientIntensity = 1;
-        public static Material skybox;
-    }
-}
-
-namespace UnityEngine.Rendering
-{
-    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
 }
 
 namespace UnityEngine.Audio
@@ -313,7 +242,6 @@ namespace UnityEngine.Audio
         public bool SetFloat(string n, float v) { values[n] = v; return true; }
         public bool GetFloat(string n, out float v) => values.TryGetValue(n, out v);
     }
-    public class AudioMixerGroup : Object { public AudioMixer audioMixer; }
 }
 
 namespace UnityEngine.AI
@@ -323,16 +251,12 @@ namespace UnityEngine.AI
     {
         public float speed = 3.5f, angularSpeed = 120, acceleration = 8, stoppingDistance, radius = 0.5f, height = 2, baseOffset;
         public bool isStopped, updateRotation = true, autoBraking = true;
-        public int avoidancePriority = 50;
         Vector3 dest;
         bool hasDest;
         public Vector3 velocity { get; set; }
         public Vector3 desiredVelocity => hasDest && !isStopped && remainingDistance > stoppingDistance ? Flat(dest - transform.position).normalized * speed : Vector3.zero;
-        public bool hasPath => hasDest;
-        public bool pathPending => false;
         public bool isOnNavMesh => true;
         public Vector3 destination { get => hasDest ? dest : transform.position; set => SetDestination(value); }
-        public Vector3 nextPosition => transform.position;
         public bool SetDestination(Vector3 p) { dest = p; hasDest = true; return true; }
         public void ResetPath() { hasDest = false; velocity = Vector3.zero; }
         public void Stop() { isStopped = true; }
@@ -353,17 +277,6 @@ namespace UnityEngine.AI
             velocity = dt > 0 ? dir * speed : Vector3.zero;
             transform.position = transform.position + dir * step;
             if (updateRotation) transform.rotation = Quaternion.LookRotation(dir);
-        }
-    }
-    public class NavMeshObstacle : Behaviour { }
-    public struct NavMeshHit { public Vector3 position; public float distance; public bool hit; }
-    public static class NavMesh
-    {
-        public const int AllAreas = -1;
-        public static bool SamplePosition(Vector3 p, out NavMeshHit hit, float maxDistance, int areaMask)
-        {
-            hit = new NavMeshHit { position = p, hit = true };
-            return true;
         }
     }
 }

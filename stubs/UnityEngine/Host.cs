@@ -56,7 +56,6 @@ namespace UnityEngine
 
         // ---------- scenes and resources ----------
         public static void RegisterScene(string name, Action builder) => scenes[name] = builder;
-        public static bool HasScene(string name) => scenes.ContainsKey(name);
 
         /// <summary>Registers a prefab or asset under a Resources path (e.g. "Props/Items").
         /// A GameObject becomes an asset: out of every scene, no frame calls.</summary>
@@ -578,6 +577,5 @@ namespace UnityEngine
     {
         public float progress;
         public bool isDone;
-        public bool allowSceneActivation = true;
     }
 }

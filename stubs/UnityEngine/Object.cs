@@ -9,17 +9,14 @@ using System.Reflection;
 namespace UnityEngine
 {
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52, HideAndDontSave = 61 }
 
     public class Object
     {
         internal bool destroyed;
         string _name = "";
         public virtual string name { get => _name; set => _name = value ?? ""; }
-        public HideFlags hideFlags;
         static int nextId = 1;
         readonly int id = nextId++;
-        public int GetInstanceID() => id;
 
         static bool Dead(Object o) => ReferenceEquals(o, null) || o.destroyed;
         public static implicit operator bool(Object o) => !Dead(o);
@@ -41,7 +38,6 @@ namespace UnityEngine
             if (t <= 0) Host.QueueDestroy(obj);
             else Host.QueueDestroy(obj, Time.time + t);
         }
-        public static void DestroyImmediate(Object obj) { if (!Dead(obj)) Host.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object obj)
         {
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -146,8 +142,6 @@ namespace UnityEngine
         public void BroadcastMessage(string method, object value, SendMessageOptions options) => Host.SendMessage(this, method, value, options, true);
 
         public static GameObject Find(string name) => Host.FindGameObject(name);
-        public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Host.liveObjects.Where(g => !g.destroyed && g.activeInHierarchy && g.tag == tag).ToArray();
     }
@@ -217,7 +211,6 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine c) { if (c != null) c.stopped = true; }
         public void StopCoroutine(IEnumerator e) { foreach (var c in coroutines) if (c.root == e) c.stopped = true; }
         public void StopCoroutine(string method) { foreach (var c in coroutines) if (c.method == method) c.stopped = true; }
-        public void StopAllCoroutines() { foreach (var c in coroutines) c.stopped = true; }
 
         public void Invoke(string method, float time) => invokes.Add(new Host.Invocation { method = method, at = Time.time + time, repeat = -1 });
         public void InvokeRepeating(string method, float time, float rate) =>
@@ -260,17 +253,6 @@ namespace UnityEngine
         public Transform root { get { var t = this; while (t.parentField != null) t = t.parentField; return t; } }
         public int childCount => children.Count;
         public Transform GetChild(int i) => children[i];
-        public int GetSiblingIndex() => parentField != null ? parentField.children.IndexOf(this) : 0;
-        public void SetSiblingIndex(int i)
-        {
-            if (parentField == null) return;
-            parentField.children.Remove(this);
-            parentField.children.Insert(Math.Max(0, Math.Min(i, parentField.children.Count)), this);
-        }
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentField) if (t == p) return true; return false; }
         public Transform Find(string path)
         {
             Transform t = this;
@@ -281,7 +263,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string path) => Find(path);
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public Vector3 lossyScale => parentField == null ? localScale : Vector3.Scale(parentField.lossyScale, localScale);
@@ -308,8 +289,6 @@ namespace UnityEngine
             Vector3 v = Quaternion.Inverse(rotation) * (p - position), s = lossyScale;
             return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
         public void LookAt(Transform target) => LookAt(target.position);
         public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
         public void LookAt(Vector3 p) { var d = p - position; if (d.sqrMagnitude > 0) rotation = Quaternion.LookRotation(d); }
@@ -326,12 +305,6 @@ namespace UnityEngine
             if (space == Space.Self) localRotation = localRotation * q; else rotation = q * rotation;
         }
         public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            var q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
     }
 
     public enum Space { World, Self }
@@ -359,15 +332,6 @@ namespace UnityEngine
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public class WaitForEndOfFrame : YieldInstruction { }
-    public class WaitForFixedUpdate : YieldInstruction { }
-    public class CustomYieldInstruction : IEnumerator
-    {
-        public virtual bool keepWaiting => false;
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
-    }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
@@ -379,6 +343,4 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int a) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
     [AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string m) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
 }

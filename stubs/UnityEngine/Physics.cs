@@ -12,10 +12,6 @@ namespace UnityEngine
         public int value;
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-        public static int NameToLayer(string n) => Array.IndexOf(names, n);
-        public static string LayerToName(int l) => l >= 0 && l < names.Length ? names[l] : "";
-        public static int GetMask(params string[] n) => n.Select(NameToLayer).Where(i => i >= 0).Aggregate(0, (m, i) => m | 1 << i);
     }
 
     public struct RaycastHit
@@ -126,7 +122,6 @@ namespace UnityEngine
         }
     }
 
-    public class MeshCollider : BoxCollider { public bool convex; public Mesh sharedMesh; }
 
     /// <summary>A terrain's collider: the ground plane at its transform's height.</summary>
     public class TerrainCollider : Collider
@@ -146,22 +141,17 @@ namespace UnityEngine
 
     public class CharacterController : CapsuleCollider
     {
-        public bool isGrounded = true;
         public Vector3 velocity;
-        public float slopeLimit = 45, stepOffset = 0.3f;
         public CollisionFlags Move(Vector3 motion) { transform.position += motion; velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero; return CollisionFlags.None; }
-        public bool SimpleMove(Vector3 speed) { Move(speed * Time.deltaTime); return true; }
     }
     [Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-    public enum RigidbodyConstraints { None = 0, FreezeAll = 126 }
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity;
         public float mass = 1, drag, angularDrag = 0.05f;
         public bool isKinematic, useGravity = true, detectCollisions = true;
-        public RigidbodyConstraints constraints;
         public void AddForce(Vector3 f) => AddForce(f, ForceMode.Force);
         public void AddForce(Vector3 f, ForceMode mode)
         {
@@ -174,8 +164,6 @@ namespace UnityEngine
                 _ => f
             };
         }
-        public void AddRelativeForce(Vector3 f) => AddForce(transform.rotation * f);
-        public void AddTorque(Vector3 t) { }
         public void AddForceAtPosition(Vector3 f, Vector3 pos) => AddForce(f);
         public void AddExplosionForce(float force, Vector3 pos, float radius, float upwards) => AddExplosionForce(force, pos, radius);
         public void AddExplosionForce(float force, Vector3 pos, float radius)
@@ -183,10 +171,6 @@ namespace UnityEngine
             Vector3 d = transform.position - pos;
             if (d.magnitude < radius) AddForce(d.normalized * force * (1 - d.magnitude / radius), ForceMode.Impulse);
         }
-        public void MovePosition(Vector3 p) => transform.position = p;
-        public void MoveRotation(Quaternion q) => transform.rotation = q;
-        public void Sleep() { velocity = Vector3.zero; }
-        public void WakeUp() { }
 
         /// <summary>Called by the frame loop: moves by the velocity; the first collider in the way
         /// stops it and both objects get OnCollisionEnter.</summary>
@@ -211,7 +195,6 @@ namespace UnityEngine
         }
     }
 
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
 
     public static class Physics
     {
@@ -253,20 +236,9 @@ namespace UnityEngine
         public static bool Linecast(Vector3 a, Vector3 b, int mask) => Cast(a, b - a, (b - a).magnitude, mask, out _);
         public static bool Linecast(Vector3 a, Vector3 b, out RaycastHit hit) => Cast(a, b - a, (b - a).magnitude, DefaultRaycastLayers, out hit);
         public static bool Linecast(Vector3 a, Vector3 b, out RaycastHit hit, int mask) => Cast(a, b - a, (b - a).magnitude, mask, out hit);
-        public static RaycastHit[] RaycastAll(Ray ray, float max = float.PositiveInfinity, int mask = DefaultRaycastLayers)
-        {
-            var list = new List<RaycastHit>();
-            foreach (var c in Colliders(mask))
-            {
-                float t = c.Hit(ray.origin, ray.direction, out var n);
-                if (t >= 0 && t <= max) list.Add(new RaycastHit { point = ray.GetPoint(t), normal = n, distance = t, collider = c });
-            }
-            return list.OrderBy(h => h.distance).ToArray();
-        }
         public static Collider[] OverlapSphere(Vector3 p, float r) => OverlapSphere(p, r, AllLayers);
         public static Collider[] OverlapSphere(Vector3 p, float r, int mask) =>
             Colliders(mask).Where(c => !(c is TerrainCollider) && (c.Closest(p) - p).magnitude <= r).ToArray();
-        public static bool CheckSphere(Vector3 p, float r, int mask = DefaultRaycastLayers) => OverlapSphere(p, r, mask).Length > 0;
         public static void IgnoreCollision(Collider a, Collider b, bool ignore = true)
         {
             if (!a || !b) return;

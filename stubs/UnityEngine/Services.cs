@@ -30,14 +30,12 @@ namespace UnityEngine
         /// <summary>The save folder; the start's setting (SAVE_DIR) or a test points it elsewhere.</summary>
         public static string persistentDataPath =
             Environment.GetEnvironmentVariable("SAVE_DIR") ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "squad-game");
-        public static string dataPath => AppContext.BaseDirectory;
         public static bool isEditor => false;
         public static bool isPlaying => true;
         public static string version = "1.0";
         public static string loadedLevelName => Host.activeScene;
         public static void LoadLevel(string name) => SceneManagement.SceneManager.LoadSceneAsync(name);
         public static void Quit() { Host.quitRequested = true; }
-        public static int targetFrameRate = -1;
     }
 
     public static class Resources
@@ -78,19 +76,15 @@ namespace UnityEngine
         /// <summary>Host side: the key goes down now and stays held until Release.</summary>
         public static void Press(KeyCode key) { if (held.Add(key)) down.Add(key); }
         public static void Release(KeyCode key) { if (held.Remove(key)) up.Add(key); }
-        public static void SetAxis(string name, float value) => axes[name] = value;
         internal static void EndFrame() { down.Clear(); up.Clear(); }
 
         public static bool GetKey(KeyCode k) => held.Contains(k);
         public static bool GetKeyDown(KeyCode k) => down.Contains(k);
-        public static bool GetKeyUp(KeyCode k) => up.Contains(k);
         public static bool GetMouseButton(int b) => held.Contains(KeyCode.Mouse0 + b);
         public static bool GetMouseButtonDown(int b) => down.Contains(KeyCode.Mouse0 + b);
         public static bool GetMouseButtonUp(int b) => up.Contains(KeyCode.Mouse0 + b);
         public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
         public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0;
-        public static float GetAxisRaw(string name) => GetAxis(name);
         internal static KeyCode FirstKeyDown => down.FirstOrDefault(k => k < KeyCode.Mouse0);
         internal static bool ShiftHeld => held.Contains(KeyCode.LeftShift) || held.Contains(KeyCode.RightShift);
     }
@@ -104,7 +98,6 @@ namespace UnityEngine
         public KeyCode keyCode;
         public bool shift;
         public bool isKey => type == EventType.KeyDown || type == EventType.KeyUp;
-        public bool isMouse => type == EventType.MouseDown || type == EventType.MouseUp;
         public static Event current
         {
             get
@@ -118,7 +111,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Host.Log(message?.ToString() ?? "Null");
-        public static void LogWarning(object message) => Host.Log(message?.ToString() ?? "Null");
         public static void LogError(object message) => Host.Log(message?.ToString() ?? "Null");
         public static void LogException(Exception ex) => Host.LogException(ex);
         public static void DrawLine(Vector3 a, Vector3 b) { }
@@ -132,7 +124,6 @@ namespace UnityEngine
     {
         public static int width = 1920, height = 1080;
         public static bool fullScreen = true;
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
     }
 
     public enum CursorMode { Auto, ForceSoftware }
@@ -167,8 +158,6 @@ namespace UnityEngine
         public static Color color = Color.white;
         public static void DrawWireSphere(Vector3 c, float r) { }
         public static void DrawLine(Vector3 a, Vector3 b) { }
-        public static void DrawSphere(Vector3 c, float r) { }
-        public static void DrawWireCube(Vector3 c, Vector3 s) { }
     }
 }
 
@@ -177,7 +166,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name;
-        public bool IsValid() => true;
     }
 
     public enum LoadSceneMode { Single, Additive }

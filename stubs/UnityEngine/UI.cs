@@ -35,42 +35,28 @@ namespace UnityEngine.UI
         public Color color = Color.white;
         public bool raycastTarget = true;
         public Material material;
-        public RectTransform rectTransform => transform as RectTransform;
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color.a = alpha; }
-        public void SetAllDirty() { }
     }
     public class MaskableGraphic : Graphic { }
-    public class Font : Object { }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public Font font;
         public int fontSize = 14;
-        public TextAnchor alignment;
-        public bool supportRichText = true;
     }
     public class Image : MaskableGraphic
     {
-        public Sprite sprite;
         public float fillAmount = 1;
-        public bool preserveAspect;
     }
     public class RawImage : MaskableGraphic
     {
         public Texture texture;
-        public Rect uvRect = new Rect(0, 0, 1, 1);
     }
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
-        public Graphic targetGraphic;
         public void Select() { }
     }
     public class Button : Selectable
     {
-        public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
     public class Slider : Selectable
     {
@@ -90,7 +76,6 @@ namespace UnityEngine.UI
                 _value = v; onValueChanged.Invoke(v);
             }
         }
-        public float normalizedValue => maxValue == minValue ? 0 : (value - minValue) / (maxValue - minValue);
     }
     public class Scrollbar : Selectable
     {
@@ -111,40 +96,18 @@ namespace UnityEngine.UI
         public List<OptionData> options = new List<OptionData>();
         int _value;
         public int value { get => _value; set { if (_value == value) return; _value = value; onValueChanged.Invoke(value); } }
-        public void ClearOptions() => options.Clear();
-        public void AddOptions(List<string> o) { foreach (var s in o) options.Add(new OptionData(s)); }
-        public void RefreshShownValue() { }
     }
     public class InputField : Selectable
     {
-        public class SubmitEvent : UnityEvent<string> { }
         public class OnChangeEvent : UnityEvent<string> { }
-        public SubmitEvent onEndEdit = new SubmitEvent();
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public int characterLimit;
-        public Text textComponent;
-        public bool isFocused;
         string _text = "";
         public string text { get => _text; set { value ??= ""; if (_text == value) return; _text = value; onValueChanged.Invoke(value); } }
-        public void ActivateInputField() => isFocused = true;
-        public void DeactivateInputField() => isFocused = false;
-    }
-    public class ScrollRect : UIBehaviour
-    {
-        public RectTransform content;
-        public float verticalNormalizedPosition = 1, horizontalNormalizedPosition;
-        public Scrollbar verticalScrollbar, horizontalScrollbar;
     }
     public class Mask : UIBehaviour { public bool showMaskGraphic = true; }
-    public class Outline : UIBehaviour { public Color effectColor; }
-    public class Shadow : UIBehaviour { public Color effectColor; }
-    public class LayoutElement : UIBehaviour { public float preferredWidth, preferredHeight; }
-    public class CanvasScaler : UIBehaviour { }
-    public class GraphicRaycaster : UIBehaviour { }
 }
 
 namespace UnityEngine
 {
     public class Canvas : Behaviour { public int sortingOrder; }
-    public class CanvasGroup : Behaviour { public float alpha = 1; public bool interactable = true, blocksRaycasts = true; }
 }

@@ -24,7 +24,6 @@ namespace UnityScript.Lang
         public int Push(object o) { list.Add(o); return list.Count; }
         public object Pop() { var o = list[list.Count - 1]; list.RemoveAt(list.Count - 1); return o; }
         public object Shift() { var o = list[0]; list.RemoveAt(0); return o; }
-        public void Unshift(object o) => list.Insert(0, o);
         public void Remove(object o) => list.Remove(o);
         /// <summary>Removes count items at index and puts the given items there.</summary>
         public void splice(int index, int count, params object[] items)
@@ -54,7 +53,6 @@ namespace UnityScript.Lang
         public static int parseInt(double f) => (int)f;
         public static int parseInt(int i) => i;
         public static int parseInt(string s) => int.TryParse(s, out var i) ? i : 0;
-        public static float parseFloat(string s) => float.TryParse(s, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : float.NaN;
     }
 
     public static class UnityRuntimeServices
