@@ -169,6 +169,8 @@ public class Global : MonoBehaviour {
 			ES2.Save(new int[]{(int)((Army)t.GetComponent(typeof(Army))).factionIndex, town.loyalty, town.tax}, "Global.txt?tag=town" + t.name);
 			ES2.Save(Names(town.builtConstructions.items), "Global.txt?tag=town" + t.name + "constructions");
 		}
+		Texture2D banner = GetFactionByIndex(FactionIndex.player).icon;
+		ES2.Save(banner ? banner.name : "", "Global.txt?tag=banner");
 		ES2.Save(Sky.code.day, "Global.txt?tag=day");
 		ES2.Save(Sky.code.hour, "Global.txt?tag=hour");
 		// There is a save to load now.
@@ -280,6 +282,9 @@ public class Global : MonoBehaviour {
 			if(item) storage.AddItem(Utility.Instantiate(item));
 		}
 		LoadUnit("player", agent.gen);
+		agent.gen.icon = agent.gen.sex == Sex.female ? RM.code.iconFemale : RM.code.iconMale;
+		Texture2D flag = RM.code.FindTexture(ES2.Load<string>("Global.txt?tag=banner"), RM.code.flags);
+		if(flag) GetFactionByIndex(FactionIndex.player).icon = flag;
 
 		string[] squads = ES2.Load<string[]>("Global.txt?tag=squads");
 		for(int i = 0; i < squads.Length; i++){

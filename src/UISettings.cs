@@ -2025,6 +2025,13 @@ public class UISettings : MonoBehaviour
 																																							{
 																																								keySquad7 = KeyCode.Mouse6;
 																																							}
+																																							else
+																																							{
+																																								if (keyReload == keyCode)
+																																								{
+																																									keyReload = KeyCode.Mouse6;
+																																								}
+																																							}
 																																						}
 																																					}
 																																				}

@@ -19,7 +19,7 @@ public static partial class Scenes
         Localized("New Game", canvas.Find("UIDesktop"), "New Game", "新游戏");
         var settings = canvas.Find("UISettings").GetComponent<UISettings>();
         Localized("Title", settings.transform, "Settings", "设置");
-        foreach (var key in new[] { "keyNV", "keyInteract", "keyFire", "keyAim", "keyJump" })
+        foreach (var key in new[] { "keyNV", "keyInteract", "keyFire", "keyAim", "keyJump", "keyReload" })
             Obj(key, settings.panelControls.transform, typeof(KeybindingButton));
 
         var instruction = canvas.Find("UIInstruction").GetComponent<UIInstruction>();

@@ -25,8 +25,8 @@ public class MenuTests : GameTest
         Host.Step();
     }
 
-    [Fact]
-    public void ANewGameCreatesTheFactionAndTheCharacter()
+    /// <summary>Both creation steps: the second flag, "Wolves", and the female character "Ada".</summary>
+    void CreateFactionAndCharacter()
     {
         StartNewGame();
         var government = UIGovernment.code;
@@ -41,7 +41,13 @@ public class MenuTests : GameTest
         government.SelectFemale(true);
         government.FinishCharacterCreation();
         Host.Run(5);
+    }
 
+    [Fact]
+    public void ANewGameCreatesTheFactionAndTheCharacter()
+    {
+        CreateFactionAndCharacter();
+        var government = UIGovernment.code;
         var player = Global.code.GetFactionByIndex(FactionIndex.player);
         Assert.Equal("Wolves", player.GetName());
         Assert.Same(RM.code.flags[1], player.icon);
@@ -86,8 +92,7 @@ public class MenuTests : GameTest
     [Fact]
     public void SaveFromTheMenuThenLoadBringsTheCampaignBack()
     {
-        Launch();
-        UIDesktop.code.Skip();
+        CreateFactionAndCharacter();
         Host.Run(60);
         MapAgent.code.GetComponent<Storage>().credits = 900;
         UIDesktop.code.gameObject.SetActive(true);
@@ -104,5 +109,7 @@ public class MenuTests : GameTest
         Assert.Equal(900, MapAgent.code.GetComponent<Storage>().credits);
         Assert.Equal(70, Global.code.locations.items[0].GetComponent<Location>().loyalty);
         Assert.True(Mainframe.code.gameStarted);
+        Assert.Same(RM.code.flags[1], Global.code.GetFactionByIndex(FactionIndex.player).icon);
+        Assert.Same(RM.code.iconFemale, MapAgent.code.gen.icon);
     }
 }

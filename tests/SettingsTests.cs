@@ -153,11 +153,18 @@ public class SettingsTests : GameTest
         Assert.Equal((KeyCode.F, KeyCode.Mouse6), (s.keyNV, s.keyInteract));
         Assert.Equal(("F", "Not Assigned"), (Row("keyNV"), Row("keyInteract")));
         Assert.False(s.txtAssignHint.activeSelf);
+        s.panelControls.transform.Find("keyNV").GetComponent<KeybindingButton>().Select();
+        Input.Press(KeyCode.R);
+        Host.Step();
+        Input.Release(KeyCode.R);
+        Host.Run(2);
+        Assert.Equal((KeyCode.R, KeyCode.Mouse6), (s.keyNV, s.keyReload));
+        Assert.Equal("Not Assigned", Row("keyReload"));
         Close();
 
         Launch();
         s = Open();
-        Assert.Equal((KeyCode.F, KeyCode.Mouse6), (s.keyNV, s.keyInteract));
+        Assert.Equal((KeyCode.R, KeyCode.Mouse6, KeyCode.Mouse6), (s.keyNV, s.keyInteract, s.keyReload));
     }
 
     [Fact]
