@@ -213,7 +213,7 @@ public class Global : MonoBehaviour {
 		}
 	}
 
-	private Transform FindSquad(string squadName){
+	public virtual Transform FindSquad(string squadName){
 		Transform squad = RM.code.FindPrefab(squadName, RM.code.mercSquads.items);
 		if(!squad) squad = RM.code.FindPrefab(squadName, RM.code.allSquads.items);
 		if(!squad) squad = RM.code.FindPrefab(squadName, RM.code.jobs);

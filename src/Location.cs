@@ -86,6 +86,10 @@ public class Location : MonoBehaviour
         yield return null;
         // Each day's tax is added to the uncollected total.
         tax = tax + taxperday;
+        // The party's daily wage falls due once a day, by the first town's clock.
+        if (this.transform == Global.code.locations.items[0])
+            foreach (Transform squad in ((Army)MapAgent.code.GetComponent(typeof(Army))).squads.items)
+                if ((bool)squad) MapAgent.code.wageDue += ((Squad)squad.GetComponent(typeof(Squad))).GetWage();
         // For a non-player town the whole total goes to its faction's wealth, so only player towns
         // keep tax to collect.
         if (((Army)GetComponent(typeof(Army))).factionIndex != FactionIndex.player)

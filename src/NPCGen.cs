@@ -1143,6 +1143,7 @@ public class NPCGen : UnityEngine.MonoBehaviour
         if (this.curExp >= this.nextExp) {
             this.level += 1;
             this.attributePoints += 2;
+            this.weaponPoints += 2;
             // The notice and the extra playerPoints go only to the player. Since level was at
             // least 1 before the increment, the level > 1 test holds on every level-up.
             if (this.level > 1 && this.isPlayer) {

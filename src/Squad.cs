@@ -88,6 +88,7 @@ public class Squad : MonoBehaviour
     public virtual void Awake()
     {
         StartCoroutine(Initiate());
+        InvokeRepeating("CheckRefillProgress", 1, 1);
     }
 
     public virtual void SetName(string str)
@@ -1327,10 +1328,33 @@ public class Squad : MonoBehaviour
 
     public virtual void Refill()
     {
+        refillAmount++;
     }
 
+    /// <summary>
+    /// Runs every second: a queued replacement arrives after ten seconds as a fresh copy of the
+    /// first lost unit that the squad's prefab holds, in its empty place.
+    /// </summary>
     public virtual void CheckRefillProgress()
     {
+        if (refillAmount > 0)
+        {
+            refillProgress += 0.1f;
+            if (refillProgress >= 1)
+            {
+                Transform prefab = Global.code.FindSquad(transform.name);
+                for (int i = 0; i < originalUnits.Length; i++)
+                    if (!originalUnits[i] && prefab && prefab.GetComponent<Squad>().originalUnits[i])
+                    {
+                        AddUnit(Utility.Instantiate(prefab.GetComponent<Squad>().originalUnits[i]), i);
+                        break;
+                    }
+                refillProgress = 0;
+                refillAmount--;
+                if (UIParty.code.gameObject.activeSelf && UIParty.code.selectedSquad == transform)
+                    UIParty.code.ButtonSelectSquad(transform);
+            }
+        }
     }
 
     public virtual void OnDrawGizmos()

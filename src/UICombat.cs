@@ -186,8 +186,9 @@ public class UICombat : MonoBehaviour
 					continue;
 				}
 			}
-			// CS first runs after 1 second, then every second.
+			// CS first runs after 1 second, then every second; CS20, the hints, every 20 seconds.
 			InvokeRepeating("CS", 1f, 1f);
+			InvokeRepeating("CS20", 20f, 20f);
 		}
 	}
 

@@ -577,6 +577,8 @@ public class UIData : MonoBehaviour
 
 	public virtual void PayWage()
 	{
+		UIParty.code.PaySalery();
+		ButtonFinancal();
 	}
 
 	public virtual void OnEnable()

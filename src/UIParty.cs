@@ -778,6 +778,12 @@ public class UIParty : MonoBehaviour
             btnDisband.interactable = true;
             selectedSquad = squad;
             _Squad = (Squad)((Component)squad).GetComponent(typeof(Squad));
+            // One queue icon stands for each replacement the squad waits for; Update fills the first.
+            foreach (Transform icon in refillIconGroup)
+                UnityEngine.Object.Destroy(icon.gameObject);
+            for (int i = 0; i < _Squad.refillAmount; i++)
+                UnityEngine.Object.Instantiate<Transform>(refillIconPrefab, ((Component)this).transform.position,
+                    Quaternion.identity).SetParent(refillIconGroup);
             txtSquadName.text = _Squad.GetName();
             squadProfile.texture = _Squad.icon;
             Color color = squadProfile.color;

@@ -28,6 +28,7 @@ public static partial class Scenes
         unitButton.gen = null;
         party.unassignedUnitButtonPrefab = unitButton.transform;
         party.btnUpgradePrefab = Prefabs.Holder("Upgrade Button", typeof(Text), typeof(Button));
+        party.refillIconPrefab = Prefabs.Widget<RefillQueueIcon>("Refill Icon").transform;
         party.weaponIconPref = Prefabs.Holder("Equipment Icon", typeof(RawImage), typeof(UnitEquipmentSlot));
         party.squadIconButtonPrefab = Prefabs.Holder("Squad Icon Button", typeof(RawImage), typeof(Button));
         foreach (var slot in issuedSlots)

@@ -61,11 +61,32 @@ public class DataTests : GameTest
         data.ButtonReport();
         Assert.True(data.panelReport.activeSelf);
         Assert.Equal("Battles Won: 3", data.battlesWon.text);
-        MapAgent.code.wageDue = 250;
         data.ButtonFinancal();
         Assert.True(data.panelFinancial.activeSelf);
-        Assert.Equal("250", data.textWageDue.text);
+        Assert.Equal("0", data.textWageDue.text);
+        Assert.False(data.btnPayWage.interactable);
+
+        // a day passes with a fed squad in the party and its wage falls due
+        data.Quit();
+        var merc = Utility.Instantiate(RM.code.mercSquads.items[0]).GetComponent<Squad>();
+        MapAgent.code.GetComponent<Army>().AddSquad(merc.transform);
+        MapAgent.code._Storage.AddItem(Utility.Instantiate(RM.code.FindPrefab("Ration", RM.code.allItems)));
+        Host.frameTime = 0.5f;
+        Assert.True(Host.RunUntil(() => MapAgent.code.wageDue > 0, 1000));
+        Host.frameTime = 0.02f;
+        int wage = merc.GetWage();
+        Press(UISettings.code.keyDatapad);
+        data.ButtonFinancal();
+        Assert.Equal(wage.ToString(), data.textWageDue.text);
         Assert.True(data.btnPayWage.interactable);
+        data.PayWage();
+        Assert.Equal("You have not enough credits", UICombat.code.prompt.text);
+        Assert.Equal(wage.ToString(), data.textWageDue.text);
+        MapAgent.code._Storage.credits = wage + 5;
+        data.PayWage();
+        Assert.Equal(5, MapAgent.code._Storage.credits);
+        Assert.Equal("0", data.textWageDue.text);
+        Assert.False(data.btnPayWage.interactable);
 
         data.Quit();
         Host.Step();

@@ -138,26 +138,64 @@ public class PartyTests : GameTest
     {
         var merc = OpenParty();
         var gens = merc.originalUnits.Where(u => u).Select(u => u.GetComponent<NPCGen>()).ToArray();
+        Assert.Equal(0, MapAgent.code.wageDue);
+        Assert.False(party.btnPaySalery.interactable);
+        // a day passes on the map with the screen closed and the fed party's wage falls due
+        party.gameObject.SetActive(false);
+        Stored("Ration");
+        Host.frameTime = 0.5f;
+        Assert.True(Host.RunUntil(() => MapAgent.code.wageDue > 0, 1000));
+        Assert.True(Host.RunUntil(() => UICombat.code.rollHintPanel.GetComponentsInChildren<Text>().Any(t => t.text == "You need to pay your men!"), 50));
+        Host.frameTime = 0.02f;
+        Press(UISettings.code.keyParty);
+        int wage = merc.GetWage();
+        Assert.Equal(wage, MapAgent.code.wageDue);
+        Assert.Equal("Pay Salary" + wage + " (Due)", party.btnPaySalery.transform.GetChild(0).GetComponent<Text>().text);
         foreach (var gen in gens) gen.morale = 10;
-        MapAgent.code.wageDue = 100;
         party.PaySalery();
         party.ButtonRefill();
         party.ButtonRewardSquad();
         party.ButtonRewardTroops();
-        Assert.Equal(100, MapAgent.code.wageDue);
+        Assert.Equal(wage, MapAgent.code.wageDue);
         Assert.All(gens, g => Assert.Equal(10, g.morale));
+        Assert.Equal(0, merc.refillAmount);
 
-        storage.credits = 1000;
+        storage.credits = 1000 + wage;
         party.PaySalery();
         Assert.Equal(0, MapAgent.code.wageDue);
-        Assert.Equal(900, storage.credits);
+        Assert.Equal(1000, storage.credits);
+        Assert.False(party.btnPaySalery.interactable);
         int cost = merc.GetCost();
         party.ButtonRewardSquad();
         int price = (int)(army.GetStrength() * 0.025f);
         party.ButtonRewardTroops();
-        party.ButtonRefill();
         Assert.All(gens, g => Assert.Equal(80, g.morale));
-        Assert.Equal(900 - (int)(cost * 0.05f) - price - (int)(cost / merc.originalUnits.Length * 0.4f), storage.credits);
+        Assert.Equal(1000 - (int)(cost * 0.05f) - price, storage.credits);
+
+        // a man is lost, and a paid refill brings a fresh one into his place after its progress
+        var lost = merc.originalUnits[0];
+        merc.KillRandomUnit();
+        Host.Step();
+        int refill = (int)(merc.GetCost() / merc.originalUnits.Length * 0.4f);
+        party.ButtonRefill();
+        Assert.Equal(1000 - (int)(cost * 0.05f) - price - refill, storage.credits);
+        Assert.Equal(1, merc.refillAmount);
+        Host.Run(260);
+        Assert.False(merc.originalUnits[0]);
+        var icon = party.refillIconGroup.GetChild(0).GetComponent<RefillQueueIcon>();
+        Assert.Equal(1, party.refillIconGroup.childCount);
+        Assert.Equal(merc.refillProgress, icon.progressBar.fillAmount);
+        Assert.InRange(icon.progressBar.fillAmount, 0.3f, 0.7f);
+
+        Assert.True(Host.RunUntil(() => merc.originalUnits[0], 400));
+        Assert.False(lost);
+        var fresh = merc.originalUnits[0].GetComponent<NPCGen>();
+        Assert.Equal("Rifleman", fresh.name);
+        Assert.Same(merc, fresh.squad);
+        Assert.Equal(0, merc.refillAmount);
+        Host.Step();
+        Assert.Equal(0, party.refillIconGroup.childCount);
+        Assert.Same(fresh.transform, Slot(0).gen);
     }
 
     [Fact]
@@ -318,7 +356,12 @@ public class PartyTests : GameTest
         Assert.Equal(1, MapAgent.code.firstaid);
         Assert.Equal(0, MapAgent.code.playerPoints);
 
-        gen.weaponPoints = 2;
+        Skill("rifle").AddPoint();
+        Assert.Equal(0, gen.riflePoints);
+        int level = gen.level;
+        gen.AddExp(gen.nextExp);
+        Assert.Equal(level + 1, gen.level);
+        Assert.Equal(2, gen.weaponPoints);
         Skill("rifle").AddPoint();
         Assert.Equal(1, gen.riflePoints);
         Assert.Equal("1/" + gen.GetMaxWeaponPoints(), Skill("rifle").pointsText.text);
