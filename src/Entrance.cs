@@ -17,8 +17,8 @@ public class Entrance : MonoBehaviour {
 
     public IEnumerator Initiate() {
         yield return null;
-        // An entrance with no scene name is the arrival point: the player is placed on it.
-        if (string.IsNullOrEmpty(sceneName) && Player.code)
+        // The entry that Global.GetEnterPos gives for this level is where the player is placed.
+        if (transform == Global.code.GetEnterPos(Application.loadedLevelName) && Player.code)
             Player.code.transform.position = transform.position;
     }
 

@@ -87,15 +87,14 @@ public class Global : MonoBehaviour {
 
 	/// <summary>
 	/// When the party comes back into a scene it left through an entrance, that entrance is where it
-	/// enters; otherwise there is none.
+	/// enters; otherwise it is the scene's arrival point (an entrance with no scene name), if any.
 	/// </summary>
 	public virtual Transform GetEnterPos(string sceneName){
 		Transform enterPos = null;
-		if(MapAgent.code && MapAgent.code.lastSceneName == sceneName){
-			foreach(Entrance entrance in FindObjectsOfType(typeof(Entrance))){
-				if(!enterPos || Vector3.Distance(entrance.transform.position, MapAgent.code.lastPos) < Vector3.Distance(enterPos.position, MapAgent.code.lastPos))
-					enterPos = entrance.transform;
-			}
+		bool back = MapAgent.code && MapAgent.code.lastSceneName == sceneName;
+		foreach(Entrance entrance in FindObjectsOfType(typeof(Entrance))){
+			if(back ? !enterPos || Vector3.Distance(entrance.transform.position, MapAgent.code.lastPos) < Vector3.Distance(enterPos.position, MapAgent.code.lastPos) : string.IsNullOrEmpty(entrance.sceneName))
+				enterPos = entrance.transform;
 		}
 		return enterPos;
 	}

@@ -558,8 +558,8 @@ public class MapAgent : MonoBehaviour
 		if ((bool)StrategyCamera.code)
 		{
 			MonoBehaviour.print("Initiate");
-			UIStrategy.code.gameObject.SetActive(true);
 			UIStrategy.code.combatStarted = false;
+			UIStrategy.code.gameObject.SetActive(true);
 			this.CancelInvoke("InitiateEnter");
 		}
 	}

@@ -23,14 +23,14 @@ public class NPC : MonoBehaviour
  }
  public virtual void Talk()
  {
-  // Opens the merchant of the matching type at the current army's location; merc NPCs open the
+  // Opens the merchant of the matching type at the current location; merc NPCs open the
   // dialog instead.
   if(npcType == NPCType.weapontrader)
-   ((MapAgent.code.curArmy.GetComponent(typeof(Location)) as Location).traderWeapons.GetComponent(typeof(Merchant)) as Merchant).Trade();
+   ((MapAgent.code.curLocation.GetComponent(typeof(Location)) as Location).traderWeapons.GetComponent(typeof(Merchant)) as Merchant).Trade();
   else if(npcType == NPCType.clothingtrader)
-   ((MapAgent.code.curArmy.GetComponent(typeof(Location)) as Location).traderClothing.GetComponent(typeof(Merchant)) as Merchant).Trade();
+   ((MapAgent.code.curLocation.GetComponent(typeof(Location)) as Location).traderClothing.GetComponent(typeof(Merchant)) as Merchant).Trade();
   else if(npcType == NPCType.itemstrader)
-   ((MapAgent.code.curArmy.GetComponent(typeof(Location)) as Location).traderItems.GetComponent(typeof(Merchant)) as Merchant).Trade();
+   ((MapAgent.code.curLocation.GetComponent(typeof(Location)) as Location).traderItems.GetComponent(typeof(Merchant)) as Merchant).Trade();
   else if(npcType == NPCType.merc)
    UIDialog.code.gameObject.SetActive(true);
  }

@@ -134,6 +134,7 @@ public class UIGarrison : MonoBehaviour
 				// Only squads joining the party change faction; squads left in the garrison keep
 				// theirs.
 				squad.GetComponent<Squad>().SetFaction(FactionIndex.player);
+				squad.GetComponent<Squad>().army = MapAgent.code.GetComponent<Army>();
 				squad.parent = MapAgent.code.transform;
 			}
 			else
@@ -146,6 +147,7 @@ public class UIGarrison : MonoBehaviour
 			{
 				garrisonArmy.squads.AddItem(squad);
 				MapAgent.code.GetComponent<Army>().squads.RemoveItem(squad);
+				squad.GetComponent<Squad>().army = garrisonArmy;
 				squad.parent = garrisonArmy.transform;
 			}
 			else

@@ -442,6 +442,9 @@ public class UITown : MonoBehaviour
 		dialogBar.SetActive(true);
 		Transform transform = (Transform) null;
 
+		foreach (Transform icon in barIconHolder)
+			UnityEngine.Object.Destroy(icon.gameObject);
+
 		Transform[] companions = Global.code.companions.items;
         for (int i = 0; i < companions.Length; i++)
         {
@@ -462,6 +465,13 @@ public class UITown : MonoBehaviour
 
 	public virtual void ShowCompanionDialog(Transform companion)
 	{
+		// The companion's cost is paid from the coins; he joins the party as an unassigned unit.
+		if (MapAgent.code.AddCoin(-((NPCGen) companion.GetComponent(typeof(NPCGen))).GetCost()))
+		{
+			((NPCGen) companion.GetComponent(typeof(NPCGen))).isHiredCompanion = true;
+			((Army) MapAgent.code.GetComponent(typeof(Army))).AddUnit(companion);
+			ShowBar();
+		}
 	}
 
 	public virtual void ShowTrader()

@@ -42,7 +42,8 @@ public class UIResult : MonoBehaviour {
   }
  
   public virtual void ShowResult() {
-    var mA = MapAgent.code.curArmy.GetComponent(typeof(Army)) as Army;
+    // In a town there is no army against the party (curArmy is unset), so no enemy losses.
+    var mA = MapAgent.code.curArmy ? MapAgent.code.curArmy.GetComponent(typeof(Army)) as Army : null;
     var ptArmy = MapAgent.code.GetComponent(typeof(Army)) as Army;
     gameObject.SetActive(true);
     // Stops further combat checks while the result panel is open.
@@ -54,14 +55,14 @@ public class UIResult : MonoBehaviour {
     
     // Losses are units at combat start minus units left. These must be read before ExitCombat
     // below, which is called last.
-    enemyKia = mA.combatStartUnitsCount - mA.GetUnitsLeft();
+    if (mA) enemyKia = mA.combatStartUnitsCount - mA.GetUnitsLeft();
     playerKia = ptArmy.combatStartUnitsCount - ptArmy.GetUnitsLeft();
 
     kiaEnemy.text = enemyKia.ToString();
     kiaPlayer.text = playerKia.ToString();
 
     (MapAgent.code.GetComponent(typeof(Army)) as Army).ExitCombat();
-    (MapAgent.code.curArmy.GetComponent(typeof(Army)) as Army).ExitCombat();
+    if (mA) mA.ExitCombat();
   }
 
   public virtual void WinInvasion(){
@@ -180,9 +181,9 @@ public class UIResult : MonoBehaviour {
     MapAgent.code.result = "PlayerDie";
     if(MapAgent.code.agentAction != "Escort") {
       ResetButtons();
-      // More than one unit left means there are troops besides the player to fight on. With one or
-      // none, only Continue is offered.
-      if((MapAgent.code.GetComponent(typeof(Army)) as Army).GetUnitsLeft() > 1){
+      // More than one unit left means there are troops besides the player to fight on, if there is
+      // an army to fight (none in a town). Otherwise only Continue is offered.
+      if((MapAgent.code.GetComponent(typeof(Army)) as Army).GetUnitsLeft() > 1 && MapAgent.code.curArmy){
         btnEngageWithoutYou.gameObject.SetActive(true);
         if(GetCanLeave()){
           btnContinue.SetActive(true);

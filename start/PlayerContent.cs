@@ -27,7 +27,7 @@ public static partial class Scenes
         crate.GetComponent<BoxCollider>().size = new Vector3(2, 3, 2);
         crate.GetComponent<Health>().health = new Stats { max = 100, cur = 100 };
         if (!town) return;
-        var npcs = new[] { ("Weapon Dealer", NPCType.weapontrader), ("Mercenary", NPCType.merc) };
+        var npcs = new[] { ("Weapon Dealer", NPCType.weapontrader), ("Equipment Dealer", NPCType.clothingtrader), ("Merchant", NPCType.itemstrader), ("Mercenary", NPCType.merc) };
         for (int i = 0; i < npcs.Length; i++)
         {
             var npc = Obj(npcs[i].Item1, null, typeof(NPC), typeof(Animator), typeof(CapsuleCollider));

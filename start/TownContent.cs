@@ -1,6 +1,6 @@
 // The town's content (jobs J11 to J14): the sphere that the party chases a town by, a job offer,
-// a construction, the town screen's icon and button prefabs with their labels, and the ammunition
-// that a weapon's details name on the trading screen.
+// the bar companion's worth, a construction, the town screen's icon and button prefabs with their
+// labels, and the ammunition that a weapon's details name on the trading screen.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -11,6 +11,8 @@ public static partial class Scenes
         var town = core.Find("Locations/Town");
         town.gameObject.AddComponent<SphereCollider>().radius = 5;
         town.GetComponent<Location>().jobs.AddItem(Resources.Load<Transform>("Factions/Player/Squads/Mercenaries"));
+        // the bar's companion has a price
+        core.Find("Global/Companion").GetComponent<NPCGen>().constitution = 5;
         var canvas = core.Find("Canvas");
         var ui = canvas.Find("UITown").GetComponent<UITown>();
         ui.prefConstructionIcon = Prefabs.Widget<TownDialogButton>("Construction Icon", typeof(RawImage)).transform;

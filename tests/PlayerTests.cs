@@ -144,39 +144,76 @@ public class PlayerTests : GameTest
         Assert.True(Host.RunUntil(() => MapAgent.code.result == "PlayerDie", 400));
     }
 
+    /// <summary>Walks the player, as the first-person controller moves him, until he stands the distance from the
+    /// target, and looks at it.</summary>
+    static void WalkTo(Transform target, float distance)
+    {
+        var p = Player.code.transform;
+        for (int i = 0; i < 1000; i++)
+        {
+            var flat = new Vector3(target.position.x, p.position.y, target.position.z);
+            float step = Mathf.Clamp(Vector3.Distance(p.position, flat) - distance, -0.5f, 0.5f);
+            if (Mathf.Abs(step) < 0.01f) break;
+            Player.code.GetComponent<CharacterController>().Move((flat - p.position).normalized * step);
+            Host.Step();
+        }
+        p.LookAt(new Vector3(target.position.x, p.position.y, target.position.z));
+        Player.code.cam.LookAt(target);
+        Host.Step();
+    }
+
+    static float Apart(Transform a, Transform b) => Vector2.Distance(new Vector2(a.position.x, a.position.z), new Vector2(b.position.x, b.position.z));
+
     [Fact]
-    public void InTownInteractTalksToDealersAndGoesThroughTheBarDoorAndBack()
+    public void InTownThePlayerWalksTalksToEachDealerGoesThroughTheBarDoorAndBack()
     {
         Launch();
         UIDesktop.code.Skip();
         Host.Run(30);
-        var town = GameObject.Find("Town").transform;
-        MapAgent.code.curLocation = MapAgent.code.curArmy = town;
+        var town = Global.code.locations.items[0].GetComponent<Location>();
+        MapAgent.code.GoToArmy(town.transform);
+        Assert.True(Host.RunUntil(() => UITown.code.gameObject.activeSelf, 2000));
         MapAgent.code.Bar();
-        MapAgent.code.LoadScene("Town");
-        Assert.True(Host.RunUntil(() => Player.code && !UIStrategy.code.gameObject.activeSelf, 600));
-        Host.Run(10);
-        Face(GameObject.Find("Weapon Dealer").transform, 3);
-        Press(Keys.keyInteract);
-        Assert.True(UITrading.code.gameObject.activeSelf);
-        Assert.Same(town.GetComponent<Location>().traderWeapons.GetComponent<Storage>(), UITrading.code.merchantInventory.storage);
-        UITrading.code.gameObject.SetActive(false);
-        Host.Step();
-        Face(GameObject.Find("Mercenary").transform, 3);
+        Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Town" && Player.code, 300));
+        Host.Run(100);
+        foreach (var (dealer, trader) in new[] { ("Weapon Dealer", town.traderWeapons), ("Equipment Dealer", town.traderClothing), ("Merchant", town.traderItems) })
+        {
+            var npc = GameObject.Find(dealer).transform;
+            WalkTo(npc, 3);
+            Assert.InRange(Apart(Player.code.transform, npc), 2.9f, 3.1f);
+            Press(Keys.keyInteract);
+            Assert.True(UITrading.code.gameObject.activeSelf);
+            Assert.Same(trader.GetComponent<Storage>(), UITrading.code.merchantInventory.storage);
+            UITrading.code.Quit();
+            Host.Step();
+        }
+        WalkTo(GameObject.Find("Mercenary").transform, 3);
         Press(Keys.keyInteract);
         Assert.True(UIDialog.code.gameObject.activeSelf);
         UIDialog.code.gameObject.SetActive(false);
         Host.Step();
 
-        Face(GameObject.Find("Bar Door").transform, 2);
+        var door = GameObject.Find("Bar Door").transform;
+        WalkTo(door, 2);
         Assert.Equal("Enter (" + Keys.keyInteract + ")", UICombat.code.hint.text);
         Press(Keys.keyInteract);
         Assert.True(Host.RunUntil(() => Application.loadedLevelName == Scenes.BarMap && Player.code, 300));
-        Host.Run(20);
-        Face(GameObject.Find("Exit").transform, 1);
+        Host.Run(30);
+        var exit = GameObject.Find("Exit").transform;
+        Assert.True(Apart(Player.code.transform, exit) < 0.1f);
+        WalkTo(exit, 2);
         Assert.Equal("Exit (" + Keys.keyInteract + ")", UICombat.code.hint.text);
         Press(Keys.keyInteract);
-        Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Town", 300));
+        Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Town" && Player.code, 300));
+        Host.Run(30);
+        Assert.True(Apart(Player.code.transform, GameObject.Find("Bar Door").transform) < 0.1f);
+
+        MapAgent.code.GetComponent<Army>().AddSquad(Utility.Instantiate(RM.code.mercSquads.items[0]));
+        UICheat.code.KillPlayer();
+        Assert.True(Host.RunUntil(() => UIResult.code.gameObject.activeSelf, 400));
+        Assert.Equal("PlayerDie", MapAgent.code.result);
+        Assert.True(UIResult.code.btnContinue.activeSelf && !UIResult.code.btnEngageWithoutYou.activeSelf);
+        Assert.Equal("0", UIResult.code.kiaEnemy.text);
     }
 
     [Fact]

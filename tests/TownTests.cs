@@ -137,12 +137,25 @@ public class TownTests : GameTest
     }
 
     [Fact]
-    public void TheBarListsTheCompanions()
+    public void TheBarListsTheCompanionsAndAClickHiresOne()
     {
         Arrive();
         UITown.code.ShowBar();
         Assert.True(UITown.code.dialogBar.activeSelf);
-        Assert.Equal("Companion", UITown.code.barIconHolder.GetChild(0).name);
+        var icon = UITown.code.barIconHolder.GetChild(0).GetComponent<TownDialogButton>();
+        Assert.Equal("Companion", icon.name);
+        var companion = icon.item.GetComponent<NPCGen>();
+        icon.Click();
+        Assert.True(Prompted("You have not enough credits"));
+        Assert.False(companion.isHiredCompanion);
+        Purse.credits = 100000;
+        icon.Click();
+        Assert.Equal(100000 - companion.strength * 2, Purse.credits);
+        Assert.True(companion.isHiredCompanion && companion.strength > 0);
+        Assert.True(In(companion.transform, Party.unassignedUnits));
+        Host.Step();
+        Assert.Equal(0, UITown.code.barIconHolder.childCount);
+        Assert.True(UITown.code.dialogBar.activeSelf);
     }
 
     /// <summary>Opens a trader of the town through the town's Trade dialog; the screen's slots fill a frame later.</summary>
@@ -274,8 +287,10 @@ public class TownTests : GameTest
         Button(ui.garrisonSquadsGroup, squad).Clicked();
         Assert.True(In(squad, Party.squads) && !In(squad, garrison.squads));
         Assert.Equal(FactionIndex.player, squad.GetComponent<Squad>().factionIndex);
+        Assert.Same(Party, squad.GetComponent<Squad>().army);
         Button(ui.partySquadsGroup, squad).Clicked();
         Assert.True(In(squad, garrison.squads) && !In(squad, Party.squads));
+        Assert.Same(garrison, squad.GetComponent<Squad>().army);
         ui.gameObject.SetActive(false);
         Assert.True(UITown.code.gameObject.activeSelf);
     }
