@@ -208,6 +208,7 @@ public class PlayerTests : GameTest
         Host.Run(30);
         Assert.True(Apart(Player.code.transform, GameObject.Find("Bar Door").transform) < 0.1f);
 
+        // killed in the town with troops in the party: there is no army to fight on against
         MapAgent.code.GetComponent<Army>().AddSquad(Utility.Instantiate(RM.code.mercSquads.items[0]));
         UICheat.code.KillPlayer();
         Assert.True(Host.RunUntil(() => UIResult.code.gameObject.activeSelf, 400));
