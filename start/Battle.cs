@@ -19,6 +19,7 @@ public static partial class Scenes
     static void BuildBattle(bool town)
     {
         var map = Obj("Terrain", null, typeof(Terrain), typeof(TerrainCollider), typeof(TerrainControl));
+        map.GetComponent<TerrainCollider>().terrainData = map.GetComponent<Terrain>().terrainData;
         // a tree for cover (ID.CheckTerrain measures the player's cover from the nearest one)
         map.GetComponent<Terrain>().terrainData.treeInstances = new[] { new TreeInstance { position = new Vector3(0.5f, 0, 0.31f) } };
         var center = new Vector3(500, 0, 500);

@@ -49,6 +49,7 @@ public static partial class Scenes
     {
         var map = Obj("Terrain", null, typeof(Terrain), typeof(TerrainCollider), typeof(TerrainControl));
         map.layer = 11;
+        map.GetComponent<TerrainCollider>().terrainData = map.GetComponent<Terrain>().terrainData;
         var cam = Obj("World Camera", null, typeof(Camera), typeof(WorldCamera), typeof(AudioListener));
         cam.tag = "MainCamera";
         cam.transform.rotation = Quaternion.Euler(60, 0, 0);

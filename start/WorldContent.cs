@@ -27,8 +27,10 @@ public static partial class Scenes
     {
         static partial void WorldResources()
         {
-            // untrained men: no strength to go after anyone (MapArmy.Tactics)
-            var recruit = Unit(null, "FCA Recruit", 1);
+            // trained men, strong enough to go after a small party (MapArmy.Tactics); under Factions/,
+            // so that they carry the soldiers' rifle (FightPrefabs)
+            var recruit = Unit("Factions/FCA/Militia", "FCA Recruit", 1);
+            recruit.GetComponent<NPCGen>().constitution = recruit.GetComponent<NPCGen>().marksmanship = 15;
             var militia = Squad(null, "FCA Militia", FactionIndex.fca, recruit, recruit);
             GameObject army = null;
             Host.Build(() =>

@@ -54,6 +54,7 @@ public class GlobalTests : GameTest
     {
         Launch();
         UIDesktop.code.Skip();
+        MapAgent.code.GetComponent<Army>().immuneOfAttack = 100000;
         var town = Global.code.locations.items[0].GetComponent<Location>();
         town.GetComponent<Army>().SetFaction(FactionIndex.player);
         Host.frameTime = 0.25f;

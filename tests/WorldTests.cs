@@ -35,33 +35,40 @@ public class WorldTests : GameTest
 
     string[] Hints() => UICombat.code.rollHintPanel.GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
 
-    /// <summary>The army that the spawner placed, with the strength of trained soldiers.</summary>
+    /// <summary>The army that the spawner placed.</summary>
     Army SpawnedArmy()
     {
         var spawner = Object.FindObjectOfType<ArmySpawner>();
         Assert.True(Host.RunUntil(() => spawner.spawnedItems.items.Length > 0, 200));
-        var army = spawner.spawnedItems.items[0].GetComponent<Army>();
         Host.Run(60);
-        Strengthen(army);
-        return army;
+        return spawner.spawnedItems.items[0].GetComponent<Army>();
     }
 
-    static void Strengthen(Army army)
+    /// <summary>Holds the settings' movement keys until the camera looks at the point.</summary>
+    void Pan(Vector3 world)
     {
-        foreach (var unit in army.GetComponentsInChildren<NPCGen>())
+        var s = UISettings.code;
+        Host.RunUntil(() =>
         {
-            unit.constitution = unit.marksmanship = 15;
-            unit.GetStrength();
-        }
+            var d = world - WorldCamera.code.targetLookAt;
+            foreach (var key in new[] { s.keyLeft, s.keyRight, s.keyBack, s.keyForward }) Input.Release(key);
+            if (d.x < -5) Input.Press(s.keyLeft);
+            if (d.x > 5) Input.Press(s.keyRight);
+            if (d.z < -5) Input.Press(s.keyBack);
+            if (d.z > 5) Input.Press(s.keyForward);
+            return Mathf.Abs(d.x) <= 5 && Mathf.Abs(d.z) <= 5;
+        }, 500);
     }
 
-    /// <summary>The army, brought near the party until it chooses to chase (at each of its tactics
-    /// ticks, by chance) and catches it: the encounter is open.</summary>
+    /// <summary>The camera brought to the army and the party sent to the ground beside it, again
+    /// as the army patrols, until it chooses to chase (at each of its tactics ticks, by chance) and
+    /// catches the party: the encounter is open.</summary>
     Army Ambush(Army army)
     {
         for (int i = 0; i < 10 && !UIDialog.code.gameObject.activeSelf; i++)
         {
-            army.transform.position = agent.transform.position + new Vector3(20, 0, 0);
+            Pan(army.transform.position);
+            Click(army.transform.position + (agent.transform.position - army.transform.position).normalized * 30);
             Host.RunUntil(() => UIDialog.code.gameObject.activeSelf, 600);
         }
         Assert.True(UIDialog.code.gameObject.activeSelf);
@@ -104,9 +111,19 @@ public class WorldTests : GameTest
         agent.Leave();
         Host.Step();
 
+        // the camera pans by the held key at the strategy map scroll speed, not while a screen is up
         var army = SpawnedArmy();
-        WorldCamera.code.targetLookAt = army.transform.position;
+        var look = WorldCamera.code.targetLookAt;
+        Input.Press(UISettings.code.keyRight);
+        UIParty.code.gameObject.SetActive(true);
         Host.Step();
+        Assert.Equal(look, WorldCamera.code.targetLookAt);
+        UIParty.code.gameObject.SetActive(false);
+        Host.Step();
+        Input.Release(UISettings.code.keyRight);
+        Assert.Equal(look.x + 100 * 1.5f * 0.02f, WorldCamera.code.targetLookAt.x, 3);
+        Assert.True(Camera.main.WorldToViewportPoint(army.transform.position).z < 0); // out of the first view
+        Pan(army.transform.position);
         Hover(army.transform.position + new Vector3(15, 0, 0));
         Host.Step();
         Assert.False(UICombat.code.armyInfoPanel.activeSelf);
@@ -155,23 +172,30 @@ public class WorldTests : GameTest
     public void TheFactionsRaiseMilitiaAndASpawnedArmyCatchesTheParty()
     {
         Play();
-        Host.frameTime = 0.25f;
-        Assert.True(Host.RunUntil(() => Global.code.armyFolder.childCount > 0, 1000));
-        Host.frameTime = 0.02f;
-        var militia = Global.code.armyFolder.GetChild(0).GetComponent<Army>();
-        Assert.Same(fca, militia.faction);
-        Assert.True(Vector3.Distance(militia.transform.position, town.transform.position) < 75);
-        Assert.True(fca.wealth < 20000);
         var army = SpawnedArmy();
         Assert.True(Vector3.Distance(army.transform.position, agent.transform.position) > 50);
         Assert.Contains(army.transform, fca.armies.items);
-
         Ambush(army);
         Assert.Same(agent.transform, army.GetComponent<MapArmy>().chaseTargetArmy);
         Assert.Equal("BeingAttacked", agent.@event);
         Assert.Same(army.transform, agent.curLocation);
         Assert.True(UIDialog.code.btnPay.activeSelf);
         Assert.StartsWith("Stop! You are not passing us without payment. Give us " + army.GetPayAndGoPrice(), UIDialog.code.npcText.text);
+
+        // the factions raise militia by their towns (the party, left alone, meets none of them)
+        UIDialog.code.ButtonWithdraw();
+        party.immuneOfAttack = 100000;
+        Host.frameTime = 0.25f;
+        Assert.True(Host.RunUntil(() => Global.code.armyFolder.childCount > 0, 1000));
+        var militia = Global.code.armyFolder.GetChild(0).GetComponent<Army>();
+        Assert.Same(fca, militia.faction);
+        Assert.True(Vector3.Distance(militia.transform.position, town.transform.position) < 75);
+        Assert.True(fca.wealth < 20000);
+        // they move on the map only: from its corner no point past the terrain's edge
+        var corner = new Vector3(990, 0, 990);
+        militia.transform.position = corner;
+        Assert.False(Host.RunUntil(() => militia.transform.position.x > 1000 || militia.transform.position.z > 1000, 1000));
+        Assert.True(Vector3.Distance(militia.transform.position, corner) > 50);
     }
 
     [Fact]
@@ -187,10 +211,14 @@ public class WorldTests : GameTest
         Assert.Equal(MapArmyStrategy.siegevillage, besieger.GetComponent<MapArmy>().strategy);
         Assert.Contains("Town is under siege by a FCA army of " + besieger.GetUnitsLeft() + " men!", Hints());
         Assert.True(fca.siegingCD > 0 && Global.code.GetFactionByIndex(FactionIndex.player).immune > 0);
-        Strengthen(garrison);
-        Strengthen(besieger);
+        // the besieger, a little stronger than the garrison, kills its share of the town's men and
+        // loses none of its own
+        float ratio = besieger.GetStrength() * 1f / garrison.GetStrength();
+        int units = garrison.GetUnitsLeft();
         Assert.True(Host.RunUntil(() => !garrison.autoCombatTargetArmy, 1000));
-        Assert.True(Host.RunUntil(() => !besieger, 5));
+        Assert.Contains("Town kill amount of units" + (int)(units * (ratio * 0.5f)), Host.log);
+        Assert.InRange(garrison.GetUnitsLeft(), 1, units - 1);
+        Assert.Equal(2, besieger.GetUnitsLeft());
         Assert.Equal(FactionIndex.player, garrison.factionIndex);
         Assert.Contains(Host.log, l => l.StartsWith("Auto Combat Strength Radio"));
     }
@@ -272,6 +300,7 @@ public class WorldTests : GameTest
     public void EachDayTheTownPaysItsFactionFillsItsGarrisonAndRestocksItsTraders()
     {
         Play();
+        party.immuneOfAttack = 100000;
         var garrison = town.GetComponent<Army>();
         garrison.squads.DeleteItems();
         var post = new GameObject("Post").AddComponent<Construction>();

@@ -123,7 +123,8 @@ namespace UnityEngine
     }
 
 
-    /// <summary>A terrain's collider: the ground plane at its transform's height.</summary>
+    /// <summary>A terrain's collider: the ground plane at its transform's height, inside the
+    /// rectangle that its terrainData's size spans from its position.</summary>
     public class TerrainCollider : Collider
     {
         public TerrainData terrainData;
@@ -133,8 +134,9 @@ namespace UnityEngine
             float h = transform.position.y;
             if (Math.Abs(d.y) < 1e-9f) return -1;
             float t = (h - o.y) / d.y;
-            if (t < 0) return o.y == h ? 0 : -1;
-            return t;
+            if (t < 0) t = o.y == h ? 0 : -1;
+            Vector3 p = o + d * t - transform.position;
+            return t < 0 || !terrainData || p.x < 0 || p.z < 0 || p.x > terrainData.size.x || p.z > terrainData.size.z ? -1 : t;
         }
         internal override Vector3 Closest(Vector3 p) => new Vector3(p.x, Math.Min(p.y, transform.position.y), p.z);
     }
