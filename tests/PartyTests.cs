@@ -142,6 +142,7 @@ public class PartyTests : GameTest
         Assert.False(party.btnPaySalery.interactable);
         // a day passes on the map with the screen closed and the fed party's wage falls due
         party.gameObject.SetActive(false);
+        army.immuneOfAttack = 100000;
         Stored("Ration");
         Host.frameTime = 0.5f;
         Assert.True(Host.RunUntil(() => MapAgent.code.wageDue > 0, 1000));
