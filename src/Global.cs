@@ -269,6 +269,7 @@ public class Global : MonoBehaviour {
 		}
 		Sky.code.day = ES2.Load<int>("Global.txt?tag=day");
 		Sky.code.hour = ES2.Load<int>("Global.txt?tag=hour");
+		Sky.code.Load();
 
 		float[] pos = ES2.Load<float[]>("Global.txt?tag=agentPos");
 		agent.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(new Vector3(pos[0], pos[1], pos[2]));

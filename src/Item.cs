@@ -85,7 +85,7 @@ public class Item : MonoBehaviour
 	public virtual void TakeItem ()
 	{
 		// If the item were add into the storages of player get deactivated 
-		if (Player.code.GetComponent<Storage> ().AddItem (this.transform))
+		if (MapAgent.code._Storage.AddItem (this.transform))
 			this.gameObject.SetActive (false);
 	}
 

@@ -23,6 +23,7 @@ public class MusicPlayer : MonoBehaviour
   low.volume = 0;
   med.volume = 0;
   high.volume = 0;
+  PlayAmbient();
   InvokeRepeating("CS",1f,1f);
 }
  /// <summary>

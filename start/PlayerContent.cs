@@ -1,5 +1,5 @@
-// The first person's content: the kit on RM.fpsPlayer (its controller, the camera named FPSCamera,
-// the weapon manager with the weapons the hands hold, the player's storage and hit parts), the
+// The first person's content: the kit on RM.fpsPlayer (its controller, the view's mouse look, the
+// camera named FPSCamera, the weapon manager with the weapons the hands hold, the hit parts), the
 // items that its keys use, the hit effects' pool; and on each battle map what the player meets
 // there: loot, a crate to shoot at; in the town its dealers and a door into the bar, whose
 // own map has the exit back.
@@ -86,8 +86,8 @@ public static partial class Scenes
             Host.Build(() =>
             {
                 player.AddComponent<KitController>();
-                player.AddComponent<Storage>();
                 var view = player.GetComponent<Player>().cam;
+                view.gameObject.AddComponent<KitLook>();
                 Obj("FPSCamera", view, typeof(KitCamera));
                 var head = player.GetComponent<Player>().head.GetComponent<Health>();
                 head.bodyPart = BodyParts.head;
@@ -110,6 +110,7 @@ public static partial class Scenes
                     if (name == "M35 Frag Grenade")
                     {
                         weapon.AddComponent<ThrowGrenade>().ammoPrefab = Resources.Load<Transform>("Props/Items/" + name);
+                        weapon.GetComponent<KitWeapon>().projectile = rm.grenade.gameObject;
                         continue;
                     }
                     var fps = weapon.AddComponent<FPSWeapon>();

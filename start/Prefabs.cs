@@ -140,7 +140,8 @@ public static partial class Scenes
             rm.formationV = formation.transform;
             rm.maleVoices = new[] { Voice() };
             rm.femaleVoices = new[] { Voice() };
-            rm.musicSets = new[] { new MusicSet() };
+            rm.musicSets = new[] { new MusicSet { ambient = new AudioClip { name = "ambient" }, low = new AudioClip { name = "low" },
+                med = new AudioClip { name = "med" }, high = new AudioClip { name = "high" } } };
             rm.lootPresets = new[] { new LootPreset { presetName = "Default", loots = new Transform[0] } };
             BattlePrefabs(rm);
             SettingsPrefabs(rm); TownPrefabs(rm); PartyPrefabs(rm); DataPrefabs(rm); WorldPrefabs(rm);

@@ -117,7 +117,7 @@ public static partial class Scenes
         trading.playerInventory = Add<Inventory>("Player Inventory", trading.transform);
         trading.merchantInventory = Add<Inventory>("Merchant Inventory", trading.transform);
         Obj("Fader", canvas, typeof(Image), typeof(Fader));
-        Obj("Sky", core, typeof(Sky)).GetComponent<Sky>().hour = 12;
+        Obj("Sky", core, typeof(Sky), typeof(SkyCycle)).GetComponent<SkyCycle>().hour = 12;
         Obj("MusicPlayer", core, typeof(MusicPlayer));
         Obj("Listener", core, typeof(Listener), typeof(AudioListener));
         Obj("ObjectPoolManager", core, typeof(ObjectPoolManager)).GetComponent<ObjectPoolManager>().poolObjects = Prefabs.HitEffects();

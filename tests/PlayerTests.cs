@@ -83,15 +83,18 @@ public class PlayerTests : GameTest
         Assert.Equal("Medkit", UICombat.code.hint.text);
         Press(Keys.keyInteract);
         Assert.False(loot.gameObject.activeSelf);
-        Assert.Contains(loot.transform, Player.code.GetComponent<Storage>().items.items);
 
         Face(Object.FindObjectOfType<InventoryBox>().transform, 3);
         Press(Keys.keyInteract);
         Assert.True(UIInventory.code.gameObject.activeSelf);
+        UIConfirmation.code.stats = "Withdraw";
+        UIConfirmation.code.Confirm();
+        Assert.True(Host.RunUntil(() => Application.loadedLevelName == "World", 300));
+        Assert.Contains(loot.transform, MapAgent.code._Storage.items.items);
     }
 
     [Fact]
-    public void FPSWeaponFiresReloadsSwitchesModeAndThrowsGrenades()
+    public void TheBoundKeysFireReloadSwitchModeAndThrowGrenadesAndNightFalls()
     {
         Fight();
         var hands = Player.code.playerWeaponManager;
@@ -102,29 +105,64 @@ public class PlayerTests : GameTest
         Assert.Single(rifle.GetComponent<FPSWeapon>().instantiatedAttachments.items);
         Assert.True(rifle.GetComponent<KitWeapon>().scopeCamera);
 
-        var crate = GameObject.Find("Crate").GetComponent<Health>();
-        Face(crate.transform, 10);
-        rifle.SendMessage("OpenFire");
-        Assert.InRange(crate.health.cur, 55, 65);
-        Assert.True(Player.code.GetComponent<ID>().firingNoise > 0);
+        Assert.Equal("30/3", UICombat.code.ammoText.text);
 
-        rifle.SendMessage("Reload");
-        rifle.SendMessage("UpdateAmmoGUI", 30);
+        var crate = GameObject.Find("Crate").GetComponent<Health>();
+        var id = Player.code.GetComponent<ID>();
+        Face(crate.transform, 10);
+        Press(Keys.keyFire);
+        Assert.Equal("29/3", UICombat.code.ammoText.text);
+        Assert.InRange(crate.health.cur, 55, 65);
+        Assert.Equal(50, id.firingNoise);
+
+        Press(Keys.keyReload);
         Assert.Equal("30/2", UICombat.code.ammoText.text);
         Assert.Equal(60, rifle.GetComponent<KitWeapon>().ammo);
-        rifle.SendMessage("SwitchToBurst");
+        Press(Keys.keyFireMode);
         Assert.Same(RM.code.iconBurst, UICombat.code.fireMode.texture);
+        Press(Keys.keyFire);
+        Host.Run(5);
+        Assert.Equal("27/2", UICombat.code.ammoText.text);
+
+        // the settings screen rebinds the fire key and sets the look's sensitivity and inversion
+        Keys.gameObject.SetActive(true);
+        Host.Step();
+        Keys.ButtonControls();
+        Keys.panelControls.transform.Find("keyFire").GetComponent<KeybindingButton>().Select();
+        Host.Step();
+        Press(KeyCode.K);
+        Keys.ChangeSensitivity(3);
+        Keys.InvertFPSX(true);
+        Keys.gameObject.SetActive(false);
+        Host.Step();
+        Press(Keys.keyFire);
+        Host.Run(5);
+        Assert.Equal(KeyCode.K, Keys.keyFire);
+        Assert.Equal("24/2", UICombat.code.ammoText.text);
+        float yaw = Player.code.transform.eulerAngles.y;
+        Input.SetAxis("Mouse X", 2);
+        Host.Step();
+        Input.SetAxis("Mouse X", 0);
+        Assert.Equal(Mathf.Repeat(yaw - 6, 360), Player.code.transform.eulerAngles.y, 3);
+
+        // the hour passes with the sky's day length; at night a shot is heard farther
+        Sky.code.hour = 19;
+        Sky.code.Load();
+        Host.frameTime = 1;
+        Assert.True(Host.RunUntil(() => Global.code.atNight, 400));
+        Host.frameTime = 0.02f;
+        Assert.Equal(20, Sky.code.hour);
+        Assert.Equal(0, id.firingNoise);
+        Press(Keys.keyFire);
+        Assert.InRange(id.firingNoise, 69, 75);
 
         Gen.AutoAddItem(Utility.Instantiate(Resources.Load<Transform>("Props/Items/M35 Frag Grenade")));
         Gen.AutoAddItem(Utility.Instantiate(Resources.Load<Transform>("Props/Items/M35 Frag Grenade")));
-        var thrower = hands.Find("M35 Frag Grenade");
-        thrower.gameObject.SetActive(true);
-        var grenade = Object.Instantiate(RM.code.grenade, Player.code.transform.position, Quaternion.identity);
-        thrower.SendMessage("SpawnProjectile", grenade.gameObject);
-        Host.Step();
+        Press(Keys.keyGrenade);
         Assert.Equal(1, Gen.GetMiscItemCount("M35 Frag Grenade"));
         Assert.Equal("1", UICombat.code.grenadeText.text);
-        Assert.Same(Player.code.transform, grenade.GetComponent<Explosive>().owner);
+        Assert.Contains(Object.FindObjectsOfType<Explosive>(), e => e.owner == Player.code.transform);
+        Assert.False(hands.Find("M35 Frag Grenade").gameObject.activeSelf);
     }
 
     [Fact]
@@ -268,6 +306,9 @@ public class PlayerTests : GameTest
         Launch();
         var music = MusicPlayer.code;
         Host.Run(100);
+        var set = RM.code.musicSets[music.curMusicSetIndex];
+        Assert.Equal(new[] { set.ambient, set.low, set.med, set.high }, new[] { music.ambient.clip, music.low.clip, music.med.clip, music.high.clip });
+        Assert.True(set.ambient && music.ambient.isPlaying);
         Assert.InRange(music.ambient.volume, 0.5f * UISettings.code.musicVolume, UISettings.code.musicVolume);
         Fight();
         music = MusicPlayer.code;

@@ -76,6 +76,8 @@ namespace UnityEngine
         /// <summary>Host side: the key goes down now and stays held until Release.</summary>
         public static void Press(KeyCode key) { if (held.Add(key)) down.Add(key); }
         public static void Release(KeyCode key) { if (held.Remove(key)) up.Add(key); }
+        /// <summary>Host side: the axis (a mouse's move this frame) holds the value until set again.</summary>
+        public static void SetAxis(string name, float value) { axes[name] = value; }
         internal static void EndFrame() { down.Clear(); up.Clear(); }
 
         public static bool GetKey(KeyCode k) => held.Contains(k);
