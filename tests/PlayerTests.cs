@@ -96,7 +96,7 @@ public class PlayerTests : GameTest
     [Fact]
     public void TheBoundKeysFireReloadSwitchModeAndThrowGrenadesAndNightFalls()
     {
-        Fight();
+        var enemy = Fight();
         var hands = Player.code.playerWeaponManager;
         Gen.rifle = Item("Assault Rifle");
         for (int i = 0; i < 3; i++) Gen.AutoAddItem(Item("Rifle Magazine"));
@@ -104,7 +104,6 @@ public class PlayerTests : GameTest
         var rifle = hands.Find("Assault Rifle");
         Assert.Single(rifle.GetComponent<FPSWeapon>().instantiatedAttachments.items);
         Assert.True(rifle.GetComponent<KitWeapon>().scopeCamera);
-
         Assert.Equal("30/3", UICombat.code.ammoText.text);
 
         var crate = GameObject.Find("Crate").GetComponent<Health>();
@@ -145,13 +144,21 @@ public class PlayerTests : GameTest
         Input.SetAxis("Mouse X", 0);
         Assert.Equal(Mathf.Repeat(yaw - 6, 360), Player.code.transform.eulerAngles.y, 3);
 
-        // the hour passes with the sky's day length; at night a shot is heard farther
+        // the hour passes with the sky's day length; at night only night vision sees the player
+        // from afar, and a shot is heard farther
         Sky.code.hour = 19;
         Sky.code.Load();
         Host.frameTime = 1;
         Assert.True(Host.RunUntil(() => Global.code.atNight, 400));
         Host.frameTime = 0.02f;
+        Host.Run(60);
         Assert.Equal(20, Sky.code.hour);
+        var foe = enemy.squads.items[0].GetComponent<Squad>().units.items.First(u => u);
+        foe.position = Player.code.transform.position - Player.code.transform.forward * 120;
+        foe.LookAt(Player.code.transform);
+        Assert.False(Utility.IsVisible(foe, Player.code.transform));
+        foe.GetComponent<Character>().squad.nv = true;
+        Assert.True(Utility.IsVisible(foe, Player.code.transform));
         Assert.Equal(0, id.firingNoise);
         Press(Keys.keyFire);
         Assert.InRange(id.firingNoise, 69, 75);

@@ -1,7 +1,7 @@
 // Stand-in for the sky asset on the game's Sky object: it keeps the weather and the camera it is
 // sent, runs the clock from the hour and day it is set to (day from 6 to 20 lasting the day length,
-// night the night length, in minutes) and reports each new hour and day to the object's Sky
-// (SyncHour, SyncDay). Without a length the clock stands. It draws nothing.
+// night the night length, in minutes) and reports its hour and day as it starts, and each new one,
+// to the object's Sky (SyncHour, SyncDay). Without a length the clock stands. It draws nothing.
 using UnityEngine;
 
 public class SkyCycle : MonoBehaviour
