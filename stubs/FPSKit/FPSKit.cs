@@ -43,7 +43,7 @@ public class KitController : MonoBehaviour
         var held = hands.inHand && hands.inHand.gameObject.activeSelf ? hands.inHand.GetComponent<KitWeapon>() : null;
         if (held)
         {
-            held.Trigger(Input.GetKeyDown(keyFire), Input.GetKey(keyFire));
+            held.PullTrigger(Input.GetKeyDown(keyFire), Input.GetKey(keyFire));
             if (Input.GetKeyDown(keyReload)) held.ReloadClip();
             if (Input.GetKeyDown(keyFireMode)) held.NextFireMode();
         }
@@ -130,8 +130,10 @@ public class KitWeaponManager : MonoBehaviour
 public class KitWeapon : MonoBehaviour
 {
     public AudioClip fireSound, reloadSound;
-    public int clipSize, bulletsLeft, ammo, fireMode, shotsDue;
-    public float fireRate, nextShot;
+    public int clipSize, bulletsLeft, ammo;
+    public float fireRate;
+    int fireMode, shotsDue;
+    float nextShot;
     public GameObject scopeCamera, projectile;
     static readonly string[] modes = { "SwitchToSemi", "SwitchToBurst", "SwitchToAuto" };
     public void SetFireSound(AudioClip clip) { fireSound = clip; }
@@ -144,7 +146,7 @@ public class KitWeapon : MonoBehaviour
     /// <summary>The fire key this frame: a press is one round, or three in burst; in auto the round
     /// goes on while the key is held. A round leaves the clip at most every fireRate seconds, and
     /// the weapon is told it fired and how many rounds are left.</summary>
-    public void Trigger(bool pressed, bool held)
+    public void PullTrigger(bool pressed, bool held)
     {
         if (pressed) shotsDue = fireMode == 1 ? 3 : 1;
         if (fireMode == 2) shotsDue = held ? 1 : 0;
