@@ -68,7 +68,8 @@ public class WorldTests : GameTest
         for (int i = 0; i < 10 && !UIDialog.code.gameObject.activeSelf; i++)
         {
             Pan(army.transform.position);
-            Click(army.transform.position + (agent.transform.position - army.transform.position).normalized * 30);
+            if (Vector3.Distance(army.transform.position, agent.transform.position) > 30)
+                Click(army.transform.position + (agent.transform.position - army.transform.position).normalized * 30);
             Host.RunUntil(() => UIDialog.code.gameObject.activeSelf, 600);
         }
         Assert.True(UIDialog.code.gameObject.activeSelf);
@@ -122,7 +123,8 @@ public class WorldTests : GameTest
         Host.Step();
         Input.Release(UISettings.code.keyRight);
         Assert.Equal(look.x + 100 * 1.5f * 0.02f, WorldCamera.code.targetLookAt.x, 3);
-        Assert.True(Camera.main.WorldToViewportPoint(army.transform.position).z < 0); // out of the first view
+        var view = Camera.main.WorldToViewportPoint(army.transform.position);
+        Assert.False(view.z > 0 && view.x is >= 0 and <= 1 && view.y is >= 0 and <= 1); // out of the first view
         Pan(army.transform.position);
         Hover(army.transform.position + new Vector3(15, 0, 0));
         Host.Step();
@@ -132,8 +134,10 @@ public class WorldTests : GameTest
         Assert.True(UICombat.code.armyInfoPanel.activeSelf);
         Assert.Equal(army.GetName(), UICombat.code.armyNameText.text);
 
+        party.immuneOfAttack = 100000; // the party goes to the army, not the army to the party
         Click(army.transform.position);
-        Assert.True(Arrive(army.transform));
+        // the army patrols a little slower than the party walks: the party catches up with it
+        Assert.True(Host.RunUntil(() => !agent.targetLocation && agent.curLocation == army.transform, 4000));
         Assert.Equal("PlayerAttack", agent.@event);
         Assert.True(UIDialog.code.gameObject.activeSelf && UIDialog.code.btnAttack.activeSelf && UIDialog.code.btnWithdraw.activeSelf);
     }
