@@ -13,7 +13,7 @@ public static partial class Scenes
     {
         Host.RegisterScene(SmallMap, () => BuildBattle(false));
         Host.RegisterScene(LargeMap, () => BuildBattle(false));
-        Host.RegisterScene("Town", () => BuildBattle(true));
+        foreach (var town in new[] { "Town", "Town 2" }) Host.RegisterScene(town, () => BuildBattle(true));
     }
 
     static void BuildBattle(bool town)

@@ -1,5 +1,5 @@
 // The datapad's and the quests' content: one winning quest, active from the start, whose steps
-// are to hold two towns (more than the world has yet) and to eliminate the other faction; and the
+// are to hold the world's two towns and to eliminate the other faction; and the
 // roll hint that a change of coins or relationship shows.
 using UnityEngine;
 using UnityEngine.UI;

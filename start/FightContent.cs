@@ -44,7 +44,7 @@ public static partial class Scenes
         /// <summary>The soldiers' rifle, fired by WeaponRaycast.</summary>
         static Weapon Rifle()
         {
-            var ammo = Item("Props/Ammos", "Rifle Ammo", ItemType.misc, 30, typeof(Ammo));
+            var ammo = Item("Props/Ammo", "Rifle Ammo", ItemType.misc, 30, typeof(Ammo));
             var rifle = Item("Props/Weapons", "Assault Rifle", ItemType.rifle, 900, typeof(Weapon), typeof(WeaponRaycast),
                 typeof(AudioSource), typeof(AudioHighPassFilter), typeof(SoundDistance)).GetComponent<Weapon>();
             rifle.damage = 30; rifle.magSize = 30; rifle.interval = 0.1f; rifle.range = 100; rifle.ammoPrefab = ammo;

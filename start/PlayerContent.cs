@@ -52,36 +52,14 @@ public static partial class Scenes
             return pool;
         }
 
-        static Transform KitItem(string name, ItemType type, params System.Type[] more)
-        {
-            var item = Make<Item>(name, more);
-            item.itemType = type;
-            item.names = new[] { name, name };
-            return PlayerItems[name] = item.transform;
-        }
+        /// <summary>A kit item, registered in its kind's folder so that traders, loot and cheats give it.</summary>
+        static Transform KitItem(string folder, string name, ItemType type, int cost, params System.Type[] more) =>
+            PlayerItems[name] = Item(folder, name, type, cost, more);
 
         static partial void PlayerPrefabs(RM rm)
         {
-            KitItem("First Aid Kit", ItemType.misc, typeof(Equipment)).GetComponent<Equipment>().health = 30;
-            KitItem("Night Vision Goggles", ItemType.mask, typeof(Equipment));
-            KitItem("Binocular", ItemType.misc);
-            var magazine = KitItem("Rifle Magazine", ItemType.misc, typeof(Ammo));
-            var rifle = KitItem("Assault Rifle", ItemType.rifle, typeof(Weapon)).GetComponent<Weapon>();
-            var launcher = KitItem("Launcher", ItemType.launcher, typeof(Weapon)).GetComponent<Weapon>();
-            var scope = Make<Scope>("Scope");
-            Host.Build(() =>
-            {
-                rifle.weaponType = WeaponType.assaultrifle;
-                rifle.damage = 40;
-                rifle.magSize = 30;
-                rifle.firingNoise = 50;
-                rifle.ammoPrefab = launcher.ammoPrefab = magazine;
-                var mount = Obj("Scope Mount", rifle.transform).transform;
-                rifle.attachments = new[] { new WeaponAttachment { model = mount, instantiated = scope.transform } };
-                scope.cam = Obj("Scope Camera", scope.transform, typeof(Camera));
-                foreach (var asset in new Component[] { rifle, scope }) Host.MakeAsset(asset.gameObject);
-            });
-
+            // the kit's items are registered once, after the soldiers' rifle whose name the kit's rifle shares
+            if (!Resources.Load("Props/Attachments/Scope")) KitItems();
             var player = rm.fpsPlayer.gameObject;
             Host.Build(() =>
             {
@@ -118,6 +96,32 @@ public static partial class Scenes
                 }
                 Blanks.Fill(player, assets: true);
                 Host.MakeAsset(player);
+            });
+        }
+
+        static void KitItems()
+        {
+            KitItem("Props/Items", "First Aid Kit", ItemType.misc, 0, typeof(Equipment)).GetComponent<Equipment>().health = 30;
+            KitItem("Props/Clothing", "Night Vision Goggles", ItemType.mask, 0, typeof(Equipment), typeof(Appeal));
+            KitItem("Props/Items", "Binocular", ItemType.misc, 100);
+            var magazine = KitItem("Props/Ammo", "Rifle Magazine", ItemType.misc, 30, typeof(Ammo));
+            var rifle = Gun("Props/Weapons", "Assault Rifle", ItemType.rifle, WeaponType.assaultrifle, 40, 30);
+            var launcher = Gun("Props/Weapons", "Launcher", ItemType.launcher, WeaponType.launcher, 100, 1);
+            PlayerItems[rifle.name] = rifle.transform;
+            PlayerItems[launcher.name] = launcher.transform;
+            // the rifle's scope is the scope item, set on a mount named after it (Weapon.CheckAttachment)
+            var scope = KitItem("Props/Attachments", "Scope", ItemType.rifleScope, 300, typeof(Scope)).GetComponent<Scope>();
+            Host.Build(() =>
+            {
+                scope.cam = Obj("Scope Camera", scope.transform, typeof(Camera));
+                Host.MakeAsset(scope.gameObject);
+                rifle.firingNoise = 50;
+                rifle.ammoPrefab = launcher.ammoPrefab = magazine;
+                var mount = Obj(scope.name, rifle.transform).transform;
+                var preset = Utility.Instantiate(scope.transform);
+                preset.SetParent(mount, false);
+                rifle.attachments = new[] { new WeaponAttachment { model = mount, instantiated = preset } };
+                Host.MakeAsset(rifle.gameObject);
             });
         }
     }

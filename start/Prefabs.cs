@@ -60,8 +60,22 @@ public static partial class Scenes
             item.cost = cost;
             item.amount = 1;
             item.condition = 100;
+            // an ammunition's price is its rounds at a credit each
+            var ammo = item.GetComponent<Ammo>();
+            if (ammo) (ammo.amount, ammo.costPerRound) = (cost, 1);
             Host.RegisterResource(folder + "/" + name, item.gameObject);
             return item.transform;
+        }
+
+        /// <summary>A weapon that its holder fires (WeaponRaycast from its muzzle), priced by its stats.</summary>
+        internal static Weapon Gun(string folder, string name, ItemType type, WeaponType kind, float damage, int magSize)
+        {
+            var gun = Item(folder, name, type, 0, typeof(Weapon), typeof(WeaponRaycast), typeof(AudioSource), typeof(AudioHighPassFilter),
+                typeof(SoundDistance)).GetComponent<Weapon>();
+            (gun.weaponType, gun.damage, gun.magSize) = (kind, damage, magSize);
+            Host.Build(() => gun.GetComponent<WeaponRaycast>().locator = Part(gun.gameObject, "Muzzle", new Vector3(0, 0, 0.6f)));
+            Host.MakeAsset(gun.gameObject);
+            return gun;
         }
 
         internal static Transform Unit(string folder, string name, int level)
@@ -88,9 +102,9 @@ public static partial class Scenes
         {
             Item("Props/Items", "M35 Frag Grenade", ItemType.misc, 50);
             Item("Props/Items", "Medkit", ItemType.misc, 100, typeof(Medicine));
-            Item("Props/Weapons", "Rifle", ItemType.rifle, 800, typeof(Weapon));
-            Item("Props/Weapons", "Pistol", ItemType.pistol, 300, typeof(Weapon));
-            Item("Props/Clothing", "Armor", ItemType.armor, 400);
+            Gun("Props/Weapons", "Rifle", ItemType.rifle, WeaponType.rifle, 30, 10);
+            Gun("Props/Weapons", "Pistol", ItemType.pistol, WeaponType.pistol, 20, 12);
+            Item("Props/Clothing", "Armor", ItemType.armor, 400, typeof(Equipment), typeof(Appeal)).GetComponent<Equipment>().armor = 5;
             var rifleman = Unit("Factions/Player/Units", "Rifleman", 1);
             var gunner = Unit("Factions/Player/Units", "Gunner", 2);
             Squad("Factions/Player/Squads", "Mercenaries", FactionIndex.player, rifleman, gunner);

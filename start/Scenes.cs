@@ -96,10 +96,13 @@ public static partial class Scenes
         fca.basicSquad = Resources.Load<Transform>("Factions/FCA/Squads/FCA Squad");
 
         var towns = Obj("Locations", core).transform;
-        var town = Obj("Town", towns, typeof(Location), typeof(Army), typeof(Storage), typeof(BoxCollider)).GetComponent<Location>();
-        town.GetComponent<Army>().factionIndex = FactionIndex.fca;
-        town.transform.position = new Vector3(600, 0, 600);
-        town.GetComponent<BoxCollider>().size = new Vector3(10, 10, 10);
+        foreach (var (name, at) in new[] { ("Town", new Vector3(600, 0, 600)), ("Town 2", new Vector3(700, 0, 300)) })
+        {
+            var town = Obj(name, towns, typeof(Location), typeof(Army), typeof(Storage), typeof(BoxCollider)).GetComponent<Location>();
+            town.GetComponent<Army>().factionIndex = FactionIndex.fca;
+            town.transform.position = at;
+            town.GetComponent<BoxCollider>().size = new Vector3(10, 10, 10);
+        }
 
         var canvas = Obj("Canvas", core, typeof(Canvas)).transform;
         foreach (var ui in new[] { typeof(UIDesktop), typeof(UISettings), typeof(UIGameMode), typeof(UIGovernment), typeof(UIParty),

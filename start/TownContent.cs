@@ -8,9 +8,11 @@ public static partial class Scenes
 {
     static partial void TownContent(Transform core)
     {
-        var town = core.Find("Locations/Town");
-        town.gameObject.AddComponent<SphereCollider>().radius = 5;
-        town.GetComponent<Location>().jobs.AddItem(Resources.Load<Transform>("Factions/Player/Squads/Mercenaries"));
+        foreach (Transform town in core.Find("Locations"))
+        {
+            town.gameObject.AddComponent<SphereCollider>().radius = 5;
+            town.GetComponent<Location>().jobs.AddItem(Resources.Load<Transform>("Factions/Player/Squads/Mercenaries"));
+        }
         var canvas = core.Find("Canvas");
         var ui = canvas.Find("UITown").GetComponent<UITown>();
         ui.prefConstructionIcon = Prefabs.Widget<TownDialogButton>("Construction Icon", typeof(RawImage)).transform;
@@ -29,7 +31,7 @@ public static partial class Scenes
             Host.RegisterResource("Constructions/Barracks", construction.gameObject);
             // a faction's squad has a price
             Resources.Load<NPCGen>("Factions/FCA/Units/FCA Soldier").constitution = 5;
-            var ammo = Make<Item>("Ammo", typeof(Ammo)).transform;
+            var ammo = Item("Props/Ammo", "Ammo", ItemType.misc, 20, typeof(Ammo));
             foreach (var weapon in Resources.LoadAll<Weapon>("Props/Weapons"))
                 if (!weapon.ammoPrefab) weapon.ammoPrefab = ammo;
         }

@@ -115,7 +115,7 @@ public class DataTests : GameTest
         Assert.Equal("10(Neutral)", data.factionRelationship.text);
     }
 
-    /// <summary>A started game whose quest is accepted, with a second town of the other faction.</summary>
+    /// <summary>A started game whose quest is accepted.</summary>
     Quest StartQuest()
     {
         Launch();
@@ -123,8 +123,6 @@ public class DataTests : GameTest
         var quest = Object.FindObjectsOfType<Quest>().Single();
         Assert.True(Host.RunUntil(() => data.activeQuests.items.Contains(quest.transform), 200));
         Assert.Equal("New Quest", UICombat.code.cornerHintText.text);
-        Object.Instantiate(Global.code.locations.items[0].gameObject);
-        Host.Run(10);
         return quest;
     }
 

@@ -113,7 +113,7 @@ public class GlobalTests : GameTest
         Assert.Equal("Scout", loaded.originalUnits[0].GetComponent<NPCGen>().characterName);
         Assert.Equal(777, Global.code.GetFactionByIndex(FactionIndex.fca).wealth);
         Assert.Equal(-20, Global.code.GetFactionByIndex(FactionIndex.fca).relationship);
-        Assert.Equal(55, Global.code.locations.items.Single().GetComponent<Location>().loyalty);
+        Assert.Equal(55, Global.code.locations.items[0].GetComponent<Location>().loyalty);
         Assert.Equal(9, Sky.code.day);
         Assert.False(UIDesktop.code.gameObject.activeSelf);
         Assert.False(UIGameMode.code.gameObject.activeSelf);

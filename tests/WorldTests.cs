@@ -182,7 +182,7 @@ public class WorldTests : GameTest
         var garrison = town.GetComponent<Army>();
         garrison.SetFaction(FactionIndex.player);
         Host.frameTime = 0.1f;
-        Assert.True(Host.RunUntil(() => garrison.autoCombatTargetArmy, 5000));
+        Assert.True(Host.RunUntil(() => garrison.autoCombatTargetArmy, 10000));
         var besieger = garrison.autoCombatTargetArmy.GetComponent<Army>();
         Assert.Equal(MapArmyStrategy.siegevillage, besieger.GetComponent<MapArmy>().strategy);
         Assert.Contains("Town is under siege by a FCA army of " + besieger.GetUnitsLeft() + " men!", Hints());
@@ -285,7 +285,7 @@ public class WorldTests : GameTest
             Assert.True(Host.RunUntil(() => town.time == 0, 2000));
             int wealth = fca.wealth;
             Host.Step();
-            Assert.Equal(wealth + town.taxperday, fca.wealth);
+            Assert.Equal(wealth + Global.code.locations.items.Sum(t => t.GetComponent<Location>().taxperday), fca.wealth);
             Assert.Equal(0, town.tax);
             Assert.Equal("Mercenaries", garrison.squads.items.Single().name);
             Assert.NotEqual(credits, weapons.credits);
