@@ -300,6 +300,25 @@ public class PartyTests : GameTest
     }
 
     [Fact]
+    public void WornWeaponsArmourAndKitAreCarriedByTheCharactersModel()
+    {
+        var items = OpenCharacter("Rifle", "Pistol", "Armor", "Night Vision Goggles", "Launcher", "Scope");
+        var gen = MapAgent.code.gen;
+        foreach (var item in items)
+        {
+            PickUp(item);
+            Place(item.GetComponent<Item>().itemType.ToString()).Select();
+            Host.Run(2);
+        }
+        Assert.Equal(items, new[] { gen.rifle, gen.pistol, gen.armor, gen.mask, gen.launcher, gen.rifleScope });
+        Host.Run(3);
+        var model = inventory.people.GetComponent<Character>();
+        Assert.Equal(items.Take(5).Select(i => i.name), new[] { model.rifle, model.pistol, model.armor, model.mask, model.launcher }.Select(t => t.name));
+        foreach (var gun in new[] { model.rifle, model.pistol, model.launcher })
+            Assert.Same(model.transform, gun.GetComponent<WeaponRaycast>().owner);
+    }
+
+    [Fact]
     public void PointsGoToAttributesSkillsAndWeaponsUpToTheirCaps()
     {
         OpenCharacter();

@@ -8,10 +8,13 @@ public class PlayerTests : GameTest
     static UISettings Keys => UISettings.code;
     static Transform Item(string name) => Utility.Instantiate(Scenes.Prefabs.PlayerItems[name]);
 
-    /// <summary>A started game whose party fights an FCA patrol in first person.</summary>
-    Army Fight()
+    /// <summary>A started game whose party fights an FCA patrol in first person, the character
+    /// wearing the kit's items that are named.</summary>
+    Army Fight(params string[] kit)
     {
         var army = StartWithEnemy();
+        foreach (var name in kit) Gen.AutoAddItem(Item(name));
+        Host.Step();
         MapAgent.code.curLocation = army.transform;
         MapAgent.code.Attack();
         Assert.True(Host.RunUntil(() => Logics.code && Logics.code.initiated, 600));
@@ -43,7 +46,7 @@ public class PlayerTests : GameTest
     public void KeysToggleNightVisionHealAndDrawTheWeapons()
     {
         Fight();
-        Gen.mask = Item("Night Vision Goggles");
+        Gen.AutoAddItem(Item("Night Vision Goggles"));
         Press(Keys.keyNV);
         Assert.True(Player.code.nvOn);
         Assert.True(GameObject.Find("FPSCamera").GetComponent<KitCamera>().nvEnabled);
@@ -62,7 +65,7 @@ public class PlayerTests : GameTest
         Assert.Equal(0, Gen.GetMiscItemCount("First Aid Kit"));
 
         var hands = Player.code.playerWeaponManager.GetComponent<KitWeaponManager>();
-        Gen.rifle = Item("Assault Rifle");
+        Gen.AutoAddItem(Item("Assault Rifle"));
         Press(Keys.keyDrawRifle);
         Assert.Equal("Assault Rifle", hands.inHand.name);
         var rifle = hands.inHand.GetComponent<FPSWeapon>();
@@ -93,10 +96,8 @@ public class PlayerTests : GameTest
     [Fact]
     public void FPSWeaponFiresReloadsSwitchesModeAndThrowsGrenades()
     {
-        Fight();
+        Fight("Assault Rifle", "Scope", "Rifle Magazine", "Rifle Magazine", "Rifle Magazine");
         var hands = Player.code.playerWeaponManager;
-        Gen.rifle = Item("Assault Rifle");
-        for (int i = 0; i < 3; i++) Gen.AutoAddItem(Item("Rifle Magazine"));
         Press(Keys.keyDrawRifle);
         var rifle = hands.Find("Assault Rifle");
         Assert.Single(rifle.GetComponent<FPSWeapon>().instantiatedAttachments.items);
@@ -243,7 +244,7 @@ public class PlayerTests : GameTest
         Player.code.HitHead(new Damage(50, 0, null));
         Assert.Equal(before, health.cur);
 
-        Gen.rifle = Item("Assault Rifle");
+        Gen.AutoAddItem(Item("Assault Rifle"));
         Gen.AutoAddItem(Item("Rifle Magazine"));
         Press(Keys.keyDrawRifle);
         cheat.InfiniteAmmo();

@@ -191,6 +191,45 @@ public class TownTests : GameTest
         Assert.True(UITown.code.gameObject.activeSelf);
     }
 
+    /// <summary>Moves an item across the trading screen, as a click on its slot does, and checks the
+    /// balance by its price: what the merchant sells costs its buy price, what it buys pays its sell price.</summary>
+    static void Move(Inventory from, Transform item, bool buy)
+    {
+        int balance = UITrading.code.balance, price = buy ? -item.GetComponent<Item>().buyCost : item.GetComponent<Item>().sellCost;
+        Assert.True(buy ? price < 0 : price > 0, item.name);
+        SlotOf(from, item).Select();
+        Assert.Equal(balance + price, UITrading.code.balance);
+    }
+
+    [Fact]
+    public void WeaponsArmourKitAndAmmoAreSoldAndBoughtAtTheirPrices()
+    {
+        Arrive(FactionIndex.player, 100000);
+        var guns = new[] { "Rifle", "Pistol" }.Select(n => Utility.Instantiate(RM.code.FindPrefab(n, RM.code.allItems))).ToArray();
+        foreach (var gun in guns) Purse.AddItem(gun);
+        var trading = UITrading.code;
+        var weapons = Trade(MapAgent.code.TradeWeapon);
+        foreach (var gun in guns) Move(trading.playerInventory, gun, false);
+        int sold = trading.balance;
+        trading.Deal();
+        Assert.Equal(100000 + sold, Purse.credits);
+        foreach (var gun in guns)
+        {
+            Move(trading.merchantInventory, gun, true);
+            Move(trading.merchantInventory, weapons.items.items.First(i => i && i.name == gun.GetComponent<Weapon>().ammoPrefab.name), true);
+        }
+        int spent = trading.balance;
+        trading.Deal();
+        trading.Quit();
+        var clothes = Trade(MapAgent.code.TradeEquipment);
+        foreach (var name in new[] { "Armor", "Night Vision Goggles" })
+            Move(trading.merchantInventory, clothes.items.items.First(i => i.name == name), true);
+        spent += trading.balance;
+        trading.Deal();
+        Assert.Equal(100000 + sold + spent, Purse.credits);
+        Assert.True(guns.All(g => In(g, Purse.items)));
+    }
+
     [Fact]
     public void DealPromptsWhenASideCannotPayAndQuitRevertsUnpaidMoves()
     {
