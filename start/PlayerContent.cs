@@ -1,6 +1,6 @@
 // The first person's content: the kit on RM.fpsPlayer (its controller, the camera named FPSCamera,
 // the weapon manager with the weapons the hands hold, the player's storage and hit parts), the
-// items that its keys use, the hit effects' pool; and on each battle map what the player meets
+// items that its keys use (in the Resources folders, the rifle with its scope), the hit effects' pool; and on each battle map what the player meets
 // there: loot, a crate to shoot at; in the town its dealers and a door into the bar, whose
 // own map has the exit back.
 using System.Collections.Generic;
@@ -107,8 +107,7 @@ public static partial class Scenes
             var magazine = KitItem("Props/Ammo", "Rifle Magazine", ItemType.misc, 30, typeof(Ammo));
             var rifle = Gun("Props/Weapons", "Assault Rifle", ItemType.rifle, WeaponType.assaultrifle, 40, 30);
             var launcher = Gun("Props/Weapons", "Launcher", ItemType.launcher, WeaponType.launcher, 100, 1);
-            PlayerItems[rifle.name] = rifle.transform;
-            PlayerItems[launcher.name] = launcher.transform;
+            foreach (var gun in new[] { rifle, launcher }) PlayerItems[gun.name] = gun.transform;
             // the rifle's scope is the scope item, set on a mount named after it (Weapon.CheckAttachment)
             var scope = KitItem("Props/Attachments", "Scope", ItemType.rifleScope, 300, typeof(Scope)).GetComponent<Scope>();
             Host.Build(() =>
