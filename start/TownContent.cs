@@ -8,9 +8,11 @@ public static partial class Scenes
 {
     static partial void TownContent(Transform core)
     {
-        var town = core.Find("Locations/Town");
-        town.gameObject.AddComponent<SphereCollider>().radius = 5;
-        town.GetComponent<Location>().jobs.AddItem(Resources.Load<Transform>("Factions/Player/Squads/Mercenaries"));
+        foreach (Transform town in core.Find("Locations"))
+        {
+            town.gameObject.AddComponent<SphereCollider>().radius = 5;
+            town.GetComponent<Location>().jobs.AddItem(Resources.Load<Transform>("Factions/Player/Squads/Mercenaries"));
+        }
         // the bar's companion has a price
         core.Find("Global/Companion").GetComponent<NPCGen>().constitution = 5;
         var canvas = core.Find("Canvas");
@@ -31,7 +33,7 @@ public static partial class Scenes
             Host.RegisterResource("Constructions/Barracks", construction.gameObject);
             // a faction's squad has a price
             Resources.Load<NPCGen>("Factions/FCA/Units/FCA Soldier").constitution = 5;
-            var ammo = Make<Item>("Ammo", typeof(Ammo)).transform;
+            var ammo = Item("Props/Ammo", "Ammo", ItemType.misc, 20, typeof(Ammo));
             foreach (var weapon in Resources.LoadAll<Weapon>("Props/Weapons"))
                 if (!weapon.ammoPrefab) weapon.ammoPrefab = ammo;
         }
