@@ -18,6 +18,8 @@ public class Explosive : MonoBehaviour {
 		// With no force set, push strength is derived from damage: pd 40 gives force 400.
 		if(force == 0)
 			force = damage.pd * 10;
+		if(triggerOnStart)
+			Explode();
 	}
 
 	public void Explode ()

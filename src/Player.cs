@@ -265,6 +265,10 @@ public class Player : MonoBehaviour {
 		if(Input.GetKeyDown(UISettings.code.keyMedkit)){
 			UseMedkit();
 		}
+		// The map key opens and closes the strategy screen in battle; a walk in town has none.
+		if(Input.GetKeyDown(UISettings.code.keyMap) && MapAgent.code.agentAction != "Enter"){
+			UIStrategy.code.gameObject.SetActive(!UIStrategy.code.gameObject.activeSelf);
+		}
 		if(Input.GetKeyDown(UISettings.code.keyDrawRifle)){
 			if(MapAgent.code.gen.rifle){
 				selectWeapon(MapAgent.code.gen.rifle);

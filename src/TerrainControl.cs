@@ -122,6 +122,10 @@ public class TerrainControl : MonoBehaviour {
 
     public virtual void CleanUpGlobal() {
         if (Global.code) {
+            foreach (CommonArray list in new[] { Global.code.squadSpawners, Global.code.cores, Global.code.secondaries, Global.code.reinforcementPositions,
+                Global.code.covers, Global.code.defendZones, Global.code.deployedEquipments }) {
+                list.ClearItems();
+            }
         }
     }
 

@@ -32,8 +32,6 @@ public static partial class Scenes
         var zone = Obj("Deployment Zone", null, typeof(DeploymentZone), typeof(BoxCollider));
         zone.transform.position = center + new Vector3(0, 0, -200);
         zone.GetComponent<BoxCollider>().size = new Vector3(80, 1, 80);
-        var icon = Obj("Player Map Icon", zone.transform, typeof(PlayerMapIcon), typeof(SphereCollider), typeof(MeshRenderer));
-        icon.transform.position = zone.transform.position;
 
         var ev = Obj("EV Point", null, typeof(EVPoint), typeof(BoxCollider), typeof(MeshRenderer));
         ev.transform.position = center + new Vector3(0, 0, -240);
@@ -42,6 +40,9 @@ public static partial class Scenes
         cam.GetComponent<StrategyCamera>().cam = cam.GetComponent<Camera>();
         cam.transform.position = center + new Vector3(0, 400, -300);
         cam.transform.rotation = Quaternion.Euler(60, 0, 0);
+        // the player's icon shows with the strategy camera: each time the map opens it goes to the zone
+        var icon = Obj("Player Map Icon", cam.transform, typeof(PlayerMapIcon), typeof(SphereCollider), typeof(MeshRenderer));
+        icon.transform.position = zone.transform.position;
 
         var ui = Obj("Battle Canvas", null, typeof(Canvas));
         Obj("UIStrategy", ui.transform, typeof(UIStrategy));

@@ -13,16 +13,21 @@ public static partial class Scenes
             MapAgent.code.lootStorage = Add<Storage>("Loot", MapAgent.code.transform);
         foreach (var w in logics.GetComponentsInChildren<Waypoint>(true))
             w.dropship = w.waypointType == WayPointType.reinforcement;
-        // the prisoners' options are told apart by their buttons' names; each prisoner has a button
-        var prisoners = UIPrisoners.code;
+        var destination = Add<VIPDestination>("VIP Destination", logics.setEscort.transform);
+        destination.transform.position = new Vector3(500, 0, 550);
+        destination.vipSquadPref = Prefabs.Squad(null, "VIP", FactionIndex.player, Prefabs.Unit(null, "VIP", 1));
+    }
+
+    /// <summary>The prisoners' screen of every Core tree: its options are told apart by their buttons'
+    /// names; each prisoner has a button.</summary>
+    static partial void FightContent(Transform core)
+    {
+        var prisoners = core.Find("Canvas/UIPrisoners").GetComponent<UIPrisoners>();
         prisoners.squadButtonPref = Prefabs.Widget<PrisonerButton>("Prisoner Button").transform;
         var options = new[] { prisoners.btnPersuade, prisoners.btnPropaganda, prisoners.btnBribe, prisoners.btnThreaten,
             prisoners.btnTorture, prisoners.btnExecute, prisoners.btnRelease, prisoners.btnImprison };
         var names = new[] { "surrender", "propaganda", "bribe", "threaten", "torture", "execute", "release", "imprison" };
         for (int i = 0; i < options.Length; i++) options[i].name = names[i];
-        var destination = Add<VIPDestination>("VIP Destination", logics.setEscort.transform);
-        destination.transform.position = new Vector3(500, 0, 550);
-        destination.vipSquadPref = Prefabs.Squad(null, "VIP", FactionIndex.player, Prefabs.Unit(null, "VIP", 1));
     }
 
     public static partial class Prefabs

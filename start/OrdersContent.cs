@@ -1,6 +1,7 @@
 // What deployment, squad orders and heavy equipment find on a battle map: the strategy screen's
 // equipment prefabs (ability button, equipment map icon, AoE marker), squad map icons and
-// waypoints that the strategy camera's ray can hit, and one heavy equipment with its ammo.
+// waypoints that the strategy camera's ray can hit, and one heavy equipment with its ammo and the
+// blast of its shell.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -42,7 +43,11 @@ public static partial class Scenes
             mortar.maxCD = 5;
             mortar.model = Make<Health>("Mortar Model", typeof(ID), typeof(BoxCollider)).transform;
             mortar.model.GetComponent<Health>().health = new Stats { cur = 100, max = 100 };
-            mortar.finalEffectPref = Make("Mortar Blast", typeof(AudioSource)).transform;
+            // its shell bursts where it lands, a blast of the player's side
+            var blast = Make<Explosive>("Mortar Blast", typeof(AudioSource), typeof(ID));
+            (blast.triggerOnStart, blast.damage, blast.radius) = (true, new Damage(100, 1, null), 20);
+            blast.GetComponent<ID>().factionIndex = FactionIndex.player;
+            mortar.finalEffectPref = blast.transform;
         }
     }
 }

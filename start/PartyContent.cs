@@ -90,7 +90,7 @@ public static partial class Scenes
             gunner.marksmanship = 10;
             Resources.Load<NPCGen>("Factions/Player/Units/Rifleman").nextUnits = new[] { gunner.transform };
             Resources.Load<Medicine>("Props/Items/Medkit").health = 30;
-            Item("Props/Clothing", "Helmet", ItemType.helmet, 200, typeof(Equipment), typeof(Appeal));
+            Item("Props/Clothing", "Helmet", ItemType.helmet, 200, typeof(Equipment), typeof(Appeal)).GetComponent<Equipment>().armor = 20;
             Host.RegisterResource("SquadIcons/Squad Icon 2", new Texture2D { name = "Squad Icon 2" });
         }
     }

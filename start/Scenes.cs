@@ -52,9 +52,10 @@ public static partial class Scenes
         var cam = Obj("World Camera", null, typeof(Camera), typeof(WorldCamera), typeof(AudioListener));
         cam.tag = "MainCamera";
         cam.transform.rotation = Quaternion.Euler(60, 0, 0);
-        // The party's gear is reckoned against the battle screen, which the world map keeps hidden.
+        // The party's gear is reckoned against the battle screen, which the world map keeps hidden
+        // and switched off: no combat starts when it hides.
         var ui = Obj("World Canvas", null, typeof(Canvas));
-        Obj("UIStrategy", ui.transform, typeof(UIStrategy));
+        Add<UIStrategy>("UIStrategy", ui.transform).enabled = false;
         Blanks.Fill(ui, transforms: true);
         Blanks.Fill(map);
         Blanks.Fill(cam);
@@ -122,7 +123,7 @@ public static partial class Scenes
         Obj("Listener", core, typeof(Listener), typeof(AudioListener));
         Obj("ObjectPoolManager", core, typeof(ObjectPoolManager)).GetComponent<ObjectPoolManager>().poolObjects = Prefabs.HitEffects();
 
-        SettingsContent(core); TownContent(core); PartyContent(core); DataContent(core); WorldContent(core);
+        SettingsContent(core); TownContent(core); PartyContent(core); DataContent(core); WorldContent(core); FightContent(core);
         Blanks.Fill(canvas.gameObject, transforms: true);
         Blanks.Fill(core.gameObject);
         // the banner is the player's choice, not a slot of the scene
@@ -135,4 +136,5 @@ public static partial class Scenes
     static partial void PartyContent(Transform core);
     static partial void DataContent(Transform core);
     static partial void WorldContent(Transform core);
+    static partial void FightContent(Transform core);
 }

@@ -22,9 +22,10 @@ public class FightTests : GameTest
     }
 
     /// <summary>Attacks the army, deploys the party's squads (and so the player) and starts the fight.</summary>
-    Army Fight(int squads = 1, bool mission = false, bool all = true)
+    Army Fight(int squads = 1, bool mission = false, bool all = true) => Fight(StartWithArmy(squads, mission), all);
+
+    static Army Fight(Army enemy, bool all = true)
     {
-        var enemy = StartWithArmy(squads, mission);
         MapAgent.code.curLocation = enemy.transform;
         MapAgent.code.Attack();
         Assert.True(Host.RunUntil(() => Logics.code && Logics.code.initiated, 600));
@@ -82,6 +83,26 @@ public class FightTests : GameTest
         health = HealthOf(soldier);
         Hit(soldier, "pelvis", 20, Units(enemy)[1]);
         Assert.Equal(health, HealthOf(soldier));
+    }
+
+    [Fact]
+    public void AHelmetWornOnTheMapWearsInBattle()
+    {
+        var enemy = StartWithArmy();
+        var helmet = Utility.Instantiate(RM.code.FindPrefab("Helmet", RM.code.allItems));
+        MapAgent.code._Storage.AddItem(helmet);
+        Input.Press(UISettings.code.keyCharacter);
+        Host.Step();
+        Input.Release(UISettings.code.keyCharacter);
+        Host.Step();
+        UIInventory.code.playerInventory.slots.Select(s => s.GetComponent<InventorySlot>()).First(s => s.item == helmet).Select();
+        UIInventory.code.transform.Find("Equipment/helmet").GetComponent<EquipmentSlot>().Select();
+        UIInventory.code.Done();
+        Assert.Same(helmet, MapAgent.code.gen.helmet);
+        Fight(enemy);
+        Assert.Equal(20, Player.code.armorHead);
+        Hit(Player.code.transform, "Head", 30, Units(enemy)[0]);
+        Assert.Equal(17, Player.code.armorHead);
     }
 
     [Fact]
@@ -214,8 +235,17 @@ public class FightTests : GameTest
         Assert.Contains(prisoners[1], MapAgent.code.GetComponent<Army>().prisoners.items);
         Judge(prisoners[1], ui.btnRelease);
         Assert.Equal((-2, 1), (MapAgent.code.karma, MapAgent.code.reputation));
+        Judge(prisoners[2], ui.btnImprison);
         ui.gameObject.SetActive(false);
+        // the prisoner comes home with the party, and the prisoners' key lists him there
         Assert.True(Host.RunUntil(() => Application.loadedLevelName == "World", 100));
+        Host.Run(60);
+        Input.Press(UISettings.code.keyPrisoners);
+        Host.Step();
+        Input.Release(UISettings.code.keyPrisoners);
+        Assert.True(UIPrisoners.code.gameObject.activeSelf && !UIPrisoners.code.isCapture);
+        Assert.Equal(new[] { prisoners[2] }, MapAgent.code.GetComponent<Army>().prisoners.items.Where(p => p));
+        Assert.Equal(1, UIPrisoners.code.groupSquads.childCount);
     }
 
     [Fact]

@@ -33,6 +33,12 @@ public abstract class GameTest : IDisposable
         UIDesktop.code.Skip();
         Host.Run(30);
         for (int i = 0; i < squads; i++) MapAgent.code.GetComponent<Army>().AddSquad(Utility.Instantiate(RM.code.mercSquads.items[0]));
+        return EnemyBeside();
+    }
+
+    /// <summary>An FCA army of one squad beside the party, under Global.armyFolder.</summary>
+    protected static Army EnemyBeside()
+    {
         var army = new GameObject("FCA Patrol").AddComponent<Army>();
         army.factionIndex = FactionIndex.fca;
         army.squads.AddItem(Global.code.GetFactionByIndex(FactionIndex.fca).basicSquad);

@@ -131,6 +131,11 @@ public class OrdersTests : GameTest
     {
         var squads = Fight(2);
         Squad a = squads[0], b = squads[1];
+        // closed with Escape, the map and its orders come back with the map key
+        Key(KeyCode.Escape);
+        Assert.False(UIStrategy.code.gameObject.activeSelf);
+        Key(UISettings.code.keyMap);
+        Assert.True(UIStrategy.code.gameObject.activeSelf);
         Key(KeyCode.F1);
         Assert.True(a.selected && !b.selected);
         UIStrategy.code.ButtonCharge();
@@ -157,6 +162,8 @@ public class OrdersTests : GameTest
         Assert.False(a.deployed || a.mapIcon);
         Assert.True(b.inCombat);
         Assert.Contains(UIStrategy.code.groupSquads.GetComponentsInChildren<SquadMemberButton>(), x => x.squad == a.transform);
+        Key(UISettings.code.keyMap);
+        Assert.False(UIStrategy.code.gameObject.activeSelf);
     }
 
     [Fact]
@@ -289,6 +296,16 @@ public class OrdersTests : GameTest
         var enemySquad = enemy.squads.items[0].GetComponent<Squad>();
         Assert.True(Host.RunUntil(() => enemySquad.units.items.Length > 0, 600));
         var shooter = enemySquad.units.items[0];
+
+        // a shell that lands beside a soldier wounds him
+        shooter.position = target + new Vector3(3, 0, 0);
+        float health = shooter.GetComponent<Health>().health.cur;
+        Key(UISettings.code.keyMap);
+        mortar.mapIcon.GetComponent<EquipmentMapIcon>().OnMouseUp();
+        Host.Run(2);
+        Input.mousePosition = ScreenAt(target);
+        Key(KeyCode.Mouse0);
+        Assert.True(shooter.GetComponent<Health>().health.cur < health);
         mortar.deployedModel.GetComponent<Health>().TakeDamage(new Damage(500, 0, shooter));
         Host.Step();
         Assert.Null(MapAgent.code.he1);

@@ -105,8 +105,8 @@ namespace UnityEngine
         /// <summary>Loads a scene at once (the start's first scene).</summary>
         public static void LoadScene(string name)
         {
-            foreach (var go in liveObjects.Where(g => g.transform.parent == null && !g.dontDestroy && !g.isAsset).ToList())
-                DestroyNow(go);
+            // the whole scene stays reachable from OnDisable and OnDestroy until all of it is gone
+            DestroyTrees(liveObjects.Where(g => g.transform.parent == null && !g.dontDestroy && !g.isAsset).ToList());
             activeScene = name;
             if (!scenes.TryGetValue(name, out var builder)) { Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings"); return; }
             Build(builder);
@@ -447,20 +447,7 @@ namespace UnityEngine
             switch (obj)
             {
                 case GameObject go:
-                    bool active = go.activeInHierarchy;
-                    // every part stays reachable from OnDestroy until the whole tree is gone
-                    foreach (var t in Walk(go.transform).Reverse().ToList())
-                    {
-                        foreach (var mb in t.gameObject.components.OfType<MonoBehaviour>().ToList())
-                            EndBehaviour(mb, active && t.gameObject.activeInHierarchy, false);
-                    }
-                    foreach (var t in Walk(go.transform).ToList())
-                    {
-                        foreach (var c in t.gameObject.components) c.destroyed = true;
-                        t.gameObject.destroyed = true;
-                        liveObjects.Remove(t.gameObject);
-                    }
-                    go.transform.parentField?.children.Remove(go.transform);
+                    DestroyTrees(new[] { go });
                     break;
                 case Transform tr:
                     Debug.LogError("Destroying the transform component is not permitted; destroy the game object instead.");
@@ -473,6 +460,28 @@ namespace UnityEngine
                 default:
                     obj.destroyed = true;
                     break;
+            }
+        }
+
+        /// <summary>Destroys whole trees: every part stays reachable from OnDisable and OnDestroy until all are gone.</summary>
+        static void DestroyTrees(IList<GameObject> roots)
+        {
+            var active = roots.Select(go => go.activeInHierarchy).ToList();
+            for (int i = 0; i < roots.Count; i++)
+                foreach (var t in Walk(roots[i].transform).Reverse().ToList())
+                {
+                    foreach (var mb in t.gameObject.components.OfType<MonoBehaviour>().ToList())
+                        EndBehaviour(mb, active[i] && t.gameObject.activeInHierarchy, false);
+                }
+            foreach (var go in roots)
+            {
+                foreach (var t in Walk(go.transform).ToList())
+                {
+                    foreach (var c in t.gameObject.components) c.destroyed = true;
+                    t.gameObject.destroyed = true;
+                    liveObjects.Remove(t.gameObject);
+                }
+                go.transform.parentField?.children.Remove(go.transform);
             }
         }
 
