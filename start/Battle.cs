@@ -44,6 +44,7 @@ public static partial class Scenes
         // the player's icon shows with the strategy camera: each time the map opens it goes to the zone
         var icon = Obj("Player Map Icon", cam.transform, typeof(PlayerMapIcon), typeof(SphereCollider), typeof(MeshRenderer));
         icon.transform.position = zone.transform.position;
+        icon.transform.rotation = Quaternion.identity;
 
         var ui = Obj("Battle Canvas", null, typeof(Canvas));
         Obj("UIStrategy", ui.transform, typeof(UIStrategy));
