@@ -1,4 +1,4 @@
-// What the fighting and the end of a battle find: the soldiers' rifle (WeaponRaycast) and its ammo,
+// What the fighting and the end of a battle find: the soldiers' rifle (WeaponRaycast),
 // their hit parts (an arm and a leg beside head and pelvis), blood decals, a grenade that falls and
 // bursts, the enemy revealer, the loot storage, coins and a second loot preset, the reinforcement
 // dropship (its clips call Dropin and Dropout), the escort's destination with the VIP squad, and
@@ -46,15 +46,11 @@ public static partial class Scenes
             rm.lootPresets = new[] { rm.lootPresets[0], new LootPreset { presetName = "Arms", loots = new[] { rifle.transform } } };
         }
 
-        /// <summary>The soldiers' rifle, fired by WeaponRaycast.</summary>
+        /// <summary>The one rifle of the soldiers and the first person; the kit gives it its scope and magazine.</summary>
         static Weapon Rifle()
         {
-            var ammo = Item("Props/Ammo", "Rifle Ammo", ItemType.misc, 30, typeof(Ammo));
-            var rifle = Item("Props/Weapons", "Assault Rifle", ItemType.rifle, 900, typeof(Weapon), typeof(WeaponRaycast),
-                typeof(AudioSource), typeof(AudioHighPassFilter), typeof(SoundDistance)).GetComponent<Weapon>();
-            rifle.damage = 30; rifle.magSize = 30; rifle.interval = 0.1f; rifle.range = 100; rifle.ammoPrefab = ammo;
-            Host.Build(() => rifle.GetComponent<WeaponRaycast>().locator = Part(rifle.gameObject, "Muzzle", new Vector3(0, 0, 0.6f)));
-            Host.MakeAsset(rifle.gameObject);
+            var rifle = Gun("Props/Weapons", "Assault Rifle", ItemType.rifle, WeaponType.assaultrifle, 30, 30);
+            (rifle.interval, rifle.range) = (0.1f, 100);
             foreach (var unit in Resources.LoadAll<NPCGen>("Factions")) unit.rifle = rifle.transform;
             return rifle;
         }

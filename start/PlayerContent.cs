@@ -59,7 +59,7 @@ public static partial class Scenes
 
         static partial void PlayerPrefabs(RM rm)
         {
-            // the kit's items are registered once, after the soldiers' rifle whose name the kit's rifle shares
+            // the kit's items are registered once, after the rifle that the kit shares with the soldiers
             if (!Resources.Load("Props/Attachments/Scope")) KitItems();
             var player = rm.fpsPlayer.gameObject;
             Host.Build(() =>
@@ -107,7 +107,7 @@ public static partial class Scenes
             KitItem("Props/Clothing", "Night Vision Goggles", ItemType.mask, 0, typeof(Equipment), typeof(Appeal));
             KitItem("Props/Items", "Binocular", ItemType.misc, 100);
             var magazine = KitItem("Props/Ammo", "Rifle Magazine", ItemType.misc, 30, typeof(Ammo));
-            var rifle = Gun("Props/Weapons", "Assault Rifle", ItemType.rifle, WeaponType.assaultrifle, 40, 30);
+            var rifle = Resources.Load<Weapon>("Props/Weapons/Assault Rifle");
             var launcher = Gun("Props/Weapons", "Launcher", ItemType.launcher, WeaponType.launcher, 100, 1);
             foreach (var gun in new[] { rifle, launcher }) PlayerItems[gun.name] = gun.transform;
             // the rifle's scope is the scope item, set on a mount named after it (Weapon.CheckAttachment)

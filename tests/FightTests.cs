@@ -168,7 +168,7 @@ public class FightTests : GameTest
         Host.Run(100);
         Assert.False(squad.deployed || Object.FindObjectOfType<ReinforcementDropship>());
         // losses bring the deployed below sixty: the next waiting squad comes by dropship
-        foreach (var foe in Units(enemy).Take(3)) Hit(foe, "pelvis", 1000, Mine.units.items[0]);
+        foreach (var foe in Units(enemy).Take(enemy.GetDeployedUnitsNum() - 59)) Hit(foe, "pelvis", 1000, Mine.units.items[0]);
         Assert.True(Host.RunUntil(() => Object.FindObjectOfType<ReinforcementDropship>(), 100));
         var ship = Object.FindObjectOfType<ReinforcementDropship>();
         Assert.True(Host.RunUntil(() => squad.onCharge, 300));

@@ -80,7 +80,7 @@ public class GlobalTests : GameTest
         agent.transform.position = new Vector3(520, 0, 480);
         agent.gen.characterName = "Hero";
         agent.gen.level = 4;
-        agent.gen.AddItem(Utility.Instantiate(RM.code.FindPrefab("Rifle", RM.code.allItems)), "rifle", true);
+        agent.gen.AddItem(Utility.Instantiate(RM.code.FindPrefab("Assault Rifle", RM.code.allItems)), "rifle", true);
         agent.GetComponent<Storage>().AddItem(Utility.Instantiate(RM.code.FindPrefab("Medkit", RM.code.allItems)));
         var squad = Utility.Instantiate(RM.code.mercSquads.items[0]);
         agent.GetComponent<Army>().AddSquad(squad);
@@ -107,7 +107,8 @@ public class GlobalTests : GameTest
         Assert.Equal(new Vector3(520, 0, 480), agent.transform.position);
         Assert.Equal("Hero", agent.gen.characterName);
         Assert.Equal(4, agent.gen.level);
-        Assert.Equal("Rifle", agent.gen.rifle.name);
+        Assert.Equal("Assault Rifle", agent.gen.rifle.name);
+        Assert.True(agent.gen.rifle.Find("Scope"));
         Assert.Equal("Medkit", agent.GetComponent<Storage>().items.items.Single().name);
         var loaded = agent.GetComponent<Army>().squads.items.Single().GetComponent<Squad>();
         Assert.Equal("Alpha", loaded.GetName());

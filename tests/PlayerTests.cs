@@ -112,7 +112,7 @@ public class PlayerTests : GameTest
         Face(crate.transform, 10);
         Press(Keys.keyFire);
         Assert.Equal("29/3", UICombat.code.ammoText.text);
-        Assert.InRange(crate.health.cur, 55, 65);
+        Assert.InRange(crate.health.cur, 65, 75);
         Assert.Equal(50, id.firingNoise);
 
         Press(Keys.keyReload);
@@ -121,7 +121,7 @@ public class PlayerTests : GameTest
         Press(Keys.keyFireMode);
         Assert.Same(RM.code.iconBurst, UICombat.code.fireMode.texture);
         Press(Keys.keyFire);
-        Host.Run(5);
+        Host.Run(15);
         Assert.Equal("27/2", UICombat.code.ammoText.text);
 
         // the settings screen rebinds the fire key and sets the look's sensitivity and inversion
@@ -136,7 +136,7 @@ public class PlayerTests : GameTest
         Keys.gameObject.SetActive(false);
         Host.Step();
         Press(Keys.keyFire);
-        Host.Run(5);
+        Host.Run(15);
         Assert.Equal(KeyCode.K, Keys.keyFire);
         Assert.Equal("24/2", UICombat.code.ammoText.text);
         float yaw = Player.code.transform.eulerAngles.y;

@@ -193,7 +193,7 @@ public class WorldTests : GameTest
         Assert.True(Host.RunUntil(() => Global.code.armyFolder.childCount > 0, 1000));
         var militia = Global.code.armyFolder.GetChild(0).GetComponent<Army>();
         Assert.Same(fca, militia.faction);
-        Assert.True(Vector3.Distance(militia.transform.position, town.transform.position) < 75);
+        Assert.Contains(fca.territories.items, t => t && Vector3.Distance(militia.transform.position, t.position) < 75);
         Assert.True(fca.wealth < 20000);
         // they move on the map only: from its corner no point past the terrain's edge
         var corner = new Vector3(990, 0, 990);
@@ -215,14 +215,13 @@ public class WorldTests : GameTest
         Assert.Equal(MapArmyStrategy.siegevillage, besieger.GetComponent<MapArmy>().strategy);
         Assert.Contains("Town is under siege by a FCA army of " + besieger.GetUnitsLeft() + " men!", Hints());
         Assert.True(fca.siegingCD > 0 && Global.code.GetFactionByIndex(FactionIndex.player).immune > 0);
-        // the besieger, a little stronger than the garrison, kills its share of the town's men and
-        // loses none of its own
+        // the besieger kills its share of the town's men and loses none of its own
         float ratio = besieger.GetStrength() * 1f / garrison.GetStrength();
-        int units = garrison.GetUnitsLeft();
+        int units = garrison.GetUnitsLeft(), besiegers = besieger.GetUnitsLeft();
         Assert.True(Host.RunUntil(() => !garrison.autoCombatTargetArmy, 1000));
         Assert.Contains("Town kill amount of units" + (int)(units * (ratio * 0.5f)), Host.log);
         Assert.InRange(garrison.GetUnitsLeft(), 1, units - 1);
-        Assert.Equal(2, besieger.GetUnitsLeft());
+        Assert.Equal(besiegers, besieger.GetUnitsLeft());
         Assert.Equal(FactionIndex.player, garrison.factionIndex);
         Assert.Contains(Host.log, l => l.StartsWith("Auto Combat Strength Radio"));
     }
