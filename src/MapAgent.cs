@@ -1007,7 +1007,7 @@ public class MapAgent : MonoBehaviour
 		int num2 = default(int);
 		// The number of items lost is 10% of the storage's item slots, kept between 1 and 4.
 		// Example: 48 slots give 4. Picks are random, so the same slot can be picked more than
-		// once.
+		// once; an empty storage loses nothing.
 		int num3 = (int)(Extensions.get_length((System.Array)this._Storage.items.items) * 0.1f);
 		if (num3 < 1)
 		{
@@ -1018,7 +1018,7 @@ public class MapAgent : MonoBehaviour
 			num3 = 4;
 		}
 		Transform val2 = null;
-		for (num2 = 0; num2 < num3; num2++)
+		for (num2 = 0; num2 < num3 && Extensions.get_length((System.Array)this._Storage.items.items) > 0; num2++)
 		{
 			val2 = this._Storage.items.items[UnityEngine.Random.Range(0, Extensions.get_length((System.Array)this._Storage.items.items))];
 			this._Storage.RemoveItem(val2);

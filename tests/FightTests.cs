@@ -293,6 +293,20 @@ public class FightTests : GameTest
     }
 
     [Fact]
+    public void ContinueAfterTheFallWithAnEmptyStorageCountsTheLossTakesCoinsAndGoesBackToTheWorld()
+    {
+        var enemy = Fight();
+        Assert.Empty(MapAgent.code._Storage.items.items);
+        UICheat.code.Add1000();
+        Player.code.GetComponent<Health>().TakeDamage(new Damage(1000, 1, Units(enemy)[0]));
+        Assert.True(Host.RunUntil(() => UIResult.code.gameObject.activeSelf, 400));
+        MapAgent.code.Continue();
+        Assert.Equal(1, MapAgent.code.battlesLose);
+        Assert.InRange(MapAgent.code._Storage.credits, 7000, 8000);
+        Assert.True(Host.RunUntil(() => Application.loadedLevelName == "World", 300));
+    }
+
+    [Fact]
     public void TheEscortWinsNearItsDestinationAndFailsWhenTheVipIsGone()
     {
         var enemy = Fight(mission: true);
