@@ -83,6 +83,7 @@ public static partial class Scenes
         var agent = Obj("MapAgent", core, typeof(MapAgent), typeof(Army), typeof(Storage), typeof(NavMeshAgent),
             typeof(AudioSource), typeof(Animator), typeof(CapsuleCollider)).GetComponent<MapAgent>();
         agent.GetComponent<Army>().factionIndex = FactionIndex.player;
+        Obj("Model", agent.transform);   // the party's map model: Army.Awake takes the first child
         agent.gen = Obj("Player Character", agent.transform, typeof(NPCGen)).GetComponent<NPCGen>();
         agent.transform.position = new Vector3(500, 0, 500);
 

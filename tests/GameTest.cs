@@ -51,6 +51,7 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         Assert.True(Host.exceptions == 0, string.Join("\n", Host.log.Where(l => l.Contains("Exception")).Take(3)));
+        Assert.Equal(0, Host.errors);
         Host.Reset();
         try { Directory.Delete(saveDir, true); } catch (IOException) { }
     }

@@ -169,8 +169,25 @@ public class PlayerTests : GameTest
         Press(Keys.keyGrenade);
         Assert.Equal(1, Gen.GetMiscItemCount("M35 Frag Grenade"));
         Assert.Equal("1", UICombat.code.grenadeText.text);
-        Assert.Contains(Object.FindObjectsOfType<Explosive>(), e => e.owner == Player.code.transform);
+        var grenade = Object.FindObjectsOfType<Explosive>().First(e => e.owner == Player.code.transform);
         Assert.False(hands.Find("M35 Frag Grenade").gameObject.activeSelf);
+        Assert.True(Host.RunUntil(() => grenade.GetComponent<Rigidbody>().isKinematic, 200));
+        var thrown = grenade.transform.position - Player.code.transform.position;
+        Assert.InRange(new Vector3(thrown.x, 0, thrown.z).magnitude, 8, 30);
+
+        // an item equipped through the battle's inventory box leaves the worn scope on the rifle
+        var medkit = Item("First Aid Kit");
+        MapAgent.code._Storage.AddItem(medkit);
+        Face(Object.FindObjectOfType<InventoryBox>().transform, 3);
+        Press(Keys.keyInteract);
+        Host.Run(30);
+        UIInventory.code.playerInventory.slots.Select(s => s.GetComponent<InventorySlot>()).First(s => s.item == medkit).OnPointerEnter();
+        Press(KeyCode.Mouse1);
+        Host.Step();
+        Assert.Equal(1, Gen.GetMiscItemCount("First Aid Kit"));
+        UIInventory.code.Done();
+        Host.Run(5);
+        Assert.Single(rifle.GetComponent<FPSWeapon>().instantiatedAttachments.items);
     }
 
     [Fact]

@@ -104,8 +104,8 @@ public class KitWeaponManager : MonoBehaviour
     }
 
     /// <summary>The grenade key: the hands take the thrower (the weapon with a projectile), which
-    /// learns its count as it shows; if it has any, a projectile leaves the hand and the thrower is
-    /// told; then the hands hold what they held.</summary>
+    /// learns its count as it shows; if it has any, a projectile is thrown along the hand's facing
+    /// and the thrower is told; then the hands hold what they held.</summary>
     public void Throw()
     {
         foreach (Transform slot in transform)
@@ -116,6 +116,7 @@ public class KitWeaponManager : MonoBehaviour
             if (thrower.ammo > 0)
             {
                 var grenade = Instantiate(thrower.projectile, slot.position + slot.forward, slot.rotation);
+                if (grenade.GetComponent<Rigidbody>()) grenade.GetComponent<Rigidbody>().velocity = slot.forward * 15 + Vector3.up * 3;
                 slot.SendMessage("SpawnProjectile", grenade);
             }
             slot.gameObject.SetActive(slot == inHand);

@@ -31,6 +31,8 @@ namespace UnityEngine
         public static int frameCount;
         /// <summary>Exceptions that escaped a script call (logged as the engine logs them).</summary>
         public static int exceptions;
+        /// <summary>Error lines the log got (Debug.LogError).</summary>
+        public static int errors;
         public static bool quitRequested;
         /// <summary>Every line the player log got.</summary>
         public static readonly List<string> log = new List<string>();
@@ -44,7 +46,7 @@ namespace UnityEngine
             liveObjects.Clear(); behaviours.Clear(); pendingAwake.Clear(); destroyQueue.Clear();
             scenes.Clear(); resources.Clear(); log.Clear();
             building = 0; pendingScene = null; pendingOp = null; activeScene = "";
-            frameCount = 0; exceptions = 0; quitRequested = false; frameTime = 0.02f;
+            frameCount = 0; exceptions = 0; errors = 0; quitRequested = false; frameTime = 0.02f;
             Time.Reset(); Input.Reset();
         }
 
@@ -325,6 +327,11 @@ namespace UnityEngine
         internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
         {
             if (routine == null) return null;
+            if (!mb.gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the game object '" + mb.gameObject.name + "' is inactive!");
+                return null;
+            }
             var co = new Coroutine { owner = mb, root = routine };
             co.stack.Push(routine);
             mb.coroutines.Add(co);

@@ -113,7 +113,7 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Host.Log(message?.ToString() ?? "Null");
-        public static void LogError(object message) => Host.Log(message?.ToString() ?? "Null");
+        public static void LogError(object message) { Host.errors++; Host.Log(message?.ToString() ?? "Null"); }
         public static void LogException(Exception ex) => Host.LogException(ex);
         public static void DrawLine(Vector3 a, Vector3 b) { }
         public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
