@@ -9,8 +9,6 @@ public class DataTests : GameTest
     UIData data => UIData.code;
     Faction fca => Global.code.GetFactionByIndex(FactionIndex.fca);
 
-    void Press(KeyCode key) { Input.Press(key); Host.Step(); Input.Release(key); Host.Step(); }
-
     /// <summary>Passes game time fast (a frame is half a second).</summary>
     void Wait(int seconds) { Host.frameTime = 0.5f; Host.Run(seconds * 2); Host.frameTime = 0.02f; }
 
@@ -22,7 +20,7 @@ public class DataTests : GameTest
         UIDesktop.code.Skip();
         fca.relationship = relationship;
         Wait(12);
-        Press(UISettings.code.keyDatapad);
+        Key(UISettings.code.keyDatapad);
         Assert.True(data.gameObject.activeSelf);
     }
 
@@ -37,7 +35,7 @@ public class DataTests : GameTest
         OpenDatapad();
         data.Quit();
         UICombat.code.AddCornerHint("Hint", 0);
-        Press(UISettings.code.keyDatapad);
+        Key(UISettings.code.keyDatapad);
         Assert.True(data.panelFactions.activeSelf);
         Assert.False(UICombat.code.cornerHintPanel.activeSelf);
         Assert.Equal("FCA", data.factionName.text);
@@ -75,7 +73,7 @@ public class DataTests : GameTest
         Assert.True(Host.RunUntil(() => MapAgent.code.wageDue > 0, 1000));
         Host.frameTime = 0.02f;
         int wage = merc.GetWage();
-        Press(UISettings.code.keyDatapad);
+        Key(UISettings.code.keyDatapad);
         data.ButtonFinancal();
         Assert.Equal(wage.ToString(), data.textWageDue.text);
         Assert.True(data.btnPayWage.interactable);
@@ -114,7 +112,7 @@ public class DataTests : GameTest
 
         data.Quit();
         Wait(100);
-        Press(UISettings.code.keyDatapad);
+        Key(UISettings.code.keyDatapad);
         Assert.True(data.btnDemandTribute.interactable && data.btnTruce.interactable);
     }
 
@@ -199,23 +197,23 @@ public class DataTests : GameTest
     public void TheBoundKeysOpenThePrisonersAndQuickSaveAndLoadWhileTheMapHasTheInput()
     {
         Launch();
-        Press(UISettings.code.keyDatapad);
+        Key(UISettings.code.keyDatapad);
         Assert.False(data.gameObject.activeSelf);
         UIDesktop.code.Skip();
         Host.Step();
         UIPrisoners.code.isCapture = true;
-        Press(UISettings.code.keyPrisoners);
+        Key(UISettings.code.keyPrisoners);
         Assert.True(UIPrisoners.code.gameObject.activeSelf && UIPrisoners.code.btnPropaganda.gameObject.activeSelf);
-        Press(UISettings.code.keyQuickSave);
+        Key(UISettings.code.keyQuickSave);
         Assert.False(File.Exists(Path.Combine(saveDir, "Global.txt")));
         UIPrisoners.code.gameObject.SetActive(false);
         Host.Step();
 
         MapAgent.code._Storage.credits = 321;
-        Press(UISettings.code.keyQuickSave);
+        Key(UISettings.code.keyQuickSave);
         Assert.True(File.Exists(Path.Combine(saveDir, "Global.txt")));
         MapAgent.code._Storage.credits = 0;
-        Press(UISettings.code.keyQuickLoad);
+        Key(UISettings.code.keyQuickLoad);
         Assert.True(Host.RunUntil(() => MapAgent.code && MapAgent.code._Storage.credits == 321, 600));
     }
 }

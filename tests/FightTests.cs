@@ -91,10 +91,7 @@ public class FightTests : GameTest
         var enemy = StartWithArmy();
         var helmet = Utility.Instantiate(RM.code.FindPrefab("Helmet", RM.code.allItems));
         MapAgent.code._Storage.AddItem(helmet);
-        Input.Press(UISettings.code.keyCharacter);
-        Host.Step();
-        Input.Release(UISettings.code.keyCharacter);
-        Host.Step();
+        Key(UISettings.code.keyCharacter);
         UIInventory.code.playerInventory.slots.Select(s => s.GetComponent<InventorySlot>()).First(s => s.item == helmet).Select();
         UIInventory.code.transform.Find("Equipment/helmet").GetComponent<EquipmentSlot>().Select();
         UIInventory.code.Done();

@@ -48,6 +48,15 @@ public abstract class GameTest : IDisposable
         return army;
     }
 
+    /// <summary>A key pressed for a frame and released for the next.</summary>
+    protected static void Key(KeyCode key)
+    {
+        Input.Press(key);
+        Host.Step();
+        Input.Release(key);
+        Host.Step();
+    }
+
     public void Dispose()
     {
         Assert.True(Host.exceptions == 0, string.Join("\n", Host.log.Where(l => l.Contains("Exception")).Take(3)));

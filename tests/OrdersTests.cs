@@ -34,14 +34,6 @@ public class OrdersTests : GameTest
         for (int i = 0; i < count; i++, Host.Step()) UIStrategy.code.groupSquads.GetComponentInChildren<SquadMemberButton>().Clicked();
     }
 
-    static void Key(KeyCode key)
-    {
-        Input.Press(key);
-        Host.Step();
-        Input.Release(key);
-        Host.Step();
-    }
-
     static float Flat(Vector3 a, Vector3 b) => new Vector2(a.x - b.x, a.z - b.z).magnitude;
 
     static Vector3 ScreenAt(Vector3 world) => StrategyCamera.code.GetComponent<Camera>().WorldToScreenPoint(world);

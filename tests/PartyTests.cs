@@ -9,14 +9,6 @@ public class PartyTests : GameTest
     static Storage storage => MapAgent.code.GetComponent<Storage>();
     static UIParty party => UIParty.code;
 
-    static void Press(KeyCode key)
-    {
-        Input.Press(key);
-        Host.Step();
-        Input.Release(key);
-        Host.Step();
-    }
-
     /// <summary>A started game with a squad of mercenaries and no coins, and the party screen opened
     /// by its key.</summary>
     Squad OpenParty()
@@ -27,7 +19,7 @@ public class PartyTests : GameTest
         army.AddSquad(squad);
         storage.credits = 0;
         Host.Run(3);
-        Press(UISettings.code.keyParty);
+        Key(UISettings.code.keyParty);
         return squad.GetComponent<Squad>();
     }
 
@@ -148,7 +140,7 @@ public class PartyTests : GameTest
         Assert.True(Host.RunUntil(() => MapAgent.code.wageDue > 0, 1000));
         Assert.True(Host.RunUntil(() => UICombat.code.rollHintPanel.GetComponentsInChildren<Text>().Any(t => t.text == "You need to pay your men!"), 50));
         Host.frameTime = 0.02f;
-        Press(UISettings.code.keyParty);
+        Key(UISettings.code.keyParty);
         int wage = merc.GetWage();
         Assert.Equal(wage, MapAgent.code.wageDue);
         Assert.Equal("Pay Salary" + wage + " (Due)", party.btnPaySalery.transform.GetChild(0).GetComponent<Text>().text);
@@ -266,7 +258,7 @@ public class PartyTests : GameTest
         Host.Run(3);
         var stored = items.Select(Stored).ToArray();
         MapAgent.code.gen.curHealth = 40;
-        Press(UISettings.code.keyCharacter);
+        Key(UISettings.code.keyCharacter);
         Host.Step();
         return stored;
     }
@@ -289,7 +281,7 @@ public class PartyTests : GameTest
         Assert.False(inventory.gameObject.activeSelf);
         Assert.False(model);
 
-        Press(UISettings.code.keyInventory);
+        Key(UISettings.code.keyInventory);
         Assert.True(inventory.gameObject.activeSelf);
     }
 
@@ -330,10 +322,7 @@ public class PartyTests : GameTest
         Host.Step();
 
         helmet.OnPointerEnter();
-        Input.Press(KeyCode.Mouse1);
-        Host.Step();
-        Input.Release(KeyCode.Mouse1);
-        Host.Step();
+        Key(KeyCode.Mouse1);
         Assert.Null(gen.helmet);
         Assert.Contains(storage.items.items, i => i == second);
     }
@@ -417,7 +406,7 @@ public class PartyTests : GameTest
         Assert.Equal("Alpha", party.txtSquadName.text);
 
         party.gameObject.SetActive(false);
-        Press(UISettings.code.keyCharacter);
+        Key(UISettings.code.keyCharacter);
         UICombat.code.ButtonChangeName();
         Assert.Equal("", UICombat.code.nameInputField.text);
         UICombat.code.InputCharacterName("Hero");

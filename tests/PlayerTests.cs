@@ -182,8 +182,7 @@ public class PlayerTests : GameTest
         Press(Keys.keyInteract);
         Host.Run(30);
         UIInventory.code.playerInventory.slots.Select(s => s.GetComponent<InventorySlot>()).First(s => s.item == medkit).OnPointerEnter();
-        Press(KeyCode.Mouse1);
-        Host.Step();
+        Key(KeyCode.Mouse1);
         Assert.Equal(1, Gen.GetMiscItemCount("First Aid Kit"));
         UIInventory.code.Done();
         Host.Run(5);

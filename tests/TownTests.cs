@@ -189,10 +189,7 @@ public class TownTests : GameTest
 
         var slot = SlotOf(trading.playerInventory, item);
         slot.OnPointerEnter();
-        Input.Press(KeyCode.Mouse1);
-        Host.Step();
-        Input.Release(KeyCode.Mouse1);
-        Host.Step();
+        Key(KeyCode.Mouse1);
         Assert.True(In(item, merchant.items));
         int sell = item.GetComponent<Item>().sellCost;
         Assert.True(buy > sell && sell > 0);
