@@ -600,8 +600,9 @@ public class Army : MonoBehaviour {
 			}
 		}
 		
-		// The merged army is destroyed here, after all its squads have been moved to this one.
-		Destroy(army.gameObject);
+		// The merged army is destroyed here, after all its squads have been moved to this one,
+		// unless it is the party's own army, which carries the MapAgent.
+		if(!army.GetComponent(typeof(MapAgent)))	Destroy(army.gameObject);
 	}
 	
 	public virtual void AutoCombat (Army targetArmy){

@@ -243,7 +243,7 @@ public class Character : MonoBehaviour
 
     public virtual void Evade()
     {
-        if (!squad.retreating)
+        if (!squad || !squad.retreating)
         {
             // Evades only while nearly stationary, so a move already in progress is not replaced.
             if ((agent.velocity.magnitude < (double)0.5f))
@@ -536,7 +536,9 @@ public class Character : MonoBehaviour
                 ((UnityEngine.Renderer)_ID.mapIcon.GetComponent(typeof(Renderer))).material.color = Color.grey;
                 _ID.mapIcon.gameObject.tag = "D";
             }
-            if ((_Health.damageSource))
+            // A blast that credits itself (a launcher's grenade has no owner) has no ID and counts
+            // as no source.
+            if ((_Health.damageSource) && (_Health.damageSource.GetComponent(typeof(ID))))
             {
                 if ((((ID)_Health.damageSource.GetComponent(typeof(ID))).faction) && (((ID)_Health.damageSource.GetComponent(typeof(ID))).faction.factionIndex == FactionIndex.player))
                 {

@@ -156,8 +156,8 @@ public class Faction : MonoBehaviour
                                     recruitMilitia.position = t.position
                                          + new Vector3(Random.Range(-50, 50), 0, Random.Range(-50, 50));
                                     Quaternion rotation = recruitMilitia.rotation;
-                                    // This writes a raw quaternion component, not an Euler angle.
-                                    rotation.y = Random.Range(0, 360);
+                                    // A random heading about the vertical axis.
+                                    rotation = Quaternion.Euler(rotation.eulerAngles.x, Random.Range(0, 360), rotation.eulerAngles.z);
                                     recruitMilitia.rotation = rotation;
 
                                     ((MapArmy)recruitMilitia.GetComponent(typeof(MapArmy))).GoToRandomLocation();

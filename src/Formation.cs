@@ -31,8 +31,8 @@ public class Formation : MonoBehaviour
 		int num = 0;
 		Transform[] array = this.locators;
 		for (int length = array.Length; num < length; num++) {
-			// Indexes by locator position, so a skipped empty slot shifts or overruns the stored
-			// positions.
+			// Empty slots have no stored position, as in Awake, so they are skipped here too.
+			if (!(bool)array[num]) continue;
 			array[num].localPosition = this.originalPositions[this.i];
 			// Resets each slot to its stored offset first, then drops it to the terrain height at
 			// its world position.

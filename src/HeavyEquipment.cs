@@ -141,8 +141,9 @@ public class HeavyEquipment : MonoBehaviour {
 	}
 
 	public void Die(){
-		// Language 0 is English and 1 is Chinese; any other value shows no message. damageSource
-		// needs an ID here.
+		// Language 0 is English and 1 is Chinese; any other value shows no message. A damage source
+		// without an ID shows no message either.
+		if(_Health.damageSource && _Health.damageSource.GetComponent(typeof(ID)))
 		switch(UISettings.code.language){
 			case 0:
 			UICombat.code.AddRollHint(((ID)_Health.GetComponent(typeof(ID))).GetName()+" is destroyed by "+((ID) _Health.damageSource.GetComponent(typeof(ID))).GetName(), Color.red, null);

@@ -95,9 +95,8 @@ public class ID : MonoBehaviour {
 			TreeInstance[] trees=terrain.terrainData.treeInstances;
 			TreeInstance closestTree;
 			
-			// Assumes the terrain has at least one tree.
-			closestTree=trees[0];
-			float closestTreeDist = Vector3.Distance(transform.position, Vector3.Scale(closestTree.position, terrainData.size)+terrain.transform.position);
+			// With no tree painted, the closest tree is infinitely far and gives no bonus.
+			float closestTreeDist = Mathf.Infinity;
 			
 			foreach(TreeInstance tree in trees){
 				Vector3 treePos=Vector3.Scale(tree.position, terrainData.size)+terrain.transform.position;

@@ -21,6 +21,7 @@ public class Item : MonoBehaviour
 	private float dropChance = 0;    // Chance item can get dropped
 
 	public int cost;				// Item cost
+	private int baseCost = -1;		// The cost set in the inspector, which GetCost prices from
 	public float costMultipiler;    // Set to a higher rate so the cost gets bouncing
 
 	public int sellCost;			// How much merchant will buy
@@ -106,6 +107,9 @@ public class Item : MonoBehaviour
 		// A multiplier of 0 is taken to mean unset, so it cannot be used to make an item free.
 		if (costMultipiler == 0)				// If the cost multiplies is not set 
 			costMultipiler = 1.0f;				// default cost multipiler
+
+		if (baseCost < 0)						// Kept on the first call, before cost is overwritten
+			baseCost = cost;
 
 		// Only one branch applies, in this order: weapon, then equipment, then ammo, then food. An
 		// item with several scripts is priced by the first one found.
@@ -194,10 +198,12 @@ public class Item : MonoBehaviour
 		}
 		else if(_Food)								// if this item is a food
 		{
-			// When isFood is false, cost keeps its earlier value and only the morale bonus is
-			// added on top.
+			// When isFood is false, cost starts from the inspector's cost and only the morale bonus
+			// is added on top.
 			if(_Food.isFood)						// if this one host thing in it
 				cost = (int)((float)amount * 0.5f);
+			else
+				cost = baseCost;
 
 			cost += _Food.moraleBuff * 20;
 
@@ -209,8 +215,7 @@ public class Item : MonoBehaviour
 		else
 		{
 			// Items with no stat script keep the cost set in the inspector, times the multiplier.
-			// Calling this again multiplies again.
-			cost = (int)((float)cost * costMultipiler);
+			cost = (int)((float)baseCost * costMultipiler);
 			
 			sellCost = (int)((float)cost * 1.0f);
 			buyCost = (int)((float)cost * 1.3f);

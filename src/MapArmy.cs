@@ -82,7 +82,7 @@ public class MapArmy : MonoBehaviour {
 						Tactics();
 					}
 					// Out of range the agent is disabled and the army is slid straight toward
-					// newDestination by hand, stopping within 15 units of it.
+					// newDestination by hand, up to 80 units each second, stopping within 15 units of it.
 					if(_Army.inDistance){
 						Quaternion rot = transform.rotation;
 						rot.x = 0;
@@ -105,7 +105,7 @@ public class MapArmy : MonoBehaviour {
 						agent.enabled = false;
 						if(newDestination != Vector3.zero){
 							transform.forward = newDestination - transform.position;
-							transform.Translate(Vector3.forward * 80 * Time.deltaTime);
+							transform.Translate(Vector3.forward * Mathf.Min(80, Vector3.Distance(transform.position, newDestination)));
 							if(Vector3.Distance(transform.position, newDestination) < 15){
 								newDestination = Vector3.zero;
 							}

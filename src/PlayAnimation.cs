@@ -16,6 +16,12 @@ public class PlayAnimation : MonoBehaviour
 		InvokeRepeating("Do", UnityEngine.Random.Range(0f, 0.2f), UnityEngine.Random.Range(0f, 0.2f));
 	}
 
+	public virtual void OnDisable()
+	{
+		// The next enable starts the repeat again.
+		CancelInvoke("Do");
+	}
+
 	public virtual void Do()
 	{
 		if (!String.IsNullOrEmpty(anim))

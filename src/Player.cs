@@ -131,17 +131,18 @@ public class Player : MonoBehaviour {
 			
 	/// <summary>
 	/// The energy cap is 80 + agility * 15, so agility 2 caps it at 110. Moving drains energy in
-	/// proportion to Rigidbody speed, and it is held at 0 once it runs out.
+	/// proportion to Rigidbody speed, and it is held at 0 once it runs out. Each call counts the
+	/// 0.1 seconds between calls, so energy comes back at 30 a second.
 	/// </summary>
 	public virtual void CSUpdate (){
 		//adjust energy for running
 		if(energy < 80 + MapAgent.code.gen.agility * 15){
-			energy += Time.deltaTime * 30;
+			energy += 0.1f * 30;
 		}else{
 			energy = 80 + MapAgent.code.gen.agility * 15;
 		}
 		if(energy > 0){
-			energy -= ((Rigidbody)GetComponent(typeof(Rigidbody))).velocity.magnitude * Time.deltaTime * 10;
+			energy -= ((Rigidbody)GetComponent(typeof(Rigidbody))).velocity.magnitude * 0.1f * 10;
 		}else{
 			energy = 0;
 		}

@@ -306,7 +306,7 @@ public virtual  void LoadResources (){
 	objs = new UnityScript.Lang.Array (Resources.LoadAll ("Constructions", typeof(Transform)));
 	constructions.items = (Transform[])objs.ToBuiltin (typeof(Transform));
 
-	objs = new UnityScript.Lang.Array (Resources.LoadAll ("Complexions/Complexions/Male", typeof(Texture2D)));
+	objs = new UnityScript.Lang.Array (Resources.LoadAll ("Customization/Complexions/Male", typeof(Texture2D)));
 	maleComplexions = (Texture2D[])objs.ToBuiltin (typeof(Texture2D));
 
 	objs = new UnityScript.Lang.Array (Resources.LoadAll ("Customization/Complexions/Female", typeof(Texture2D)));

@@ -49,6 +49,7 @@ public class Spawner : MonoBehaviour {
 				if (i.item && i.cd <= 0) {
 					sp = Utility.Instantiate(i.item);
 					sp.position = i.sp.position;
+					spawnedItems.AddItem(sp);
 				}
 			}
 		}

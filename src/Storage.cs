@@ -56,7 +56,8 @@ public class Storage : MonoBehaviour
 		if (items.items.Length > 0)									// If there are items in the storage
 		{
 			foreach (Transform item in items.items)							// for each item in the items list of this storage
-				item.GetComponent<Item>().GetCost();					// Query cost for each item 
+				if (item)
+					item.GetComponent<Item>().GetCost();				// Query cost for each item 
 		}
 	}
 
@@ -238,9 +239,7 @@ public class Storage : MonoBehaviour
 		{
 			// pay money here please		
 			print(tmpItem.belongTo);
-			// belongTo is read without a null check, so a merchant item with no belongTo throws
-			// here.
-			if (tmpItem.belongTo.GetComponent<MapAgent>())	// If this item belong to a mapagent 
+			if (tmpItem.belongTo && tmpItem.belongTo.GetComponent<MapAgent>())	// If this item belong to a mapagent 
 			{
 				// Taking an item from a merchant takes money from the balance. Items belonging to
 				// a map agent are charged at sellCost, others at buyCost.

@@ -88,6 +88,7 @@ public class UICheat : MonoBehaviour {
         Transform[] squads = ((Army)(MapAgent.code.GetComponent(typeof(Army)))).squads.items;
         for (int squadCount = squads.Length; squadIndex < squadCount; squadIndex++) {
             Transform squad = squads[squadIndex];
+            if (!squad) continue;
             IEnumerator units = UnityRuntimeServices.GetEnumerator(((Squad)(squad.GetComponent(typeof(Squad)))).units.items);
             for (; units.MoveNext();) {
                 object current = units.Current;

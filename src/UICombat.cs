@@ -350,7 +350,8 @@ public class UICombat : MonoBehaviour
 	{
 		promptPanel.SetActive(true);
 		prompt.text = txt;
-		// Each prompt closes 3 seconds after this call.
+		// Each prompt closes 3 seconds after this call; an earlier prompt's close is dropped.
+		CancelInvoke("HidePrompt");
 		Invoke("HidePrompt", 3f);
 	}
 

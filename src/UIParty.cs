@@ -1063,9 +1063,7 @@ public class UIParty : MonoBehaviour
                 transform2.parent = ((Component)MapAgent.code).transform;
             }
 
-            // Only the issued rifle, helmet, armour and scope go back to storage here. The issued
-            // pistol, launcher, shirt, pants, glove, shoes and mask are not returned before the
-            // old unit is destroyed.
+            // Every issued item goes back to storage before the old unit is destroyed.
             if ((bool)nPCGen.issuedRifle)
                 ((Storage)((Component)MapAgent.code).GetComponent(typeof(Storage))).AddItem(nPCGen.issuedRifle);
             if ((bool)nPCGen.issuedHelmet)
@@ -1074,6 +1072,10 @@ public class UIParty : MonoBehaviour
                 ((Storage)((Component)MapAgent.code).GetComponent(typeof(Storage))).AddItem(nPCGen.issuedArmor);
             if ((bool)nPCGen.issuedRifleScope)
                 ((Storage)((Component)MapAgent.code).GetComponent(typeof(Storage))).AddItem(nPCGen.issuedRifleScope);
+            foreach (Transform issued in new Transform[] { nPCGen.issuedPistol, nPCGen.issuedLauncher, nPCGen.issuedShirt,
+                nPCGen.issuedPants, nPCGen.issuedGlove, nPCGen.issuedShoes, nPCGen.issuedMask })
+                if ((bool)issued)
+                    ((Storage)((Component)MapAgent.code).GetComponent(typeof(Storage))).AddItem(issued);
             UnityEngine.Object.Destroy(selectedUnit.gameObject);
             StartCoroutine(UpgradeUnit(transform2));
             break;

@@ -487,6 +487,7 @@ public class UIPrisoners : MonoBehaviour
                 Global.code.surrenderedUnits.RemoveItem(gen.transform);
                 ((Army)MapAgent.code.GetComponent(typeof(Army))).prisoners.RemoveItem(gen.transform);
                 Destroy(gen.gameObject);
+                gen = null;
                 MapAgent.code.AddKarma(-3);
                 int l = UISettings.code.language;
                 if (l == 0) txtDesc.text = "You executed the prisoners and fear spread amoung the crowd.";
@@ -503,6 +504,7 @@ public class UIPrisoners : MonoBehaviour
                 Global.code.surrenderedUnits.RemoveItem(gen.transform);
                 ((Army)MapAgent.code.GetComponent(typeof(Army))).prisoners.RemoveItem(gen.transform);
                 Destroy(gen.gameObject);
+                gen = null;
                 MapAgent.code.AddKarma(1);
                 MapAgent.code.AddReputation(1);
                 int l = UISettings.code.language;

@@ -468,6 +468,9 @@ public class UIStrategy : MonoBehaviour{
 	
 	public virtual void OnDisable () {
 		
+		// A duplicate destroyed in Awake leaves the battle to the screen that is kept.
+		if (code != this) return;
+		
 		if (!combatStarted && Player.code) {
 			Player.code.transform.position = PlayerMapIcon.code.transform.position;
 			Player.code.transform.position = TerrainControl.code.GetPointOnMap(Player.code.transform.position);

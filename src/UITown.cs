@@ -550,7 +550,8 @@ public class UITown : MonoBehaviour
 		dialogJobs.SetActive(true);
 		Transform transform = (Transform) null;
 		// Each job gets a text button placed straight under the jobs dialog and kept in
-		// dialogJobBtns.
+		// dialogJobBtns; the buttons of an earlier opening go first.
+		dialogJobBtns.DeleteItems();
 		Transform[] jobs = ((Location) ((Location) MapAgent.code.curLocation.GetComponent(typeof(Location)))).jobs.items;
         for (int i = 0; i < jobs.Length; i++)
         {

@@ -47,7 +47,6 @@ public class WeaponRaycast : MonoBehaviour
 
     private float recoilShakeness;
 
-    private RaycastHit hit;
 
     private AudioSource audioSource;
 
@@ -295,6 +294,8 @@ public class WeaponRaycast : MonoBehaviour
         Health _Health = null;
         float distanceFactor = 0;
         Damage _damage = null;
+        // Each pellet keeps its own hit through the travel-time wait.
+        RaycastHit hit;
         if ((bool)_Character && (bool)_Character.target)
         {
             // 70% of shots aim at the body and 30% at the head, each dropped by up to 0.7 or

@@ -26,6 +26,11 @@ public class Chopper : MonoBehaviour
 		// at any tick rate.
 		transform.Translate(-Vector3.forward*speed*Time.deltaTime);
 		blade.Rotate(Vector3.up*1000f*Time.deltaTime);
+	}
+
+	public void Update()
+	{
+		// A key press lasts one frame, so it is read every frame, not only on physics steps.
 		if (Input.GetKeyDown(KeyCode.U))
 		{
 			StartCoroutine(Fire());

@@ -111,6 +111,8 @@ public class DataTests : GameTest
         Assert.False(data.btnTruce.interactable);
 
         data.Quit();
+        // at war, the militia would catch the idle party in that time
+        MapAgent.code.GetComponent<Army>().immuneOfAttack = 100000;
         Wait(100);
         Key(UISettings.code.keyDatapad);
         Assert.True(data.btnDemandTribute.interactable && data.btnTruce.interactable);

@@ -298,7 +298,8 @@ public class OrdersTests : GameTest
         Input.mousePosition = ScreenAt(target);
         Key(KeyCode.Mouse0);
         Assert.True(shooter.GetComponent<Health>().health.cur < health);
-        mortar.deployedModel.GetComponent<Health>().TakeDamage(new Damage(500, 0, shooter));
+        // a blast that no one owns, credited to the shell itself, destroys it as well
+        mortar.deployedModel.GetComponent<Health>().TakeDamage(new Damage(500, 0, new GameObject("Stray Shell").transform));
         Host.Step();
         Assert.Null(MapAgent.code.he1);
         Assert.Equal("D", mortar.tag);

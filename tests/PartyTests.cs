@@ -197,8 +197,13 @@ public class PartyTests : GameTest
         var merc = OpenParty();
         var rifleman = merc.originalUnits[0].GetComponent<NPCGen>();
         rifleman.AddExp(2000);
+        var pistol = Stored("Pistol");
         party.ShowUnit(rifleman.transform);
+        party.issuedPistolSlot.GetComponent<IssuedEquipmentSlot>().Click();
         Host.Step();
+        UICombat.code.itemSelectorButtonHolder.GetChild(0).GetComponent<ItemSelectorButton>().Click();
+        Host.Run(3);
+        Assert.Same(pistol, rifleman.issuedPistol);
         var button = party.upgradeButtonGroup.GetChild(0);
         Assert.True(button.GetComponent<Button>().interactable);
         party.ButtonUpgrade(button);
@@ -213,6 +218,7 @@ public class PartyTests : GameTest
         Assert.Equal(rifleman.curExp, gunner.curExp);
         Assert.Same(gunner.transform, party.selectedUnit);
         Assert.Equal(1000 - (int)(rifleman.nextUnits[0].GetComponent<NPCGen>().GetCost() * 0.35f), storage.credits);
+        Assert.Contains(storage.items.items, i => i == pistol);
     }
 
     [Fact]

@@ -75,6 +75,14 @@ public class PlayerTests : GameTest
         Press(Keys.keyBinocular);
         Assert.Equal("Binocular", hands.inHand.name);
         Assert.False(rifle.gameObject.activeSelf);
+
+        // standing still gives back 30 energy a second; on a map with no trees only the terrain hides him
+        Player.code.energy = 0;
+        Host.Run(50);
+        Assert.InRange(Player.code.energy, 27, 33);
+        Terrain.activeTerrain.terrainData.treeInstances = new TreeInstance[0];
+        Host.Run(260);
+        Assert.Equal((int)TerrainControl.code.terrainCamoFactor, Player.code.GetComponent<ID>().terrainCamouflage);
     }
 
     [Fact]

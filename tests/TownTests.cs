@@ -238,6 +238,17 @@ public class TownTests : GameTest
         trading.Deal();
         Assert.Equal(100000 + sold + spent, Purse.credits);
         Assert.True(guns.All(g => In(g, Purse.items)));
+
+        // an item priced by its own cost and multiplier keeps its price however often the screen opens
+        var binocular = Utility.Instantiate(RM.code.FindPrefab("Binocular", RM.code.allItems));
+        binocular.GetComponent<Item>().costMultipiler = 2;
+        Purse.AddItem(binocular);
+        for (int i = 0; i < 2; i++)
+        {
+            trading.Quit();
+            Trade(MapAgent.code.TradeItems);
+        }
+        Assert.Equal(200, binocular.GetComponent<Item>().sellCost);
     }
 
     [Fact]
@@ -298,6 +309,8 @@ public class TownTests : GameTest
         Purse.credits = 100000;
         MapAgent.code.gen.leadership = -2;
         UITown.code.ShowJobs();
+        UITown.code.ShowJobs();
+        Host.Step();
         UITown.code.dialogJobs.transform.Cast<Transform>().Single(t => t.GetComponent<TownDialogButton>()).GetComponent<TownDialogButton>().Click();
         Assert.Equal("Mercenaries", UIParty.code.selectedSquad.name);
         UIParty.code.ButtonHireSquad();

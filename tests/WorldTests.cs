@@ -198,6 +198,13 @@ public class WorldTests : GameTest
         // they move on the map only: from its corner no point past the terrain's edge
         var corner = new Vector3(990, 0, 990);
         militia.transform.position = corner;
+        // far out of the party's sight they are slid by hand, up to 80 units a second at any frame rate
+        Host.frameTime = 0.02f;
+        Host.Run(60);
+        militia.GetComponent<MapArmy>().SetDestination(town.transform.position + new Vector3(0, 0, 50));
+        Assert.True(Host.RunUntil(() => Vector3.Distance(militia.transform.position, corner) > 100, 150));
+        Host.frameTime = 0.25f;
+        militia.transform.position = corner;
         Assert.False(Host.RunUntil(() => militia.transform.position.x > 1000 || militia.transform.position.z > 1000, 1000));
         Assert.True(Vector3.Distance(militia.transform.position, corner) > 50);
     }
