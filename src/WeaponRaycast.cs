@@ -47,7 +47,6 @@ public class WeaponRaycast : MonoBehaviour
 
     private float recoilShakeness;
 
-
     private AudioSource audioSource;
 
     private SoundDistance _SoundDistance;
