@@ -692,11 +692,15 @@ public class Character : MonoBehaviour
         {
             ammo = Utility.Instantiate((((Weapon)((Weapon)rifle.GetComponent(typeof(Weapon)))).ammoPrefab));
             DropItem(ammo);
+            if (!MapAgent.code.lootStorage.items.CheckItem(ammo))
+                Destroy(ammo.gameObject);
         }
         if ((pistol) && !(UnityEngine.Random.Range(0.0f, 1.0f) >= (double)0.3f))
         {
             ammo = Utility.Instantiate((((Weapon)((Weapon)pistol.GetComponent(typeof(Weapon)))).ammoPrefab));
             DropItem(ammo);
+            if (!MapAgent.code.lootStorage.items.CheckItem(ammo))
+                Destroy(ammo.gameObject);
         }
         
     }
@@ -865,7 +869,7 @@ public class Character : MonoBehaviour
                     if (!(distance <= ((float)100)))
                     {
                         triggerChance = ((float)0.3f);
-                        if (!(((double)modeRoll >= (double)0.2f)))
+                        if (!(((double)modeRoll >= (double)0.3f)))
                         {
                             weapon.firingMode = FiringMode.auto;
                         }

@@ -57,7 +57,7 @@ public class Explosive : MonoBehaviour {
 					_damage.pd *= .3f;
 		
 				// calcul degat explosion selon distance du player avec l'ennemi
-				_damage.pd *= (radius - dist) / radius;
+				_damage.pd *= Mathf.Max(0, radius - dist) / radius;
 				health.TakeDamage( _damage );
 				_damage = null;
 			}

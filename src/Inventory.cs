@@ -54,7 +54,10 @@ public class Inventory : MonoBehaviour
 		for (int length = array.Length; i < length; i++)
 		{
 			transform = array[i];
-			UnityEngine.Object.Destroy(transform.gameObject);
+			if ((bool) transform)
+			{
+				UnityEngine.Object.Destroy(transform.gameObject);
+			}
 		}
 	}
 

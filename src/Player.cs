@@ -356,10 +356,10 @@ public class Player : MonoBehaviour {
 					}
 				}
 			}
-			// The hint is hidden when nothing in range was hit, or when a GUI is open.
-			if(show || Global.code.onGUI){
-				UICombat.code.HideHint();
-			}
+		}
+		// The hint is hidden when nothing in range was hit, or when a GUI is open.
+		if(show || Global.code.onGUI){
+			UICombat.code.HideHint();
 		}
 	}
 					

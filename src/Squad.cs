@@ -655,9 +655,7 @@ public class Squad : MonoBehaviour
                         alertLevel = dest.GetComponent<Waypoint>().alertLevel;
 
                     waypoints.RemoveItem(dest);
-                    // Uses moveToPos from the previous MoveTo, not dest. It is Vector3.zero after
-                    // Stop.
-                    formation.position = moveToPos;
+                    formation.position = dest.position + waypointBias;
                     formation.GetComponent<Formation>().UpdatePos();
 
                     if (dest.GetComponent<SquadMapDestinationIcon>()) Destroy(dest.gameObject);

@@ -713,8 +713,8 @@ public class UIParty : MonoBehaviour
     }
 
     /// <summary>
-    /// The squad's units join the unassigned list. Selects the first remaining squad, or hides the
-    /// sub-panel when none are left, and then rebuilds the lists.
+    /// The squad's units join the unassigned list. Rebuilds the lists, and then selects the first
+    /// remaining squad, or hides the sub-panel when none are left.
     /// </summary>
     public virtual void Disband()
     {
@@ -726,11 +726,11 @@ public class UIParty : MonoBehaviour
             UnityEngine.Object.Destroy(selectedSquad.gameObject);
         }
 
+        RefreshSquad();
         if (((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).squads.items.Length > 0)
             ButtonSelectSquad(((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).squads.items[0]);
         else
             ButtonSelectSquad(null);
-        RefreshSquad();
     }
 
     /// <summary>

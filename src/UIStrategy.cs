@@ -285,8 +285,10 @@ public class UIStrategy : MonoBehaviour{
 							(focusedSquadMapIcon.GetComponent(typeof(SquadMapIcon)) as SquadMapIcon).MouseDown();
 						}
 					}
-					else
+					else {
+						(focusedSquadMapIcon.GetComponent(typeof(SquadMapIcon)) as SquadMapIcon).MouseExit();
 						focusedSquadMapIcon = null;
+					}
 				}
 			}
 			else if (focusedSquadMapIcon) { 

@@ -679,6 +679,7 @@ public class UITown : MonoBehaviour
 		dialogRecruit.SetActive(false);
 		dialogBaracks.SetActive(false);
 		dialogConstruction.SetActive(false);
+		dialogJobs.SetActive(false);
 		dialogBar.SetActive(false);
 		dialogTown.SetActive(true);
 	}

@@ -259,11 +259,11 @@ public static class Utility
 	}
 
 	/// <summary>
-	/// Dist is stored as an int, so the farthest distance gets truncated; null entries throw.
+	/// Null entries throw.
 	/// </summary>
 	public static Transform GetFarestObject(UnityScript.Lang.Array @object, Transform origin)
 	{
-		int dist = 0;
+		float dist = 0;
 		Transform farestObject = null;
 		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(@object);
 		while (enumerator.MoveNext())
@@ -283,7 +283,7 @@ public static class Utility
 				{
 					farestObject = n;
 					UnityRuntimeServices.Update(enumerator, n);
-					dist = (int) d;
+					dist = d;
 				}
 			}
 		}
