@@ -1,4 +1,4 @@
-// The town's content (jobs J11 to J14): the sphere that the party chases a town by, a job offer,
+// The town's content: the sphere that the party chases a town by, a job offer,
 // the bar companion's worth, a construction, the town screen's icon and button prefabs with their
 // labels, and the ammunition that a weapon's details name on the trading screen.
 using UnityEngine;

@@ -1,4 +1,4 @@
-// The world map's content (jobs J7 to J10): FCA at war with the player and asking a toll, the
+// The world map's content: FCA at war with the player and asking a toll, the
 // spheres that the party follows a target by, a mission, an army spawner, the army that FCA raises
 // and the spawner places (a squad of militia each), and food for the party.
 using UnityEngine;
