@@ -18,8 +18,8 @@ public class LocalizationText : MonoBehaviour
         {
             int index = 0;
             string[] tempTexts = texts;
-            int iterator0 = tempTexts.Length;
-            while (index < iterator0)
+            int textCount = tempTexts.Length;
+            while (index < textCount)
             {
                 if (tempTexts[index] == string.Empty)
                 {

@@ -99,7 +99,7 @@ public class MapIcon : MonoBehaviour {
 			indicatorScale = _indicatorScale;
 			if(!mapIcon){
 				if(Global.code && mapIconTexture != null){
-					mapIcon = (Transform) Utility.Instantiate(RM.code.mapIcon);
+					mapIcon = Utility.Instantiate(RM.code.mapIcon);
 					mapIcon.SetParent(null);
 					mapIcon.rotation = Quaternion.identity;
 					mapIcon.position = transform.position;
@@ -112,7 +112,7 @@ public class MapIcon : MonoBehaviour {
 			}
 			if(indicatorTexture != null){
 				if(!objectIndicator){
-					objectIndicator = (Transform) Utility.Instantiate(RM.code.objectIndicator);
+					objectIndicator = Utility.Instantiate(RM.code.objectIndicator);
 					objectIndicator.SetParent(UICombat.code.objectIndicatorHolder);
 					((RawImage) objectIndicator.GetComponent (typeof(RawImage))).enabled = false;
 					showIndicator = false;

@@ -410,14 +410,14 @@ public class Player : MonoBehaviour {
 	public virtual void CS(){
 		AddHealth(0.1f);
 		SendMessage("SetSpeedMult", 0.8f + MapAgent.code.gen.agility * 0.05f);
-		float temp = 2;
+		float recoilRate = 2;
 		// Recoil is 2 * (18 - marksmanship) / 15: 2 at marksmanship 3, and 0 at 18, which is
 		// clamped to 0.15. Values above 18 would go negative and are clamped too.
-		temp *= (18 - MapAgent.code.gen.marksmanship * 1.0f) / 15;
-		if(temp < 0.15f){
-			temp = 0.15f;
+		recoilRate *= (18 - MapAgent.code.gen.marksmanship * 1.0f) / 15;
+		if(recoilRate < 0.15f){
+			recoilRate = 0.15f;
 		}
-		SendMessage("SetRecoilRate", temp);
+		SendMessage("SetRecoilRate", recoilRate);
 	}
 			
 	public virtual void OnCollisionEnter (Collision col){
@@ -446,24 +446,24 @@ public class Player : MonoBehaviour {
 		if(damage.source){
 			_Health.damageSource = damage.source;
 		}
-		float temp;
+		float armorWear;
 		//75% in torso, 25% in leg
 		var rand = Random.Range(0.0f, 1.0f);
 		if(rand < 0.75f){	//torso
 			// Armor wear scales with the stat's base armor, while the damage cut uses current
 			// armor. Example: base and current 40, pd 100 gives wear 10, damage 60, armor 30.
-			temp = MapAgent.code.gen.armorTorso * 1.0f * damage.pd * 1.0f / 400;
+			armorWear = MapAgent.code.gen.armorTorso * 1.0f * damage.pd * 1.0f / 400;
 			damage.pd -= armorTorso;
-			armorTorso = (int)(armorTorso - temp);
+			armorTorso = (int)(armorTorso - armorWear);
 			if(armorTorso < 0){
 				armorTorso = 0;
 			}
 		}else{	//leg
-			temp = MapAgent.code.gen.armorLeg * 1.0f * damage.pd * 1.0f / 400;
+			armorWear = MapAgent.code.gen.armorLeg * 1.0f * damage.pd * 1.0f / 400;
 			damage.pd -= armorLeg;
 			// Leg hits take 40% less damage after armor.
 			damage.pd = damage.pd * 0.6f;
-			armorLeg = (int)(armorLeg - temp);
+			armorLeg = (int)(armorLeg - armorWear);
 			if(armorLeg < 0){
 				armorLeg = 0;
 			}
@@ -481,12 +481,12 @@ public class Player : MonoBehaviour {
 		if(damage.source){
 			_Health.damageSource = damage.source;
 		}
-		float temp;
+		float armorWear;
 		//100% in head
 		{
 			// Head armor wears twice as fast as the torso (/200). Example: armor 20, pd 50 gives
 			// wear 5, damage 30, armor 15.
-			temp = MapAgent.code.gen.armorHead * 1.0f * damage.pd * 1.0f / 200;
+			armorWear = MapAgent.code.gen.armorHead * 1.0f * damage.pd * 1.0f / 200;
 			damage.pd -= armorHead;
 			// Below 10 armor counts as no helmet, and damage after armor is raised by 30%.
 			if(armorHead < 10){
@@ -494,7 +494,7 @@ public class Player : MonoBehaviour {
 			}else{
 				damage.pd *= 1.0f;
 			}
-			armorHead = (int)(armorHead - temp);
+			armorHead = (int)(armorHead - armorWear);
 			if(armorHead < 0){
 				armorHead = 0;
 			}
@@ -535,11 +535,11 @@ public class Player : MonoBehaviour {
 	}
 	
 	public virtual void UpdateArmor (){
-		float temp;
-		temp = 0;
+		float totalArmor;
+		totalArmor = 0;
 		// Shows the sum of the three current armor values.
-		temp = armorLeg + armorTorso + armorHead;
-		UICombat.code.armorText.text = Mathf.Floor(temp).ToString();
+		totalArmor = armorLeg + armorTorso + armorHead;
+		UICombat.code.armorText.text = Mathf.Floor(totalArmor).ToString();
 	}
 		
 	public virtual IEnumerator Yell (){

@@ -18,7 +18,7 @@ public class Ragdoll : MonoBehaviour {
 	/// where the character stood.
 	/// </summary>
 	public virtual void Die(Character character){
-		Transform[] characterBones = (Transform[])character.GetComponentsInChildren<Transform>();
+		Transform[] characterBones = character.GetComponentsInChildren<Transform>();
 		foreach(Transform bone in bones){
 			if(!bone) continue;
 			foreach(Transform characterBone in characterBones){

@@ -293,26 +293,26 @@ public class Storage : MonoBehaviour
 	// Get storage food amount
 	public virtual int GetFoodAmount()
 	{
-		int tmpAmount = 0;					// Create field tmpAmount 
+		int foodAmount = 0;					// Create field foodAmount 
 
 		// Only MapAgent storages update the food label. All others return 0.
 		if (GetComponent<MapAgent>())		//如果该storage属于mapagent类型
 		{
 			if (items.items.Length > 0)                             //如果该storage中不为空
 			{
-				foreach (Transform tmpItem in items.items)			// Go through all the items in the store
+				foreach (Transform item in items.items)			// Go through all the items in the store
 				{
 					// Only Food components with isFood set are counted, so morale-only items are
 					// excluded.
-					if (tmpItem && tmpItem.GetComponent<Food>() && tmpItem.GetComponent<Food>().isFood)		// If this item exist and can host Food script, moreover, this item can host script food
-						tmpAmount += tmpItem.GetComponent<Item>().amount;		// Add to all food amount 
+					if (item && item.GetComponent<Food>() && item.GetComponent<Food>().isFood)		// If this item exist and can host Food script, moreover, this item can host script food
+						foodAmount += item.GetComponent<Item>().amount;		// Add to all food amount 
 				}
 			}
 
-			UICombat.code.txtFood.text = tmpAmount.ToString();		// Show food amount on UI
+			UICombat.code.txtFood.text = foodAmount.ToString();		// Show food amount on UI
 		}
 
-		return tmpAmount;			// return the amount 
+		return foodAmount;			// return the amount 
 	}
 
 	// Use storage food to heal/feed/...
@@ -373,7 +373,7 @@ public class Storage : MonoBehaviour
 	// Get all the item cost
 	public virtual int GetAllItemCost()
 	{
-		int tmpAmount = 0;			// Create field tmpAmount
+		int totalCost = 0;			// Create field totalCost
 
 		foreach (Transform item in items.items)			// Go through all the items 					
 		{
@@ -382,10 +382,10 @@ public class Storage : MonoBehaviour
 				item.GetComponent<Item>().GetCost();	// Query cost for each item
 
 				// The total uses sellCost, which is what a merchant would pay for the lot.
-				tmpAmount += item.GetComponent<Item>().sellCost;		// Add all item's sell cost 
+				totalCost += item.GetComponent<Item>().sellCost;		// Add all item's sell cost 
 			}
 		}
 
-		return tmpAmount;		// return the amount			
+		return totalCost;		// return the amount			
 	}
 }

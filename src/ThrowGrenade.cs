@@ -28,12 +28,12 @@ public virtual   void  SpawnProjectile ( GameObject projectile  ){
 
 public virtual   void  UpdateAmmoGUI (){
 	
-	int num = 0 ;
-	num  =  MapAgent.code.gen.GetMiscItemCount(ammoPrefab.name);
+	int grenadeCount = 0 ;
+	grenadeCount  =  MapAgent.code.gen.GetMiscItemCount(ammoPrefab.name);
 			
-	UICombat.code.grenadeText.text =  num.ToString() ;
+	UICombat.code.grenadeText.text =  grenadeCount.ToString() ;
 	// Sends the ammo count to sibling components through SetAmmo.
-	SendMessage("SetAmmo", num);
+	SendMessage("SetAmmo", grenadeCount);
 
 }
 

@@ -39,7 +39,7 @@ public class Stats
 	public virtual void AddMax(float points)
 	{
 		max += points;
-		if (max < (float) 0)
+		if (max < 0)
 		{
 			max = 0;
 		}
@@ -63,7 +63,7 @@ public class Stats
 		{
 			cur = max;
 		}
-		if (cur < (float) 0)
+		if (cur < 0)
 		{
 			cur = 0;
 		}
