@@ -672,8 +672,8 @@ public class UISettings : MonoBehaviour
 	{
 		// Labels follow the shared instance's language. With any language other than 0 or 1 the
 		// label keeps its old text, but the value is still stored.
-		int num = code.language;
-		if (num == 0)
+		int currentLanguage = code.language;
+		if (currentLanguage == 0)
 		{
 			// Floor(val * 100) / 100 truncates to two decimals: 1.5 shows as "1.5" and 1.239 as
 			// "1.23".
@@ -681,7 +681,7 @@ public class UISettings : MonoBehaviour
 		}
 		else
 		{
-			if (num == 1)
+			if (currentLanguage == 1)
 			{
 				txtScrollSpeedSM.text = "战术地图滚动速度" + (Mathf.Floor(val * 100) / 100).ToString();
 			}
@@ -692,15 +692,15 @@ public class UISettings : MonoBehaviour
 
 	public virtual void ChangeMusicVolume(float val)
 	{
-		int num = code.language;
-		if (num == 0)
+		int currentLanguage = code.language;
+		if (currentLanguage == 0)
 		{
 			// The percentage is truncated: 0.3 shows as 30%, and 0.305 also shows as 30%.
 			txtMusicVolume.text = "Music Volume (" + Mathf.Floor(val * 100) + "%)";
 		}
 		else
 		{
-			if (num == 1)
+			if (currentLanguage == 1)
 			{
 				txtMusicVolume.text = "音乐音量(" + Mathf.Floor(val * 100) + "%)";
 			}
@@ -732,14 +732,14 @@ public class UISettings : MonoBehaviour
 
 	public virtual void ChangeRadioVolume(float val)
 	{
-		int num = code.language;
-		if (num == 0)
+		int currentLanguage = code.language;
+		if (currentLanguage == 0)
 		{
 			txtRadioVolume.text = "Radio Volume (" + Mathf.Floor(val * 100) + "%)";
 		}
 		else
 		{
-			if (num == 1)
+			if (currentLanguage == 1)
 			{
 				txtRadioVolume.text = "小队无线电音量(" + Mathf.Floor(val * 100) + "%)";
 			}
@@ -752,8 +752,8 @@ public class UISettings : MonoBehaviour
 
 	public virtual void ChangeSFXVolume(float val)
 	{
-		int num = code.language;
-		if (num == 0)
+		int currentLanguage = code.language;
+		if (currentLanguage == 0)
 		{
 			// The SFX label shows a two-decimal fraction, not a percentage like the music and
 			// radio labels: 0.756 shows as "0.75".
@@ -761,7 +761,7 @@ public class UISettings : MonoBehaviour
 		}
 		else
 		{
-			if (num == 1)
+			if (currentLanguage == 1)
 			{
 				txtSFXVolume.text = "音效音量" + (Mathf.Floor(val * 100) / 100).ToString();
 			}
@@ -774,14 +774,14 @@ public class UISettings : MonoBehaviour
 
 	public virtual void ChangeSensitivity(float val)
 	{
-		int num = code.language;
-		if (num == 0)
+		int currentLanguage = code.language;
+		if (currentLanguage == 0)
 		{
 			txtSensitivityNormal.text = "Mouse Sensitivity " + (Mathf.Floor(val * 100) / 100).ToString();
 		}
 		else
 		{
-			if (num == 1)
+			if (currentLanguage == 1)
 			{
 				txtSensitivityNormal.text = "鼠标灵敏度" + (Mathf.Floor(val * 100) / 100).ToString();
 			}
@@ -819,9 +819,8 @@ public class UISettings : MonoBehaviour
 	public virtual void ChangeLanguage(int val)
 	{
 		language = val;
-		int num = val;
 		
-		switch (num)
+		switch (val)
 		{
 			case 0:
 				QualitySettings.shadowResolution = ShadowResolution.Low;
@@ -867,8 +866,7 @@ public class UISettings : MonoBehaviour
 	public virtual void ChangeShadowQuality(int val)
 	{
 		shadowQuality = val;
-		int num = val;
-		switch (num)
+		switch (val)
 		{
 			case 0:
 				QualitySettings.shadowResolution = ShadowResolution.Low;
@@ -2077,92 +2075,53 @@ public class UISettings : MonoBehaviour
 	/// </summary>
 	public virtual void SaveSettings()
 	{
-		int @int = (int) keyInteract;
-		ES2.Save(@int, "Settings.txt?tag=keyInteract");
-		@int = (int) keyCrouch;
-		ES2.Save(@int, "Settings.txt?tag=keyCrouch");
-		@int = (int) keyProne;
-		ES2.Save(@int, "Settings.txt?tag=keyProne");
-		@int = (int) keyRun;
-		ES2.Save(@int, "Settings.txt?tag=keyRun");
-		@int = (int) keyJump;
-		ES2.Save(@int, "Settings.txt?tag=keyJump");
-		@int = (int) keyDrawPistol;
-		ES2.Save(@int, "Settings.txt?tag=keyDrawPistol");
-		@int = (int) keyDrawRifle;
-		ES2.Save(@int, "Settings.txt?tag=keyDrawRifle");
-		@int = (int) keyDrawLauncher;
-		ES2.Save(@int, "Settings.txt?tag=keyDrawLauncher");
-		@int = (int) keyGrenade;
-		ES2.Save(@int, "Settings.txt?tag=keyGrenade");
-		@int = (int) keyFireMode;
-		ES2.Save(@int, "Settings.txt?tag=keyFireMode");
-		@int = (int) keyHolster;
-		ES2.Save(@int, "Settings.txt?tag=keyHolster");
-		@int = (int) keyMap;
-		ES2.Save(@int, "Settings.txt?tag=keyMap");
-		@int = (int) keyInventory;
-		ES2.Save(@int, "Settings.txt?tag=keyInventory");
-		@int = (int) keyDatapad;
-		ES2.Save(@int, "Settings.txt?tag=keyDatapad");
-		@int = (int) keyReload;
-		ES2.Save(@int, "Settings.txt?tag=keyReload");
-		@int = (int) keyParty;
-		ES2.Save(@int, "Settings.txt?tag=keyParty");
-		@int = (int) keyCharacter;
-		ES2.Save(@int, "Settings.txt?tag=keyCharacter");
-		@int = (int) keyPrisoners;
-		ES2.Save(@int, "Settings.txt?tag=keyPrisoners");
-		@int = (int) keyNV;
-		ES2.Save(@int, "Settings.txt?tag=keyNV");
-		@int = (int) keyQuickSave;
-		ES2.Save(@int, "Settings.txt?tag=keyQuickSave");
-		@int = (int) keyQuickLoad;
-		ES2.Save(@int, "Settings.txt?tag=keyQuickLoad");
-		@int = (int) keyMedkit;
-		ES2.Save(@int, "Settings.txt?tag=keyMedkit");
+		ES2.Save((int) keyInteract, "Settings.txt?tag=keyInteract");
+		ES2.Save((int) keyCrouch, "Settings.txt?tag=keyCrouch");
+		ES2.Save((int) keyProne, "Settings.txt?tag=keyProne");
+		ES2.Save((int) keyRun, "Settings.txt?tag=keyRun");
+		ES2.Save((int) keyJump, "Settings.txt?tag=keyJump");
+		ES2.Save((int) keyDrawPistol, "Settings.txt?tag=keyDrawPistol");
+		ES2.Save((int) keyDrawRifle, "Settings.txt?tag=keyDrawRifle");
+		ES2.Save((int) keyDrawLauncher, "Settings.txt?tag=keyDrawLauncher");
+		ES2.Save((int) keyGrenade, "Settings.txt?tag=keyGrenade");
+		ES2.Save((int) keyFireMode, "Settings.txt?tag=keyFireMode");
+		ES2.Save((int) keyHolster, "Settings.txt?tag=keyHolster");
+		ES2.Save((int) keyMap, "Settings.txt?tag=keyMap");
+		ES2.Save((int) keyInventory, "Settings.txt?tag=keyInventory");
+		ES2.Save((int) keyDatapad, "Settings.txt?tag=keyDatapad");
+		ES2.Save((int) keyReload, "Settings.txt?tag=keyReload");
+		ES2.Save((int) keyParty, "Settings.txt?tag=keyParty");
+		ES2.Save((int) keyCharacter, "Settings.txt?tag=keyCharacter");
+		ES2.Save((int) keyPrisoners, "Settings.txt?tag=keyPrisoners");
+		ES2.Save((int) keyNV, "Settings.txt?tag=keyNV");
+		ES2.Save((int) keyQuickSave, "Settings.txt?tag=keyQuickSave");
+		ES2.Save((int) keyQuickLoad, "Settings.txt?tag=keyQuickLoad");
+		ES2.Save((int) keyMedkit, "Settings.txt?tag=keyMedkit");
 		
-		@int = (int) keyFire;
-		ES2.Save(@int, "Settings.txt?tag=keyFire");
-		@int = (int) keyAim;
-		ES2.Save(@int, "Settings.txt?tag=keyAim");
+		ES2.Save((int) keyFire, "Settings.txt?tag=keyFire");
+		ES2.Save((int) keyAim, "Settings.txt?tag=keyAim");
 
-		@int = (int) keyBinocular;
-		ES2.Save(@int, "Settings.txt?tag=keyBinocular");
+		ES2.Save((int) keyBinocular, "Settings.txt?tag=keyBinocular");
 
 		ES2.Save(invertWorldX, "Settings.txt?tag=invertWorldX");
 		ES2.Save(invertWorldY, "Settings.txt?tag=invertWorldY");
 		ES2.Save(invertFPSX, "Settings.txt?tag=invertFPSX");
 		ES2.Save(invertFPSY, "Settings.txt?tag=invertFPSY");
 
-		@int = (int) keyHideUI;
-		ES2.Save(@int, "Settings.txt?tag=keyHideUI");
-		@int = (int) keyLeft;
-		ES2.Save(@int, "Settings.txt?tag=keyLeft");
-		@int = (int) keyRight;
-		ES2.Save(@int, "Settings.txt?tag=keyRight");
-		@int = (int) keyForward;
-		ES2.Save(@int, "Settings.txt?tag=keyForward");
-		@int = (int) keyBack;
-		ES2.Save(@int, "Settings.txt?tag=keyBack");
-		@int = (int) keyLeanRight;
-		ES2.Save(@int, "Settings.txt?tag=keyLeanRight");
-		@int = (int) keyLeanLeft;
-		ES2.Save(@int, "Settings.txt?tag=keyLeanLeft");
-		@int = (int) keySquad1;
-		ES2.Save(@int, "Settings.txt?tag=keySquad1");
-		@int = (int) keySquad2;
-		ES2.Save(@int, "Settings.txt?tag=keySquad2");
-		@int = (int) keySquad3;
-		ES2.Save(@int, "Settings.txt?tag=keySquad3");
-		@int = (int) keySquad4;
-		ES2.Save(@int, "Settings.txt?tag=keySquad4");
-		@int = (int) keySquad5;
-		ES2.Save(@int, "Settings.txt?tag=keySquad5");
-		@int = (int) keySquad6;
-		ES2.Save(@int, "Settings.txt?tag=keySquad6");
-		@int = (int) keySquad7;
-		ES2.Save(@int, "Settings.txt?tag=keySquad7");
+		ES2.Save((int) keyHideUI, "Settings.txt?tag=keyHideUI");
+		ES2.Save((int) keyLeft, "Settings.txt?tag=keyLeft");
+		ES2.Save((int) keyRight, "Settings.txt?tag=keyRight");
+		ES2.Save((int) keyForward, "Settings.txt?tag=keyForward");
+		ES2.Save((int) keyBack, "Settings.txt?tag=keyBack");
+		ES2.Save((int) keyLeanRight, "Settings.txt?tag=keyLeanRight");
+		ES2.Save((int) keyLeanLeft, "Settings.txt?tag=keyLeanLeft");
+		ES2.Save((int) keySquad1, "Settings.txt?tag=keySquad1");
+		ES2.Save((int) keySquad2, "Settings.txt?tag=keySquad2");
+		ES2.Save((int) keySquad3, "Settings.txt?tag=keySquad3");
+		ES2.Save((int) keySquad4, "Settings.txt?tag=keySquad4");
+		ES2.Save((int) keySquad5, "Settings.txt?tag=keySquad5");
+		ES2.Save((int) keySquad6, "Settings.txt?tag=keySquad6");
+		ES2.Save((int) keySquad7, "Settings.txt?tag=keySquad7");
 
 		// The multiplier damageToPlayer is not written; LoadSettings rebuilds it from this index.
 		ES2.Save(damageToPlayerInt, "Settings.txt?tag=damageToPlayerInt");
