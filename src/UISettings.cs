@@ -1020,8 +1020,8 @@ public class UISettings : MonoBehaviour
 				// The button's GameObject name picks the field, so each binding button must be
 				// named exactly after its field. A name with no branch below leaves the binding
 				// waiting, even though the key has already been taken from its old action.
-				string name = selectedKeybinding.name;
-				if (name == "keyNV")
+				string bindingName = selectedKeybinding.name;
+				if (bindingName == "keyNV")
 				{
 					keyNV = e.keyCode;
 					StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1029,7 +1029,7 @@ public class UISettings : MonoBehaviour
 				}
 				else
 				{
-					if (name == "keyInteract")
+					if (bindingName == "keyInteract")
 					{
 						keyInteract = e.keyCode;
 						StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1037,7 +1037,7 @@ public class UISettings : MonoBehaviour
 					}
 					else
 					{
-						if (name == "keyCrouch")
+						if (bindingName == "keyCrouch")
 						{
 							keyCrouch = e.keyCode;
 							StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1045,7 +1045,7 @@ public class UISettings : MonoBehaviour
 						}
 						else
 						{
-							if (name == "keyProne")
+							if (bindingName == "keyProne")
 							{
 								keyProne = e.keyCode;
 								StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1053,7 +1053,7 @@ public class UISettings : MonoBehaviour
 							}
 							else
 							{
-								if (name == "keyRun")
+								if (bindingName == "keyRun")
 								{
 									keyRun = e.keyCode;
 									StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1061,7 +1061,7 @@ public class UISettings : MonoBehaviour
 								}
 								else
 								{
-									if (name == "keyJump")
+									if (bindingName == "keyJump")
 									{
 										keyJump = e.keyCode;
 										StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1069,7 +1069,7 @@ public class UISettings : MonoBehaviour
 									}
 									else
 									{
-										if (name == "keyDrawPistol")
+										if (bindingName == "keyDrawPistol")
 										{
 											keyDrawPistol = e.keyCode;
 											StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1077,7 +1077,7 @@ public class UISettings : MonoBehaviour
 										}
 										else
 										{
-											if (name == "keyDrawRifle")
+											if (bindingName == "keyDrawRifle")
 											{
 												keyDrawRifle = e.keyCode;
 												StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1085,7 +1085,7 @@ public class UISettings : MonoBehaviour
 											}
 											else
 											{
-												if (name == "keyDrawLauncher")
+												if (bindingName == "keyDrawLauncher")
 												{
 													keyDrawLauncher = e.keyCode;
 													StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1093,7 +1093,7 @@ public class UISettings : MonoBehaviour
 												}
 												else
 												{
-													if (name == "keyFireMode")
+													if (bindingName == "keyFireMode")
 													{
 														keyFireMode = e.keyCode;
 														StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1101,7 +1101,7 @@ public class UISettings : MonoBehaviour
 													}
 													else
 													{
-														if (name == "keyReload")
+														if (bindingName == "keyReload")
 														{
 															keyReload = e.keyCode;
 															StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1109,7 +1109,7 @@ public class UISettings : MonoBehaviour
 														}
 														else
 														{
-															if (name == "keyGrenade")
+															if (bindingName == "keyGrenade")
 															{
 																keyGrenade = e.keyCode;
 																StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1117,7 +1117,7 @@ public class UISettings : MonoBehaviour
 															}
 															else
 															{
-																if (name == "keyHolster")
+																if (bindingName == "keyHolster")
 																{
 																	keyHolster = e.keyCode;
 																	StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1125,7 +1125,7 @@ public class UISettings : MonoBehaviour
 																}
 																else
 																{
-																	if (name == "keyMap")
+																	if (bindingName == "keyMap")
 																	{
 																		keyMap = e.keyCode;
 																		StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1133,7 +1133,7 @@ public class UISettings : MonoBehaviour
 																	}
 																	else
 																	{
-																		if (name == "keyInventory")
+																		if (bindingName == "keyInventory")
 																		{
 																			keyInventory = e.keyCode;
 																			StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1141,7 +1141,7 @@ public class UISettings : MonoBehaviour
 																		}
 																		else
 																		{
-																			if (name == "keyDatapad")
+																			if (bindingName == "keyDatapad")
 																			{
 																				keyDatapad = e.keyCode;
 																				StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1149,7 +1149,7 @@ public class UISettings : MonoBehaviour
 																			}
 																			else
 																			{
-																				if (name == "keyParty")
+																				if (bindingName == "keyParty")
 																				{
 																					keyParty = e.keyCode;
 																					StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1157,7 +1157,7 @@ public class UISettings : MonoBehaviour
 																				}
 																				else
 																				{
-																					if (name == "keyCharacter")
+																					if (bindingName == "keyCharacter")
 																					{
 																						keyCharacter = e.keyCode;
 																						StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1165,7 +1165,7 @@ public class UISettings : MonoBehaviour
 																					}
 																					else
 																					{
-																						if (name == "keyPrisoners")
+																						if (bindingName == "keyPrisoners")
 																						{
 																							keyPrisoners = e.keyCode;
 																							StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1173,7 +1173,7 @@ public class UISettings : MonoBehaviour
 																						}
 																						else
 																						{
-																							if (name == "keyHideUI")
+																							if (bindingName == "keyHideUI")
 																							{
 																								keyHideUI = e.keyCode;
 																								StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1181,7 +1181,7 @@ public class UISettings : MonoBehaviour
 																							}
 																							else
 																							{
-																								if (name == "keyQuickSave")
+																								if (bindingName == "keyQuickSave")
 																								{
 																									keyQuickSave = e.keyCode;
 																									StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1189,7 +1189,7 @@ public class UISettings : MonoBehaviour
 																								}
 																								else
 																								{
-																									if (name == "keyQuickLoad")
+																									if (bindingName == "keyQuickLoad")
 																									{
 																										keyQuickLoad = e.keyCode;
 																										StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1197,7 +1197,7 @@ public class UISettings : MonoBehaviour
 																									}
 																									else
 																									{
-																										if (name == "keyAim")
+																										if (bindingName == "keyAim")
 																										{
 																											keyAim = e.keyCode;
 																											StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1205,7 +1205,7 @@ public class UISettings : MonoBehaviour
 																										}
 																										else
 																										{
-																											if (name == "keyFire")
+																											if (bindingName == "keyFire")
 																											{
 																												keyFire = e.keyCode;
 																												StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1213,7 +1213,7 @@ public class UISettings : MonoBehaviour
 																											}
 																											else
 																											{
-																												if (name == "keyLeft")
+																												if (bindingName == "keyLeft")
 																												{
 																													keyLeft = e.keyCode;
 																													StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1221,7 +1221,7 @@ public class UISettings : MonoBehaviour
 																												}
 																												else
 																												{
-																													if (name == "keyRight")
+																													if (bindingName == "keyRight")
 																													{
 																														keyRight = e.keyCode;
 																														StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1229,7 +1229,7 @@ public class UISettings : MonoBehaviour
 																													}
 																													else
 																													{
-																														if (name == "keyForward")
+																														if (bindingName == "keyForward")
 																														{
 																															keyForward = e.keyCode;
 																															StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1237,7 +1237,7 @@ public class UISettings : MonoBehaviour
 																														}
 																														else
 																														{
-																															if (name == "keyBack")
+																															if (bindingName == "keyBack")
 																															{
 																																keyBack = e.keyCode;
 																																StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1245,7 +1245,7 @@ public class UISettings : MonoBehaviour
 																															}
 																															else
 																															{
-																																if (name == "keyLeanLeft")
+																																if (bindingName == "keyLeanLeft")
 																																{
 																																	keyLeanLeft = e.keyCode;
 																																	StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1253,7 +1253,7 @@ public class UISettings : MonoBehaviour
 																																}
 																																else
 																																{
-																																	if (name == "keyLeanRight")
+																																	if (bindingName == "keyLeanRight")
 																																	{
 																																		keyLeanRight = e.keyCode;
 																																		StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1261,7 +1261,7 @@ public class UISettings : MonoBehaviour
 																																	}
 																																	else
 																																	{
-																																		if (name == "keyMedkit")
+																																		if (bindingName == "keyMedkit")
 																																		{
 																																			keyMedkit = e.keyCode;
 																																			StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1269,7 +1269,7 @@ public class UISettings : MonoBehaviour
 																																		}
 																																		else
 																																		{
-																																			if (name == "keyBinocular")
+																																			if (bindingName == "keyBinocular")
 																																			{
 																																				keyBinocular = e.keyCode;
 																																				StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1277,7 +1277,7 @@ public class UISettings : MonoBehaviour
 																																			}
 																																			else
 																																			{
-																																				if (name == "keySquad1")
+																																				if (bindingName == "keySquad1")
 																																				{
 																																					keySquad1 = e.keyCode;
 																																					StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1285,7 +1285,7 @@ public class UISettings : MonoBehaviour
 																																				}
 																																				else
 																																				{
-																																					if (name == "keySquad2")
+																																					if (bindingName == "keySquad2")
 																																					{
 																																						keySquad2 = e.keyCode;
 																																						StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1293,7 +1293,7 @@ public class UISettings : MonoBehaviour
 																																					}
 																																					else
 																																					{
-																																						if (name == "keySquad3")
+																																						if (bindingName == "keySquad3")
 																																						{
 																																							keySquad3 = e.keyCode;
 																																							StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1301,7 +1301,7 @@ public class UISettings : MonoBehaviour
 																																						}
 																																						else
 																																						{
-																																							if (name == "keySquad4")
+																																							if (bindingName == "keySquad4")
 																																							{
 																																								keySquad4 = e.keyCode;
 																																								StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1309,7 +1309,7 @@ public class UISettings : MonoBehaviour
 																																							}
 																																							else
 																																							{
-																																								if (name == "keySquad5")
+																																								if (bindingName == "keySquad5")
 																																								{
 																																									keySquad5 = e.keyCode;
 																																									StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1317,7 +1317,7 @@ public class UISettings : MonoBehaviour
 																																								}
 																																								else
 																																								{
-																																									if (name == "keySquad6")
+																																									if (bindingName == "keySquad6")
 																																									{
 																																										keySquad6 = e.keyCode;
 																																										StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1325,7 +1325,7 @@ public class UISettings : MonoBehaviour
 																																									}
 																																									else
 																																									{
-																																										if (name == "keySquad7")
+																																										if (bindingName == "keySquad7")
 																																										{
 																																											keySquad7 = e.keyCode;
 																																											StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
@@ -1392,358 +1392,358 @@ public class UISettings : MonoBehaviour
 		{
 			// The default KeyCode is None. It stays None when only a keyboard key is down, so
 			// nothing is assigned here in that case.
-			KeyCode val = new KeyCode();
+			KeyCode mouseKey = new KeyCode();
 			// When several buttons go down in the same frame, each one is taken from its holder,
-			// but the highest index wins because later checks overwrite val. Only buttons 0 to 5
+			// but the highest index wins because later checks overwrite mouseKey. Only buttons 0 to 5
 			// are checked, so Mouse6 can never be captured and stays free as the unbound mark.
 			if (Input.GetMouseButtonDown(0))
 			{
 				ResetMouseKey(KeyCode.Mouse0);
 				RefreshKeys();
-				val = KeyCode.Mouse0;
+				mouseKey = KeyCode.Mouse0;
 			}
 			if (Input.GetMouseButtonDown(1))
 			{
 				ResetMouseKey(KeyCode.Mouse1);
 				RefreshKeys();
-				val = KeyCode.Mouse1;
+				mouseKey = KeyCode.Mouse1;
 			}
 			if (Input.GetMouseButtonDown(2))
 			{
 				ResetMouseKey(KeyCode.Mouse2);
 				RefreshKeys();
-				val = KeyCode.Mouse2;
+				mouseKey = KeyCode.Mouse2;
 			}
 			if (Input.GetMouseButtonDown(3))
 			{
 				ResetMouseKey(KeyCode.Mouse3);
 				RefreshKeys();
-				val = KeyCode.Mouse3;
+				mouseKey = KeyCode.Mouse3;
 			}
 			if (Input.GetMouseButtonDown(4))
 			{
 				ResetMouseKey(KeyCode.Mouse4);
 				RefreshKeys();
-				val = KeyCode.Mouse4;
+				mouseKey = KeyCode.Mouse4;
 			}
 			if (Input.GetMouseButtonDown(5))
 			{
 				ResetMouseKey(KeyCode.Mouse5);
 				RefreshKeys();
-				val = KeyCode.Mouse5;
+				mouseKey = KeyCode.Mouse5;
 			}
 			// Nothing is saved in this branch. Once the selection is cleared, OnGUI's save branch
 			// no longer runs, so mouse assignments reach the file through OnDisable.
-			if (val != KeyCode.None)
+			if (mouseKey != KeyCode.None)
 			{
-				string name = selectedKeybinding.name;
-				if (name == "keyNV")
+				string bindingName = selectedKeybinding.name;
+				if (bindingName == "keyNV")
 				{
-					keyNV = val;
+					keyNV = mouseKey;
 					StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 					selectedKeybinding = null;
 				}
 				else
 				{
-					if (name == "keyInteract")
+					if (bindingName == "keyInteract")
 					{
-						keyInteract = val;
+						keyInteract = mouseKey;
 						StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 						selectedKeybinding = null;
 					}
 					else
 					{
-						if (name == "keyCrouch")
+						if (bindingName == "keyCrouch")
 						{
-							keyCrouch = val;
+							keyCrouch = mouseKey;
 							StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 							selectedKeybinding = null;
 						}
 						else
 						{
-							if (name == "keyProne")
+							if (bindingName == "keyProne")
 							{
-								keyProne = val;
+								keyProne = mouseKey;
 								StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 								selectedKeybinding = null;
 							}
 							else
 							{
-								if (name == "keyRun")
+								if (bindingName == "keyRun")
 								{
-									keyRun = val;
+									keyRun = mouseKey;
 									StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 									selectedKeybinding = null;
 								}
 								else
 								{
-									if (name == "keyJump")
+									if (bindingName == "keyJump")
 									{
-										keyJump = val;
+										keyJump = mouseKey;
 										StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 										selectedKeybinding = null;
 									}
 									else
 									{
-										if (name == "keyDrawPistol")
+										if (bindingName == "keyDrawPistol")
 										{
-											keyDrawPistol = val;
+											keyDrawPistol = mouseKey;
 											StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 											selectedKeybinding = null;
 										}
 										else
 										{
-											if (name == "keyDrawRifle")
+											if (bindingName == "keyDrawRifle")
 											{
-												keyDrawRifle = val;
+												keyDrawRifle = mouseKey;
 												StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 												selectedKeybinding = null;
 											}
 											else
 											{
-												if (name == "keyDrawLauncher")
+												if (bindingName == "keyDrawLauncher")
 												{
-													keyDrawLauncher = val;
+													keyDrawLauncher = mouseKey;
 													StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 													selectedKeybinding = null;
 												}
 												else
 												{
-													if (name == "keyFireMode")
+													if (bindingName == "keyFireMode")
 													{
-														keyFireMode = val;
+														keyFireMode = mouseKey;
 														StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 														selectedKeybinding = null;
 													}
 													else
 													{
-														if (name == "keyReload")
+														if (bindingName == "keyReload")
 														{
-															keyReload = val;
+															keyReload = mouseKey;
 															StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 															selectedKeybinding = null;
 														}
 														else
 														{
-															if (name == "keyGrenade")
+															if (bindingName == "keyGrenade")
 															{
-																keyGrenade = val;
+																keyGrenade = mouseKey;
 																StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																selectedKeybinding = null;
 															}
 															else
 															{
-																if (name == "keyHolster")
+																if (bindingName == "keyHolster")
 																{
-																	keyHolster = val;
+																	keyHolster = mouseKey;
 																	StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																	selectedKeybinding = null;
 																}
 																else
 																{
-																	if (name == "keyMap")
+																	if (bindingName == "keyMap")
 																	{
-																		keyMap = val;
+																		keyMap = mouseKey;
 																		StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																		selectedKeybinding = null;
 																	}
 																	else
 																	{
-																		if (name == "keyInventory")
+																		if (bindingName == "keyInventory")
 																		{
-																			keyInventory = val;
+																			keyInventory = mouseKey;
 																			StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																			selectedKeybinding = null;
 																		}
 																		else
 																		{
-																			if (name == "keyDatapad")
+																			if (bindingName == "keyDatapad")
 																			{
-																				keyDatapad = val;
+																				keyDatapad = mouseKey;
 																				StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																				selectedKeybinding = null;
 																			}
 																			else
 																			{
-																				if (name == "keyParty")
+																				if (bindingName == "keyParty")
 																				{
-																					keyParty = val;
+																					keyParty = mouseKey;
 																					StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																					selectedKeybinding = null;
 																				}
 																				else
 																				{
-																					if (name == "keyCharacter")
+																					if (bindingName == "keyCharacter")
 																					{
-																						keyCharacter = val;
+																						keyCharacter = mouseKey;
 																						StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																						selectedKeybinding = null;
 																					}
 																					else
 																					{
-																						if (name == "keyPrisoners")
+																						if (bindingName == "keyPrisoners")
 																						{
-																							keyPrisoners = val;
+																							keyPrisoners = mouseKey;
 																							StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																							selectedKeybinding = null;
 																						}
 																						else
 																						{
-																							if (name == "keyHideUI")
+																							if (bindingName == "keyHideUI")
 																							{
-																								keyHideUI = val;
+																								keyHideUI = mouseKey;
 																								StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																								selectedKeybinding = null;
 																							}
 																							else
 																							{
-																								if (name == "keyQuickSave")
+																								if (bindingName == "keyQuickSave")
 																								{
-																									keyQuickSave = val;
+																									keyQuickSave = mouseKey;
 																									StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																									selectedKeybinding = null;
 																								}
 																								else
 																								{
-																									if (name == "keyQuickLoad")
+																									if (bindingName == "keyQuickLoad")
 																									{
-																										keyQuickLoad = val;
+																										keyQuickLoad = mouseKey;
 																										StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																										selectedKeybinding = null;
 																									}
 																									else
 																									{
-																										if (name == "keyAim")
+																										if (bindingName == "keyAim")
 																										{
-																											keyAim = val;
+																											keyAim = mouseKey;
 																											StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																											selectedKeybinding = null;
 																										}
 																										else
 																										{
-																											if (name == "keyFire")
+																											if (bindingName == "keyFire")
 																											{
-																												keyFire = val;
+																												keyFire = mouseKey;
 																												StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																												selectedKeybinding = null;
 																											}
 																											else
 																											{
-																												if (name == "keyLeft")
+																												if (bindingName == "keyLeft")
 																												{
-																													keyLeft = val;
+																													keyLeft = mouseKey;
 																													StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																													selectedKeybinding = null;
 																												}
 																												else
 																												{
-																													if (name == "keyRight")
+																													if (bindingName == "keyRight")
 																													{
-																														keyRight = val;
+																														keyRight = mouseKey;
 																														StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																														selectedKeybinding = null;
 																													}
 																													else
 																													{
-																														if (name == "keyForward")
+																														if (bindingName == "keyForward")
 																														{
-																															keyForward = val;
+																															keyForward = mouseKey;
 																															StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																															selectedKeybinding = null;
 																														}
 																														else
 																														{
-																															if (name == "keyBack")
+																															if (bindingName == "keyBack")
 																															{
-																																keyBack = val;
+																																keyBack = mouseKey;
 																																StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																																selectedKeybinding = null;
 																															}
 																															else
 																															{
-																																if (name == "keyLeanLeft")
+																																if (bindingName == "keyLeanLeft")
 																																{
-																																	keyLeanLeft = val;
+																																	keyLeanLeft = mouseKey;
 																																	StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																																	selectedKeybinding = null;
 																																}
 																																else
 																																{
-																																	if (name == "keyLeanRight")
+																																	if (bindingName == "keyLeanRight")
 																																	{
-																																		keyLeanRight = val;
+																																		keyLeanRight = mouseKey;
 																																		StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																																		selectedKeybinding = null;
 																																	}
 																																	else
 																																	{
-																																		if (name == "keyMedkit")
+																																		if (bindingName == "keyMedkit")
 																																		{
-																																			keyMedkit = val;
+																																			keyMedkit = mouseKey;
 																																			StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																																			selectedKeybinding = null;
 																																		}
 																																		else
 																																		{
-																																			if (name == "keyBinocular")
+																																			if (bindingName == "keyBinocular")
 																																			{
-																																				keyBinocular = val;
+																																				keyBinocular = mouseKey;
 																																				StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																																				selectedKeybinding = null;
 																																			}
 																																			else
 																																			{
-																																				if (name == "keySquad1")
+																																				if (bindingName == "keySquad1")
 																																				{
-																																					keySquad1 = val;
+																																					keySquad1 = mouseKey;
 																																					StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																																					selectedKeybinding = null;
 																																				}
 																																				else
 																																				{
-																																					if (name == "keySquad2")
+																																					if (bindingName == "keySquad2")
 																																					{
-																																						keySquad2 = val;
+																																						keySquad2 = mouseKey;
 																																						StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																																						selectedKeybinding = null;
 																																					}
 																																					else
 																																					{
-																																						if (name == "keySquad3")
+																																						if (bindingName == "keySquad3")
 																																						{
-																																							keySquad3 = val;
+																																							keySquad3 = mouseKey;
 																																							StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																																							selectedKeybinding = null;
 																																						}
 																																						else
 																																						{
-																																							if (name == "keySquad4")
+																																							if (bindingName == "keySquad4")
 																																							{
-																																								keySquad4 = val;
+																																								keySquad4 = mouseKey;
 																																								StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																																								selectedKeybinding = null;
 																																							}
 																																							else
 																																							{
-																																								if (name == "keySquad5")
+																																								if (bindingName == "keySquad5")
 																																								{
-																																									keySquad5 = val;
+																																									keySquad5 = mouseKey;
 																																									StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																																									selectedKeybinding = null;
 																																								}
 																																								else
 																																								{
-																																									if (name == "keySquad6")
+																																									if (bindingName == "keySquad6")
 																																									{
-																																										keySquad6 = val;
+																																										keySquad6 = mouseKey;
 																																										StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																																										selectedKeybinding = null;
 																																									}
 																																									else
 																																									{
-																																										if (name == "keySquad7")
+																																										if (bindingName == "keySquad7")
 																																										{
-																																											keySquad7 = val;
+																																											keySquad7 = mouseKey;
 																																											StartCoroutine(((KeybindingButton) selectedKeybinding.GetComponent(typeof(KeybindingButton))).Refresh());
 																																											selectedKeybinding = null;
 																																										}
