@@ -4,11 +4,11 @@ public class AutoSnapToTerrain : UnityEngine.MonoBehaviour {
     public virtual void CS() {
         // Casts from 2000 units above downward, so ground below the object is found even when it
         // sits under the surface.
-        UnityEngine.Vector3 end = this.transform.position + new UnityEngine.Vector3(0, 2000, 0);
+        UnityEngine.Vector3 rayStart = this.transform.position + new UnityEngine.Vector3(0, 2000, 0);
         // Layer mask 1024 selects only layer 10.
         int layerMask = 1024;
         UnityEngine.RaycastHit hit;
         hit = new UnityEngine.RaycastHit();
-        if (UnityEngine.Physics.Raycast(end, UnityEngine.Vector3.down, out hit, 100000, layerMask)) this.transform.position = hit.point;
+        if (UnityEngine.Physics.Raycast(rayStart, UnityEngine.Vector3.down, out hit, 100000, layerMask)) this.transform.position = hit.point;
     }
 }

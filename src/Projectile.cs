@@ -86,10 +86,10 @@ public class Projectile : MonoBehaviour
 													// give a hit indicator if a body part has bought damage from projectile with a flash red on screen
 				if (health.bodyPart != BodyParts.none)
 				{
-					int ind = 1;
+					int alpha = 1;
 					Color tmpColor = UICombat.code.hitIndicator.color;
 					// Sets the indicator alpha to full. Fading it out is left to other code.
-					tmpColor.a = ind;
+					tmpColor.a = alpha;
 					UICombat.code.hitIndicator.color  = tmpColor;
 
 				}
