@@ -245,10 +245,10 @@ public class MapAgent : MonoBehaviour
 				Ray ray = this.mainCamera.ScreenPointToRay(Input.mousePosition);
 				if (Physics.Raycast(ray, out hit, float.PositiveInfinity))
 				{
-					if ((bool)(Army)((Component)hit.collider).GetComponent(typeof(Army)))
+					if ((bool)(Army)hit.collider.GetComponent(typeof(Army)))
 					{
-						UICombat.code.ShowArmyInfo((Army)((Component)hit.collider).GetComponent(typeof(Army)));
-						if (((Army)((Component)hit.collider).GetComponent(typeof(Army))).faction.IsEnemyFactionToPlayer())
+						UICombat.code.ShowArmyInfo((Army)hit.collider.GetComponent(typeof(Army)));
+						if (((Army)hit.collider.GetComponent(typeof(Army))).faction.IsEnemyFactionToPlayer())
 						{
 							Cursor.SetCursor(RM.code.cursorAttack, Vector2.zero, CursorMode.Auto);
 						}
@@ -274,9 +274,9 @@ public class MapAgent : MonoBehaviour
 						this.destinationMarker.position = hit.point;
 						// A click on an army makes the party follow it, because GoToArmy keeps
 						// targetLocation set. A click on the ground clears the target.
-						if ((bool)(Army)((Component)hit.collider).GetComponent(typeof(Army)))
+						if ((bool)(Army)hit.collider.GetComponent(typeof(Army)))
 						{
-							this.GoToArmy(((Component)hit.collider).transform);
+							this.GoToArmy(hit.collider.transform);
 						}
 						else
 						{
@@ -311,19 +311,19 @@ public class MapAgent : MonoBehaviour
 			// When the party comes within 8 units of a clicked target it arrives there. The
 			// component found on the target decides the event: a Location means a town, a Mission
 			// means a mission, and anything else is treated as an army to attack.
-			if (!(Vector3.Distance(((Component)this).transform.position, this.targetLocation.position) >= (float)8))
+			if (!(Vector3.Distance(this.transform.position, this.targetLocation.position) >= (float)8))
 			{
 				this.agent.ResetPath();
 				// curLocation has to be set before targetLocation is cleared, because the UI shown
 				// next and the later Attack and Trade calls read curLocation.
 				this.curLocation = this.targetLocation;
 				this.targetLocation = (Transform)null;
-				if ((bool)(Location)((Component)this.curLocation).GetComponent(typeof(Location)))
+				if ((bool)(Location)this.curLocation.GetComponent(typeof(Location)))
 				{
 					this.@event = "ApproachTown";
 					UITown.code.ShowTown();
 				}
-				else if ((bool)(Mission)((Component)this.curLocation).GetComponent(typeof(Mission)))
+				else if ((bool)(Mission)this.curLocation.GetComponent(typeof(Mission)))
 				{
 					this.@event = "Mission";
 					UIMission.code.ShowMission();
@@ -346,7 +346,7 @@ public class MapAgent : MonoBehaviour
 		{
 			// Speed drops by 0.03 for every unit left in the army and for every item slot in
 			// storage. Example: 100 units and 48 slots give 20 - 3 - 1.44 = 15.56.
-			this.agent.speed = 20 - this._Army.GetUnitsLeft() * 0.03f - Extensions.get_length((System.Array)this._Storage.items.items) * 0.03f;
+			this.agent.speed = 20 - this._Army.GetUnitsLeft() * 0.03f - Extensions.get_length(this._Storage.items.items) * 0.03f;
 			// Each navigation point adds 20% speed. Example: navigation 2 turns 15.56 into 15.56 *
 			// 1.4 = 21.78.
 			this.agent.speed = this.agent.speed * (1 + this.navigation * 0.2f);
@@ -366,7 +366,7 @@ public class MapAgent : MonoBehaviour
 			// The target is chased again only while the party is outside the target's scaled
 			// SphereCollider radius. This runs once a second, so a moving army is followed, and
 			// the target must carry a SphereCollider.
-			if (!(Vector3.Distance(((Component)this).transform.position, this.targetLocation.position) <= ((SphereCollider)((Component)this.targetLocation).GetComponent(typeof(SphereCollider))).radius * this.targetLocation.localScale.x))
+			if (!(Vector3.Distance(this.transform.position, this.targetLocation.position) <= ((SphereCollider)this.targetLocation.GetComponent(typeof(SphereCollider))).radius * this.targetLocation.localScale.x))
 			{
 				this.GoToArmy(this.targetLocation);
 			}
@@ -437,21 +437,21 @@ public class MapAgent : MonoBehaviour
 
 	public virtual void Desert()
 	{
-		if (Extensions.get_length((System.Array)this._Army.squads.items) > 0)
+		if (Extensions.get_length(this._Army.squads.items) > 0)
 		{
 			// One random squad deserts and is destroyed. Nothing happens when the army has no
 			// squads.
-			Transform val = this._Army.squads.items[UnityEngine.Random.Range(0, Extensions.get_length((System.Array)this._Army.squads.items))];
+			Transform val = this._Army.squads.items[UnityEngine.Random.Range(0, Extensions.get_length(this._Army.squads.items))];
 			if ((bool)val)
 			{
 				int language = UISettings.code.language;
 				if (language == 0)
 				{
-					UICombat.code.AddRollHint("Your army morale is too low and " + ((Squad)((Component)val).GetComponent(typeof(Squad))).GetName() + " deserted!", Color.red, null);
+					UICombat.code.AddRollHint("Your army morale is too low and " + ((Squad)val.GetComponent(typeof(Squad))).GetName() + " deserted!", Color.red, null);
 				}
 				else if (language == 1)
 				{
-					UICombat.code.AddRollHint("部队的士气过低。" + ((Squad)((Component)val).GetComponent(typeof(Squad))).GetName() + "脱离了组织!", Color.red, null);
+					UICombat.code.AddRollHint("部队的士气过低。" + ((Squad)val.GetComponent(typeof(Squad))).GetName() + "脱离了组织!", Color.red, null);
 				}
 				this._Army.squads.DestroyItem(val);
 			}
@@ -469,36 +469,36 @@ public class MapAgent : MonoBehaviour
 
 	public virtual void TradeWeapon()
 	{
-		if ((bool)(Location)((Component)this.curLocation).GetComponent(typeof(Location)))
+		if ((bool)(Location)this.curLocation.GetComponent(typeof(Location)))
 		{
-			((Merchant)((Component)((Location)((Component)this.curLocation).GetComponent(typeof(Location))).traderWeapons).GetComponent(typeof(Merchant))).Trade();
+			((Merchant)((Location)this.curLocation.GetComponent(typeof(Location))).traderWeapons.GetComponent(typeof(Merchant))).Trade();
 		}
 		UITown.code.gameObject.SetActive(false);
 	}
 
 	public virtual void TradeEquipment()
 	{
-		if ((bool)(Location)((Component)this.curLocation).GetComponent(typeof(Location)))
+		if ((bool)(Location)this.curLocation.GetComponent(typeof(Location)))
 		{
-			((Merchant)((Component)((Location)((Component)this.curLocation).GetComponent(typeof(Location))).traderClothing).GetComponent(typeof(Merchant))).Trade();
+			((Merchant)((Location)this.curLocation.GetComponent(typeof(Location))).traderClothing.GetComponent(typeof(Merchant))).Trade();
 		}
 		UITown.code.gameObject.SetActive(false);
 	}
 
 	public virtual void TradeItems()
 	{
-		if ((bool)(Location)((Component)this.curLocation).GetComponent(typeof(Location)))
+		if ((bool)(Location)this.curLocation.GetComponent(typeof(Location)))
 		{
-			((Merchant)((Component)((Location)((Component)this.curLocation).GetComponent(typeof(Location))).traderItems).GetComponent(typeof(Merchant))).Trade();
+			((Merchant)((Location)this.curLocation.GetComponent(typeof(Location))).traderItems.GetComponent(typeof(Merchant))).Trade();
 		}
 		UITown.code.gameObject.SetActive(false);
 	}
 
 	public virtual void TraderHeavyEquipment()
 	{
-		if ((bool)(Location)((Component)this.curLocation).GetComponent(typeof(Location)))
+		if ((bool)(Location)this.curLocation.GetComponent(typeof(Location)))
 		{
-			((Merchant)((Component)((Location)((Component)this.curLocation).GetComponent(typeof(Location))).traderHeavyEquipment).GetComponent(typeof(Merchant))).Trade();
+			((Merchant)((Location)this.curLocation.GetComponent(typeof(Location))).traderHeavyEquipment.GetComponent(typeof(Merchant))).Trade();
 		}
 		UITown.code.gameObject.SetActive(false);
 	}
@@ -510,13 +510,13 @@ public class MapAgent : MonoBehaviour
 	/// </summary>
 	public virtual void Leave()
 	{
-		((Army)((Component)this).GetComponent(typeof(Army))).ExitCombat();
+		((Army)this.GetComponent(typeof(Army))).ExitCombat();
 		if ((bool)this.curArmy)
 		{
-			((Army)((Component)this.curArmy).GetComponent(typeof(Army))).ExitCombat();
+			((Army)this.curArmy.GetComponent(typeof(Army))).ExitCombat();
 			// A defeated army is destroyed only after a skirmish or mission win. Towns, which
 			// carry a Location, are always kept.
-			if (!(bool)(Location)((Component)this.curArmy).GetComponent(typeof(Location)))
+			if (!(bool)(Location)this.curArmy.GetComponent(typeof(Location)))
 			{
 				if (this.result == "WinSkirmish" || this.result == "WinMission")
 				{
@@ -530,8 +530,8 @@ public class MapAgent : MonoBehaviour
 		this.result = string.Empty;
 		this.agentAction = string.Empty;
 		this.@event = string.Empty;
-		((Component)this).transform.Translate(-(Vector3.forward * 5.0f));
-		((Army)((Component)this).GetComponent(typeof(Army))).immuneOfAttack = 30;
+		this.transform.Translate(-(Vector3.forward * 5.0f));
+		((Army)this.GetComponent(typeof(Army))).immuneOfAttack = 30;
 		UITown.code.gameObject.SetActive(false);
 		UIDialog.code.gameObject.SetActive(false);
 		UIMission.code.gameObject.SetActive(false);
@@ -581,17 +581,17 @@ public class MapAgent : MonoBehaviour
 	{
 		if ((bool)this.curLocation)
 		{
-			if ((bool)(Location)((Component)this.curLocation).GetComponent(typeof(Location)))
+			if ((bool)(Location)this.curLocation.GetComponent(typeof(Location)))
 			{
 				UIConfirmation.code.gameObject.SetActive(true);
 				int language = UISettings.code.language;
 				if (language == 0)
 				{
-					UIConfirmation.code.txt.text = "Are you sure to siege " + ((Army)((Component)this.curLocation).GetComponent(typeof(Army))).GetName() + "?";
+					UIConfirmation.code.txt.text = "Are you sure to siege " + ((Army)this.curLocation.GetComponent(typeof(Army))).GetName() + "?";
 				}
 				else if (language == 1)
 				{
-					UIConfirmation.code.txt.text = "确定攻击" + ((Army)((Component)this.curLocation).GetComponent(typeof(Army))).GetName() + "吗?";
+					UIConfirmation.code.txt.text = "确定攻击" + ((Army)this.curLocation.GetComponent(typeof(Army))).GetName() + "吗?";
 				}
 				UIConfirmation.code.stats = "Attack";
 				UITown.code.gameObject.SetActive(false);
@@ -610,14 +610,14 @@ public class MapAgent : MonoBehaviour
 		UITown.code.gameObject.SetActive(false);
 		UIDialog.code.gameObject.SetActive(false);
 		UIMission.code.gameObject.SetActive(false);
-		if ((bool)(Location)((Component)this.curLocation).GetComponent(typeof(Location)))
+		if ((bool)(Location)this.curLocation.GetComponent(typeof(Location)))
 		{
 			// If a player-owned town is under attack by another army, entering it starts a Defence
 			// battle against the attacker rather than an invasion of the town itself.
-			if ((bool)((Army)((Component)this.curLocation).GetComponent(typeof(Army))).autoCombatTargetArmy && ((Army)((Component)this.curLocation).GetComponent(typeof(Army))).factionIndex == FactionIndex.player)
+			if ((bool)((Army)this.curLocation.GetComponent(typeof(Army))).autoCombatTargetArmy && ((Army)this.curLocation.GetComponent(typeof(Army))).factionIndex == FactionIndex.player)
 			{
 				this.agentAction = "Defence";
-				this.curArmy = ((Army)((Component)this.curLocation).GetComponent(typeof(Army))).autoCombatTargetArmy;
+				this.curArmy = ((Army)this.curLocation.GetComponent(typeof(Army))).autoCombatTargetArmy;
 			}
 			else
 			{
@@ -628,7 +628,7 @@ public class MapAgent : MonoBehaviour
 		}
 		else
 		{
-			if ((bool)(Mission)((Component)this.curLocation).GetComponent(typeof(Mission)))
+			if ((bool)(Mission)this.curLocation.GetComponent(typeof(Mission)))
 			{
 				this.agentAction = "Escort";
 			}
@@ -641,13 +641,13 @@ public class MapAgent : MonoBehaviour
 			{
 				// Armies with more than 30 units are fought on a large map, and smaller ones on a
 				// small map. A non-empty testMap overrides this choice.
-				if (((Army)((Component)this.curArmy).GetComponent(typeof(Army))).GetUnitsLeft() > 30)
+				if (((Army)this.curArmy.GetComponent(typeof(Army))).GetUnitsLeft() > 30)
 				{
-					this.LoadScene(RM.code.plainforestsLarge[UnityEngine.Random.Range(0, Extensions.get_length((System.Array)RM.code.plainforestsLarge))]);
+					this.LoadScene(RM.code.plainforestsLarge[UnityEngine.Random.Range(0, Extensions.get_length(RM.code.plainforestsLarge))]);
 				}
 				else
 				{
-					this.LoadScene(RM.code.plainforestsSmall[UnityEngine.Random.Range(0, Extensions.get_length((System.Array)RM.code.plainforestsSmall))]);
+					this.LoadScene(RM.code.plainforestsSmall[UnityEngine.Random.Range(0, Extensions.get_length(RM.code.plainforestsSmall))]);
 				}
 			}
 			else
@@ -659,13 +659,13 @@ public class MapAgent : MonoBehaviour
 		{
 			// Attacking a faction that is friendly sets its relationship to -50. If the faction is
 			// already neutral or hostile, the relationship is lowered by a further 50.
-			if (((Army)((Component)this.curArmy).GetComponent(typeof(Army))).faction.relationship > 0)
+			if (((Army)this.curArmy.GetComponent(typeof(Army))).faction.relationship > 0)
 			{
-				((Army)((Component)this.curArmy).GetComponent(typeof(Army))).faction.SetRelationship(-50);
+				((Army)this.curArmy.GetComponent(typeof(Army))).faction.SetRelationship(-50);
 			}
 			else
 			{
-				((Army)((Component)this.curArmy).GetComponent(typeof(Army))).faction.AddRelationship(-50);
+				((Army)this.curArmy.GetComponent(typeof(Army))).faction.AddRelationship(-50);
 			}
 		}
 	}
@@ -689,7 +689,7 @@ public class MapAgent : MonoBehaviour
 		this.LoadScene("World");
 		if ((bool)WorldCamera.code)
 		{
-			WorldCamera.code.targetLookAt = ((Component)this).transform.position;
+			WorldCamera.code.targetLookAt = this.transform.position;
 		}
 		this.Leave();
 	}
@@ -705,25 +705,25 @@ public class MapAgent : MonoBehaviour
 		// the town's attacker reference is cleared.
 		if (this.agentAction==("Defence"))
 		{
-			if (Extensions.get_length((System.Array)((Army)((Component)this.curLocation).GetComponent(typeof(Army))).squads.items) > 0)
+			if (Extensions.get_length(((Army)this.curLocation.GetComponent(typeof(Army))).squads.items) > 0)
 			{
 				int num2 = 0;
-				Transform[] items = ((Army)((Component)this.curLocation).GetComponent(typeof(Army))).squads.items;
+				Transform[] items = ((Army)this.curLocation.GetComponent(typeof(Army))).squads.items;
 				int num3 = items.Length;
 				for (; num2 < num3; num2++)
 				{
-					((Army)((Component)this.GetComponent(typeof(Army))).GetComponent(typeof(Army))).squads.RemoveItem(items[num2]);
+					((Army)this.GetComponent(typeof(Army)).GetComponent(typeof(Army))).squads.RemoveItem(items[num2]);
 				}
 			}
-			((Army)((Component)this.curLocation).GetComponent(typeof(Army))).squads.ArrangeItems();
-			if ((bool)(Army)((Component)this.curLocation).GetComponent(typeof(Army)) && (bool)((Army)((Component)this.curLocation).GetComponent(typeof(Army))).autoCombatTargetArmy)
+			((Army)this.curLocation.GetComponent(typeof(Army))).squads.ArrangeItems();
+			if ((bool)(Army)this.curLocation.GetComponent(typeof(Army)) && (bool)((Army)this.curLocation.GetComponent(typeof(Army))).autoCombatTargetArmy)
 			{
-				((Army)((Component)this.curLocation).GetComponent(typeof(Army))).autoCombatTargetArmy = null;
+				((Army)this.curLocation.GetComponent(typeof(Army))).autoCombatTargetArmy = null;
 			}
 		}
 		if (this.result==("WinSkirmish"))
 		{
-			this._Army.AddMorale((float)((Army)((Component)this.curArmy).GetComponent(typeof(Army))).combatStartUnitsCount, true);
+			this._Army.AddMorale((float)((Army)this.curArmy.GetComponent(typeof(Army))).combatStartUnitsCount, true);
 			// A win first clears any losing streak back to 0 and then adds 0.1 while the counter
 			// is below 0.3. Example: -0.2 becomes 0 and then 0.1; 0.25 becomes 0.35. The result
 			// can reach about 0.4 but no higher.
@@ -752,7 +752,7 @@ public class MapAgent : MonoBehaviour
 				this.winloseCounter -= (float)0.1f;
 			}
 			this.battlesLose++;
-			if (((Army)((Component)this.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetUnitsLeft() <= 0)
+			if (((Army)this.GetComponent(typeof(Army)).GetComponent(typeof(Army))).GetUnitsLeft() <= 0)
 			{
 				this._Army.AddMorale(-50, true);
 				this.DeathPenalty();
@@ -765,7 +765,7 @@ public class MapAgent : MonoBehaviour
 		}
 		else if (this.result==("WinMission"))
 		{
-			this._Army.AddMorale((float)((Army)((Component)this.curArmy).GetComponent(typeof(Army))).combatStartUnitsCount, true);
+			this._Army.AddMorale((float)((Army)this.curArmy.GetComponent(typeof(Army))).combatStartUnitsCount, true);
 			if (!(this.winloseCounter >= 0))
 			{
 				this.winloseCounter = 0;
@@ -778,7 +778,7 @@ public class MapAgent : MonoBehaviour
 			this.AddCoin(4000);
 			// A won mission shows loot only if the escorted army has no units left. Otherwise the
 			// party returns to the world straight away.
-			if (((Army)((Component)this.curArmy).GetComponent(typeof(Army))).GetUnitsLeft() <= 0)
+			if (((Army)this.curArmy.GetComponent(typeof(Army))).GetUnitsLeft() <= 0)
 			{
 				this.ShowLoot();
 			}
@@ -802,9 +802,9 @@ public class MapAgent : MonoBehaviour
 		}
 		else if (this.result==("WinInvasion"))
 		{
-			this._Army.AddMorale((float)((Army)((Component)this.curArmy).GetComponent(typeof(Army))).combatStartUnitsCount, true);
-			((Army)((Component)this.curLocation).GetComponent(typeof(Army))).SetFaction(FactionIndex.player);
-			((Army)((Component)this.curLocation).GetComponent(typeof(Army))).squads.DeleteItems();
+			this._Army.AddMorale((float)((Army)this.curArmy.GetComponent(typeof(Army))).combatStartUnitsCount, true);
+			((Army)this.curLocation.GetComponent(typeof(Army))).SetFaction(FactionIndex.player);
+			((Army)this.curLocation.GetComponent(typeof(Army))).squads.DeleteItems();
 			this.battlesWon++;
 			if (!(this.winloseCounter >= 0))
 			{
@@ -832,7 +832,7 @@ public class MapAgent : MonoBehaviour
 		}
 		else if (this.result==("WinDefence"))
 		{
-			this._Army.AddMorale((float)((Army)((Component)this.curArmy).GetComponent(typeof(Army))).combatStartUnitsCount, true);
+			this._Army.AddMorale((float)((Army)this.curArmy.GetComponent(typeof(Army))).combatStartUnitsCount, true);
 			if (!(this.winloseCounter >= 0))
 			{
 				this.winloseCounter = 0;
@@ -847,9 +847,9 @@ public class MapAgent : MonoBehaviour
 		else if (this.result==("LostDefence"))
 		{
 			this._Army.AddMorale(-40, true);
-			((Army)((Component)this.curLocation).GetComponent(typeof(Army))).SetFaction(((Army)((Component)this.curArmy).GetComponent(typeof(Army))).factionIndex);
-			((Army)((Component)this.curLocation).GetComponent(typeof(Army))).squads.DeleteItems();
-			((Army)((Component)this.curLocation).GetComponent(typeof(Army))).MergeArmy((Army)((Component)this.curArmy).GetComponent(typeof(Army)));
+			((Army)this.curLocation.GetComponent(typeof(Army))).SetFaction(((Army)this.curArmy.GetComponent(typeof(Army))).factionIndex);
+			((Army)this.curLocation.GetComponent(typeof(Army))).squads.DeleteItems();
+			((Army)this.curLocation.GetComponent(typeof(Army))).MergeArmy((Army)this.curArmy.GetComponent(typeof(Army)));
 			if (!(this.winloseCounter <= 0))
 			{
 				this.winloseCounter = 0;
@@ -893,13 +893,13 @@ public class MapAgent : MonoBehaviour
 		int result = 0;
 		if ((bool)this.curArmy)
 		{
-			if ((bool)(Location)((Component)this.curArmy).GetComponent(typeof(Location)))
+			if ((bool)(Location)this.curArmy.GetComponent(typeof(Location)))
 			{
-				result = (int)(((Army)((Component)this.curArmy).GetComponent(typeof(Army))).combatStartStrength * 1.5f);
+				result = (int)(((Army)this.curArmy.GetComponent(typeof(Army))).combatStartStrength * 1.5f);
 			}
 			else
 			{
-				result = (int)(((Army)((Component)this.curArmy).GetComponent(typeof(Army))).combatStartStrength * 1.3f);
+				result = (int)(((Army)this.curArmy.GetComponent(typeof(Army))).combatStartStrength * 1.3f);
 			}
 			result = (int)(result * (1.0f + looting * 0.05f));
 		}
@@ -912,13 +912,13 @@ public class MapAgent : MonoBehaviour
 
 	public virtual void ShowLoot()
 	{
-		Army val = (Army)((Component)this.curArmy).GetComponent(typeof(Army));
+		Army val = (Army)this.curArmy.GetComponent(typeof(Army));
 		this.lootStorage.maxSlots = 100;
 		UIResult.code.gameObject.SetActive(false);
 		this.GetMaxLootValue();
 		// Experience is 20% of the enemy's starting strength, and each training point adds 10%.
 		// Example: strength 1000 with training 3 gives 200 * 1.3 = 260.
-		int num = (int)(((Army)((Component)this.curArmy).GetComponent(typeof(Army))).combatStartStrength * 0.2f);
+		int num = (int)(((Army)this.curArmy.GetComponent(typeof(Army))).combatStartStrength * 0.2f);
 		num = (int)(num * (1.0f + training * 0.1f));
 		int language = UISettings.code.language;
 		if (language == 0)
@@ -943,8 +943,8 @@ public class MapAgent : MonoBehaviour
 			num2 += num3;
 			Transform val5 = Utility.Instantiate(RM.code.coin);
 			val4 = (Transform)val5;
-			((Item)((Component)val4).GetComponent(typeof(Item))).amount = num3;
-			((Item)((Component)val4).GetComponent(typeof(Item))).cost = num3;
+			((Item)val4.GetComponent(typeof(Item))).amount = num3;
+			((Item)val4.GetComponent(typeof(Item))).cost = num3;
 			this.lootStorage.AddItem(val4);
 		}
 		// Up to 30 random items are then drawn from the enemy army's loot preset, each adding its
@@ -953,15 +953,15 @@ public class MapAgent : MonoBehaviour
 		{
 			if (num2 < this.GetMaxLootValue())
 			{
-				if (Extensions.get_length((System.Array)builtinArray) > 0)
+				if (Extensions.get_length(builtinArray) > 0)
 				{
-					Transform val6 = builtinArray[UnityEngine.Random.Range(0, Extensions.get_length((System.Array)builtinArray))];
+					Transform val6 = builtinArray[UnityEngine.Random.Range(0, Extensions.get_length(builtinArray))];
 					if ((bool)val6)
 					{
 						val6 = Utility.Instantiate(val6);
-						((Item)((Component)val6).GetComponent(typeof(Item))).GetCost();
+						((Item)val6.GetComponent(typeof(Item))).GetCost();
 						this.lootStorage.AddItem(val6);
-						num2 += ((Item)((Component)val6).GetComponent(typeof(Item))).sellCost;
+						num2 += ((Item)val6.GetComponent(typeof(Item))).sellCost;
 					}
 				}
 			}
@@ -978,13 +978,13 @@ public class MapAgent : MonoBehaviour
 			num2 += num3;
 			Transform val7 = Utility.Instantiate(RM.code.coin);
 			val4 = (Transform)val7;
-			((Item)((Component)val4).GetComponent(typeof(Item))).amount = num3;
-			((Item)((Component)val4).GetComponent(typeof(Item))).cost = num3;
+			((Item)val4.GetComponent(typeof(Item))).amount = num3;
+			((Item)val4.GetComponent(typeof(Item))).cost = num3;
 			this.lootStorage.AddItem(val4);
 		}
 		// After loot is generated, the slot count is shrunk to 8 plus twice the number of items.
 		// The 100-slot limit set earlier only applies while the loot is being generated.
-		this.lootStorage.maxSlots = 8 + Extensions.get_length((System.Array)this.lootStorage.items.items) * 2;
+		this.lootStorage.maxSlots = 8 + Extensions.get_length(this.lootStorage.items.items) * 2;
 		this.lootStorage.OpenStorage();
 	}
 
@@ -992,7 +992,7 @@ public class MapAgent : MonoBehaviour
 	{
 		// Pays the current location's pay-and-go price and returns false when the credits cannot
 		// cover it.
-		return this.AddCoin(-((Army)((Component)this.curLocation).GetComponent(typeof(Army))).GetPayAndGoPrice());
+		return this.AddCoin(-((Army)this.curLocation.GetComponent(typeof(Army))).GetPayAndGoPrice());
 	}
 
 	public virtual void DeathPenalty()
@@ -1008,7 +1008,7 @@ public class MapAgent : MonoBehaviour
 		// The number of items lost is 10% of the storage's item slots, kept between 1 and 4.
 		// Example: 48 slots give 4. Picks are random, so the same slot can be picked more than
 		// once; an empty storage loses nothing.
-		int num3 = (int)(Extensions.get_length((System.Array)this._Storage.items.items) * 0.1f);
+		int num3 = (int)(Extensions.get_length(this._Storage.items.items) * 0.1f);
 		if (num3 < 1)
 		{
 			num3 = 1;
@@ -1018,18 +1018,18 @@ public class MapAgent : MonoBehaviour
 			num3 = 4;
 		}
 		Transform val2 = null;
-		for (num2 = 0; num2 < num3 && Extensions.get_length((System.Array)this._Storage.items.items) > 0; num2++)
+		for (num2 = 0; num2 < num3 && Extensions.get_length(this._Storage.items.items) > 0; num2++)
 		{
-			val2 = this._Storage.items.items[UnityEngine.Random.Range(0, Extensions.get_length((System.Array)this._Storage.items.items))];
+			val2 = this._Storage.items.items[UnityEngine.Random.Range(0, Extensions.get_length(this._Storage.items.items))];
 			this._Storage.RemoveItem(val2);
 			int num4 = UISettings.code.language;
 			if (num4 == 0)
 			{
-				UICombat.code.AddRollHint("You lost " + ((Item)((Component)val2).GetComponent(typeof(Item))).GetName(), Color.white, null);
+				UICombat.code.AddRollHint("You lost " + ((Item)val2.GetComponent(typeof(Item))).GetName(), Color.white, null);
 			}
 			else if (num4 == 1)
 			{
-				UICombat.code.AddRollHint("失去物品 " + ((Item)((Component)val2).GetComponent(typeof(Item))).GetName(), Color.white, null);
+				UICombat.code.AddRollHint("失去物品 " + ((Item)val2.GetComponent(typeof(Item))).GetName(), Color.white, null);
 			}
 			array.Add(val2);
 		}
@@ -1040,12 +1040,12 @@ public class MapAgent : MonoBehaviour
 		UIResult.code.gameObject.SetActive(false);
 		// 40% of the storage's item slots are destroyed, picked at random with repeats allowed.
 		// Example: 48 slots lead to 19 picks.
-		int num = (int)(Extensions.get_length((System.Array)this._Storage.items.items) * 0.4f);
+		int num = (int)(Extensions.get_length(this._Storage.items.items) * 0.4f);
 		Transform val = null;
 		for (int i = 0; i < num; i++)
 		{
-			val = this._Storage.items.items[UnityEngine.Random.Range(0, Extensions.get_length((System.Array)this._Storage.items.items))];
-			UICombat.code.AddRollHint("You lost " + ((Item)((Component)val).GetComponent(typeof(Item))).GetName(), Color.white, null);
+			val = this._Storage.items.items[UnityEngine.Random.Range(0, Extensions.get_length(this._Storage.items.items))];
+			UICombat.code.AddRollHint("You lost " + ((Item)val.GetComponent(typeof(Item))).GetName(), Color.white, null);
 			this._Storage.items.DestroyItem(val);
 		}
 		val = null;
@@ -1085,8 +1085,8 @@ public class MapAgent : MonoBehaviour
 		if (amount > 0)
 		{
 			MapAgent.code.moneyMade = MapAgent.code.moneyMade + amount;
-			((Storage)((Component)this.GetComponent(typeof(Storage))).GetComponent(typeof(Storage))).credits = ((Storage)((Component)this.GetComponent(typeof(Storage))).GetComponent(typeof(Storage))).credits + amount;
-			((AudioSource)((Component)RM.code.GetComponent(typeof(AudioSource))).GetComponent(typeof(AudioSource))).PlayOneShot(RM.code.sndCoin);
+			((Storage)this.GetComponent(typeof(Storage)).GetComponent(typeof(Storage))).credits = ((Storage)this.GetComponent(typeof(Storage)).GetComponent(typeof(Storage))).credits + amount;
+			((AudioSource)RM.code.GetComponent(typeof(AudioSource)).GetComponent(typeof(AudioSource))).PlayOneShot(RM.code.sndCoin);
 			int language = UISettings.code.language;
 			if (language == 0)
 			{
@@ -1102,10 +1102,10 @@ public class MapAgent : MonoBehaviour
 		{
 			// A spend only goes through when the credits stay at 0 or above. Otherwise the credits
 			// are left untouched, a prompt is shown, and false is returned.
-			if (((Storage)((Component)this.GetComponent(typeof(Storage))).GetComponent(typeof(Storage))).credits + amount >= 0)
+			if (((Storage)this.GetComponent(typeof(Storage)).GetComponent(typeof(Storage))).credits + amount >= 0)
 			{
-				((AudioSource)((Component)RM.code.GetComponent(typeof(AudioSource))).GetComponent(typeof(AudioSource))).PlayOneShot(RM.code.sndCoin);
-				((Storage)((Component)this.GetComponent(typeof(Storage))).GetComponent(typeof(Storage))).credits = ((Storage)((Component)this.GetComponent(typeof(Storage))).GetComponent(typeof(Storage))).credits + amount;
+				((AudioSource)RM.code.GetComponent(typeof(AudioSource)).GetComponent(typeof(AudioSource))).PlayOneShot(RM.code.sndCoin);
+				((Storage)this.GetComponent(typeof(Storage)).GetComponent(typeof(Storage))).credits = ((Storage)this.GetComponent(typeof(Storage)).GetComponent(typeof(Storage))).credits + amount;
 				int language2 = UISettings.code.language;
 				if (language2 == 0)
 				{
@@ -1145,7 +1145,7 @@ public class MapAgent : MonoBehaviour
 
 	public virtual float[] GetTexturesAtPoint(Vector3 WorldPos)
 	{
-		TerrainData val = ((UnityEngine.Terrain)((Component)TerrainControl.code).GetComponent(typeof(UnityEngine.Terrain))).terrainData;
+		TerrainData val = ((UnityEngine.Terrain)TerrainControl.code.GetComponent(typeof(UnityEngine.Terrain))).terrainData;
 		Vector3 val2 = default(Vector3);
 		// The world position is converted to alphamap texel coordinates, with the terrain origin
 		// taken as the world origin. Example: x 500 on a 1000-wide terrain with a 512 alphamap
@@ -1169,7 +1169,7 @@ public class MapAgent : MonoBehaviour
 		int num3 = 0;
 		// Returns the index of the strongest texture layer. On ties the first one wins, and 0 is
 		// returned if every weight is 0.
-		for (int i = 0; i < Extensions.get_length((System.Array)array); i++)
+		for (int i = 0; i < Extensions.get_length(array); i++)
 		{
 			if (!(array[i] <= num))
 			{
@@ -1210,7 +1210,7 @@ public class MapAgent : MonoBehaviour
 				current = RuntimeServices.Coerce(current, typeof(Transform));
 			}
 			val = (Transform)current;
-			if ((bool)val && ((NPCGen)((Component)val).GetComponent(typeof(NPCGen))).isHiredCompanion && (bool)((NPCGen)((Component)val).GetComponent(typeof(NPCGen))).GetPerk(perk))
+			if ((bool)val && ((NPCGen)val.GetComponent(typeof(NPCGen))).isHiredCompanion && (bool)((NPCGen)val.GetComponent(typeof(NPCGen))).GetPerk(perk))
 			{
 				num++;
 			}
@@ -1332,91 +1332,91 @@ public class MapAgent : MonoBehaviour
 	{
 		// A slot is instantiated from its prefab unless it is tagged Insta. The clone then
 		// replaces the reference in that slot through AddItem.
-		if ((bool)this.he1 && !((((Component)this.he1).tag)==("Insta")))
+		if ((bool)this.he1 && !((this.he1.tag)==("Insta")))
 		{
 			Transform val = Utility.Instantiate(this.he1);
 			this.he1 = null;
 			this.AddItem(val, "he1", true);
 		}
-		if ((bool)this.he2 && !((((Component)this.he2).tag)==("Insta")))
+		if ((bool)this.he2 && !((this.he2.tag)==("Insta")))
 		{
 			Transform val2 = Utility.Instantiate(this.he2);
 			this.he2 = null;
 			this.AddItem(val2, "he2", true);
 		}
-		if ((bool)this.he3 && !((((Component)this.he3).tag)==("Insta")))
+		if ((bool)this.he3 && !((this.he3.tag)==("Insta")))
 		{
 			Transform item = Utility.Instantiate(this.he3);
 			this.he3 = null;
 			this.AddItem(item, "he3", true);
 		}
-		if ((bool)this.he4 && !((((Component)this.he4).tag)==("Insta")))
+		if ((bool)this.he4 && !((this.he4.tag)==("Insta")))
 		{
 			Transform val3 = Utility.Instantiate(this.he4);
 			this.he4 = null;
 			this.AddItem(val3, "he4", true);
 		}
-		if ((bool)this.he5 && !((((Component)this.he5).tag)==("Insta")))
+		if ((bool)this.he5 && !((this.he5.tag)==("Insta")))
 		{
 			Transform val4 = Utility.Instantiate(this.he5);
 			this.he5 = null;
 			this.AddItem(val4, "he5", true);
 		}
-		if ((bool)this.hea1 && !((((Component)this.hea1).tag)==("Insta")))
+		if ((bool)this.hea1 && !((this.hea1.tag)==("Insta")))
 		{
 			Transform val5 = Utility.Instantiate(this.hea1);
 			this.hea1 = null;
 			this.AddItem(val5, "hea1", true);
 		}
-		if ((bool)this.hea2 && !((((Component)this.hea2).tag)==("Insta")))
+		if ((bool)this.hea2 && !((this.hea2.tag)==("Insta")))
 		{
 			Transform val6 = Utility.Instantiate(this.hea2);
 			this.hea2 = null;
 			this.AddItem(val6, "hea2", true);
 		}
-		if ((bool)this.hea3 && !((((Component)this.hea3).tag)==("Insta")))
+		if ((bool)this.hea3 && !((this.hea3.tag)==("Insta")))
 		{
 			Transform val7 = Utility.Instantiate(this.hea3);
 			this.hea3 = null;
 			this.AddItem(val7, "hea3", true);
 		}
-		if ((bool)this.hea4 && !((((Component)this.hea4).tag)==("Insta")))
+		if ((bool)this.hea4 && !((this.hea4.tag)==("Insta")))
 		{
 			Transform val8 = Utility.Instantiate(this.hea4);
 			this.hea4 = null;
 			this.AddItem(val8, "hea4", true);
 		}
-		if ((bool)this.hea5 && !((((Component)this.hea5).tag)==("Insta")))
+		if ((bool)this.hea5 && !((this.hea5.tag)==("Insta")))
 		{
 			Transform val9 = Utility.Instantiate(this.hea5);
 			this.hea5 = null;
 			this.AddItem(val9, "hea5", true);
 		}
-		if ((bool)this.hea6 && !((((Component)this.hea6).tag)==("Insta")))
+		if ((bool)this.hea6 && !((this.hea6.tag)==("Insta")))
 		{
 			Transform val10 = Utility.Instantiate(this.hea6);
 			this.hea6 = null;
 			this.AddItem(val10, "hea6", true);
 		}
-		if ((bool)this.hea7 && !((((Component)this.hea7).tag)==("Insta")))
+		if ((bool)this.hea7 && !((this.hea7.tag)==("Insta")))
 		{
 			Transform val11 = Utility.Instantiate(this.hea7);
 			this.hea7 = null;
 			this.AddItem(val11, "hea7", true);
 		}
-		if ((bool)this.hea8 && !((((Component)this.hea8).tag)==("Insta")))
+		if ((bool)this.hea8 && !((this.hea8.tag)==("Insta")))
 		{
 			Transform val12 = Utility.Instantiate(this.hea8);
 			this.hea8 = null;
 			this.AddItem(val12, "hea8", true);
 		}
-		if ((bool)this.hea9 && !((((Component)this.hea9).tag)==("Insta")))
+		if ((bool)this.hea9 && !((this.hea9.tag)==("Insta")))
 		{
 			Transform val13 = Utility.Instantiate(this.hea9);
 			this.hea9 = null;
 			this.AddItem(val13, "hea9", true);
 		}
-		if ((bool)this.hea10 && !((((Component)this.hea10).tag)==("Insta")))
+		if ((bool)this.hea10 && !((this.hea10.tag)==("Insta")))
 		{
 			Transform val14 = Utility.Instantiate(this.hea10);
 			this.hea10 = null;
@@ -1433,10 +1433,10 @@ public class MapAgent : MonoBehaviour
 		}
 		else
 		{
-			Item val = (Item)((Component)_item).GetComponent(typeof(Item));
-			val.owner = ((Component)this).transform;
-			_item.parent = ((Component)this).transform;
-			((Component)_item).gameObject.SetActive(true);
+			Item val = (Item)_item.GetComponent(typeof(Item));
+			val.owner = this.transform;
+			_item.parent = this.transform;
+			_item.gameObject.SetActive(true);
 			// Whatever the slot held before is destroyed before the new item takes its place. An
 			// unknown place name leaves every slot as it was, but the item is still reparented.
 			if (place=="he1")
@@ -1446,7 +1446,7 @@ public class MapAgent : MonoBehaviour
 					Object.Destroy(this.he1.gameObject);
 				}
 				this.he1 = _item;
-				_item.parent = ((Component)this).transform;
+				_item.parent = this.transform;
 			}
 			else if (place=="he2")
 			{
@@ -1455,7 +1455,7 @@ public class MapAgent : MonoBehaviour
 					Object.Destroy(this.he2.gameObject);
 				}
 				this.he2 = _item;
-				_item.parent = ((Component)this).transform;
+				_item.parent = this.transform;
 			}
 			else if (place=="he3")
 			{
@@ -1464,7 +1464,7 @@ public class MapAgent : MonoBehaviour
 					Object.Destroy(this.he3.gameObject);
 				}
 				this.he3 = _item;
-				_item.parent = ((Component)this).transform;
+				_item.parent = this.transform;
 			}
 			else if (place=="he4")
 			{
@@ -1473,7 +1473,7 @@ public class MapAgent : MonoBehaviour
 					Object.Destroy(this.he4.gameObject);
 				}
 				this.he4 = _item;
-				_item.parent = ((Component)this).transform;
+				_item.parent = this.transform;
 			}
 			else if (place=="he5")
 			{
@@ -1482,7 +1482,7 @@ public class MapAgent : MonoBehaviour
 					Object.Destroy(this.he5.gameObject);
 				}
 				this.he5 = _item;
-				_item.parent = ((Component)this).transform;
+				_item.parent = this.transform;
 			}
 			else if (place=="hea1")
 			{
@@ -1491,7 +1491,7 @@ public class MapAgent : MonoBehaviour
 					Object.Destroy(this.hea1.gameObject);
 				}
 				this.hea1 = _item;
-				_item.parent = ((Component)this).transform;
+				_item.parent = this.transform;
 			}
 			else if (place=="hea2")
 			{
@@ -1500,7 +1500,7 @@ public class MapAgent : MonoBehaviour
 					Object.Destroy(this.hea2.gameObject);
 				}
 				this.hea2 = _item;
-				_item.parent = ((Component)this).transform;
+				_item.parent = this.transform;
 			}
 			else if (place=="hea3")
 			{
@@ -1509,7 +1509,7 @@ public class MapAgent : MonoBehaviour
 					Object.Destroy(this.hea3.gameObject);
 				}
 				this.hea3 = _item;
-				_item.parent = ((Component)this).transform;
+				_item.parent = this.transform;
 			}
 			else if (place=="hea4")
 			{
@@ -1518,7 +1518,7 @@ public class MapAgent : MonoBehaviour
 					Object.Destroy(this.hea4.gameObject);
 				}
 				this.hea4 = _item;
-				_item.parent = ((Component)this).transform;
+				_item.parent = this.transform;
 			}
 			else if (place=="hea5")
 			{
@@ -1527,7 +1527,7 @@ public class MapAgent : MonoBehaviour
 					Object.Destroy(this.hea5.gameObject);
 				}
 				this.hea5 = _item;
-				_item.parent = ((Component)this).transform;
+				_item.parent = this.transform;
 			}
 			else if (place=="hea6")
 			{
@@ -1536,7 +1536,7 @@ public class MapAgent : MonoBehaviour
 					Object.Destroy(this.hea6.gameObject);
 				}
 				this.hea6 = _item;
-				_item.parent = ((Component)this).transform;
+				_item.parent = this.transform;
 			}
 			else if (place=="hea7")
 			{
@@ -1545,7 +1545,7 @@ public class MapAgent : MonoBehaviour
 					Object.Destroy(this.hea7.gameObject);
 				}
 				this.hea7 = _item;
-				_item.parent = ((Component)this).transform;
+				_item.parent = this.transform;
 			}
 			else if (place=="hea8")
 			{
@@ -1554,7 +1554,7 @@ public class MapAgent : MonoBehaviour
 					Object.Destroy(this.hea8.gameObject);
 				}
 				this.hea8 = _item;
-				_item.parent = ((Component)this).transform;
+				_item.parent = this.transform;
 			}
 			else if (place=="hea9")
 			{
@@ -1563,7 +1563,7 @@ public class MapAgent : MonoBehaviour
 					Object.Destroy(this.hea9.gameObject);
 				}
 				this.hea9 = _item;
-				_item.parent = ((Component)this).transform;
+				_item.parent = this.transform;
 			}
 			else if (place=="hea10")
 			{
@@ -1572,11 +1572,11 @@ public class MapAgent : MonoBehaviour
 					Object.Destroy(this.hea10.gameObject);
 				}
 				this.hea10 = _item;
-				_item.parent = ((Component)this).transform;
+				_item.parent = this.transform;
 			}
 			val.GetCost();
 			val = null;
-			((Component)_item).gameObject.SetActive(false);
+			_item.gameObject.SetActive(false);
 			num = 0;
 		}
 		return num != 0;
@@ -1588,100 +1588,100 @@ public class MapAgent : MonoBehaviour
 		{
 			return;
 		}
-		Item val = (Item)((Component)_item).GetComponent(typeof(Item));
+		Item val = (Item)_item.GetComponent(typeof(Item));
 		// An unequipped item gets a DisMount message and is deactivated but not destroyed.
 		// Ownership is cleared only if this agent was the owner.
 		if (this.he1==(_item))
 		{
-			((Component)this.he1).SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
-			((Component)this.he1).gameObject.SetActive(false);
+			this.he1.SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
+			this.he1.gameObject.SetActive(false);
 			this.he1 = null;
 		}
 		else if (this.he2==(_item))
 		{
-			((Component)this.he2).SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
-			((Component)this.he2).gameObject.SetActive(false);
+			this.he2.SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
+			this.he2.gameObject.SetActive(false);
 			this.he2 = null;
 		}
 		else if (this.he3==(_item))
 		{
-			((Component)this.he3).SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
-			((Component)this.he3).gameObject.SetActive(false);
+			this.he3.SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
+			this.he3.gameObject.SetActive(false);
 			this.he3 = null;
 		}
 		else if (this.he4==(_item))
 		{
-			((Component)this.he4).SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
-			((Component)this.he4).gameObject.SetActive(false);
+			this.he4.SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
+			this.he4.gameObject.SetActive(false);
 			this.he4 = null;
 		}
 		else if (this.he5==(_item))
 		{
-			((Component)this.he5).SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
-			((Component)this.he5).gameObject.SetActive(false);
+			this.he5.SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
+			this.he5.gameObject.SetActive(false);
 			this.he5 = null;
 		}
 		else if (this.hea1==(_item))
 		{
-			((Component)this.hea1).SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
-			((Component)this.hea1).gameObject.SetActive(false);
+			this.hea1.SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
+			this.hea1.gameObject.SetActive(false);
 			this.hea1 = null;
 		}
 		else if (this.hea2==(_item))
 		{
-			((Component)this.hea2).SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
-			((Component)this.hea2).gameObject.SetActive(false);
+			this.hea2.SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
+			this.hea2.gameObject.SetActive(false);
 			this.hea2 = null;
 		}
 		else if (this.hea3==(_item))
 		{
-			((Component)this.hea3).SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
-			((Component)this.hea3).gameObject.SetActive(false);
+			this.hea3.SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
+			this.hea3.gameObject.SetActive(false);
 			this.hea3 = null;
 		}
 		else if (this.hea4==(_item))
 		{
-			((Component)this.hea4).SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
-			((Component)this.hea4).gameObject.SetActive(false);
+			this.hea4.SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
+			this.hea4.gameObject.SetActive(false);
 			this.hea4 = null;
 		}
 		else if (this.hea5==(_item))
 		{
-			((Component)this.hea5).SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
-			((Component)this.hea5).gameObject.SetActive(false);
+			this.hea5.SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
+			this.hea5.gameObject.SetActive(false);
 			this.hea5 = null;
 		}
 		else if (this.hea6==(_item))
 		{
-			((Component)this.hea6).SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
-			((Component)this.hea6).gameObject.SetActive(false);
+			this.hea6.SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
+			this.hea6.gameObject.SetActive(false);
 			this.hea6 = null;
 		}
 		else if (this.hea7==(_item))
 		{
-			((Component)this.hea7).SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
-			((Component)this.hea7).gameObject.SetActive(false);
+			this.hea7.SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
+			this.hea7.gameObject.SetActive(false);
 			this.hea7 = null;
 		}
 		else if (this.hea8==(_item))
 		{
-			((Component)this.hea8).SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
-			((Component)this.hea8).gameObject.SetActive(false);
+			this.hea8.SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
+			this.hea8.gameObject.SetActive(false);
 			this.hea8 = null;
 		}
 		else if (this.hea9==(_item))
 		{
-			((Component)this.hea9).SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
-			((Component)this.hea9).gameObject.SetActive(false);
+			this.hea9.SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
+			this.hea9.gameObject.SetActive(false);
 			this.hea9 = null;
 		}
 		else if (this.hea10==(_item))
 		{
-			((Component)this.hea10).SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
-			((Component)this.hea10).gameObject.SetActive(false);
+			this.hea10.SendMessage("DisMount", SendMessageOptions.DontRequireReceiver);
+			this.hea10.gameObject.SetActive(false);
 			this.hea10 = null;
 		}
-		if ((bool)val.owner && val.owner==(((Component)this).transform))
+		if ((bool)val.owner && val.owner==(this.transform))
 		{
 			val.owner = null;
 		}
