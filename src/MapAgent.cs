@@ -371,19 +371,19 @@ public class MapAgent : MonoBehaviour
 				this.GoToArmy(this.targetLocation);
 			}
 		}
-		float num = this.gen.level * 0.015f;
-		if (!(num <= (float)2))
+		float levelBonus = this.gen.level * 0.015f;
+		if (!(levelBonus <= (float)2))
 		{
-			num = 2;
+			levelBonus = 2;
 		}
 		// Enemy difficulty is 1 plus a level term capped at 2, plus the win/lose streak and the
 		// start-of-game buff. Example: level 100 gives 1.5, so with winloseCounter 0.2 and
 		// startGameBuff -0.3 the multiplier is 1 + 1.5 + 0.2 - 0.3 = 2.4.
-		this.enemyDifficultyMultipier = 1 + num + this.winloseCounter + this.startGameBuff;
+		this.enemyDifficultyMultipier = 1 + levelBonus + this.winloseCounter + this.startGameBuff;
 		UICombat.code.healthText.text = Mathf.Floor(this.gen.curHealth).ToString();
-		float num2 = this.gen.curHealth * 1.0f / this.gen.maxHealth;
+		float healthRatio = this.gen.curHealth * 1.0f / this.gen.maxHealth;
 		Vector3 localScale = UICombat.code.healthBar.localScale;
-		localScale.x = num2;
+		localScale.x = healthRatio;
 		UICombat.code.healthBar.localScale = localScale;
 		// Storage capacity is 48 slots plus 12 per inventorymanagement point, and it is recomputed
 		// every second.
@@ -397,10 +397,10 @@ public class MapAgent : MonoBehaviour
 			{
 				// While food remains, every unit and the player heal 0.5 per second, and each
 				// medical point adds 4 times that. Example: medical 1 gives 2.5.
-				float num3 = 0.5f;
-				num3 *= 1 + this.medical * 4;
-				this._Army.AddHealthToAllUnits(num3);
-				this.gen.curHealth = this.gen.curHealth + num3;
+				float healAmount = 0.5f;
+				healAmount *= 1 + this.medical * 4;
+				this._Army.AddHealthToAllUnits(healAmount);
+				this.gen.curHealth = this.gen.curHealth + healAmount;
 			}
 			this.UpdateCounter++;
 			// Every 16 ticks of CS, which is about 16 seconds, upkeep runs: each unit eats 1 food,
@@ -441,19 +441,19 @@ public class MapAgent : MonoBehaviour
 		{
 			// One random squad deserts and is destroyed. Nothing happens when the army has no
 			// squads.
-			Transform val = this._Army.squads.items[UnityEngine.Random.Range(0, Extensions.get_length(this._Army.squads.items))];
-			if ((bool)val)
+			Transform deserter = this._Army.squads.items[UnityEngine.Random.Range(0, Extensions.get_length(this._Army.squads.items))];
+			if ((bool)deserter)
 			{
 				int language = UISettings.code.language;
 				if (language == 0)
 				{
-					UICombat.code.AddRollHint("Your army morale is too low and " + ((Squad)val.GetComponent(typeof(Squad))).GetName() + " deserted!", Color.red, null);
+					UICombat.code.AddRollHint("Your army morale is too low and " + ((Squad)deserter.GetComponent(typeof(Squad))).GetName() + " deserted!", Color.red, null);
 				}
 				else if (language == 1)
 				{
-					UICombat.code.AddRollHint("部队的士气过低。" + ((Squad)val.GetComponent(typeof(Squad))).GetName() + "脱离了组织!", Color.red, null);
+					UICombat.code.AddRollHint("部队的士气过低。" + ((Squad)deserter.GetComponent(typeof(Squad))).GetName() + "脱离了组织!", Color.red, null);
 				}
-				this._Army.squads.DestroyItem(val);
+				this._Army.squads.DestroyItem(deserter);
 			}
 		}
 	}
@@ -674,9 +674,9 @@ public class MapAgent : MonoBehaviour
 	{
 		// The fader starts fully black before the asynchronous load begins, so the scene swap is
 		// hidden.
-		int num = 1;
+		int alpha = 1;
 		Color color = Fader.code.img.color;
-		color.a = (float)num;
+		color.a = (float)alpha;
 		Fader.code.img.color = color;
 		Fader.code.toBlack = true;
 		SceneManager.LoadSceneAsync(sceneName);
@@ -707,12 +707,12 @@ public class MapAgent : MonoBehaviour
 		{
 			if (Extensions.get_length(((Army)this.curLocation.GetComponent(typeof(Army))).squads.items) > 0)
 			{
-				int num2 = 0;
-				Transform[] items = ((Army)this.curLocation.GetComponent(typeof(Army))).squads.items;
-				int num3 = items.Length;
-				for (; num2 < num3; num2++)
+				int i = 0;
+				Transform[] townSquads = ((Army)this.curLocation.GetComponent(typeof(Army))).squads.items;
+				int count = townSquads.Length;
+				for (; i < count; i++)
 				{
-					((Army)this.GetComponent(typeof(Army)).GetComponent(typeof(Army))).squads.RemoveItem(items[num2]);
+					((Army)this.GetComponent(typeof(Army)).GetComponent(typeof(Army))).squads.RemoveItem(townSquads[i]);
 				}
 			}
 			((Army)this.curLocation.GetComponent(typeof(Army))).squads.ArrangeItems();
@@ -912,56 +912,55 @@ public class MapAgent : MonoBehaviour
 
 	public virtual void ShowLoot()
 	{
-		Army val = (Army)this.curArmy.GetComponent(typeof(Army));
+		Army enemyArmy = (Army)this.curArmy.GetComponent(typeof(Army));
 		this.lootStorage.maxSlots = 100;
 		UIResult.code.gameObject.SetActive(false);
 		this.GetMaxLootValue();
 		// Experience is 20% of the enemy's starting strength, and each training point adds 10%.
 		// Example: strength 1000 with training 3 gives 200 * 1.3 = 260.
-		int num = (int)(((Army)this.curArmy.GetComponent(typeof(Army))).combatStartStrength * 0.2f);
-		num = (int)(num * (1.0f + training * 0.1f));
+		int expGained = (int)(((Army)this.curArmy.GetComponent(typeof(Army))).combatStartStrength * 0.2f);
+		expGained = (int)(expGained * (1.0f + training * 0.1f));
 		int language = UISettings.code.language;
 		if (language == 0)
 		{
-			UICombat.code.AddRollHint("Your party gained " + num.ToString() + " exp", Color.white, null);
+			UICombat.code.AddRollHint("Your party gained " + expGained.ToString() + " exp", Color.white, null);
 		}
 		else if (language == 1)
 		{
-			UICombat.code.AddRollHint("你的部队获得经验+" + num.ToString() + " exp", Color.white, null);
+			UICombat.code.AddRollHint("你的部队获得经验+" + expGained.ToString() + " exp", Color.white, null);
 		}
-		this._Army.AddExpToAllUnits(num);
-		Transform[] builtinArray = RM.code.lootPresets[val.lootPresetIndex].loots;
-		bool flag = RM.code.lootPresets[val.lootPresetIndex].generateRandomItems;
-		int num2 = this.lootStorage.GetAllItemCost();
-		int num3=default(int);
-		Transform val4 = null;
+		this._Army.AddExpToAllUnits(expGained);
+		Transform[] lootPrefabs = RM.code.lootPresets[enemyArmy.lootPresetIndex].loots;
+		bool generateRandomItems = RM.code.lootPresets[enemyArmy.lootPresetIndex].generateRandomItems;
+		int lootValue = this.lootStorage.GetAllItemCost();
+		int coinAmount=default(int);
+		Transform coinStack = null;
 		// Half of the missing loot value is paid out as coins first. Example: a budget of 1430
 		// with 0 already in the storage gives 715 coins.
-		if (num2 < this.GetMaxLootValue())
+		if (lootValue < this.GetMaxLootValue())
 		{
-			num3 = (int)((this.GetMaxLootValue() - num2) * 0.5f);
-			num2 += num3;
-			Transform val5 = Utility.Instantiate(RM.code.coin);
-			val4 = (Transform)val5;
-			((Item)val4.GetComponent(typeof(Item))).amount = num3;
-			((Item)val4.GetComponent(typeof(Item))).cost = num3;
-			this.lootStorage.AddItem(val4);
+			coinAmount = (int)((this.GetMaxLootValue() - lootValue) * 0.5f);
+			lootValue += coinAmount;
+			coinStack = Utility.Instantiate(RM.code.coin);
+			((Item)coinStack.GetComponent(typeof(Item))).amount = coinAmount;
+			((Item)coinStack.GetComponent(typeof(Item))).cost = coinAmount;
+			this.lootStorage.AddItem(coinStack);
 		}
 		// Up to 30 random items are then drawn from the enemy army's loot preset, each adding its
 		// sellCost, until the budget is reached.
 		for (int i = 0; i < 30; i++)
 		{
-			if (num2 < this.GetMaxLootValue())
+			if (lootValue < this.GetMaxLootValue())
 			{
-				if (Extensions.get_length(builtinArray) > 0)
+				if (Extensions.get_length(lootPrefabs) > 0)
 				{
-					Transform val6 = builtinArray[UnityEngine.Random.Range(0, Extensions.get_length(builtinArray))];
-					if ((bool)val6)
+					Transform lootItem = lootPrefabs[UnityEngine.Random.Range(0, Extensions.get_length(lootPrefabs))];
+					if ((bool)lootItem)
 					{
-						val6 = Utility.Instantiate(val6);
-						((Item)val6.GetComponent(typeof(Item))).GetCost();
-						this.lootStorage.AddItem(val6);
-						num2 += ((Item)val6.GetComponent(typeof(Item))).sellCost;
+						lootItem = Utility.Instantiate(lootItem);
+						((Item)lootItem.GetComponent(typeof(Item))).GetCost();
+						this.lootStorage.AddItem(lootItem);
+						lootValue += ((Item)lootItem.GetComponent(typeof(Item))).sellCost;
 					}
 				}
 			}
@@ -972,15 +971,14 @@ public class MapAgent : MonoBehaviour
 		}
 		// Any value still short after the items is topped up with a second coin stack, so the loot
 		// total ends at or above the budget.
-		if (num2 < this.GetMaxLootValue())
+		if (lootValue < this.GetMaxLootValue())
 		{
-			num3 = this.GetMaxLootValue() - num2;
-			num2 += num3;
-			Transform val7 = Utility.Instantiate(RM.code.coin);
-			val4 = (Transform)val7;
-			((Item)val4.GetComponent(typeof(Item))).amount = num3;
-			((Item)val4.GetComponent(typeof(Item))).cost = num3;
-			this.lootStorage.AddItem(val4);
+			coinAmount = this.GetMaxLootValue() - lootValue;
+			lootValue += coinAmount;
+			coinStack = Utility.Instantiate(RM.code.coin);
+			((Item)coinStack.GetComponent(typeof(Item))).amount = coinAmount;
+			((Item)coinStack.GetComponent(typeof(Item))).cost = coinAmount;
+			this.lootStorage.AddItem(coinStack);
 		}
 		// After loot is generated, the slot count is shrunk to 8 plus twice the number of items.
 		// The 100-slot limit set earlier only applies while the loot is being generated.
@@ -1000,38 +998,38 @@ public class MapAgent : MonoBehaviour
 		// The death penalty takes 25% of the credits, scaled by a random factor from 0.8 to 1.2.
 		// Example: 1000 credits lose between 200 and 300. AddCoin with a negative amount is
 		// refused when the credits cannot cover it.
-		int num = (int)(-this._Storage.credits * 0.25f);
-		num = (int)(num * UnityEngine.Random.Range(0.8f, 1.2f));
-		this.AddCoin(num);
-		UnityScript.Lang.Array array = new UnityScript.Lang.Array();
-		int num2 = default(int);
+		int creditLoss = (int)(-this._Storage.credits * 0.25f);
+		creditLoss = (int)(creditLoss * UnityEngine.Random.Range(0.8f, 1.2f));
+		this.AddCoin(creditLoss);
+		UnityScript.Lang.Array lostItems = new UnityScript.Lang.Array();
+		int i = default(int);
 		// The number of items lost is 10% of the storage's item slots, kept between 1 and 4.
 		// Example: 48 slots give 4. Picks are random, so the same slot can be picked more than
 		// once; an empty storage loses nothing.
-		int num3 = (int)(Extensions.get_length(this._Storage.items.items) * 0.1f);
-		if (num3 < 1)
+		int lossCount = (int)(Extensions.get_length(this._Storage.items.items) * 0.1f);
+		if (lossCount < 1)
 		{
-			num3 = 1;
+			lossCount = 1;
 		}
-		if (num3 > 4)
+		if (lossCount > 4)
 		{
-			num3 = 4;
+			lossCount = 4;
 		}
-		Transform val2 = null;
-		for (num2 = 0; num2 < num3 && Extensions.get_length(this._Storage.items.items) > 0; num2++)
+		Transform lostItem = null;
+		for (i = 0; i < lossCount && Extensions.get_length(this._Storage.items.items) > 0; i++)
 		{
-			val2 = this._Storage.items.items[UnityEngine.Random.Range(0, Extensions.get_length(this._Storage.items.items))];
-			this._Storage.RemoveItem(val2);
-			int num4 = UISettings.code.language;
-			if (num4 == 0)
+			lostItem = this._Storage.items.items[UnityEngine.Random.Range(0, Extensions.get_length(this._Storage.items.items))];
+			this._Storage.RemoveItem(lostItem);
+			int language = UISettings.code.language;
+			if (language == 0)
 			{
-				UICombat.code.AddRollHint("You lost " + ((Item)val2.GetComponent(typeof(Item))).GetName(), Color.white, null);
+				UICombat.code.AddRollHint("You lost " + ((Item)lostItem.GetComponent(typeof(Item))).GetName(), Color.white, null);
 			}
-			else if (num4 == 1)
+			else if (language == 1)
 			{
-				UICombat.code.AddRollHint("失去物品 " + ((Item)val2.GetComponent(typeof(Item))).GetName(), Color.white, null);
+				UICombat.code.AddRollHint("失去物品 " + ((Item)lostItem.GetComponent(typeof(Item))).GetName(), Color.white, null);
 			}
-			array.Add(val2);
+			lostItems.Add(lostItem);
 		}
 	}
 
@@ -1040,15 +1038,15 @@ public class MapAgent : MonoBehaviour
 		UIResult.code.gameObject.SetActive(false);
 		// 40% of the storage's item slots are destroyed, picked at random with repeats allowed.
 		// Example: 48 slots lead to 19 picks.
-		int num = (int)(Extensions.get_length(this._Storage.items.items) * 0.4f);
-		Transform val = null;
-		for (int i = 0; i < num; i++)
+		int lossCount = (int)(Extensions.get_length(this._Storage.items.items) * 0.4f);
+		Transform lostItem = null;
+		for (int i = 0; i < lossCount; i++)
 		{
-			val = this._Storage.items.items[UnityEngine.Random.Range(0, Extensions.get_length(this._Storage.items.items))];
-			UICombat.code.AddRollHint("You lost " + ((Item)val.GetComponent(typeof(Item))).GetName(), Color.white, null);
-			this._Storage.items.DestroyItem(val);
+			lostItem = this._Storage.items.items[UnityEngine.Random.Range(0, Extensions.get_length(this._Storage.items.items))];
+			UICombat.code.AddRollHint("You lost " + ((Item)lostItem.GetComponent(typeof(Item))).GetName(), Color.white, null);
+			this._Storage.items.DestroyItem(lostItem);
 		}
-		val = null;
+		lostItem = null;
 	}
 
 	public virtual void AddReputation(int val)
@@ -1079,7 +1077,7 @@ public class MapAgent : MonoBehaviour
 
 	public virtual bool AddCoin(int amount)
 	{
-		int num;
+		int accepted;
 		// A positive amount is always accepted and also counts toward moneyMade. An amount of zero
 		// does nothing and returns false.
 		if (amount > 0)
@@ -1096,7 +1094,7 @@ public class MapAgent : MonoBehaviour
 			{
 				UICombat.code.AddRollHint("获得" + amount.ToString() + "金钱", Color.white, null);
 			}
-			num = 1;
+			accepted = 1;
 		}
 		else if (amount < 0)
 		{
@@ -1115,7 +1113,7 @@ public class MapAgent : MonoBehaviour
 				{
 					UICombat.code.AddRollHint("失去 " + (-amount).ToString() + "金钱", Color.white, null);
 				}
-				num = 1;
+				accepted = 1;
 			}
 			else
 			{
@@ -1128,14 +1126,14 @@ public class MapAgent : MonoBehaviour
 				{
 					UICombat.code.AddPrompt("余额不足");
 				}
-				num = 0;
+				accepted = 0;
 			}
 		}
 		else
 		{
-			num = 0;
+			accepted = 0;
 		}
-		return num != 0;
+		return accepted != 0;
 	}
 
 	public virtual void SetCanMove(bool can)
@@ -1145,39 +1143,39 @@ public class MapAgent : MonoBehaviour
 
 	public virtual float[] GetTexturesAtPoint(Vector3 WorldPos)
 	{
-		TerrainData val = ((UnityEngine.Terrain)TerrainControl.code.GetComponent(typeof(UnityEngine.Terrain))).terrainData;
-		Vector3 val2 = default(Vector3);
+		TerrainData terrainData = ((UnityEngine.Terrain)TerrainControl.code.GetComponent(typeof(UnityEngine.Terrain))).terrainData;
+		Vector3 terrainOrigin = default(Vector3);
 		// The world position is converted to alphamap texel coordinates, with the terrain origin
 		// taken as the world origin. Example: x 500 on a 1000-wide terrain with a 512 alphamap
 		// gives texel 256.
-		int num = UnityBuiltins.parseInt((WorldPos.x - val2.x) / val.size.x * val.alphamapWidth);
-		int num2 = UnityBuiltins.parseInt((WorldPos.z - val2.z) / val.size.z * val.alphamapHeight);
-		float[,,] array = (float[,,])val.GetAlphamaps(num, num2, 1, 1);
-		float[] array2 = new float[array.GetUpperBound(2) + 1];
+		int mapX = UnityBuiltins.parseInt((WorldPos.x - terrainOrigin.x) / terrainData.size.x * terrainData.alphamapWidth);
+		int mapZ = UnityBuiltins.parseInt((WorldPos.z - terrainOrigin.z) / terrainData.size.z * terrainData.alphamapHeight);
+		float[,,] alphamaps = (float[,,])terrainData.GetAlphamaps(mapX, mapZ, 1, 1);
+		float[] weights = new float[alphamaps.GetUpperBound(2) + 1];
 		
-		for (var i = 0; i < array2.Length; i++)
+		for (var i = 0; i < weights.Length; i++)
 		{
-			array2[i] = (float)array[0, 0, i];
+			weights[i] = (float)alphamaps[0, 0, i];
 		}
-		return array2;
+		return weights;
 	}
 
 	public virtual int GetTerrainTextureIndex(Vector3 WorldPos)
 	{
-		float[] array = this.GetTexturesAtPoint(WorldPos);
-		float num = 0;
-		int num3 = 0;
+		float[] weights = this.GetTexturesAtPoint(WorldPos);
+		float maxWeight = 0;
+		int strongestIndex = 0;
 		// Returns the index of the strongest texture layer. On ties the first one wins, and 0 is
 		// returned if every weight is 0.
-		for (int i = 0; i < Extensions.get_length(array); i++)
+		for (int i = 0; i < Extensions.get_length(weights); i++)
 		{
-			if (!(array[i] <= num))
+			if (!(weights[i] <= maxWeight))
 			{
-				num3 = i;
-				num = array[i];
+				strongestIndex = i;
+				maxWeight = weights[i];
 			}
 		}
-		return num3;
+		return strongestIndex;
 	}
 
 	public virtual int GetPopulationCap()
@@ -1199,8 +1197,8 @@ public class MapAgent : MonoBehaviour
 
 	public virtual int GetPartyPerkCount(Perk perk)
 	{
-		Transform val = null;
-		int num = 0;
+		Transform companion = null;
+		int count = 0;
 		IEnumerator enumerator = Global.code.companions.items.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
@@ -1209,14 +1207,14 @@ public class MapAgent : MonoBehaviour
 			{
 				current = RuntimeServices.Coerce(current, typeof(Transform));
 			}
-			val = (Transform)current;
-			if ((bool)val && ((NPCGen)val.GetComponent(typeof(NPCGen))).isHiredCompanion && (bool)((NPCGen)val.GetComponent(typeof(NPCGen))).GetPerk(perk))
+			companion = (Transform)current;
+			if ((bool)companion && ((NPCGen)companion.GetComponent(typeof(NPCGen))).isHiredCompanion && (bool)((NPCGen)companion.GetComponent(typeof(NPCGen))).GetPerk(perk))
 			{
-				num++;
+				count++;
 			}
 		}
-		val = null;
-		return num;
+		companion = null;
+		return count;
 	}
 
 	public virtual Transform GetMiscItem(string itemName)
@@ -1433,8 +1431,8 @@ public class MapAgent : MonoBehaviour
 		}
 		else
 		{
-			Item val = (Item)_item.GetComponent(typeof(Item));
-			val.owner = this.transform;
+			Item item = (Item)_item.GetComponent(typeof(Item));
+			item.owner = this.transform;
 			_item.parent = this.transform;
 			_item.gameObject.SetActive(true);
 			// Whatever the slot held before is destroyed before the new item takes its place. An
@@ -1574,8 +1572,8 @@ public class MapAgent : MonoBehaviour
 				this.hea10 = _item;
 				_item.parent = this.transform;
 			}
-			val.GetCost();
-			val = null;
+			item.GetCost();
+			item = null;
 			_item.gameObject.SetActive(false);
 			num = 0;
 		}
@@ -1588,7 +1586,7 @@ public class MapAgent : MonoBehaviour
 		{
 			return;
 		}
-		Item val = (Item)_item.GetComponent(typeof(Item));
+		Item item = (Item)_item.GetComponent(typeof(Item));
 		// An unequipped item gets a DisMount message and is deactivated but not destroyed.
 		// Ownership is cleared only if this agent was the owner.
 		if (this.he1==(_item))
@@ -1681,9 +1679,9 @@ public class MapAgent : MonoBehaviour
 			this.hea10.gameObject.SetActive(false);
 			this.hea10 = null;
 		}
-		if ((bool)val.owner && val.owner==(this.transform))
+		if ((bool)item.owner && item.owner==(this.transform))
 		{
-			val.owner = null;
+			item.owner = null;
 		}
 	}
 
