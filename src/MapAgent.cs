@@ -193,9 +193,7 @@ public class MapAgent : MonoBehaviour
 
 	public virtual void Start()
 	{
-		MonoBehaviour component = (MonoBehaviour)this;
-		IEnumerator routine = this.Initiate();
-		component.StartCoroutine(routine);
+		this.StartCoroutine(this.Initiate());
 	}
 
 	public virtual IEnumerator Initiate()
@@ -289,7 +287,7 @@ public class MapAgent : MonoBehaviour
 			{
 				// Footstep volume follows the agent's velocity but never goes above the SFX volume
 				// setting.
-				this.aud.volume = (float)(this.agent.velocity.magnitude * 0.3f);
+				this.aud.volume = this.agent.velocity.magnitude * 0.3f;
 				if (!(this.aud.volume <= UISettings.code.sfxVolume))
 				{
 					this.aud.volume = UISettings.code.sfxVolume;
@@ -311,7 +309,7 @@ public class MapAgent : MonoBehaviour
 			// When the party comes within 8 units of a clicked target it arrives there. The
 			// component found on the target decides the event: a Location means a town, a Mission
 			// means a mission, and anything else is treated as an army to attack.
-			if (!(Vector3.Distance(this.transform.position, this.targetLocation.position) >= (float)8))
+			if (!(Vector3.Distance(this.transform.position, this.targetLocation.position) >= 8))
 			{
 				this.agent.ResetPath();
 				// curLocation has to be set before targetLocation is cleared, because the UI shown
@@ -372,7 +370,7 @@ public class MapAgent : MonoBehaviour
 			}
 		}
 		float levelBonus = this.gen.level * 0.015f;
-		if (!(levelBonus <= (float)2))
+		if (!(levelBonus <= 2))
 		{
 			levelBonus = 2;
 		}
@@ -731,9 +729,9 @@ public class MapAgent : MonoBehaviour
 			{
 				this.winloseCounter = 0;
 			}
-			if (!(this.winloseCounter >= (float)0.3f))
+			if (!(this.winloseCounter >= 0.3f))
 			{
-				this.winloseCounter += (float)0.1f;
+				this.winloseCounter += 0.1f;
 			}
 			this.battlesWon++;
 			this.ShowLoot();
@@ -747,9 +745,9 @@ public class MapAgent : MonoBehaviour
 			{
 				this.winloseCounter = 0;
 			}
-			if (!(this.winloseCounter <= (float)-0.3f))
+			if (!(this.winloseCounter <= -0.3f))
 			{
-				this.winloseCounter -= (float)0.1f;
+				this.winloseCounter -= 0.1f;
 			}
 			this.battlesLose++;
 			if (((Army)this.GetComponent(typeof(Army)).GetComponent(typeof(Army))).GetUnitsLeft() <= 0)
@@ -770,9 +768,9 @@ public class MapAgent : MonoBehaviour
 			{
 				this.winloseCounter = 0;
 			}
-			if (!(this.winloseCounter >= (float)0.3f))
+			if (!(this.winloseCounter >= 0.3f))
 			{
-				this.winloseCounter += (float)0.1f;
+				this.winloseCounter += 0.1f;
 			}
 			this.battlesWon++;
 			this.AddCoin(4000);
@@ -793,9 +791,9 @@ public class MapAgent : MonoBehaviour
 			{
 				this.winloseCounter = 0;
 			}
-			if (!(this.winloseCounter <= (float)-0.3f))
+			if (!(this.winloseCounter <= -0.3f))
 			{
-				this.winloseCounter -= (float)0.1f;
+				this.winloseCounter -= 0.1f;
 			}
 			this.battlesLose++;
 			this.LoadWorld();
@@ -810,9 +808,9 @@ public class MapAgent : MonoBehaviour
 			{
 				this.winloseCounter = 0;
 			}
-			if (!(this.winloseCounter >= (float)0.3f))
+			if (!(this.winloseCounter >= 0.3f))
 			{
-				this.winloseCounter += (float)0.1f;
+				this.winloseCounter += 0.1f;
 			}
 			this.ShowLoot();
 		}
@@ -822,9 +820,9 @@ public class MapAgent : MonoBehaviour
 			{
 				this.winloseCounter = 0;
 			}
-			if (!(this.winloseCounter <= (float)-0.3f))
+			if (!(this.winloseCounter <= -0.3f))
 			{
-				this.winloseCounter -= (float)0.1f;
+				this.winloseCounter -= 0.1f;
 			}
 			this.battlesLose++;
 			this._Army.AddMorale(-20, true);
@@ -837,9 +835,9 @@ public class MapAgent : MonoBehaviour
 			{
 				this.winloseCounter = 0;
 			}
-			if (!(this.winloseCounter >= (float)0.3f))
+			if (!(this.winloseCounter >= 0.3f))
 			{
-				this.winloseCounter += (float)0.1f;
+				this.winloseCounter += 0.1f;
 			}
 			this.battlesWon++;
 			this.ShowLoot();
@@ -854,9 +852,9 @@ public class MapAgent : MonoBehaviour
 			{
 				this.winloseCounter = 0;
 			}
-			if (!(this.winloseCounter <= (float)-0.3f))
+			if (!(this.winloseCounter <= -0.3f))
 			{
-				this.winloseCounter -= (float)0.1f;
+				this.winloseCounter -= 0.1f;
 			}
 			this.battlesLose++;
 			this.LoadWorld();
@@ -867,9 +865,9 @@ public class MapAgent : MonoBehaviour
 			{
 				this.winloseCounter = 0;
 			}
-			if (!(this.winloseCounter <= (float)-0.3f))
+			if (!(this.winloseCounter <= -0.3f))
 			{
-				this.winloseCounter -= (float)0.1f;
+				this.winloseCounter -= 0.1f;
 			}
 			this.battlesLose++;
 			this.DeathPenalty();
@@ -880,7 +878,7 @@ public class MapAgent : MonoBehaviour
 		// away over a few battles.
 		if (!(this.startGameBuff >= 0))
 		{
-			this.startGameBuff += (float)0.1f;
+			this.startGameBuff += 0.1f;
 		}
 		else
 		{
