@@ -515,7 +515,7 @@ public class UIData : MonoBehaviour
 				}
 				btnPayTribute.interactable = true;
 			}
-			string text = null;
+			string territoryList = null;
 			// Territory and enemy lists end with a trailing ", ". An empty enemy list leaves the
 			// text null, which shows as blank.
 			if (faction.territories.items.Length > 0)
@@ -525,16 +525,16 @@ public class UIData : MonoBehaviour
 				{
 					if (territories[i])
 					{
-						text = text + (territories[i].GetComponent<Army>().GetName() + ", ");
+						territoryList = territoryList + (territories[i].GetComponent<Army>().GetName() + ", ");
 					}
 				}
 			}
 			else
 			{
-				text = "None";
+				territoryList = "None";
 			}
-			factionTerritories.text = text;
-			string text2 = null;
+			factionTerritories.text = territoryList;
+			string enemyList = null;
 			Transform[] enemies = faction.enemyFactions.items;
 			for (int i = 0; i < enemies.Length; i++)
 			{
@@ -543,11 +543,11 @@ public class UIData : MonoBehaviour
 					Faction enemy = enemies[i].GetComponent<Faction>();
 					if (!enemy.dontShowOnPDA)
 					{
-						text2 = text2 + (enemy.GetComponent<Faction>().GetName() + ", ");
+						enemyList = enemyList + (enemy.GetComponent<Faction>().GetName() + ", ");
 					}
 				}
 			}
-			factionEnemies.text = text2;
+			factionEnemies.text = enemyList;
 			factionProfile.texture = faction.icon;
 			// Strength and weakness text is indexed by the language setting, so each array needs
 			// an entry for every language index that is used.
@@ -561,16 +561,16 @@ public class UIData : MonoBehaviour
 			}
 			// At war takes priority over relationship; only a relationship above 50 counts as
 			// friendly, so exactly 50 shows as neutral.
-			string text3 = "(Neutral)";
+			string relationshipLabel = "(Neutral)";
 			if (faction.IsEnemyFactionToPlayer())
 			{
-				text3 = "(At War)";
+				relationshipLabel = "(At War)";
 			}
 			else if (faction.relationship > 50)
 			{
-				text3 = "(Friendly)";
+				relationshipLabel = "(Friendly)";
 			}
-			factionRelationship.text = faction.relationship.ToString() + text3;
+			factionRelationship.text = faction.relationship.ToString() + relationshipLabel;
 			factionPower.text = faction.GetTotalStrength().ToString();
 		}
 	}
