@@ -13,7 +13,7 @@ public class TownDialogButton : MonoBehaviour {
     /// handler.
     /// </summary>
     public virtual void Click() {
-        ((UITown)(UITown.code)).SendMessage(message, item, SendMessageOptions.DontRequireReceiver);
+        UITown.code.SendMessage(message, item, SendMessageOptions.DontRequireReceiver);
     }
 
     /// <summary>

@@ -16,7 +16,7 @@ public class TownHeader : MonoBehaviour {
     /// blank text. Either way the header becomes a child of the army.
     /// </summary>
     public virtual void Initiate(Army army) {
-        if (((Location)(((Location)army.GetComponent(typeof(Location)))))) {
+        if (((Location)army.GetComponent(typeof(Location)))) {
             ((TextMesh)txt1.GetComponent(typeof(TextMesh))).text = army.transform.name;
             ((TextMesh)txt1.GetComponent(typeof(TextMesh))).color = army.faction.color;
             ((TextMesh)txt2.GetComponent(typeof(TextMesh))).text = army.transform.name;
@@ -26,7 +26,7 @@ public class TownHeader : MonoBehaviour {
             ((TextMesh)txt2.GetComponent(typeof(TextMesh))).text = "";
         }
 
-        ((MeshRenderer)(icon)).material.mainTexture = army.faction.icon;
+        icon.material.mainTexture = army.faction.icon;
         // Parenting makes the header follow the army.
         transform.parent = army.transform;
     }

@@ -26,7 +26,7 @@ public class UICheat : MonoBehaviour {
 
     public virtual IEnumerator Initiate() {
         yield return null;
-        ((MonoBehaviour)(this)).gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 
     /// <summary>

@@ -18,9 +18,9 @@ public class VIPDestination : MonoBehaviour
 		((Squad)vip.GetComponent(typeof(Squad))).inCombat = false;
 		((Squad)vip.GetComponent(typeof(Squad))).deployed = false;
 		((Squad)vip.GetComponent(typeof(Squad))).SetFaction(FactionIndex.player);
-		vip.parent = ((UnityEngine.Component)MapAgent.code).transform;
+		vip.parent = MapAgent.code.transform;
 		vip.position = new Vector3(1000f, 1000f, 1000f);
-		((Army)((UnityEngine.Component)MapAgent.code).GetComponent(typeof(Army))).AddSquad(vip);
+		((Army)MapAgent.code.GetComponent(typeof(Army))).AddSquad(vip);
 		// The check runs once per second. holdTime counts consecutive seconds within 50 units of
 		// this point, and the 16th such second wins. Leaving the radius resets the count to 0.
 		InvokeRepeating("CS", 1f, 1f);
@@ -56,7 +56,7 @@ public class VIPDestination : MonoBehaviour
 	{
 		if ((bool)(UnityEngine.Object)vip)
 		{
-			((Army)((UnityEngine.Component)MapAgent.code).GetComponent(typeof(Army))).squads.RemoveItem(vip);
+			((Army)MapAgent.code.GetComponent(typeof(Army))).squads.RemoveItem(vip);
 			UnityEngine.Object.Destroy(vip.gameObject);
 		}
 	}

@@ -373,7 +373,7 @@ public class WeaponRaycast : MonoBehaviour
             // A tracer shows on 75 of 100 shots. Its collider is removed so it is only visual.
             if ((bool)weapon.tracer && UnityEngine.Random.Range(0, 100) < 75)
             {
-                tracer = (Transform)UnityEngine.Object.Instantiate(weapon.tracer, locator.position, locator.rotation);
+                tracer = UnityEngine.Object.Instantiate(weapon.tracer, locator.position, locator.rotation);
                 tracer.forward = projection;
                 ((Rigidbody)tracer.GetComponent(typeof(Rigidbody))).AddForce(locator.forward * 10000);
                 UnityEngine.Object.Destroy((Collider)tracer.GetComponent(typeof(Collider)));
@@ -419,7 +419,7 @@ public class WeaponRaycast : MonoBehaviour
         }
         else
         {
-            Transform _bullet = (Transform)UnityEngine.Object.Instantiate(bullet, locator.position, locator.rotation);
+            Transform _bullet = UnityEngine.Object.Instantiate(bullet, locator.position, locator.rotation);
             ((Rigidbody)_bullet.GetComponent(typeof(Rigidbody))).AddForce(locator.forward * 3500);
             ((Grenade)_bullet.GetComponent(typeof(Grenade))).time = 0;
             if ((bool)magPrefab && curMag == 0)
