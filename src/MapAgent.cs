@@ -888,24 +888,24 @@ public class MapAgent : MonoBehaviour
 
 	public virtual int GetMaxLootValue()
 	{
-		int result = 0;
+		int maxLootValue = 0;
 		if ((bool)this.curArmy)
 		{
 			if ((bool)(Location)this.curArmy.GetComponent(typeof(Location)))
 			{
-				result = (int)(((Army)this.curArmy.GetComponent(typeof(Army))).combatStartStrength * 1.5f);
+				maxLootValue = (int)(((Army)this.curArmy.GetComponent(typeof(Army))).combatStartStrength * 1.5f);
 			}
 			else
 			{
-				result = (int)(((Army)this.curArmy.GetComponent(typeof(Army))).combatStartStrength * 1.3f);
+				maxLootValue = (int)(((Army)this.curArmy.GetComponent(typeof(Army))).combatStartStrength * 1.3f);
 			}
-			result = (int)(result * (1.0f + looting * 0.05f));
+			maxLootValue = (int)(maxLootValue * (1.0f + looting * 0.05f));
 		}
-		if (result > 30000)
+		if (maxLootValue > 30000)
 		{
-			result = 30000;
+			maxLootValue = 30000;
 		}
-		return result;
+		return maxLootValue;
 	}
 
 	public virtual void ShowLoot()
@@ -1178,19 +1178,19 @@ public class MapAgent : MonoBehaviour
 
 	public virtual int GetPopulationCap()
 	{
-		int result=default(int);
+		int populationCap=default(int);
 		// The population cap is 10, plus 5 per leadership point, plus half a point per level,
 		// truncated. Example: leadership 3 at level 5 gives 27.
-		result = (int)(10 + this.gen.leadership * 5 + this.gen.level * 0.5f);
-		return result;
+		populationCap = (int)(10 + this.gen.leadership * 5 + this.gen.level * 0.5f);
+		return populationCap;
 	}
 
 	public virtual int GetDeploymentCap()
 	{
-		int result=default(int);
-		result = 15 + this.gen.leadership * 5;
-		result = (int)Mathf.Floor(result);
-		return result;
+		int deploymentCap=default(int);
+		deploymentCap = 15 + this.gen.leadership * 5;
+		deploymentCap = (int)Mathf.Floor(deploymentCap);
+		return deploymentCap;
 	}
 
 	public virtual int GetPartyPerkCount(Perk perk)
@@ -1224,48 +1224,48 @@ public class MapAgent : MonoBehaviour
 
 	public virtual int GetMiscItemCount(string itemName)
 	{
-		int num=default(int);
+		int count=default(int);
 		if ((bool)this.hea1 && ((UnityEngine.Object)this.hea1).name==(itemName))
 		{
-			num++;
+			count++;
 		}
 		if ((bool)this.hea2 && ((UnityEngine.Object)this.hea2).name==(itemName))
 		{
-			num++;
+			count++;
 		}
 		if ((bool)this.hea3 && ((UnityEngine.Object)this.hea3).name==(itemName))
 		{
-			num++;
+			count++;
 		}
 		if ((bool)this.hea4 && ((UnityEngine.Object)this.hea4).name==(itemName))
 		{
-			num++;
+			count++;
 		}
 		if ((bool)this.hea5 && ((UnityEngine.Object)this.hea5).name==(itemName))
 		{
-			num++;
+			count++;
 		}
 		if ((bool)this.hea6 && ((UnityEngine.Object)this.hea6).name==(itemName))
 		{
-			num++;
+			count++;
 		}
 		if ((bool)this.hea7 && ((UnityEngine.Object)this.hea7).name==(itemName))
 		{
-			num++;
+			count++;
 		}
 		if ((bool)this.hea8 && ((UnityEngine.Object)this.hea8).name==(itemName))
 		{
-			num++;
+			count++;
 		}
 		if ((bool)this.hea9 && ((UnityEngine.Object)this.hea9).name==(itemName))
 		{
-			num++;
+			count++;
 		}
 		if ((bool)this.hea10 && ((UnityEngine.Object)this.hea10).name==(itemName))
 		{
-			num++;
+			count++;
 		}
-		return num;
+		return count;
 	}
 
 	public virtual void RemoveMisc(string miscName)
