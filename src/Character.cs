@@ -220,7 +220,7 @@ public class Character : MonoBehaviour
         }
         // For two-handed weapons the right grip is aimed at the left grip each frame. Pistols, and
         // weapons while handleWeapon is false (during a reload), are skipped.
-        if (((weaponInHand) && (((Item)((Item)((Component)weaponInHand).GetComponent(typeof(Item)))).itemType != ItemType.pistol) && (handleWeapon)))
+        if (((weaponInHand) && (((Item)weaponInHand.GetComponent(typeof(Item))).itemType != ItemType.pistol) && (handleWeapon)))
         {
             rGrip.forward = (lGrip.position) - (rGrip.position);
         }
@@ -328,7 +328,7 @@ public class Character : MonoBehaviour
                 // damage. For example gen.armorTorso 40 and pd 50 give 40 * 50 / 400 = 5 points
                 // lost. The damage itself is cut by the current armorTorso, which is read before
                 // the wear is applied.
-                armorLoss = (float)(((((((float)(gen.armorTorso)) * 1.0f) * (damage.pd)) * 1.0f) / ((float)400)));
+                armorLoss = (((((((float)(gen.armorTorso)) * 1.0f) * (damage.pd)) * 1.0f) / ((float)400)));
                 damage.pd -= armorTorso;
                 armorTorso = (int)(armorTorso - armorLoss);
                 if ((((armorTorso) < (0))))
@@ -338,11 +338,11 @@ public class Character : MonoBehaviour
             }
             else
             {
-                armorLoss = (float)(((((((float)(gen.armorLeg)) * 1.0f) * (damage.pd)) * 1.0f) / ((float)400)));
+                armorLoss = (((((((float)(gen.armorLeg)) * 1.0f) * (damage.pd)) * 1.0f) / ((float)400)));
                 damage.pd -= armorLeg;
                 // Leg-armour hits deal 60% of what gets past the armour. For example pd 30 with
                 // armorLeg 10 gives (30 - 10) * 0.6 = 12.
-                damage.pd *= (float)(0.6f);
+                damage.pd *= 0.6f;
                 armorLeg = (int)(armorLeg - armorLoss);
                 if ((((armorLeg) < (0))))
                 {
@@ -353,12 +353,12 @@ public class Character : MonoBehaviour
             // non-positive, so it still falls to the chip-damage branch.
             if (!(((double)UnityEngine.Random.Range(0.0f, 1.0f) >= (double)0.1f)))
             {
-                damage.pd *= (int)(3);
+                damage.pd *= 3;
             }
             if (!(((double)damage.pd <= (double)0)))
             {
                 AddHealth(-(damage.pd));
-                stagger += (float)(0.5f);
+                stagger += 0.5f;
             }
             else
             {
@@ -393,11 +393,11 @@ public class Character : MonoBehaviour
             // = 37.5, and with armorHead 20 it gives (30 - 20) * 1.2 = 12.
             if ((((armorHead) < (10))))
             {
-                damage.pd *= (float)(1.5f);
+                damage.pd *= 1.5f;
             }
             else
             {
-                damage.pd *= (float)(1.2f);
+                damage.pd *= 1.2f;
             }
             armorHead = (int)(armorHead - armorLoss);
             if ((((armorHead) < (0))))
@@ -409,7 +409,7 @@ public class Character : MonoBehaviour
                 AddHealth(-(damage.pd));
                 // A head hit adds a full point of stagger, while a torso hit adds 0.5. Stagger
                 // decays in LateUpdate.
-                stagger += (float)(((float)1));
+                stagger += ((float)1);
             }
             else
             {
@@ -438,24 +438,24 @@ public class Character : MonoBehaviour
             {
                 // Only negative values (damage) to player-faction units are scaled by difficulty
                 // and by the damage-to-player setting. Healing passes through unscaled.
-                point *= (float)(((float)(MapAgent.code.enemyDifficultyMultipier)));
-                point *= (float)(((float)(UISettings.code.damageToPlayer)));
+                point *= MapAgent.code.enemyDifficultyMultipier;
+                point *= UISettings.code.damageToPlayer;
             }
             if (flag)
             {
-                Transform transform = Transform.Instantiate<Transform>(RM.code.bloodDecals[UnityEngine.Random.Range(0, RM.code.bloodDecals.Length)]);
-                transform.position = myTransform.position;
-                transform.forward = -(Vector3.up);
+                Transform decal = Transform.Instantiate<Transform>(RM.code.bloodDecals[UnityEngine.Random.Range(0, RM.code.bloodDecals.Length)]);
+                decal.position = myTransform.position;
+                decal.forward = -(Vector3.up);
 
                 if ((weaponInHand))
                 {
-                    ((WeaponRaycast)((WeaponRaycast)weaponInHand.GetComponent(typeof(WeaponRaycast)))).newShakeness = ((WeaponRaycast)((WeaponRaycast)weaponInHand.GetComponent(typeof(WeaponRaycast)))).newShakeness + ((int)(3));
+                    ((WeaponRaycast)weaponInHand.GetComponent(typeof(WeaponRaycast))).newShakeness = ((WeaponRaycast)weaponInHand.GetComponent(typeof(WeaponRaycast))).newShakeness + 3;
                 }
                 Evade();
                 // Spread only grows while below 1. SetTarget resets it to 1 on every new target.
                 if (!(((double)spreadRate >= (double)1)))
                 {
-                    spreadRate *= (float)(((float)1.1f));
+                    spreadRate *= 1.1f;
                 }
                 if ((squad))
                 {
@@ -509,22 +509,22 @@ public class Character : MonoBehaviour
             {
                 Transform ragdoll = (Transform)Transform.Instantiate(ragdollInstance, myTransform.position, myTransform.rotation);
                 ragdoll.gameObject.SetActive(true);
-                ((Ragdoll)((Ragdoll)ragdoll.GetComponent(typeof(Ragdoll)))).Die(this);
+                ((Ragdoll)ragdoll.GetComponent(typeof(Ragdoll))).Die(this);
             }
             if ((agent))
                 agent.enabled = false;
             if ((((MapIcon)gameObject.GetComponent(typeof(MapIcon)))))
                 Destroy(((MapIcon)gameObject.GetComponent(typeof(MapIcon))));
             if ((((Rigidbody)gameObject.GetComponent(typeof(Rigidbody)))))
-                ((Rigidbody)((Rigidbody)gameObject.GetComponent(typeof(Rigidbody)))).isKinematic = true;
+                ((Rigidbody)gameObject.GetComponent(typeof(Rigidbody))).isKinematic = true;
             if ((((Animator)gameObject.GetComponent(typeof(Animator)))))
-                ((Animator)((Animator)gameObject.GetComponent(typeof(Animator)))).enabled = false;
+                ((Animator)gameObject.GetComponent(typeof(Animator))).enabled = false;
             if ((((CharacterController)gameObject.GetComponent(typeof(CharacterController)))))
                 ((CharacterController)gameObject.GetComponent(typeof(CharacterController))).enabled = false;
             // The cover slot is released so another unit can take it.
             if (curCover)
             {
-                if ((((Cover)((Cover)curCover.GetComponent(typeof(Cover))))))
+                if ((((Cover)curCover.GetComponent(typeof(Cover)))))
                 {
                     ((Cover)curCover.GetComponent(typeof(Cover))).occupied = false;
                     curCover = null;
@@ -542,7 +542,7 @@ public class Character : MonoBehaviour
             {
                 if ((((ID)_Health.damageSource.GetComponent(typeof(ID))).faction) && (((ID)_Health.damageSource.GetComponent(typeof(ID))).faction.factionIndex == FactionIndex.player))
                 {
-                    if ((((Player)((Player)_Health.damageSource.GetComponent(typeof(Player))))))
+                    if ((((Player)_Health.damageSource.GetComponent(typeof(Player)))))
                     {
                         int language = UISettings.code.language;
                         if (language == 0)
@@ -556,15 +556,15 @@ public class Character : MonoBehaviour
                                 UICombat.code.AddRollHint("你击毙了 " + _ID.GetName(), Color.green, (Texture)null);
                             }
                         }
-                        MapAgent.code.playerTotalKills = MapAgent.code.playerTotalKills + ((int)(1));
-                        MapAgent.code.playerKills = MapAgent.code.playerKills + ((int)(1));
+                        MapAgent.code.playerTotalKills = MapAgent.code.playerTotalKills + 1;
+                        MapAgent.code.playerKills = MapAgent.code.playerKills + 1;
                         // A kill by the player credits experience to MapAgent.code.gen. A kill by
                         // an ally credits the ally's own gen instead.
                         MapAgent.code.gen.AddExp(gen.GetStrength());
                     }
                     else
                     {
-                        if ((((ID)((ID)_Health.damageSource.GetComponent(typeof(ID))))))
+                        if ((((ID)_Health.damageSource.GetComponent(typeof(ID)))))
                         {
                             int language = UISettings.code.language;
                             if (language == 0)
@@ -579,14 +579,14 @@ public class Character : MonoBehaviour
                                 }
                             }
                         }
-                        MapAgent.code.partyKills = MapAgent.code.partyKills + ((int)(1));
-                        if ((((Character)((Character)_Health.damageSource.GetComponent(typeof(Character))))))
+                        MapAgent.code.partyKills = MapAgent.code.partyKills + 1;
+                        if ((((Character)_Health.damageSource.GetComponent(typeof(Character)))))
                         {
                             (_Health.damageSource.GetComponent<Character>() as Character).gen.AddExp(gen.GetStrength());
                             // Half of ally kills play a radio line to the killer's squad.
                             if (((double)UnityEngine.Random.Range(0.0f, 1.0f) < (double)0.5f))
                             {
-                                Global.code.PlayRadio(RM.code.maleVoices[((int)(0))].tangoDown[UnityEngine.Random.Range(0, RM.code.maleVoices[((int)(0))].tangoDown.Length)], (_Health.damageSource.GetComponent<Character>() as Character).squad);
+                                Global.code.PlayRadio(RM.code.maleVoices[0].tangoDown[UnityEngine.Random.Range(0, RM.code.maleVoices[0].tangoDown.Length)], (_Health.damageSource.GetComponent<Character>() as Character).squad);
                             }
                         }
                     }
@@ -631,7 +631,7 @@ public class Character : MonoBehaviour
                                     UICombat.code.AddRollHint(_ID.GetName() + "被" + (_Health.damageSource.GetComponent<ID>() as ID).GetName() + "杀死", Color.red, (Texture)null);
                                 }
                             }
-                            MapAgent.code.partyDeathes = MapAgent.code.partyDeathes + ((int)(1));
+                            MapAgent.code.partyDeathes = MapAgent.code.partyDeathes + 1;
                             Destroy(gen.gameObject);
                         }
                         else
@@ -690,14 +690,14 @@ public class Character : MonoBehaviour
         Transform ammo = null;
         if ((rifle) && !(UnityEngine.Random.Range(0.0f, 1.0f) >= (double)0.3f))
         {
-            ammo = Utility.Instantiate((((Weapon)((Weapon)rifle.GetComponent(typeof(Weapon)))).ammoPrefab));
+            ammo = Utility.Instantiate((((Weapon)rifle.GetComponent(typeof(Weapon))).ammoPrefab));
             DropItem(ammo);
             if (!MapAgent.code.lootStorage.items.CheckItem(ammo))
                 Destroy(ammo.gameObject);
         }
         if ((pistol) && !(UnityEngine.Random.Range(0.0f, 1.0f) >= (double)0.3f))
         {
-            ammo = Utility.Instantiate((((Weapon)((Weapon)pistol.GetComponent(typeof(Weapon)))).ammoPrefab));
+            ammo = Utility.Instantiate((((Weapon)pistol.GetComponent(typeof(Weapon))).ammoPrefab));
             DropItem(ammo);
             if (!MapAgent.code.lootStorage.items.CheckItem(ammo))
                 Destroy(ammo.gameObject);
@@ -709,7 +709,7 @@ public class Character : MonoBehaviour
     {
         // Items are added only while total loot value is under the map's maximum. An item whose
         // Item cannot drop is skipped.
-        if ((((Item)((Item)item.GetComponent(typeof(Item)))).CanDrop()) && (MapAgent.code.lootStorage.GetAllItemCost() < (MapAgent.code.GetMaxLootValue())))
+        if ((((Item)item.GetComponent(typeof(Item))).CanDrop()) && (MapAgent.code.lootStorage.GetAllItemCost() < (MapAgent.code.GetMaxLootValue())))
             MapAgent.code.lootStorage.AddItem(item);
     }
 
@@ -800,12 +800,12 @@ public class Character : MonoBehaviour
                     {
                         if ((((situation) == ("danger"))))
                         {
-                            responsiveness = ((float)0.6f);
+                            responsiveness = 0.6f;
                         }
                     }
                     else
                     {
-                        responsiveness = ((float)0.3f);
+                        responsiveness = 0.3f;
                     }
                 }
                 else
@@ -836,9 +836,9 @@ public class Character : MonoBehaviour
             }
             // Reloads only when the magazine is empty and reserve ammo remains. An empty weapon
             // with no ammo just stays in hand.
-            if (((weaponInHand) && (((WeaponRaycast)((WeaponRaycast)weaponInHand.GetComponent(typeof(WeaponRaycast)))).curMag <= (0))))
+            if (((weaponInHand) && (((WeaponRaycast)weaponInHand.GetComponent(typeof(WeaponRaycast))).curMag <= (0))))
             {
-                if (!(((WeaponRaycast)((WeaponRaycast)weaponInHand.GetComponent(typeof(WeaponRaycast)))).noAmmo))
+                if (!(((WeaponRaycast)weaponInHand.GetComponent(typeof(WeaponRaycast))).noAmmo))
                 {
                     Reload();
                 }
@@ -846,7 +846,7 @@ public class Character : MonoBehaviour
             if (((target) && (weaponInHand)))
             {
                 float distance = Vector3.Distance((target.position), (myTransform.position));
-                Weapon weapon = (Weapon)((Weapon)weaponInHand.GetComponent(typeof(Weapon)));
+                Weapon weapon = ((Weapon)weaponInHand.GetComponent(typeof(Weapon)));
                 float modeRoll = UnityEngine.Random.Range(0.0f, 1.0f);
                 // Trigger chance falls with distance: under 20 it is 0.9, 20–50 it is 0.7, 50–100
                 // it is 0.5, 100–150 it is 0.3, and beyond 150 it is 0.1. In each band the
@@ -854,7 +854,7 @@ public class Character : MonoBehaviour
                 // compared to the same threshold.
                 if (!(distance <= ((float)150)))
                 {
-                    triggerChance = ((float)0.1f);
+                    triggerChance = 0.1f;
                     if (!(((double)modeRoll >= (double)0.1f)))
                     {
                         weapon.firingMode = FiringMode.auto;
@@ -868,7 +868,7 @@ public class Character : MonoBehaviour
                 {
                     if (!(distance <= ((float)100)))
                     {
-                        triggerChance = ((float)0.3f);
+                        triggerChance = 0.3f;
                         if (!(((double)modeRoll >= (double)0.3f)))
                         {
                             weapon.firingMode = FiringMode.auto;
@@ -882,7 +882,7 @@ public class Character : MonoBehaviour
                     {
                         if (!(distance >= ((float)20)))
                         {
-                            triggerChance = ((float)0.9f);
+                            triggerChance = 0.9f;
                             if (!(((double)modeRoll >= (double)0.9f)))
                             {
                                 weapon.firingMode = FiringMode.auto;
@@ -896,7 +896,7 @@ public class Character : MonoBehaviour
                         {
                             if (!(distance >= ((float)50)))
                             {
-                                triggerChance = ((float)0.7f);
+                                triggerChance = 0.7f;
                                 if (!(((double)modeRoll >= (double)0.7f)))
                                 {
                                     weapon.firingMode = FiringMode.auto;
@@ -912,7 +912,7 @@ public class Character : MonoBehaviour
                                 // the outer branches.
                                 if ((((double)distance <= (double)100)))
                                 {
-                                    triggerChance = ((float)0.5f);
+                                    triggerChance = 0.5f;
                                     if (!(((double)modeRoll >= (double)0.5f)))
                                     {
                                         weapon.firingMode = FiringMode.auto;
@@ -933,7 +933,7 @@ public class Character : MonoBehaviour
                 {
                     if (!(((weapon.magSize) <= ((int)40))))
                     {
-                        triggerChance = ((float)0.5f);
+                        triggerChance = 0.5f;
                         weapon.firingMode = FiringMode.auto;
                     }
                 }
@@ -943,14 +943,14 @@ public class Character : MonoBehaviour
                 {
                     if (!(((double)UnityEngine.Random.Range(0.0f, 1.0f) >= (double)0.4f)))
                     {
-                        triggerChance = ((float)0.5f);
+                        triggerChance = 0.5f;
                         weapon.firingMode = FiringMode.auto;
                     }
                 }
                 // Trigger chance never drops below 0.2, which raises the beyond-150 band from 0.1.
                 if (!(((double)triggerChance >= (double)0.2f)))
                 {
-                    triggerChance = ((float)0.2f);
+                    triggerChance = 0.2f;
                 }
                 if ((((target.tag) == ("D"))))
                 {
@@ -967,7 +967,7 @@ public class Character : MonoBehaviour
             if ((agent))
             {
                 // Animation states tagged "nomove" freeze the agent in place.
-                if ((((anim.GetCurrentAnimatorStateInfo(((int)(0)))).tagHash) == (nomoveHash)))
+                if ((((anim.GetCurrentAnimatorStateInfo(0)).tagHash) == (nomoveHash)))
                 {
                     agent.speed = ((float)0);
                     agent.velocity = Vector3.zero;
@@ -976,7 +976,7 @@ public class Character : MonoBehaviour
                 {
                     if ((squad.retreating))
                     {
-                        agent.speed = ((float)5.5f);
+                        agent.speed = 5.5f;
                     }
                     else
                     {
@@ -984,22 +984,22 @@ public class Character : MonoBehaviour
                         {
                             if ((squad) && ((squad.charging)))
                             {
-                                agent.speed = ((float)3.3f);
+                                agent.speed = 3.3f;
                             }
                             else
                             {
-                                agent.speed = ((float)2.8f);
+                                agent.speed = 2.8f;
                             }
                             // Standing speed grows 3% per agility point. For example agility 10
                             // gives 2.8 * 1.3 = 3.64, or 3.3 * 1.3 = 4.29 while charging.
-                            agent.speed *= (float)(((float)(1 + ((float)((gen.agility * 0.03f))))));
+                            agent.speed *= (1 + (gen.agility * 0.03f));
                         }
                         else
                         {
                             // Prone (stance 2) leaves agent.speed unchanged from its last value.
                             if ((((stance) == (1))))
                             {
-                                agent.speed = ((float)1.4f);
+                                agent.speed = 1.4f;
                             }
                         }
                     }
@@ -1046,7 +1046,7 @@ public class Character : MonoBehaviour
             float strategy;
             strategy = default(float);
             strategy = UnityEngine.Random.Range(0.0f, 1.0f);
-            if ((Extensions.get_length((System.Array)_ID.faction.targets.items))>0)
+            if ((Extensions.get_length(_ID.faction.targets.items))>0)
             {
             }
         }
@@ -1112,7 +1112,7 @@ public class Character : MonoBehaviour
         // cannot recurse again, because curCover is now null.
         if ((curCover) && ((((double)UnityEngine.Random.Range(0.0f, 1.0f) < (double)0.5f))))
         {
-            if ((((Cover)((Cover)curCover.GetComponent(typeof(Cover))))))
+            if ((((Cover)curCover.GetComponent(typeof(Cover)))))
                 ((Cover)curCover.GetComponent(typeof(Cover))).occupied = false;
             curCover = null;
             FindCover();
@@ -1125,7 +1125,7 @@ public class Character : MonoBehaviour
                 {
                     // Takes the first free cover within 25 units in list order, not the nearest
                     // one.
-                    if ((((((cover) && (!(((Cover)((Cover)cover.GetComponent(typeof(Cover)))).occupied)))) && ((Vector3.Distance(cover.position, myTransform.position)) < ((float)25)))))
+                    if ((((((cover) && (!(((Cover)cover.GetComponent(typeof(Cover))).occupied)))) && ((Vector3.Distance(cover.position, myTransform.position)) < ((float)25)))))
                     {
                         curCover = cover;
                         ((Cover)curCover.GetComponent(typeof(Cover))).occupied = true;
@@ -1134,11 +1134,11 @@ public class Character : MonoBehaviour
                         {
                             // With a target, the cover pose farthest from it is chosen. Without
                             // one, the pose nearest this unit is chosen.
-                            _object = Utility.GetFarestObject((((UnityScript.Lang.Array)((UnityScript.Lang.Array)(((Cover)((Cover)curCover.GetComponent(typeof(Cover)))).coverPoses)))), (target));
+                            _object = Utility.GetFarestObject((((UnityScript.Lang.Array)(((Cover)curCover.GetComponent(typeof(Cover))).coverPoses))), (target));
                         }
                         else
                         {
-                            _object = Utility.GetNearestObject((((UnityScript.Lang.Array)((UnityScript.Lang.Array)(((Cover)((Cover)curCover.GetComponent(typeof(Cover)))).coverPoses)))), this.transform);
+                            _object = Utility.GetNearestObject((((UnityScript.Lang.Array)(((Cover)curCover.GetComponent(typeof(Cover))).coverPoses))), this.transform);
                         }
                         GoTo(_object.position);
                         break;
@@ -1186,13 +1186,13 @@ public class Character : MonoBehaviour
             yield return null;
             // Prefers the rifle, falls back to the pistol, and draws nothing when both are out of
             // ammo.
-            if ((((rifle) && (!(((WeaponRaycast)((WeaponRaycast)rifle.GetComponent(typeof(WeaponRaycast)))).noAmmo)))))
+            if ((((rifle) && (!(((WeaponRaycast)rifle.GetComponent(typeof(WeaponRaycast))).noAmmo)))))
             {
                 StartCoroutine(DrawWeapon("rifle"));
             }
             else
             {
-                if ((((pistol) && (!(((WeaponRaycast)((WeaponRaycast)pistol.GetComponent(typeof(WeaponRaycast)))).noAmmo)))))
+                if ((((pistol) && (!(((WeaponRaycast)pistol.GetComponent(typeof(WeaponRaycast))).noAmmo)))))
                 {
                     StartCoroutine(DrawWeapon("pistol"));
                 }
@@ -1242,10 +1242,10 @@ public class Character : MonoBehaviour
         {
             // Targeting a player marks it discovered and raises music tension. A player closer
             // than 4 units also makes this unit evade.
-            if ((((Player)((Player)trg.GetComponent(typeof(Player))))))
+            if ((((Player)trg.GetComponent(typeof(Player)))))
             {
-                ((ID)((ID)trg.GetComponent(typeof(ID)))).Discovered();
-                ((MusicPlayer)MusicPlayer.code).highTensionInt = ((int)(30));
+                ((ID)trg.GetComponent(typeof(ID))).Discovered();
+                MusicPlayer.code.highTensionInt = 30;
                 if ((Vector3.Distance((Player.code.transform.position), (transform.position))) < ((float)4))
                 {
                     Evade();
@@ -1304,39 +1304,39 @@ public class Character : MonoBehaviour
             hands.gameObject.SetActive(true);
         if ((head))
             head.gameObject.SetActive(true);
-        if ((helmet) && (((Appeal)((Appeal)helmet.GetComponent(typeof(Appeal))))))
+        if ((helmet) && (((Appeal)helmet.GetComponent(typeof(Appeal)))))
             ((Appeal)helmet.GetComponent(typeof(Appeal))).OccludeBodyparts();
-        if ((mask) && (((Appeal)((Appeal)mask.GetComponent(typeof(Appeal))))))
+        if ((mask) && (((Appeal)mask.GetComponent(typeof(Appeal)))))
             ((Appeal)mask.GetComponent(typeof(Appeal))).OccludeBodyparts();
-        if ((shirt) && (((Appeal)((Appeal)shirt.GetComponent(typeof(Appeal))))))
+        if ((shirt) && (((Appeal)shirt.GetComponent(typeof(Appeal)))))
             ((Appeal)shirt.GetComponent(typeof(Appeal))).OccludeBodyparts();
-        if ((armor) && (((Appeal)((Appeal)armor.GetComponent(typeof(Appeal))))))
+        if ((armor) && (((Appeal)armor.GetComponent(typeof(Appeal)))))
             ((Appeal)armor.GetComponent(typeof(Appeal))).OccludeBodyparts();
-        if ((pants) && (((Appeal)((Appeal)pants.GetComponent(typeof(Appeal))))))
+        if ((pants) && (((Appeal)pants.GetComponent(typeof(Appeal)))))
             ((Appeal)pants.GetComponent(typeof(Appeal))).OccludeBodyparts();
-        if ((shoes) && (((Appeal)((Appeal)shoes.GetComponent(typeof(Appeal))))))
+        if ((shoes) && (((Appeal)shoes.GetComponent(typeof(Appeal)))))
             ((Appeal)shoes.GetComponent(typeof(Appeal))).OccludeBodyparts();
-        if ((kneepad) && (((Appeal)((Appeal)kneepad.GetComponent(typeof(Appeal))))))
+        if ((kneepad) && (((Appeal)kneepad.GetComponent(typeof(Appeal)))))
             ((Appeal)kneepad.GetComponent(typeof(Appeal))).OccludeBodyparts();
-        if ((glove) && (((Appeal)((Appeal)glove.GetComponent(typeof(Appeal))))))
+        if ((glove) && (((Appeal)glove.GetComponent(typeof(Appeal)))))
             ((Appeal)glove.GetComponent(typeof(Appeal))).OccludeBodyparts();
 
         // Armour above 10 switches the hit material.
         if ((((gen.armorHead) > (10))))
         {
-            ((Health)((Health)headBone.GetComponent(typeof(Health)))).material = PhysicalMaterial.metal;
+            ((Health)headBone.GetComponent(typeof(Health))).material = PhysicalMaterial.metal;
         }
         else
         {
-            ((Health)((Health)headBone.GetComponent(typeof(Health)))).material = PhysicalMaterial.flesh;
+            ((Health)headBone.GetComponent(typeof(Health))).material = PhysicalMaterial.flesh;
         }
         if ((((gen.armorTorso) > (10))))
         {
-            ((Health)((Health)pelvis.GetComponent(typeof(Health)))).material = PhysicalMaterial.softbody;
+            ((Health)pelvis.GetComponent(typeof(Health))).material = PhysicalMaterial.softbody;
         }
         else
         {
-            ((Health)((Health)pelvis.GetComponent(typeof(Health)))).material = PhysicalMaterial.chain;
+            ((Health)pelvis.GetComponent(typeof(Health))).material = PhysicalMaterial.chain;
         }
     }
 
@@ -1357,7 +1357,7 @@ public class Character : MonoBehaviour
         }
         // A non-empty overrideModels skips all body and clothing setup. Weapons are still set up
         // below.
-        if (((Extensions.get_length((System.Array)(gen.overrideModels)))==(0)))
+        if (((Extensions.get_length(gen.overrideModels))==(0)))
         {
             if ((!(body)))
             {
@@ -1377,42 +1377,42 @@ public class Character : MonoBehaviour
             }
             // An index of -1 means none. A higher index is clamped to the last entry and stored
             // back in gen. For example index 7 with 5 hairs becomes 4.
-            if ((((int)(gen.hairIndex)) != (-1)))
+            if (((gen.hairIndex) != (-1)))
             {
                 if ((((gen.sex) == (Sex.female))))
                 {
-                    if ((((gen.hairIndex) > ((Extensions.get_length((System.Array)(RM.code.femaleHairs)))-(1)))))
+                    if ((((gen.hairIndex) > ((Extensions.get_length(RM.code.femaleHairs))-(1)))))
                     {
-                        gen.hairIndex = ((int)((((Extensions.get_length((System.Array)(RM.code.femaleHairs)))-(1)))));
+                        gen.hairIndex = (((Extensions.get_length(RM.code.femaleHairs))-(1)));
                     }
-                    if ((((Extensions.get_length((System.Array)(RM.code.femaleHairs))) > (0))) && (RM.code.femaleHairs[((int)(gen.hairIndex))])) hair = RM.code.femaleHairs[((int)(gen.hairIndex))];
+                    if ((((Extensions.get_length(RM.code.femaleHairs)) > (0))) && (RM.code.femaleHairs[gen.hairIndex])) hair = RM.code.femaleHairs[gen.hairIndex];
                 }
                 else
                 {
-                    if ((((gen.hairIndex) > ((Extensions.get_length((System.Array)(RM.code.maleHairs)))-(1)))))
+                    if ((((gen.hairIndex) > ((Extensions.get_length(RM.code.maleHairs))-(1)))))
                     {
-                        gen.hairIndex = ((int)((((Extensions.get_length((System.Array)(RM.code.maleHairs)))-(1)))));
+                        gen.hairIndex = (((Extensions.get_length(RM.code.maleHairs))-(1)));
                     }
-                    if ((((Extensions.get_length((System.Array)(RM.code.maleHairs))) > (0))) && (RM.code.maleHairs[((int)(gen.hairIndex))])) hair = RM.code.maleHairs[((int)(gen.hairIndex))];
+                    if ((((Extensions.get_length(RM.code.maleHairs)) > (0))) && (RM.code.maleHairs[gen.hairIndex])) hair = RM.code.maleHairs[gen.hairIndex];
                 }
             }
-            if ((((int)(gen.headIndex)) != (-1)))
+            if (((gen.headIndex) != (-1)))
             {
                 if ((((gen.sex) == (Sex.female))))
                 {
-                    if ((((gen.headIndex) > ((Extensions.get_length((System.Array)(RM.code.femaleHeads)))-(1)))))
+                    if ((((gen.headIndex) > ((Extensions.get_length(RM.code.femaleHeads))-(1)))))
                     {
-                        gen.headIndex = ((int)((((Extensions.get_length((System.Array)(RM.code.femaleHeads)))-(1)))));
+                        gen.headIndex = (((Extensions.get_length(RM.code.femaleHeads))-(1)));
                     }
-                    if ((((Extensions.get_length((System.Array)(RM.code.femaleHeads))) > (0))) && (RM.code.femaleHeads[((int)(gen.headIndex))])) head = RM.code.femaleHeads[((int)(gen.headIndex))];
+                    if ((((Extensions.get_length(RM.code.femaleHeads)) > (0))) && (RM.code.femaleHeads[gen.headIndex])) head = RM.code.femaleHeads[gen.headIndex];
                 }
                 else
                 {
-                    if ((((gen.headIndex) > ((Extensions.get_length((System.Array)(RM.code.maleHeads)))-(1)))))
+                    if ((((gen.headIndex) > ((Extensions.get_length(RM.code.maleHeads))-(1)))))
                     {
-                        gen.headIndex = ((int)((((Extensions.get_length((System.Array)(RM.code.maleHeads)))-(1)))));
+                        gen.headIndex = (((Extensions.get_length(RM.code.maleHeads))-(1)));
                     }
-                    if ((((Extensions.get_length((System.Array)(RM.code.maleHeads))) > (0))) && (RM.code.maleHeads[((int)(gen.headIndex))])) head = RM.code.maleHeads[((int)(gen.headIndex))];
+                    if ((((Extensions.get_length(RM.code.maleHeads)) > (0))) && (RM.code.maleHeads[gen.headIndex])) head = RM.code.maleHeads[gen.headIndex];
                 }
             }
             // Hair tagged "Insta" is used as it is, without a new copy.
@@ -1420,10 +1420,10 @@ public class Character : MonoBehaviour
             {
                 hair = Utility.Instantiate((hair));
                 hair.gameObject.SetActive(true);
-                if ((((SkinnedMeshRenderer)((SkinnedMeshRenderer)hair.GetComponent(typeof(SkinnedMeshRenderer))))))
+                if ((((SkinnedMeshRenderer)hair.GetComponent(typeof(SkinnedMeshRenderer)))))
                 {
                     Utility.MountClothing(hair, transform);
-                    foreach (Material mat in (((SkinnedMeshRenderer)((SkinnedMeshRenderer)hair.GetComponent(typeof(SkinnedMeshRenderer)))).materials))
+                    foreach (Material mat in (((SkinnedMeshRenderer)hair.GetComponent(typeof(SkinnedMeshRenderer))).materials))
                     {
                         mat.SetColor("_Color", gen.hairColor);
                     }
@@ -1435,7 +1435,7 @@ public class Character : MonoBehaviour
             {
                 head = Utility.Instantiate((head));
                 head.gameObject.SetActive(true);
-                if ((((SkinnedMeshRenderer)((SkinnedMeshRenderer)head.GetComponent(typeof(SkinnedMeshRenderer))))))
+                if ((((SkinnedMeshRenderer)head.GetComponent(typeof(SkinnedMeshRenderer)))))
                 {
                     Utility.MountClothing(head, transform);
                 }
@@ -1445,49 +1445,49 @@ public class Character : MonoBehaviour
             {
                 shirt = Utility.Instantiate((gen.shirt));
                 shirt.gameObject.SetActive(true);
-                ((Appeal)((Appeal)shirt.GetComponent(typeof(Appeal)))).InstantiateSet(this);
+                ((Appeal)shirt.GetComponent(typeof(Appeal))).InstantiateSet(this);
             }
             if ((gen.armor))
             {
                 armor = Utility.Instantiate((gen.armor));
                 armor.gameObject.SetActive(true);
-                ((Appeal)((Appeal)armor.GetComponent(typeof(Appeal)))).InstantiateSet(this);
+                ((Appeal)armor.GetComponent(typeof(Appeal))).InstantiateSet(this);
             }
             if ((gen.pants))
             {
                 pants = Utility.Instantiate((gen.pants));
                 pants.gameObject.SetActive(true);
-                ((Appeal)((Appeal)pants.GetComponent(typeof(Appeal)))).InstantiateSet(this);
+                ((Appeal)pants.GetComponent(typeof(Appeal))).InstantiateSet(this);
             }
             if ((gen.shoes))
             {
                 shoes = Utility.Instantiate((gen.shoes));
                 shoes.gameObject.SetActive(true);
-                ((Appeal)((Appeal)shoes.GetComponent(typeof(Appeal)))).InstantiateSet(this);
+                ((Appeal)shoes.GetComponent(typeof(Appeal))).InstantiateSet(this);
             }
             if ((gen.helmet))
             {
                 helmet = Utility.Instantiate((gen.helmet));
                 helmet.gameObject.SetActive(true);
-                ((Appeal)((Appeal)helmet.GetComponent(typeof(Appeal)))).InstantiateSet(this);
+                ((Appeal)helmet.GetComponent(typeof(Appeal))).InstantiateSet(this);
             }
             if ((gen.mask))
             {
                 mask = Utility.Instantiate((gen.mask));
                 mask.gameObject.SetActive(true);
-                ((Appeal)((Appeal)mask.GetComponent(typeof(Appeal)))).InstantiateSet(this);
+                ((Appeal)mask.GetComponent(typeof(Appeal))).InstantiateSet(this);
             }
             if ((gen.kneepad))
             {
                 kneepad = Utility.Instantiate((gen.kneepad));
                 kneepad.gameObject.SetActive(true);
-                ((Appeal)((Appeal)kneepad.GetComponent(typeof(Appeal)))).InstantiateSet(this);
+                ((Appeal)kneepad.GetComponent(typeof(Appeal))).InstantiateSet(this);
             }
             if ((gen.glove))
             {
                 glove = Utility.Instantiate((gen.glove));
                 glove.gameObject.SetActive(true);
-                ((Appeal)((Appeal)glove.GetComponent(typeof(Appeal)))).InstantiateSet(this);
+                ((Appeal)glove.GetComponent(typeof(Appeal))).InstantiateSet(this);
             }
             UpdateBodyparts();
         }
@@ -1498,7 +1498,7 @@ public class Character : MonoBehaviour
             pistol.parent = gen.pistol.parent;
             pistol.localScale = gen.pistol.localScale;
             pistol.gameObject.SetActive(true);
-            StartCoroutine(((WeaponRaycast)((WeaponRaycast)pistol.GetComponent(typeof(WeaponRaycast)))).Mount(transform));
+            StartCoroutine(((WeaponRaycast)pistol.GetComponent(typeof(WeaponRaycast))).Mount(transform));
             // Display characters keep their weapons out of the holsters. They go to the hand
             // below.
             if (!isDisplay)
@@ -1510,7 +1510,7 @@ public class Character : MonoBehaviour
             rifle.parent = gen.rifle.parent;
             rifle.localScale = gen.rifle.localScale;
             rifle.gameObject.SetActive(true);
-            StartCoroutine(((WeaponRaycast)((WeaponRaycast)rifle.GetComponent(typeof(WeaponRaycast)))).Mount(transform));
+            StartCoroutine(((WeaponRaycast)rifle.GetComponent(typeof(WeaponRaycast))).Mount(transform));
             if (!isDisplay)
                 SetEquipmentLocation(rifle, holsterRifle);
         }
@@ -1518,7 +1518,7 @@ public class Character : MonoBehaviour
         {
             launcher = Utility.Instantiate((gen.launcher));
             launcher.gameObject.SetActive(true);
-            StartCoroutine(((WeaponRaycast)((WeaponRaycast)launcher.GetComponent(typeof(WeaponRaycast)))).Mount(transform));
+            StartCoroutine(((WeaponRaycast)launcher.GetComponent(typeof(WeaponRaycast))).Mount(transform));
             SetEquipmentLocation(launcher, holsterRifle);
         }
 
@@ -1565,7 +1565,7 @@ public class Character : MonoBehaviour
         if ((equipment) && (locator))
         {
             // The collider is disabled while the item is worn.
-            if ((((Collider)((Collider)equipment.GetComponent(typeof(Collider)))))) ((Collider)equipment.GetComponent(typeof(Collider))).enabled = false;
+            if ((((Collider)equipment.GetComponent(typeof(Collider))))) ((Collider)equipment.GetComponent(typeof(Collider))).enabled = false;
             equipment.gameObject.SetActive(true);
             equipment.parent = locator;
             equipment.position = locator.position;
