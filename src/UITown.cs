@@ -145,7 +145,7 @@ public class UITown : MonoBehaviour
                     Location location = (Location) MapAgent.code.curLocation.GetComponent(typeof(Location));
                     // This is the Army on the same town object. A set autoCombatTargetArmy on it
                     // is read below as the town being under siege.
-                    Army location2 = (Army) MapAgent.code.curLocation.GetComponent(typeof(Army));
+                    Army townArmy = (Army) MapAgent.code.curLocation.GetComponent(typeof(Army));
                     // The panel is switched on before the reset. If it was hidden, this runs
                     // OnEnable and clears sneakedThrough first.
                     gameObject.SetActive(true);
@@ -172,12 +172,12 @@ public class UITown : MonoBehaviour
                             txtLoyalty.gameObject.SetActive(false);
                             // Language 0 is English and 1 is Chinese. Any other value leaves the
                             // previous description text in place.
-                            int num = UISettings.code.language;
-                            if (num == 0)
+                            int language = UISettings.code.language;
+                            if (language == 0)
                             {
                                 desc.text = (("You are approaching the town of " + ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetName()) + ". This town is controlled by the ") + ((Faction) ((Army) location.GetComponent(typeof(Army))).faction.GetComponent(typeof(Faction))).GetName() + ". They are hostile to you.";
                             }
-                            else if (num == 1)
+                            else if (language == 1)
                             {
                                 desc.text = (("你抵达了" + ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetName()) + ". 这个城镇处于") + ((Faction) ((Army) location.GetComponent(typeof(Army))).faction.GetComponent(typeof(Faction))).GetName() + "的控制下. 他们和你是敌对关系.";
                             }
@@ -190,12 +190,12 @@ public class UITown : MonoBehaviour
                             btnRecruit.SetActive(true);
                             btnBaracks.SetActive(false);
                             txtLoyalty.gameObject.SetActive(false);
-                            int num = UISettings.code.language;
-                            if (num == 0)
+                            int language = UISettings.code.language;
+                            if (language == 0)
                             {
                                 desc.text = (("You are approaching the town of " + ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetName()) + ". This town is controlled by the ") + ((Faction) ((Army) location.GetComponent(typeof(Army))).faction.GetComponent(typeof(Faction))).GetName() + ". They are hostile to you.";
                             }
-                            else if (num == 1)
+                            else if (language == 1)
                             {
                                 desc.text = (("你抵达了" + ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetName()) + ". 这个城镇处于") + ((Faction) ((Army) location.GetComponent(typeof(Army))).faction.GetComponent(typeof(Faction))).GetName() + "的控制下. 他们和你是敌对关系.";
                             }
@@ -207,7 +207,7 @@ public class UITown : MonoBehaviour
                         {
                             // A town of the player's that is under siege offers Defend in place of
                             // Enter.
-                            if ((bool) location2.autoCombatTargetArmy)
+                            if ((bool) townArmy.autoCombatTargetArmy)
                             {
                                 btnDefend.SetActive(true);
                                 btnEnter.SetActive(false);
@@ -230,11 +230,11 @@ public class UITown : MonoBehaviour
                             // shown in the info panel.
                             if (UISettings.code.language == 0)
                             {
-                                ((UnityEngine.UI.Text) ((Text) btnCollectTax.transform.GetChild(0).GetComponent(typeof(Text)))).text = ("Collect Tax($" + location.tax.ToString()) + ")";
+                                ((Text) btnCollectTax.transform.GetChild(0).GetComponent(typeof(Text))).text = ("Collect Tax($" + location.tax.ToString()) + ")";
                             }
                             else if (UISettings.code.language == 1)
                             {
-                                ((UnityEngine.UI.Text) ((Text) btnCollectTax.transform.GetChild(0).GetComponent(typeof(Text)))).text = ("税收($" + location.tax.ToString()) + ")";
+                                ((Text) btnCollectTax.transform.GetChild(0).GetComponent(typeof(Text))).text = ("税收($" + location.tax.ToString()) + ")";
                             }
                         }
                         else
@@ -260,45 +260,45 @@ public class UITown : MonoBehaviour
                         btnTrade.SetActive(true);
                         btnRecruit.SetActive(true);
                         
-                        int num;
+                        int language;
                         if (((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).factionIndex == FactionIndex.player)
                         {
                             // This is the same siege test as above, used here to pick the text.
                             // The defend message names the besieging army's faction and how many
                             // units it has left.
-                            if (!location2.autoCombatTargetArmy)
+                            if (!townArmy.autoCombatTargetArmy)
                             {
-                                num = UISettings.code.language;
-                                if (num == 0)
+                                language = UISettings.code.language;
+                                if (language == 0)
                                 {
                                     desc.text = ("You are approaching the town of " + ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetName()) + ". This town is controlled by you.";
                                 }
-                                else if (num == 1)
+                                else if (language == 1)
                                 {
                                     desc.text = ("你抵达了" + ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetName()) + ". 你的部队正控制着这个区域.";
                                 }
                             }
                             else
                             {
-                                num = UISettings.code.language;
-                                if (num == 0)
+                                language = UISettings.code.language;
+                                if (language == 0)
                                 {
-                                    desc.text = (((("You are approaching the town of " + ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetName()) + ", which is controlled by you. This town is under siege by a ") + ((Army) location2.autoCombatTargetArmy.GetComponent(typeof(Army))).faction.GetName()) + " army of ") + ((Army) location2.autoCombatTargetArmy.GetComponent(typeof(Army))).GetUnitsLeft().ToString() + " men. You need to defend your territory!";
+                                    desc.text = (((("You are approaching the town of " + ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetName()) + ", which is controlled by you. This town is under siege by a ") + ((Army) townArmy.autoCombatTargetArmy.GetComponent(typeof(Army))).faction.GetName()) + " army of ") + ((Army) townArmy.autoCombatTargetArmy.GetComponent(typeof(Army))).GetUnitsLeft().ToString() + " men. You need to defend your territory!";
                                 }
-                                else if (num == 1)
+                                else if (language == 1)
                                 {
-                                    desc.text = (((("你抵达了" + ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetName()) + ". 你的部队正控制着这片区域. 城镇正被一只") + ((Army) location2.autoCombatTargetArmy.GetComponent(typeof(Army))).faction.GetName()) + "的") + ((Army) location2.autoCombatTargetArmy.GetComponent(typeof(Army))).GetUnitsLeft().ToString() + "人的侵略军围攻。快拿起武器包围你的领土！";
+                                    desc.text = (((("你抵达了" + ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetName()) + ". 你的部队正控制着这片区域. 城镇正被一只") + ((Army) townArmy.autoCombatTargetArmy.GetComponent(typeof(Army))).faction.GetName()) + "的") + ((Army) townArmy.autoCombatTargetArmy.GetComponent(typeof(Army))).GetUnitsLeft().ToString() + "人的侵略军围攻。快拿起武器包围你的领土！";
                                 }
                             }
                         }
                         else
                         {
-                            num = UISettings.code.language;
-                            if (num == 0)
+                            language = UISettings.code.language;
+                            if (language == 0)
                             {
                                 desc.text = (("You are approaching the town of " + ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetName()) + ". This town is controlled by friendly forces of ") + ((Faction) ((Army) location.GetComponent(typeof(Army))).faction.GetComponent(typeof(Faction))).GetName() + ".";
                             }
-                            else if (num == 1)
+                            else if (language == 1)
                             {
                                 desc.text = (("你抵达了" + ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetName()) + ". 这个城镇处于中立阵营") + ((Faction) ((Army) location.GetComponent(typeof(Army))).faction.GetComponent(typeof(Faction))).GetName() + "的控制之下";
                             }
@@ -324,7 +324,7 @@ public class UITown : MonoBehaviour
 	{
 		dialogTown.SetActive(false);
 		dialogConstruction.SetActive(true);
-		Transform transform = (Transform)null;
+		Transform constructionIcon = (Transform)null;
 
 		// Destroy takes effect at the end of the frame. The old icons are still children of the
 		// holder until then.
@@ -340,20 +340,20 @@ public class UITown : MonoBehaviour
 		Transform[] constructions = RM.code.constructions.items;
         for (int i = 0; i < constructions.Length; i++)
         {
-            Transform transform2 = constructions[i];
+            Transform construction = constructions[i];
             // Lists only constructions whose name is not already in the town's built list. Null
             // slots are skipped.
-            if ((bool) transform2 && !location.builtConstructions.CheckItemWithSameName(transform2))
+            if ((bool) construction && !location.builtConstructions.CheckItemWithSameName(construction))
             {
-                transform = (Transform) Utility.Instantiate(prefConstructionIcon);
-                transform.name = transform2.name;
-                ((TownDialogButton) ((TownDialogButton) transform.GetComponent(typeof(TownDialogButton)))).message = "Build";
-                ((TownDialogButton) ((TownDialogButton) transform.GetComponent(typeof(TownDialogButton)))).item = transform2;
-                transform.parent = constructionIconHolder.transform;
-                ((UnityEngine.UI.RawImage) ((RawImage) transform.GetComponent(typeof(RawImage)))).texture = ((Construction) ((Construction) transform2.GetComponent(typeof(Construction)))).icon;
+                constructionIcon = Utility.Instantiate(prefConstructionIcon);
+                constructionIcon.name = construction.name;
+                ((TownDialogButton) constructionIcon.GetComponent(typeof(TownDialogButton))).message = "Build";
+                ((TownDialogButton) constructionIcon.GetComponent(typeof(TownDialogButton))).item = construction;
+                constructionIcon.parent = constructionIconHolder.transform;
+                ((RawImage) constructionIcon.GetComponent(typeof(RawImage))).texture = ((Construction) construction.GetComponent(typeof(Construction))).icon;
                 // Setting parent keeps the world scale, so the local scale is put back to one to
                 // match the holder's layout.
-                transform.localScale = Vector3.one;
+                constructionIcon.localScale = Vector3.one;
             }
         }
 	}
@@ -362,30 +362,30 @@ public class UITown : MonoBehaviour
 	{
 		Location location = (Location) MapAgent.code.curLocation.GetComponent(typeof(Location));
 		// Nothing is built when the construction is null or AddCoin refuses the negated cost.
-		if ((bool) construction && MapAgent.code.AddCoin(- ((Construction) ((Construction) construction.GetComponent(typeof(Construction)))).GetCost()))
+		if ((bool) construction && MapAgent.code.AddCoin(- ((Construction) construction.GetComponent(typeof(Construction))).GetCost()))
 		{
 			// The town gets its own copy of the construction, placed under the town object.
-			Transform transform = (Transform) Utility.Instantiate(construction);
-			transform.parent = MapAgent.code.curLocation.transform;
-			location.builtConstructions.AddItem(transform);
+			Transform builtConstruction = Utility.Instantiate(construction);
+			builtConstruction.parent = MapAgent.code.curLocation.transform;
+			location.builtConstructions.AddItem(builtConstruction);
             // The construction's bonuses are added once, when it is built. Prosperity 10 with a +5
             // construction becomes 15.
-            location.prosperity += ((Construction) ((Construction) transform.GetComponent(typeof(Construction)))).prosperity;
-            location.security += ((Construction) ((Construction) transform.GetComponent(typeof(Construction)))).security;
-            location.loyalty += ((Construction) ((Construction) transform.GetComponent(typeof(Construction)))).loyalty;
-			if ((bool) ((Construction) ((Construction) transform.GetComponent(typeof(Construction)))).squad)
+            location.prosperity += ((Construction) builtConstruction.GetComponent(typeof(Construction))).prosperity;
+            location.security += ((Construction) builtConstruction.GetComponent(typeof(Construction))).security;
+            location.loyalty += ((Construction) builtConstruction.GetComponent(typeof(Construction))).loyalty;
+			if ((bool) ((Construction) builtConstruction.GetComponent(typeof(Construction))).squad)
 			{
-				Transform transform2 = (Transform) null;
+				Transform squad = (Transform) null;
 				// A construction with a squad also adds a fresh copy of that squad to the town's
 				// army. The copy is out of combat, undeployed and on the player's faction.
-				transform2 = (Transform) Utility.Instantiate(((Construction) ((Construction) transform.GetComponent(typeof(Construction)))).squad);
-				((Squad) ((Squad) transform2.GetComponent(typeof(Squad)))).inCombat = false;
-				((Squad) ((Squad) transform2.GetComponent(typeof(Squad)))).deployed = false;
-				((Squad) ((Squad) transform2.GetComponent(typeof(Squad)))).SetFaction(FactionIndex.player);
+				squad = Utility.Instantiate(((Construction) builtConstruction.GetComponent(typeof(Construction))).squad);
+				((Squad) squad.GetComponent(typeof(Squad))).inCombat = false;
+				((Squad) squad.GetComponent(typeof(Squad))).deployed = false;
+				((Squad) squad.GetComponent(typeof(Squad))).SetFaction(FactionIndex.player);
 				// The new squad sits under this panel's transform in the hierarchy, not under the
 				// town.
-				transform2.parent = this.transform;
-				((Army) ((Army) location.GetComponent(typeof(Army)))).AddSquad(transform2);
+				squad.parent = this.transform;
+				((Army) location.GetComponent(typeof(Army))).AddSquad(squad);
 			}
 		}
 		// These calls run whether or not the purchase went through, so both lists are refreshed
@@ -406,7 +406,7 @@ public class UITown : MonoBehaviour
         txtLoyalty.text = location.loyalty.ToString() + "%";
         txtSecurity.text = location.security.ToString();
         txtProsperity.text = location.prosperity.ToString();
-        Transform transform = (Transform)null;
+        Transform constructionIcon = (Transform)null;
 
         // Rebuilds the built-construction icons from scratch each time the info is updated.
         foreach (Transform icon in groupConstructions)
@@ -422,15 +422,15 @@ public class UITown : MonoBehaviour
         {
             for ( int i = 0; i < builtConstructions.Length ; i++ )
             {
-                Transform transform2 = builtConstructions[i];
-                if ((bool) transform2)
+                Transform construction = builtConstructions[i];
+                if ((bool) construction)
                 {
-                    transform = (Transform) Utility.Instantiate(prefConstructionIcon);
-                    transform.name = transform2.name;
-                    ((RawImage) ((RawImage) transform.GetComponent(typeof(RawImage)))).texture = ((Construction) ((Construction) transform2.GetComponent(typeof(Construction)))).icon;
-                    ((TownDialogButton) ((TownDialogButton) transform.GetComponent(typeof(TownDialogButton)))).item = transform2;
-                    transform.transform.parent = groupConstructions;
-                    transform.localScale = Vector3.one;
+                    constructionIcon = Utility.Instantiate(prefConstructionIcon);
+                    constructionIcon.name = construction.name;
+                    ((RawImage) constructionIcon.GetComponent(typeof(RawImage))).texture = ((Construction) construction.GetComponent(typeof(Construction))).icon;
+                    ((TownDialogButton) constructionIcon.GetComponent(typeof(TownDialogButton))).item = construction;
+                    constructionIcon.transform.parent = groupConstructions;
+                    constructionIcon.localScale = Vector3.one;
                 }
             }
         }
@@ -440,7 +440,7 @@ public class UITown : MonoBehaviour
 	{
 		dialogTown.SetActive(false);
 		dialogBar.SetActive(true);
-		Transform transform = (Transform) null;
+		Transform companionIcon = (Transform) null;
 
 		foreach (Transform icon in barIconHolder)
 			UnityEngine.Object.Destroy(icon.gameObject);
@@ -448,17 +448,17 @@ public class UITown : MonoBehaviour
 		Transform[] companions = Global.code.companions.items;
         for (int i = 0; i < companions.Length; i++)
         {
-            Transform transform2 = companions[i];
+            Transform companion = companions[i];
             // Only companions that are not yet hired are listed.
-            if ((bool) transform2 && !((NPCGen) ((NPCGen) transform2.GetComponent(typeof(NPCGen)))).isHiredCompanion)
+            if ((bool) companion && !((NPCGen) companion.GetComponent(typeof(NPCGen))).isHiredCompanion)
             {
-                transform = (Transform) Utility.Instantiate(prefConstructionIcon);
-                transform.name = transform2.name;
-                ((TownDialogButton) ((TownDialogButton) transform.GetComponent(typeof(TownDialogButton)))).message = "ShowCompanionDialog";
-                ((TownDialogButton) ((TownDialogButton) transform.GetComponent(typeof(TownDialogButton)))).item = transform2;
-                transform.parent = barIconHolder.transform;
-                ((UnityEngine.UI.RawImage) ((RawImage) transform.GetComponent(typeof(RawImage)))).texture = ((NPCGen) ((NPCGen) transform2.GetComponent(typeof(NPCGen)))).icon;
-                transform.localScale = Vector3.one;
+                companionIcon = Utility.Instantiate(prefConstructionIcon);
+                companionIcon.name = companion.name;
+                ((TownDialogButton) companionIcon.GetComponent(typeof(TownDialogButton))).message = "ShowCompanionDialog";
+                ((TownDialogButton) companionIcon.GetComponent(typeof(TownDialogButton))).item = companion;
+                companionIcon.parent = barIconHolder.transform;
+                ((RawImage) companionIcon.GetComponent(typeof(RawImage))).texture = ((NPCGen) companion.GetComponent(typeof(NPCGen))).icon;
+                companionIcon.localScale = Vector3.one;
             }
         }
 	}
@@ -484,7 +484,7 @@ public class UITown : MonoBehaviour
 	{
 		dialogTown.SetActive(false);
 		dialogRecruit.SetActive(true);
-		Transform transform = (Transform)null;
+		Transform squadIcon = (Transform)null;
 
 		foreach (Transform icon in recruitIconHolder)
 		{
@@ -496,19 +496,19 @@ public class UITown : MonoBehaviour
 
 		// The recruit dialog lists the town's recruitableSquads. The barracks dialog lists
 		// recruitableFactionSquads.
-		Transform[] recruitableSquads = ((Location) ((Location) MapAgent.code.curLocation.GetComponent(typeof(Location)))).recruitableSquads.items;
+		Transform[] recruitableSquads = ((Location) MapAgent.code.curLocation.GetComponent(typeof(Location))).recruitableSquads.items;
         for (int i = 0; i < recruitableSquads.Length; i++)
         {
-            Transform transform2 = recruitableSquads[i];
-            if ((bool) transform2)
+            Transform squad = recruitableSquads[i];
+            if ((bool) squad)
             {
-                transform = (Transform) Utility.Instantiate(prefConstructionIcon);
-                transform.name = transform2.name;
-                ((TownDialogButton) ((TownDialogButton) transform.GetComponent(typeof(TownDialogButton)))).message = "ShowNPCDialog";
-                ((TownDialogButton) ((TownDialogButton) transform.GetComponent(typeof(TownDialogButton)))).item = transform2;
-                transform.parent = recruitIconHolder.transform;
-                ((UnityEngine.UI.RawImage) ((RawImage) transform.GetComponent(typeof(RawImage)))).texture = ((Squad) ((Squad) transform2.GetComponent(typeof(Squad)))).icon;
-                transform.localScale = Vector3.one;
+                squadIcon = Utility.Instantiate(prefConstructionIcon);
+                squadIcon.name = squad.name;
+                ((TownDialogButton) squadIcon.GetComponent(typeof(TownDialogButton))).message = "ShowNPCDialog";
+                ((TownDialogButton) squadIcon.GetComponent(typeof(TownDialogButton))).item = squad;
+                squadIcon.parent = recruitIconHolder.transform;
+                ((RawImage) squadIcon.GetComponent(typeof(RawImage))).texture = ((Squad) squad.GetComponent(typeof(Squad))).icon;
+                squadIcon.localScale = Vector3.one;
             }
         }
 	}
@@ -517,7 +517,7 @@ public class UITown : MonoBehaviour
 	{
 		dialogTown.SetActive(false);
 		dialogBaracks.SetActive(true);
-		Transform transform = (Transform)null;
+		Transform squadIcon = (Transform)null;
 
 		foreach (Transform icon in baracksIconHolder)
 		{
@@ -527,19 +527,19 @@ public class UITown : MonoBehaviour
 			}
 		}
 
-		Transform[] recruitableFactionSquads = ((Location) ((Location) MapAgent.code.curLocation.GetComponent(typeof(Location)))).recruitableFactionSquads.items;
+		Transform[] recruitableFactionSquads = ((Location) MapAgent.code.curLocation.GetComponent(typeof(Location))).recruitableFactionSquads.items;
         for (int i = 0; i < recruitableFactionSquads.Length; i++)
         {
-            Transform transform2 = recruitableFactionSquads[i];
-            if ((bool) transform2)
+            Transform squad = recruitableFactionSquads[i];
+            if ((bool) squad)
             {
-                transform = (Transform) Utility.Instantiate(prefConstructionIcon);
-                transform.name = transform2.name;
-                ((TownDialogButton) ((TownDialogButton) transform.GetComponent(typeof(TownDialogButton)))).message = "ShowNPCDialog";
-                ((TownDialogButton) ((TownDialogButton) transform.GetComponent(typeof(TownDialogButton)))).item = transform2;
-                transform.parent = baracksIconHolder.transform;
-                ((UnityEngine.UI.RawImage) ((RawImage) transform.GetComponent(typeof(RawImage)))).texture = ((Squad) ((Squad) transform2.GetComponent(typeof(Squad)))).icon;
-                transform.localScale = Vector3.one;
+                squadIcon = Utility.Instantiate(prefConstructionIcon);
+                squadIcon.name = squad.name;
+                ((TownDialogButton) squadIcon.GetComponent(typeof(TownDialogButton))).message = "ShowNPCDialog";
+                ((TownDialogButton) squadIcon.GetComponent(typeof(TownDialogButton))).item = squad;
+                squadIcon.parent = baracksIconHolder.transform;
+                ((RawImage) squadIcon.GetComponent(typeof(RawImage))).texture = ((Squad) squad.GetComponent(typeof(Squad))).icon;
+                squadIcon.localScale = Vector3.one;
             }
         }
 	}
@@ -548,26 +548,26 @@ public class UITown : MonoBehaviour
 	{
 		dialogTown.SetActive(false);
 		dialogJobs.SetActive(true);
-		Transform transform = (Transform) null;
+		Transform jobButton = (Transform) null;
 		// Each job gets a text button placed straight under the jobs dialog and kept in
 		// dialogJobBtns; the buttons of an earlier opening go first.
 		dialogJobBtns.DeleteItems();
-		Transform[] jobs = ((Location) ((Location) MapAgent.code.curLocation.GetComponent(typeof(Location)))).jobs.items;
+		Transform[] jobs = ((Location) MapAgent.code.curLocation.GetComponent(typeof(Location))).jobs.items;
         for (int i = 0; i < jobs.Length; i++)
         {
-            Transform item_ = jobs[i];
-            if ((bool) item_)
+            Transform job = jobs[i];
+            if ((bool) job)
             {
-                transform = (Transform) Utility.Instantiate(RM.code.townDialogButton);
+                jobButton = Utility.Instantiate(RM.code.townDialogButton);
                 // The button is named after the job. ShowJobDialog uses this name to find the
                 // squad, so a job name must match a recruitable squad's name.
-                transform.name = item_.name;
-                ((TownDialogButton) ((TownDialogButton) transform.GetComponent(typeof(TownDialogButton)))).message = "ShowJobDialog";
-                ((TownDialogButton) ((TownDialogButton) transform.GetComponent(typeof(TownDialogButton)))).item = transform;
-                transform.parent = dialogJobs.transform;
-                ((UnityEngine.UI.Text) ((Text) transform.GetChild(0).GetComponent(typeof(Text)))).text = item_.name;
-                transform.localScale = Vector3.one;
-                dialogJobBtns.AddItem(transform);
+                jobButton.name = job.name;
+                ((TownDialogButton) jobButton.GetComponent(typeof(TownDialogButton))).message = "ShowJobDialog";
+                ((TownDialogButton) jobButton.GetComponent(typeof(TownDialogButton))).item = jobButton;
+                jobButton.parent = dialogJobs.transform;
+                ((Text) jobButton.GetChild(0).GetComponent(typeof(Text))).text = job.name;
+                jobButton.localScale = Vector3.one;
+                dialogJobBtns.AddItem(jobButton);
             }
         }
 	}
@@ -575,12 +575,12 @@ public class UITown : MonoBehaviour
 	public virtual void ShowGarrison()
 	{
 		// The town's own Army is passed to the garrison screen.
-		UIGarrison.code.ShowGarrison((Army) ((Army) MapAgent.code.curLocation.GetComponent(typeof(Army))));
+		UIGarrison.code.ShowGarrison((Army) MapAgent.code.curLocation.GetComponent(typeof(Army)));
 	}
 
 	public virtual void Donate()
 	{
-        ((UnityEngine.Component) UIConfirmation.code).gameObject.SetActive(true);
+        UIConfirmation.code.gameObject.SetActive(true);
 		UIConfirmation.code.groupYesNo.SetActive(true);
 		UIConfirmation.code.stats = "Donate";
 		// The confirmation panel is given this panel as its way back before this panel hides
@@ -597,12 +597,12 @@ public class UITown : MonoBehaviour
 		UIConfirmation.code.stats = "Hospital";
 		UIConfirmation.code.groupYesNo.SetActive(true);
 		UIConfirmation.code.backToPanel = gameObject;
-		int num = UISettings.code.language;
-		if (num == 0)
+		int language = UISettings.code.language;
+		if (language == 0)
 		{
 			UIConfirmation.code.txt.text = "Spend $150 to instantly recover your health at the hospital?";
 		}
-		else if (num == 1)
+		else if (language == 1)
 		{
 			UIConfirmation.code.txt.text = "花费 $150 来恢复生命值?";
 		}
@@ -611,7 +611,7 @@ public class UITown : MonoBehaviour
 
 	public virtual void CollectTax()
 	{
-		((Location) ((Location) MapAgent.code.curLocation.GetComponent(typeof(Location)))).CollectTax();
+		((Location) MapAgent.code.curLocation.GetComponent(typeof(Location))).CollectTax();
 		// Redrawing the screen updates the tax label and disables the button once the tax has been
 		// taken.
 		ShowTown();
@@ -624,7 +624,7 @@ public class UITown : MonoBehaviour
 
 	public virtual void ShowJobDialog(Transform button)
 	{
-		UIParty.code.OpenHireSquad(((Location) ((Location) MapAgent.code.curLocation.GetComponent(typeof(Location)))).recruitableSquads.GetItemWithName(button.name));
+		UIParty.code.OpenHireSquad(((Location) MapAgent.code.curLocation.GetComponent(typeof(Location))).recruitableSquads.GetItemWithName(button.name));
 	}
 
 	public virtual void HireSquad(Transform squad)
@@ -634,17 +634,17 @@ public class UITown : MonoBehaviour
 			// A hire is allowed only if the current units plus the squad's units stay within the
 			// population cap. With 40 units and a 10-unit squad, a cap of 50 allows it and 49
 			// shows the leadership prompt.
-			if (((Army) ((Army) MapAgent.code.GetComponent(typeof(Army)))).GetUnitsLeft() + ((Squad) ((Squad) squad.GetComponent(typeof(Squad)))).GetUnitsLeft() <= MapAgent.code.GetPopulationCap())
+			if (((Army) MapAgent.code.GetComponent(typeof(Army))).GetUnitsLeft() + ((Squad) squad.GetComponent(typeof(Squad))).GetUnitsLeft() <= MapAgent.code.GetPopulationCap())
 			{
 				// If the coin check fails, nothing changes and no prompt is shown.
-				if (MapAgent.code.AddCoin(-((Squad) ((Squad) squad.GetComponent(typeof(Squad)))).cost))
+				if (MapAgent.code.AddCoin(-((Squad) squad.GetComponent(typeof(Squad))).cost))
 				{
 					// The town panel comes back and the party panel closes.
 					gameObject.SetActive(true);
-					((UnityEngine.Component) UIParty.code).gameObject.SetActive(false);
-					((Location) ((Location) MapAgent.code.curLocation.GetComponent(typeof(Location)))).recruitableSquads.RemoveItem(squad);
-					((Location) ((Location) MapAgent.code.curLocation.GetComponent(typeof(Location)))).recruitableFactionSquads.RemoveItem(squad);
-					((Army) ((Army) MapAgent.code.GetComponent(typeof(Army)))).AddSquad(squad);
+					UIParty.code.gameObject.SetActive(false);
+					((Location) MapAgent.code.curLocation.GetComponent(typeof(Location))).recruitableSquads.RemoveItem(squad);
+					((Location) MapAgent.code.curLocation.GetComponent(typeof(Location))).recruitableFactionSquads.RemoveItem(squad);
+					((Army) MapAgent.code.GetComponent(typeof(Army))).AddSquad(squad);
 					// Only the dialog that is open is rebuilt, so it no longer shows the hired
 					// squad.
 					if (dialogRecruit.activeSelf)
@@ -659,12 +659,12 @@ public class UITown : MonoBehaviour
 			}
 			else
 			{
-				int num = UISettings.code.language;
-				if (num == 0)
+				int language = UISettings.code.language;
+				if (language == 0)
 				{
 					UICombat.code.AddPrompt("Increase Leadership skill to hire more squads!");
 				}
-				else if (num == 1)
+				else if (language == 1)
 				{
 					UICombat.code.AddPrompt("增加领导力点数以扩招部队!");
 				}
