@@ -116,14 +116,14 @@ public class SquadMapIcon : MonoBehaviour
 		// Also recolours every waypoint, so the whole path is shown in the hover colour.
 		if (((Squad)squad.GetComponent(typeof(Squad))).waypoints.items.Length > 0)
 		{
-			int num = 0;
+			int waypointIndex = 0;
 			Transform[] items = ((Squad)squad.GetComponent(typeof(Squad))).waypoints.items;
-			for (int length = ((System.Array)items).Length; num < length; num++)
+			for (int length = items.Length; waypointIndex < length; waypointIndex++)
 			{
-				Transform transform = items[num];
-				if ((bool)(SquadMapDestinationIcon)transform.GetComponent(typeof(SquadMapDestinationIcon)))
+				Transform waypoint = items[waypointIndex];
+				if ((bool)(SquadMapDestinationIcon)waypoint.GetComponent(typeof(SquadMapDestinationIcon)))
 				{
-					((SquadMapDestinationIcon)transform.GetComponent(typeof(SquadMapDestinationIcon))).SetColor(color);
+					((SquadMapDestinationIcon)waypoint.GetComponent(typeof(SquadMapDestinationIcon))).SetColor(color);
 				}
 			}
 		}
@@ -142,14 +142,14 @@ public class SquadMapIcon : MonoBehaviour
 		{
 			return;
 		}
-		bool flag = true;
+		bool farFromLastWaypoint = true;
 		// A click within 5 units of the last waypoint is ignored, so double clicks do not pile up
 		// waypoints.
 		if (((Squad)squad.GetComponent(typeof(Squad))).waypoints.items.Length > 0 && !(Vector3.Distance(hit.point, ((Squad)squad.GetComponent(typeof(Squad))).waypoints.items[((Squad)squad.GetComponent(typeof(Squad))).waypoints.items.Length - 1].position) >= 5f))
 		{
-			flag = false;
+			farFromLastWaypoint = false;
 		}
-		if (!flag)
+		if (!farFromLastWaypoint)
 		{
 			return;
 		}
@@ -244,14 +244,14 @@ public class SquadMapIcon : MonoBehaviour
 				((Renderer)lineRenderer).enabled = true;
 				// The line starts at the icon and passes through each waypoint in order; 3
 				// waypoints make 4 points.
-				Vector3[] array = new Vector3[squadComponent.waypoints.items.Length + 1];
-				array[0] = transform.position;
+				Vector3[] points = new Vector3[squadComponent.waypoints.items.Length + 1];
+				points[0] = transform.position;
 				for (int i = 0; i < squadComponent.waypoints.items.Length; i++)
 				{
-					array[i + 1] = squadComponent.waypoints.items[i].position;
+					points[i + 1] = squadComponent.waypoints.items[i].position;
 				}
-				lineRenderer.positionCount = array.Length;
-				lineRenderer.SetPositions(array);
+				lineRenderer.positionCount = points.Length;
+				lineRenderer.SetPositions(points);
 			}
 			else
 			{
