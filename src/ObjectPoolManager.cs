@@ -18,17 +18,17 @@ public class ObjectPoolManager : UnityEngine.MonoBehaviour
 		UnityEngine.Transform tmpObject = null;
 		
 		int j = 0;
-		PoolObject[] tmp1_iter = poolObjects;
-		int tmp1_length = ((System.Array)(tmp1_iter)).Length;
-		for (; j < tmp1_length; j++)
-		if((tmp1_iter[j] != null && tmp1_iter[j].counts > 0))
+		PoolObject[] pools = poolObjects;
+		int poolCount = pools.Length;
+		for (; j < poolCount; j++)
+		if((pools[j] != null && pools[j].counts > 0))
 		{
-			for(int i = 0;i < tmp1_iter[j].counts;i++)
+			for(int i = 0;i < pools[j].counts;i++)
 			{
-				tmpObject = ((UnityEngine.Transform)UnityEngine.Object.Instantiate(tmp1_iter[j].pref, ((UnityEngine.Component)this).transform.position, UnityEngine.Quaternion.identity));
-				(((UnityEngine.Component)tmpObject).gameObject).SetActive(false);
-				tmpObject.parent = ((UnityEngine.Component)this).transform;
-				tmp1_iter[j].pooledObjects.AddItem(tmpObject);
+				tmpObject = ((UnityEngine.Transform)UnityEngine.Object.Instantiate(pools[j].pref, this.transform.position, UnityEngine.Quaternion.identity));
+				tmpObject.gameObject.SetActive(false);
+				tmpObject.parent = this.transform;
+				pools[j].pooledObjects.AddItem(tmpObject);
 			}
 		}
 	}
@@ -36,13 +36,13 @@ public class ObjectPoolManager : UnityEngine.MonoBehaviour
 	public virtual UnityEngine.Transform SpawnPooledObj(int index,UnityEngine.Vector3 spawnPosition,UnityEngine.Quaternion spawnRotation)
 	{
 		UnityEngine.Transform thisObj = (poolObjects[index].pooledObjects.items[poolObjects[index].nextActive]);
-		(((UnityEngine.Component)thisObj).gameObject).SetActive(true);
+		thisObj.gameObject.SetActive(true);
 		thisObj.position = spawnPosition;
 		thisObj.rotation = spawnRotation;
 		// Hands out copies in a cycle, e.g. with 3 items nextActive goes 0, 1, 2, 0.
 		if(poolObjects[index].nextActive == ((poolObjects[index].pooledObjects.items).Length - 1)) poolObjects[index].nextActive = 0;
 		else poolObjects[index].nextActive = poolObjects[index].nextActive + 1;
-		return (UnityEngine.Transform)thisObj;
+		return thisObj;
 	}
 
 	
