@@ -148,7 +148,7 @@ public class Faction : MonoBehaviour
                             if (Random.Range(0f, 1f) < 0.7f)
                                 if (armyPresets.Length > 0)
                                 {
-                                    recruitMilitia = Utility.Instantiate(((Transform)armyPresets[Random.Range(0, armyPresets.Length)]));
+                                    recruitMilitia = Utility.Instantiate(armyPresets[Random.Range(0, armyPresets.Length)]);
 
                                     recruitMilitia.parent = Global.code.armyFolder;
                                     // The spawn point is offset up to 50 units on X and Z from the
@@ -215,17 +215,17 @@ public class Faction : MonoBehaviour
                 // At one CS tick per second this cooldown lasts about 100 seconds of unpaused
                 // play.
                 siegingCD = 100;
-                Transform MC = null;
+                Transform siegeArmy = null;
 
                 for (int i = 0; i < sendTrooper; i++)
                 {
-                    MC = armies.items[Random.Range(0, armies.items.Length)];
+                    siegeArmy = armies.items[Random.Range(0, armies.items.Length)];
 
-                    if (MC)
-                        if (((Transform)MC).GetComponent(typeof(MapArmy)))
+                    if (siegeArmy)
+                        if (siegeArmy.GetComponent(typeof(MapArmy)))
                         {
-                            ((MapArmy)((Transform)MC).GetComponent(typeof(MapArmy))).strategy = MapArmyStrategy.siegevillage;
-                            ((MapArmy)((Transform)MC).GetComponent(typeof(MapArmy))).goToTarget = finalTarget;
+                            ((MapArmy)siegeArmy.GetComponent(typeof(MapArmy))).strategy = MapArmyStrategy.siegevillage;
+                            ((MapArmy)siegeArmy.GetComponent(typeof(MapArmy))).goToTarget = finalTarget;
                         }
                 }
 
@@ -438,7 +438,7 @@ public class Faction : MonoBehaviour
     {
         foreach (Transform enemyKey in enemyFactions.items)
             if (enemyKey)
-                if (f.name == ((Transform)enemyKey).name)
+                if (f.name == enemyKey.name)
                     return true;
 
         return false;
