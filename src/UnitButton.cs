@@ -50,10 +50,10 @@ public class UnitButton : MonoBehaviour
 			}
 			// The health bar width is the health fraction. For example, 30 of 120 gives an x scale
 			// of 0.25.
-			float num = nPCGen.curHealth / nPCGen.maxHealth;
+			float healthFraction = nPCGen.curHealth / nPCGen.maxHealth;
 			Vector3 localScale = healthBar.localScale;
-			float num2 = (localScale.x = num);
-			Vector3 vector = (healthBar.localScale = localScale);
+			localScale.x = healthFraction;
+			healthBar.localScale = localScale;
 			if (gen.gameObject.tag == "D")
 			{
 				icon.color = Color.red;
@@ -126,7 +126,7 @@ public class UnitButton : MonoBehaviour
 			((Image)transform.GetComponent(typeof(Image))).raycastTarget = false;
 			UIParty.code.draggingUnitButton = transform;
 			transform.parent = UIParty.code.transform;
-			((Army)((UnityEngine.Component)MapAgent.code).GetComponent(typeof(Army))).unassignedUnits.RemoveItem(gen);
+			((Army)MapAgent.code.GetComponent(typeof(Army))).unassignedUnits.RemoveItem(gen);
 			UIParty.code.RefreshSquad();
 		}
 		else
