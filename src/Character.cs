@@ -109,34 +109,34 @@ public class Character : MonoBehaviour
     {
         // Snaps every pair of distinct bones that share a name to the same pose. The pass runs
         // again after 2 seconds, once spawned clothing has been parented.
-        foreach (Transform bones in this.bones)
+        foreach (Transform sourceBone in this.bones)
         {
-            if (bones)
+            if (sourceBone)
             {
                 foreach (Transform bone in this.bones)
                 {
-                    if (bone && bones.name == bone.name && bone != bones)
+                    if (bone && sourceBone.name == bone.name && bone != sourceBone)
                     {
-                        MonoBehaviour.print(bones.parent);
-                        bone.position = bones.position;
-                        bone.rotation = bones.rotation;
+                        MonoBehaviour.print(sourceBone.parent);
+                        bone.position = sourceBone.position;
+                        bone.rotation = sourceBone.rotation;
                     }
                 }
             }
             yield return null;
         }
         yield return new WaitForSeconds(2.0f);
-        foreach (Transform bones in this.bones)
+        foreach (Transform sourceBone in this.bones)
         {
-            if (bones)
+            if (sourceBone)
             {
                 foreach (Transform bone in this.bones)
                 {
-                    if (bone && bones.name == bone.name && bone != bones)
+                    if (bone && sourceBone.name == bone.name && bone != sourceBone)
                     {
-                        MonoBehaviour.print(bones.parent);
-                        bone.position = bones.position;
-                        bone.rotation = bones.rotation;
+                        MonoBehaviour.print(sourceBone.parent);
+                        bone.position = sourceBone.position;
+                        bone.rotation = sourceBone.rotation;
                     }
                 }
             }
