@@ -112,14 +112,14 @@ public class Faction : MonoBehaviour
             if (names[i] == string.Empty)
                 names[i] = transform.name;
 
-        string _names = null;
+        string localizedName = null;
         // Falls back to the object name when no entry exists for the current language index.
         if (names.Length > UISettings.code.language)
-            _names = (string)names[UISettings.code.language];
+            localizedName = names[UISettings.code.language];
         else
-            _names = transform.name;
+            localizedName = transform.name;
 
-        return _names;
+        return localizedName;
     }
 
 
@@ -484,50 +484,50 @@ public class Faction : MonoBehaviour
 
     public int GetTotalStrength()
     {
-        int s = 0;
+        int totalStrength = 0;
 
         // Strength includes garrisons: territories count through their Army component as well as
         // field armies.
         foreach (Transform army in armies.items)
             if (army)
-                s += ((Army)army.GetComponent(typeof(Army))).GetStrength();
+                totalStrength += ((Army)army.GetComponent(typeof(Army))).GetStrength();
 
 
         foreach (Transform t in territories.items)
             if (t)
-                s += ((Army)t.GetComponent(typeof(Army))).GetStrength();
+                totalStrength += ((Army)t.GetComponent(typeof(Army))).GetStrength();
 
-        return s;
+        return totalStrength;
     }
 
     public int GetTotalUnits()
     {
-        int c = 0;
+        int totalUnits = 0;
 
 
         foreach (Transform army in armies.items)
             if (army)
-                c += ((Army)army.GetComponent(typeof(Army))).GetUnitsLeft();
+                totalUnits += ((Army)army.GetComponent(typeof(Army))).GetUnitsLeft();
 
 
 
         foreach (Transform t in territories.items)
             if (t)
-                c += ((Army)t.GetComponent(typeof(Army))).GetUnitsLeft();
+                totalUnits += ((Army)t.GetComponent(typeof(Army))).GetUnitsLeft();
 
-        return c;
+        return totalUnits;
     }
 
 
     public int GetIncome()
     {
-        int a = 0;
+        int income = 0;
         // Income is the sum of each territory's daily tax; every territory must carry a Location
         // component.
         foreach (Transform t in territories.items)
             if (t)
-                a += ((Location)(t.transform.GetComponent(typeof(Location)))).taxperday;
+                income += ((Location)(t.transform.GetComponent(typeof(Location)))).taxperday;
 
-        return a;
+        return income;
     }
 }
