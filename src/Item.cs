@@ -69,11 +69,11 @@ public class Item : MonoBehaviour
 		// smaller than names.Length.
 		for (int i = 0; i < names.Length; i++) if (names [i] == string.Empty) names [i] = transform.name;
 		
-		string name = null ;
+		string localizedName = null ;
 		
-		name = names[UISettings.code.language];
+		localizedName = names[UISettings.code.language];
 		
-		return name;
+		return localizedName;
 	}
 
 	// Wait a second

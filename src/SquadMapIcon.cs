@@ -168,10 +168,10 @@ public class SquadMapIcon : MonoBehaviour
 		}
 		// Starts a 0.5 s cooldown that Update counts down before another waypoint can be added.
 		addDestinationCD = 0.5f;
-		Transform transform = Utility.Instantiate(RM.code.squadMapDestinationIcon);
-		transform.position = hit.point;
-		((Squad)squad.GetComponent(typeof(Squad))).waypoints.AddItem(transform);
-		((SquadMapDestinationIcon)transform.GetComponent(typeof(SquadMapDestinationIcon))).Initiate(squad);
+		Transform waypoint = Utility.Instantiate(RM.code.squadMapDestinationIcon);
+		waypoint.position = hit.point;
+		((Squad)squad.GetComponent(typeof(Squad))).waypoints.AddItem(waypoint);
+		((SquadMapDestinationIcon)waypoint.GetComponent(typeof(SquadMapDestinationIcon))).Initiate(squad);
 		((Squad)squad.GetComponent(typeof(Squad))).Tactics();
 	}
 

@@ -180,9 +180,9 @@ public static class Utility
 		// Builds a mask of every layer except the five listed, so those layers never block the
 		// line of sight.
 		mask = ~(mask | ignoreMask | ignoreMask1 | ignoreMask2 | ignoreMask3);
-		ID aI = (ID) target.GetComponent(typeof(ID));
+		ID targetId = (ID) target.GetComponent(typeof(ID));
 		RaycastHit wall;
-		Vector3 targetPos = aI.eye.position;
+		Vector3 targetPos = targetId.eye.position;
 		Vector3 myPos = ((ID) origin.GetComponent(typeof(ID))).eye.position;
 		if (!Physics.Linecast(myPos, targetPos, out wall, mask))
 		{
@@ -202,7 +202,7 @@ public static class Utility
 			// Score example: 50 units away, camouflage 10, angle 20° gives 21.25+10+2 = 33.25.
 			// Night vision at night halves it, being under 15 units multiplies it by 0.3, and a
 			// score under 220 means seen.
-			score = distToTarget * distToTarget * 0.0085f + aI.camouflageScore + angle;
+			score = distToTarget * distToTarget * 0.0085f + targetId.camouflageScore + angle;
 			if ((bool) Global.code.atNight && (bool) ((Character) origin.GetComponent(typeof(Character))).squad.nv)
 			{
 				score *= 0.5f;
