@@ -25,7 +25,7 @@ public class Inventory : MonoBehaviour
 	/// </summary>
 	public virtual void OnEnable()
 	{
-		Transform transform;
+		Transform child;
 		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(inventory);
 		while (enumerator.MoveNext())
 		{
@@ -34,9 +34,9 @@ public class Inventory : MonoBehaviour
 			{
 				current = RuntimeServices.Coerce(current, typeof(Transform));
 			}
-			transform = (Transform) current;
-			UnityEngine.Object.Destroy(transform.gameObject);
-			UnityRuntimeServices.Update(enumerator, transform);
+			child = (Transform) current;
+			UnityEngine.Object.Destroy(child.gameObject);
+			UnityRuntimeServices.Update(enumerator, child);
 		}
 		if ((bool) storage)
 		{
@@ -48,15 +48,15 @@ public class Inventory : MonoBehaviour
 
 	public virtual void OnDisable()
 	{
-		Transform transform;
+		Transform slot;
 		int i = 0;
-		Transform[] array = slots;
-		for (int length = array.Length; i < length; i++)
+		Transform[] currentSlots = slots;
+		for (int length = currentSlots.Length; i < length; i++)
 		{
-			transform = array[i];
-			if ((bool) transform)
+			slot = currentSlots[i];
+			if ((bool) slot)
 			{
-				UnityEngine.Object.Destroy(transform.gameObject);
+				UnityEngine.Object.Destroy(slot.gameObject);
 			}
 		}
 	}
@@ -71,36 +71,34 @@ public class Inventory : MonoBehaviour
 		if ((bool) RM.code && (bool) storage)
 		{
 			int i = 0;
-			Transform[] array = slots;
-			for (int length = array.Length; i < length; i++)
+			Transform[] oldSlots = slots;
+			for (int length = oldSlots.Length; i < length; i++)
 			{
-				Transform transform = array[i];
-				if ((bool) transform)
+				Transform oldSlot = oldSlots[i];
+				if ((bool) oldSlot)
 				{
-					UnityEngine.Object.Destroy(transform.gameObject);
+					UnityEngine.Object.Destroy(oldSlot.gameObject);
 				}
 			}
 			// Items are sorted by name before being laid out, so slot i shows items[i] of the
 			// sorted list.
 			storage.items.SortName();
 			UnityScript.Lang.Array tempArr = new UnityScript.Lang.Array();
-			int num = 0;
-			while (num < storage.maxSlots)
+			int slotIndex = 0;
+			while (slotIndex < storage.maxSlots)
 			{
-				Quaternion identity = Quaternion.identity;
-				Transform inventorySlot = RM.code.inventorySlot;
-				Transform transform2 = UnityEngine.Object.Instantiate(inventorySlot, Vector3.zero, identity) as Transform;
-				transform2.SetParent(inventory);
-				transform2.localScale = Vector3.one;
-				tempArr.Push(transform2);
-				((InventorySlot) transform2.GetComponent(typeof(InventorySlot))).storage = storage;
+				Transform newSlot = UnityEngine.Object.Instantiate(RM.code.inventorySlot, Vector3.zero, Quaternion.identity);
+				newSlot.SetParent(inventory);
+				newSlot.localScale = Vector3.one;
+				tempArr.Push(newSlot);
+				((InventorySlot) newSlot.GetComponent(typeof(InventorySlot))).storage = storage;
 				// Slots built while the trading screen is open move items between player and
 				// merchant instead of to the cursor.
 				if (UITrading.code.gameObject.activeSelf)
 				{
-					((InventorySlot) transform2.GetComponent(typeof(InventorySlot))).isTradingSlot = true;
+					((InventorySlot) newSlot.GetComponent(typeof(InventorySlot))).isTradingSlot = true;
 				}
-				num++;
+				slotIndex++;
 			}
 			slots = (Transform[]) tempArr.ToBuiltin(typeof(Transform));
 			tempArr = null;
@@ -116,42 +114,42 @@ public class Inventory : MonoBehaviour
 	{
 		if (slots.Length > 0)
 		{
-			int num1;
+			int itemIndex;
 			int index = 0;
-			Transform[] array = slots;
-			for (int length = array.Length; index < length; index++)
+			Transform[] currentSlots = slots;
+			for (int length = currentSlots.Length; index < length; index++)
 			{
-				Transform transform = array[index];
-				if ((bool) transform)
+				Transform slot = currentSlots[index];
+				if ((bool) slot)
 				{
-					((RawImage) transform.GetChild(0).GetComponent(typeof(RawImage))).texture = null;
-					Color color = ((RawImage) transform.GetChild(0).GetComponent(typeof(RawImage))).color;
+					((RawImage) slot.GetChild(0).GetComponent(typeof(RawImage))).texture = null;
+					Color color = ((RawImage) slot.GetChild(0).GetComponent(typeof(RawImage))).color;
 					// The icon's alpha is 0 for an empty slot and 1 for a filled one instead of
 					// switching the image off.
 					color.a = 0;
-					((RawImage) transform.GetChild(0).GetComponent(typeof(RawImage))).color = color;
-					((InventorySlot) transform.GetComponent(typeof(InventorySlot))).item = null;
-					transform.name = "slot";
-					((InventorySlot) transform.GetComponent(typeof(InventorySlot))).discountText.text = string.Empty;
+					((RawImage) slot.GetChild(0).GetComponent(typeof(RawImage))).color = color;
+					((InventorySlot) slot.GetComponent(typeof(InventorySlot))).item = null;
+					slot.name = "slot";
+					((InventorySlot) slot.GetComponent(typeof(InventorySlot))).discountText.text = string.Empty;
 				}
 			}
 			if ((bool) storage && storage.items.items.Length > 0)
 			{
-				for (num1 = 0; num1 < storage.items.items.Length; num1++)
+				for (itemIndex = 0; itemIndex < storage.items.items.Length; itemIndex++)
 				{
-					if (num1 < slots.Length && (bool) slots[num1])
+					if (itemIndex < slots.Length && (bool) slots[itemIndex])
 					{
-						((RawImage) slots[num1].GetChild(0).GetComponent(typeof(RawImage))).texture = ((Item) storage.items.items[num1].GetComponent(typeof(Item))).icon;
-						Color color3 = ((RawImage) slots[num1].GetChild(0).GetComponent(typeof(RawImage))).color;
-						color3.a = 1;
-						((RawImage) slots[num1].GetChild(0).GetComponent(typeof(RawImage))).color = color3;
-						((InventorySlot) slots[num1].GetComponent(typeof(InventorySlot))).item = storage.items.items[num1];
-						slots[num1].name = storage.items.items[num1].name;
+						((RawImage) slots[itemIndex].GetChild(0).GetComponent(typeof(RawImage))).texture = ((Item) storage.items.items[itemIndex].GetComponent(typeof(Item))).icon;
+						Color iconColor = ((RawImage) slots[itemIndex].GetChild(0).GetComponent(typeof(RawImage))).color;
+						iconColor.a = 1;
+						((RawImage) slots[itemIndex].GetChild(0).GetComponent(typeof(RawImage))).color = iconColor;
+						((InventorySlot) slots[itemIndex].GetComponent(typeof(InventorySlot))).item = storage.items.items[itemIndex];
+						slots[itemIndex].name = storage.items.items[itemIndex].name;
 						// Marks the item that the merchant owning this storage wants with
 						// "Demand".
-						if ((bool) (Merchant) storage.GetComponent(typeof(Merchant)) && (bool) ((Merchant) storage.GetComponent(typeof(Merchant))).needItem && storage.items.items[num1].name == ((Merchant) storage.GetComponent(typeof(Merchant))).needItem.name)
+						if ((bool) (Merchant) storage.GetComponent(typeof(Merchant)) && (bool) ((Merchant) storage.GetComponent(typeof(Merchant))).needItem && storage.items.items[itemIndex].name == ((Merchant) storage.GetComponent(typeof(Merchant))).needItem.name)
 						{
-							((InventorySlot) slots[num1].GetComponent(typeof(InventorySlot))).discountText.text = "Demand";
+							((InventorySlot) slots[itemIndex].GetComponent(typeof(InventorySlot))).discountText.text = "Demand";
 						}
 					}
 				}
