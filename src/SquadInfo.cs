@@ -87,66 +87,65 @@ public class SquadInfo : MonoBehaviour
 		{
 			return;
 		}
-		int num = starLevel;
 		// Five slots fill up by tier: 1 to 5 add silver stars, 6 to 10 turn them gold from the
 		// left, 11 to 15 turn them veteran. For example, 7 gives two gold and three silver.
-		if (num == 1)
+		if (starLevel == 1)
 		{
 			SetStar(1, 0, 0, 0, 0);
 		}
-		else if (num == 2)
+		else if (starLevel == 2)
 		{
 			SetStar(1, 1, 0, 0, 0);
 		}
-		else if (num == 3)
+		else if (starLevel == 3)
 		{
 			SetStar(1, 1, 1, 0, 0);
 		}
-		else if (num == 4)
+		else if (starLevel == 4)
 		{
 			SetStar(1, 1, 1, 1, 0);
 		}
-		else if (num == 5)
+		else if (starLevel == 5)
 		{
 			SetStar(1, 1, 1, 1, 1);
 		}
-		else if (num == 6)
+		else if (starLevel == 6)
 		{
 			SetStar(2, 1, 1, 1, 1);
 		}
-		else if (num == 7)
+		else if (starLevel == 7)
 		{
 			SetStar(2, 2, 1, 1, 1);
 		}
-		else if (num == 8)
+		else if (starLevel == 8)
 		{
 			SetStar(2, 2, 2, 1, 1);
 		}
-		else if (num == 9)
+		else if (starLevel == 9)
 		{
 			SetStar(2, 2, 2, 2, 1);
 		}
-		else if (num == 10)
+		else if (starLevel == 10)
 		{
 			SetStar(2, 2, 2, 2, 2);
 		}
-		else if (num == 11)
+		else if (starLevel == 11)
 		{
 			SetStar(3, 2, 2, 2, 2);
 		}
-		else if (num == 12)
+		else if (starLevel == 12)
 		{
 			SetStar(3, 3, 2, 2, 2);
 		}
-		else if (num == 13)
+		else if (starLevel == 13)
 		{
 			SetStar(3, 3, 3, 2, 2);
 		}
-		else if (num == 14)
+		else if (starLevel == 14)
 		{
 			SetStar(3, 3, 3, 3, 2);
 		}
-		else if (num == 15)
+		else if (starLevel == 15)
 		{
 			SetStar(3, 3, 3, 3, 3);
 		}
@@ -182,23 +181,23 @@ public class SquadInfo : MonoBehaviour
 	public virtual void InstantiateStar(int index)
 	{
 		// Any other index keeps the prefab's own texture.
-		Transform transform = UnityEngine.Object.Instantiate(starPrefab, this.transform.position, Quaternion.identity);
+		Transform star = UnityEngine.Object.Instantiate(starPrefab, this.transform.position, Quaternion.identity);
 		if (index == 1)
 		{
-			((RawImage)transform.GetComponent(typeof(RawImage))).texture = RM.code.silverStar;
+			((RawImage)star.GetComponent(typeof(RawImage))).texture = RM.code.silverStar;
 		}
 		else if (index == 2)
 		{
-			((RawImage)transform.GetComponent(typeof(RawImage))).texture = RM.code.goldenStar;
+			((RawImage)star.GetComponent(typeof(RawImage))).texture = RM.code.goldenStar;
 		}
 		else if (index == 3)
 		{
-			((RawImage)transform.GetComponent(typeof(RawImage))).texture = RM.code.veteranStar;
+			((RawImage)star.GetComponent(typeof(RawImage))).texture = RM.code.veteranStar;
 		}
-		transform.gameObject.SetActive(true);
+		star.gameObject.SetActive(true);
 		// Reset the scale after parenting so the star is not resized by the holder's scale.
-		transform.SetParent(starHolder);
-		transform.localScale = Vector3.one;
+		star.SetParent(starHolder);
+		star.localScale = Vector3.one;
 	}
 
 	public virtual void CS()
