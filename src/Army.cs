@@ -72,12 +72,12 @@ public class Army : MonoBehaviour {
 			if(names[i] == "")	names[i] = transform.name;
 		}
 		
-		string name2 = null;
+		string localizedName = null;
 		// Falls back to the object name when there is no entry for the current language index.
-		if(names.Length > UISettings.code.language)	name2 = names[UISettings.code.language];
-		else 	name2 = transform.name;
+		if(names.Length > UISettings.code.language)	localizedName = names[UISettings.code.language];
+		else 	localizedName = transform.name;
 		
-		return name2;
+		return localizedName;
 	}
 	
 	public virtual IEnumerator Initiate (){
@@ -279,7 +279,7 @@ public class Army : MonoBehaviour {
 	}
 
 	public virtual IEnumerator SpawnSquads (Transform[] squadSpawners){
-		Transform squad;
+		Transform spawner;
 		int i;
 		
 		for(i = 0; i < squads.items.Length; i++){
@@ -288,9 +288,9 @@ public class Army : MonoBehaviour {
 				if(GetDeployedUnitsNum() < 60){
 					if(!canCallReinforcement){
 						if(!((Squad)squads.items[i].GetComponent(typeof(Squad))).deployed && !((Squad)squads.items[i].GetComponent(typeof(Squad))).fleeing){
-							squad = squadSpawners[Random.Range(0, squadSpawners.Length)];
+							spawner = squadSpawners[Random.Range(0, squadSpawners.Length)];
 							((Squad)squads.items[i].GetComponent(typeof(Squad))).deployed = true;
-							squads.items[i].position = GetSpawnPoint(squad);
+							squads.items[i].position = GetSpawnPoint(spawner);
 						}
 					}
 					else{
@@ -308,9 +308,9 @@ public class Army : MonoBehaviour {
 		}
 		
 		if(UIStrategy.code.combatStarted){
-			foreach(Transform squad1 in squads.items){
-				if(squad1 && ((Squad)squad1.GetComponent(typeof(Squad))).deployed && !((Squad)squad1.GetComponent(typeof(Squad))).fleeing){
-					((Squad)squad1.GetComponent(typeof(Squad))).EnterCombat();
+			foreach(Transform squad in squads.items){
+				if(squad && ((Squad)squad.GetComponent(typeof(Squad))).deployed && !((Squad)squad.GetComponent(typeof(Squad))).fleeing){
+					((Squad)squad.GetComponent(typeof(Squad))).EnterCombat();
 				}
 				
 				yield return new WaitForSeconds(0.1f);
@@ -694,19 +694,19 @@ public class Army : MonoBehaviour {
 	
 	public virtual void AddHealthToAllUnits (float pt){
 		Transform unit;
-		NPCGen unit1;
+		NPCGen unitGen;
 		
 		foreach(var squad in squads.items){
 			if(squad && squad.GetComponent(typeof(Squad))){
 				foreach(Transform _unit1 in ((Squad)squad.GetComponent(typeof(Squad))).originalUnits){
 					unit = _unit1;
 					if(unit){
-						unit1 = (NPCGen)unit.GetComponent(typeof(NPCGen));
-						unit1.curHealth += pt;
-						unit1.UpdateStats();
+						unitGen = (NPCGen)unit.GetComponent(typeof(NPCGen));
+						unitGen.curHealth += pt;
+						unitGen.UpdateStats();
 						// Clears the "D" tag once health goes above 31.5% of max.
-						if(unit1.curHealth > (unit1.maxHealth * 0.315f) && unit.gameObject.tag == "D")	unit.gameObject.tag = "Untagged";
-						if(unit1.curHealth <= 0 && Random.Range(0f, 1f) < 0.05f)	Destroy(unit.gameObject);	//5% to not wake up
+						if(unitGen.curHealth > (unitGen.maxHealth * 0.315f) && unit.gameObject.tag == "D")	unit.gameObject.tag = "Untagged";
+						if(unitGen.curHealth <= 0 && Random.Range(0f, 1f) < 0.05f)	Destroy(unit.gameObject);	//5% to not wake up
 					}
 				}
 			}
