@@ -223,14 +223,14 @@ public class FPSWeapon : MonoBehaviour
 
 	public virtual void UpdateAmmoGUI(int bulletsLeft)
 	{
-		int len = 0;
-		len = MapAgent.code.gen.GetMiscItemCount(this.weapon.ammoPrefab.name);
+		int magazineCount = 0;
+		magazineCount = MapAgent.code.gen.GetMiscItemCount(this.weapon.ammoPrefab.name);
 		if (UICombat.code)
 		{
-			UICombat.code.ammoText.text = (bulletsLeft.ToString() + "/") + len;
+			UICombat.code.ammoText.text = (bulletsLeft.ToString() + "/") + magazineCount;
 		}
 		// The receiver gets stored magazines × magSize, not the stored item count.
-		this.SendMessage("SetAmmo", len * this.weapon.magSize);
+		this.SendMessage("SetAmmo", magazineCount * this.weapon.magSize);
 		Player.code.weaponInHand = this;
 	}
 
@@ -366,7 +366,7 @@ public class FPSWeapon : MonoBehaviour
                     attachment.pos = pos;
                     hasIron = true;
                 }
-                if (((UnityEngine.Object)attachment.model).name == "Iron Sight" && ((UnityEngine.Component)attachment.model).gameObject.activeSelf)
+                if (((UnityEngine.Object)attachment.model).name == "Iron Sight" && attachment.model.gameObject.activeSelf)
                 {
                     MonoBehaviour.print(((UnityEngine.Object)this.transform).name + " Iron Sight");
                     attachment.pos = pos;
@@ -380,7 +380,7 @@ public class FPSWeapon : MonoBehaviour
             weapon.ironAimingPos = pos;
             MonoBehaviour.print(((UnityEngine.Object)this.transform).name + " Iron Sight");
         }
-		for (int i = 0; i < Extensions.get_length((System.Array)this.weapon.attachments); i++)
+		for (int i = 0; i < Extensions.get_length(this.weapon.attachments); i++)
 		{
 			((Weapon)diskWeapon.GetComponent(typeof(Weapon))).attachments[i].pos = this.weapon.attachments[i].pos;
 		}

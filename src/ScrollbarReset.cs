@@ -6,6 +6,6 @@ public class ScrollbarReset : MonoBehaviour {
 /// Resets to 1 on every enable, so the list reopens at the same end.
 /// </summary>
 public virtual void  OnEnable (){
-(this.GetComponent<Scrollbar>() as Scrollbar).value = 1;
+this.GetComponent<Scrollbar>().value = 1;
 }
 }

@@ -32,7 +32,7 @@ public class UIConfirmation : MonoBehaviour {
 				// If AddCoin fails, the dialog stays open and nothing is donated.
 				if (MapAgent.code.AddCoin(-500)) {
 					gameObject.SetActive(false);
-					((Location) ((Component) MapAgent.code.curLocation).GetComponent(typeof(Location))).Donate();
+					((Location) MapAgent.code.curLocation.GetComponent(typeof(Location))).Donate();
 				}
 			} else {
 				if (stats == "Disband") {
