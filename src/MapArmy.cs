@@ -162,9 +162,9 @@ public class MapArmy : MonoBehaviour {
 					if(!chaseTargetArmy){
 						Transform armyToChase = null;
 						var armyGroup= new UnityScript.Lang.Array();
-						foreach(Transform ar in Global.code.armies.items){
-							if(ar && ((Army) ar.GetComponent (typeof(Army))).faction.IsEnemyFaction(((Army) GetComponent (typeof(Army))).faction.transform))
-								armyGroup.Add(ar);
+						foreach(Transform otherArmy in Global.code.armies.items){
+							if(otherArmy && ((Army) otherArmy.GetComponent (typeof(Army))).faction.IsEnemyFaction(((Army) GetComponent (typeof(Army))).faction.transform))
+								armyGroup.Add(otherArmy);
 						}
 						armyToChase = Utility.GetNearestObject(armyGroup, transform);
 						armyGroup = null;
@@ -226,8 +226,8 @@ public class MapArmy : MonoBehaviour {
 	public void  Strategy (){
 		agent.enabled = true;
 		if(!_Army.autoCombatTargetArmy && !noStrategy && !goToTarget){
-			float str = Random.Range(0.0f, 1.0f);
-			if(str < 0.2f && !noTravelToCity){
+			float roll = Random.Range(0.0f, 1.0f);
+			if(roll < 0.2f && !noTravelToCity){
 				if(!goToTarget){
 					if(((Army) GetComponent (typeof(Army))).faction.territories.items.Length > 0){
 						strategy = MapArmyStrategy.gotolocation;
@@ -286,7 +286,7 @@ public class MapArmy : MonoBehaviour {
 				if(sound && Vector3.Distance(transform.position, sound.position) < 60)
 					return;
 			}
-			battleSound = (Transform) Instantiate(RM.code.battleSound, transform.position, Quaternion.identity);
+			battleSound = Instantiate(RM.code.battleSound, transform.position, Quaternion.identity);
 			Global.code.battleSounds.AddItem(battleSound);
 		}
 	}

@@ -38,11 +38,11 @@ public class Merchant : MonoBehaviour
   storage.maxSlots = 8 + maxAmount * 2;
   // For item merchants, a pool of 30 to 49 random entries, with repeats allowed; stock is then
   // drawn from this pool.
-  var needItems = new UnityScript.Lang.Array();
+  var stockPool = new UnityScript.Lang.Array();
   if(merchantType == MerchantType.items){
    var randomAmount = Random.Range(30, 50);
    for(var i = 0; i < randomAmount; i++){
-    needItems.Add( RM.code.items[Random.Range(0, RM.code.items.Length)] );
+    stockPool.Add( RM.code.items[Random.Range(0, RM.code.items.Length)] );
    
     // Yielding once per step spreads the restock over several frames.
     yield return null;
@@ -102,7 +102,7 @@ public class Merchant : MonoBehaviour
      }
      
     }else if(merchantType == MerchantType.items){
-     InstantiateItem( needItems[Random.Range(0, needItems.length)] as Transform );
+     InstantiateItem( stockPool[Random.Range(0, stockPool.length)] as Transform );
     }
 
    }else
@@ -112,12 +112,12 @@ public class Merchant : MonoBehaviour
   }
 
   // Extra picks from the inspector list, still bounded by maxAmount.
-  if(possibleItems.Length > 0 && storage && (possibleItems as System.Array).Length > 0){
+  if(possibleItems.Length > 0 && storage && possibleItems.Length > 0){
   
    for(var i = 0; i < maxAmount; i++){
    
     if(storage.items.items.Length < maxAmount){
-     var item = Utility.Instantiate( possibleItems[Random.Range(0, (possibleItems as System.Array).Length)] );
+     var item = Utility.Instantiate( possibleItems[Random.Range(0, possibleItems.Length)] );
      // Items that the storage rejects are destroyed so no stray copies are left in the scene.
      if(!storage.AddItem(item))Destroy(item.gameObject);
     }else
