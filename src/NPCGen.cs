@@ -1162,11 +1162,11 @@ public class NPCGen : UnityEngine.MonoBehaviour
         this.nextExp = ((this.level * 800) + ((this.level * this.level) * 300));
         // The notice shows the amount after all scaling, not the amount the caller passed in.
         if (exp > 0 && this.isPlayer) {
-            var language0 = UISettings.code.language;
-            if (language0 == 0)
+            var language = UISettings.code.language;
+            if (language == 0)
                 UICombat.code.AddRollHint("Get " + exp + " Experience", UnityEngine.Color.white, null);
             else
-                if (language0 == 1)
+                if (language == 1)
                     UICombat.code.AddRollHint("获得" + exp + "经验值", UnityEngine.Color.white, null);
         }
     }

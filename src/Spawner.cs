@@ -42,14 +42,14 @@ public class Spawner : MonoBehaviour {
 	}
 	
 	public void GenerateItems() {
-		Transform sp;
-		foreach (SpawnItem i in spawnItems) {
-			if (i != null) {
+		Transform spawned;
+		foreach (SpawnItem entry in spawnItems) {
+			if (entry != null) {
 				// Entries without an item, or with cd above zero, are skipped.
-				if (i.item && i.cd <= 0) {
-					sp = Utility.Instantiate(i.item);
-					sp.position = i.sp.position;
-					spawnedItems.AddItem(sp);
+				if (entry.item && entry.cd <= 0) {
+					spawned = Utility.Instantiate(entry.item);
+					spawned.position = entry.sp.position;
+					spawnedItems.AddItem(spawned);
 				}
 			}
 		}
