@@ -693,13 +693,11 @@ public class Army : MonoBehaviour {
 	}
 	
 	public virtual void AddHealthToAllUnits (float pt){
-		Transform unit;
 		NPCGen unitGen;
 		
 		foreach(var squad in squads.items){
 			if(squad && squad.GetComponent(typeof(Squad))){
-				foreach(Transform _unit1 in ((Squad)squad.GetComponent(typeof(Squad))).originalUnits){
-					unit = _unit1;
+				foreach(Transform unit in ((Squad)squad.GetComponent(typeof(Squad))).originalUnits){
 					if(unit){
 						unitGen = (NPCGen)unit.GetComponent(typeof(NPCGen));
 						unitGen.curHealth += pt;
@@ -712,19 +710,16 @@ public class Army : MonoBehaviour {
 			}
 		}
 		
-		foreach(Transform _unit2 in unassignedUnits.items){
-			unit = _unit2;
+		foreach(Transform unit in unassignedUnits.items){
 			if(unit)	((NPCGen)unit.GetComponent(typeof(NPCGen))).curHealth += pt;
 		}
 	}
 	
 	public virtual void AddExpToAllUnits (int exp){
-		Transform unit;
 
 		foreach(var squad in squads.items){
 			if(squad && squad.GetComponent(typeof(Squad))){
-				foreach(Transform _unit1 in ((Squad)squad.GetComponent(typeof(Squad))).originalUnits){
-					unit = _unit1;
+				foreach(Transform unit in ((Squad)squad.GetComponent(typeof(Squad))).originalUnits){
 					if(unit)	((NPCGen)unit.GetComponent(typeof(NPCGen))).AddExp(exp);
 				}
 			}
