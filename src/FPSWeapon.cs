@@ -355,7 +355,7 @@ public class FPSWeapon : MonoBehaviour
 				break;
 			}
 		}
-    	bool hasIron = false;
+    	bool hasSightAttachment = false;
         foreach (WeaponAttachment attachment in this.weapon.attachments)
         {
             if (attachment != null)
@@ -364,18 +364,18 @@ public class FPSWeapon : MonoBehaviour
                 {
                     MonoBehaviour.print(((UnityEngine.Object)this.transform).name + ((UnityEngine.Object)attachment.instantiated).name);
                     attachment.pos = pos;
-                    hasIron = true;
+                    hasSightAttachment = true;
                 }
                 if (((UnityEngine.Object)attachment.model).name == "Iron Sight" && attachment.model.gameObject.activeSelf)
                 {
                     MonoBehaviour.print(((UnityEngine.Object)this.transform).name + " Iron Sight");
                     attachment.pos = pos;
-                    hasIron = true;
+                    hasSightAttachment = true;
                 }
             }
         }
         // With no sight attachment present, the position is stored as the iron-sight aim.
-        if (!hasIron)
+        if (!hasSightAttachment)
         {
             weapon.ironAimingPos = pos;
             MonoBehaviour.print(((UnityEngine.Object)this.transform).name + " Iron Sight");
