@@ -179,7 +179,7 @@ public class NPCGen : UnityEngine.MonoBehaviour
         return null;
     }
     public virtual string GetName() {
-        string value = null;
+        string localizedName = null;
         if (UISettings.code != null) {
             // Every entry is overwritten with characterName when one is set, so a custom name
             // replaces all languages. Empty entries fall back to the GameObject name. The array is
@@ -193,13 +193,13 @@ public class NPCGen : UnityEngine.MonoBehaviour
             // When names has no entry for the current language index, the GameObject name is used.
             // Nothing is returned, only null, before UISettings.code exists.
             if (this.names.Length > UISettings.code.language)
-                value = this.names[UISettings.code.language];
+                localizedName = this.names[UISettings.code.language];
             else
-                value = this.transform.name;
-            if (System.String.IsNullOrEmpty(value))
-                value = this.characterName;
+                localizedName = this.transform.name;
+            if (System.String.IsNullOrEmpty(localizedName))
+                localizedName = this.characterName;
         }
-        return value;
+        return localizedName;
     }
     /// <summary>
     /// UpdateStats is skipped until Global.code exists.
@@ -235,13 +235,13 @@ public class NPCGen : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual UnityEngine.Transform Generate(System.Int32 modelIndex) {
         this.UpdateStats();
-        UnityEngine.Transform value = null;
+        UnityEngine.Transform model = null;
         if (this.overrideModels.Length == 0) {
             if (this.sex == Sex.male)
-                value = Utility.Instantiate(RM.code.baseMale);
+                model = Utility.Instantiate(RM.code.baseMale);
             else
                 if (this.sex == Sex.female)
-                    value = Utility.Instantiate(RM.code.baseFemale);
+                    model = Utility.Instantiate(RM.code.baseFemale);
         }
         else {
             // -1 picks a random override. An index past the end is clamped to the last entry.
@@ -249,14 +249,14 @@ public class NPCGen : UnityEngine.MonoBehaviour
                 modelIndex = UnityEngine.Random.Range(0, this.overrideModels.Length);
             if (modelIndex >= this.overrideModels.Length)
                 modelIndex = (this.overrideModels.Length - 1);
-            value = Utility.Instantiate(this.overrideModels[modelIndex]);
+            model = Utility.Instantiate(this.overrideModels[modelIndex]);
         }
-        value.name = this.transform.name;
-        ((Character) value.GetComponent(typeof(Character))).gen = this;
-        ((ID) value.GetComponent(typeof(ID))).names = this.names;
-        value.position = this.transform.position;
-        value.rotation = this.transform.rotation;
-        return value;
+        model.name = this.transform.name;
+        ((Character) model.GetComponent(typeof(Character))).gen = this;
+        ((ID) model.GetComponent(typeof(ID))).names = this.names;
+        model.position = this.transform.position;
+        model.rotation = this.transform.rotation;
+        return model;
     }
     /// <summary>
     /// When noRandomize is set, nothing is rolled, and hairColor is not taken from the palette
