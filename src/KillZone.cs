@@ -43,9 +43,9 @@ public class KillZone : MonoBehaviour
         int length = collection.Length;
         while (index < length)
         {
-            Health HEALTH = (Health)((Collider)((Collider)collection[index]).GetComponent(typeof(Collider))).GetComponent(typeof(Health));
+            Health HEALTH = (Health)((Collider)collection[index].GetComponent(typeof(Collider))).GetComponent(typeof(Health));
             // Only objects that have both Health and Character are hurt.
-            if ((bool)HEALTH && (bool)((Character)((Component)collection[index]).GetComponent(typeof(Character))))
+            if ((bool)HEALTH && (bool)((Character)collection[index].GetComponent(typeof(Character))))
             {
                 if (!(bool)owner)
                 {

@@ -188,16 +188,16 @@ public class Location : MonoBehaviour
         loyalty += point;
         if (point > 0)
         {
-            int VAR_0 = UISettings.code.language;
+            int language = UISettings.code.language;
             // Only language 0, English, and language 1, Chinese, get a hint; for any other
             // language the change is silent.
-            if (VAR_0 == 0)
+            if (language == 0)
             {
                 UICombat.code.AddRollHint(string.Concat("Relationship with ", ((Army)GetComponent(typeof(Army))).GetName(), " increased to ", loyalty.ToString()), Color.green, null);
             }
             else
             {
-                if (VAR_0 == 1)
+                if (language == 1)
                 {
                     UICombat.code.AddRollHint(string.Concat("和", ((Army)GetComponent(typeof(Army))).GetName(), "的关系上升到", loyalty.ToString()), Color.green, null);
                 }
@@ -205,14 +205,14 @@ public class Location : MonoBehaviour
         }
         else
         {
-            int VAR_1 = UISettings.code.language;
-            if (VAR_1 == 0)
+            int language = UISettings.code.language;
+            if (language == 0)
             {
                 UICombat.code.AddRollHint(string.Concat("Relationship with ", ((Army)GetComponent(typeof(Army))).GetName(), " decreased to ", loyalty.ToString()), Color.red, null);
             }
             else
             {
-                if (VAR_1 == 1)
+                if (language == 1)
                 {
                     UICombat.code.AddRollHint(string.Concat("和", ((Army)GetComponent(typeof(Army))).GetName(), "的关系下降到", loyalty.ToString()), Color.red, null);
                 }
@@ -241,10 +241,10 @@ public class Location : MonoBehaviour
         int length = collection.Length;
         while (index < length)
         {
-            if ((bool)((Transform)collection[index]))
+            if ((bool)collection[index])
             {
-                prosperity += ((Construction)((Component)collection[index]).GetComponent(typeof(Construction))).prosperity;
-                security += ((Construction)((Component)collection[index]).GetComponent(typeof(Construction))).security;
+                prosperity += ((Construction)collection[index].GetComponent(typeof(Construction))).prosperity;
+                security += ((Construction)collection[index].GetComponent(typeof(Construction))).security;
             }
             index++;
         }

@@ -74,22 +74,22 @@ public class Logics : MonoBehaviour
 			if((bool)((UnityEngine.Object)(MapAgent.code.curArmy))) 
 			{
 				Army att;
-				att = (Army)(((Component)(MapAgent.code.curArmy)).GetComponent(typeof(Army)));
+				att = (Army)(MapAgent.code.curArmy.GetComponent(typeof(Army)));
 				Army def;
-				def = (Army)(((Component)(MapAgent.code)).GetComponent(typeof(Army)));
+				def = (Army)(MapAgent.code.GetComponent(typeof(Army)));
 				MapAgent.code.playerKills = 0;
 				// In a defence mission the squads of the defended location are handed to the
 				// defending army, which lives on the MapAgent object.
-				if((MapAgent.code.agentAction == "Defence") && (0 < Extensions.get_length((global::System.Array)(((Army)(((Component)(MapAgent.code.curLocation)).GetComponent(typeof(Army)))).squads.items))))
+				if((MapAgent.code.agentAction == "Defence") && (0 < Extensions.get_length(((Army)(MapAgent.code.curLocation.GetComponent(typeof(Army)))).squads.items)))
 				{
 					{
 						int index = 0;
-						global::UnityEngine.Transform[] locationSquads = ((Army)(((Component)(MapAgent.code.curLocation)).GetComponent(typeof(Army)))).squads.items;
-						for(; index < ((global::System.Array)(locationSquads)).Length; ++index)
+						global::UnityEngine.Transform[] locationSquads = ((Army)(MapAgent.code.curLocation.GetComponent(typeof(Army)))).squads.items;
+						for(; index < locationSquads.Length; ++index)
 						{
 							global::UnityEngine.Transform squad = locationSquads[index];
 							def.AddSquad(squad);
-							((Army)(((Component)(MapAgent.code.curLocation)).GetComponent(typeof(Army)))).squads.RemoveItem(squad);
+							((Army)(MapAgent.code.curLocation.GetComponent(typeof(Army)))).squads.RemoveItem(squad);
 						}
 					}
 				}
@@ -107,15 +107,15 @@ public class Logics : MonoBehaviour
 		public virtual void CheckCombat()
 		{
 			Army attacker;
-			attacker = (Army)(((Component)(MapAgent.code.curArmy)).GetComponent(typeof(Army)));
+			attacker = (Army)(MapAgent.code.curArmy.GetComponent(typeof(Army)));
 			Army defender;
-			defender = (Army)(((Component)(MapAgent.code)).GetComponent(typeof(Army)));
+			defender = (Army)(MapAgent.code.GetComponent(typeof(Army)));
 			// initiated makes EnterCombat run only once, even though this check repeats.
-			if(!(initiated) && ((int)0 < Extensions.get_length((global::System.Array)(Global.code.squadSpawners.items))))
+			if(!(initiated) && (0 < Extensions.get_length(Global.code.squadSpawners.items)))
 			{
 				attacker.EnterCombat();
 				defender.EnterCombat();
-				((Component)(UIStrategy.code)).gameObject.SetActive(true);
+				UIStrategy.code.gameObject.SetActive(true);
 				UIStrategy.code.combatStarted = false;
 				initiated = true;
 			}
@@ -138,7 +138,7 @@ public class Logics : MonoBehaviour
 					}
 					// Only languages 0 and 1 set the task text; any other value leaves the
 					// previous text in place.
-					int language = (int)(UISettings.code.language);
+					int language = UISettings.code.language;
 					if(language == 0)
 					{
 						UIStrategy.code.txtTask.text = "Skirmish: Eliminate all hostiles.";
@@ -154,7 +154,7 @@ public class Logics : MonoBehaviour
 					{
 						UIResult.code.WinDefence();
 					}
-					int language = (int)(UISettings.code.language);
+					int language = UISettings.code.language;
 					if(language == 0)
 					{
 						UIStrategy.code.txtTask.text = "Defence: Protect the city and eliminate all invaders.";
@@ -170,7 +170,7 @@ public class Logics : MonoBehaviour
 					{
 						UIResult.code.WinInvasion();
 					}
-					int language = (int)(UISettings.code.language);
+					int language = UISettings.code.language;
 					if(language == 0)
 					{
 						UIStrategy.code.txtTask.text = "Siege: Hunt down all enemy troops in the perimeter.";
@@ -183,7 +183,7 @@ public class Logics : MonoBehaviour
 				else if(MapAgent.code.agentAction == "Escort")
 				{
 					UICombat.code.controlPointPanel.SetActive(false);
-					int language = (int)(UISettings.code.language);
+					int language = UISettings.code.language;
 					if(language == 0)
 					{
 						UIStrategy.code.txtTask.text = "Escort VIP: Protect the high value individual and make sure he gets to the destination safely.";
@@ -207,10 +207,10 @@ public class Logics : MonoBehaviour
 		/// </summary>
 		public virtual void CheckStrengthRatio()
 		{
-			UICombat.code.txtPlayerLeft.text = ((Army)(((Component)(MapAgent.code)).GetComponent(typeof(Army)))).GetDeployedUnitsLeft().ToString();
-			UICombat.code.txtEnemyLeft.text = ((Army)(((Component)(MapAgent.code.curArmy)).GetComponent(typeof(Army)))).GetDeployedUnitsLeft().ToString();
-			UICombat.code.flagPlayer.texture = (global::UnityEngine.Texture)(((Army)(((Component)(MapAgent.code)).GetComponent(typeof(Army)))).faction.icon);
-			UICombat.code.flagEnemy.texture = (global::UnityEngine.Texture)(((Army)(((Component)(MapAgent.code.curArmy)).GetComponent(typeof(Army)))).faction.icon);
+			UICombat.code.txtPlayerLeft.text = ((Army)(MapAgent.code.GetComponent(typeof(Army)))).GetDeployedUnitsLeft().ToString();
+			UICombat.code.txtEnemyLeft.text = ((Army)(MapAgent.code.curArmy.GetComponent(typeof(Army)))).GetDeployedUnitsLeft().ToString();
+			UICombat.code.flagPlayer.texture = (global::UnityEngine.Texture)(((Army)(MapAgent.code.GetComponent(typeof(Army)))).faction.icon);
+			UICombat.code.flagEnemy.texture = (global::UnityEngine.Texture)(((Army)(MapAgent.code.curArmy.GetComponent(typeof(Army)))).faction.icon);
 		}
 		
 		public virtual void Main()

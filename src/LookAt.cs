@@ -20,15 +20,15 @@ public class LookAt : MonoBehaviour
 			{
 				if((bool)((UnityEngine.Object)(Camera.main))) 
 				{
-					mainCamera = ((Component)(Camera.main)).transform;
+					mainCamera = Camera.main.transform;
 				}
 			}
 			if((bool)((UnityEngine.Object)(mainCamera))) 
 			{
-				((Component)(this)).transform.forward = mainCamera.forward;
+				this.transform.forward = mainCamera.forward;
 				float dis;
-				dis = (float)(Vector3.Distance(((Component)(this)).transform.position, mainCamera.position));
-				((Component)(this)).transform.localScale = ((Vector3.one / ((float)(2)))) + (((Vector3.one * dis)) * ((float)(0.00345)));
+				dis = Vector3.Distance(this.transform.position, mainCamera.position);
+				this.transform.localScale = ((Vector3.one / ((float)(2)))) + (((Vector3.one * dis)) * ((float)(0.00345)));
 			}
 		}
 		
