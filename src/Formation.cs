@@ -12,34 +12,34 @@ public class Formation : MonoBehaviour
 
 	public new void Awake()
 	{
-		Array array = new Array();
-		int num = 0;
-		Transform[] array2 = this.locators;
-		for (int length = array2.Length; num < length; num++) {
-			Transform val = array2[num];
+		Array positions = new Array();
+		int index = 0;
+		Transform[] slots = this.locators;
+		for (int length = slots.Length; index < length; index++) {
+			Transform locator = slots[index];
 			// Empty slots are skipped, so originalPositions can be shorter than locators.
-			if ((bool)val) {
-				array.Add(val.localPosition);
+			if ((bool)locator) {
+				positions.Add(locator.localPosition);
 			}
 		}
-		this.originalPositions = (Vector3[])array.ToBuiltin(typeof(Vector3));
+		this.originalPositions = (Vector3[])positions.ToBuiltin(typeof(Vector3));
 	}
 
 	public new void UpdatePos()
 	{
 		this.i = 0;
-		int num = 0;
-		Transform[] array = this.locators;
-		for (int length = array.Length; num < length; num++) {
+		int index = 0;
+		Transform[] slots = this.locators;
+		for (int length = slots.Length; index < length; index++) {
 			// Empty slots have no stored position, as in Awake, so they are skipped here too.
-			if (!(bool)array[num]) continue;
-			array[num].localPosition = this.originalPositions[this.i];
+			if (!(bool)slots[index]) continue;
+			slots[index].localPosition = this.originalPositions[this.i];
 			// Resets each slot to its stored offset first, then drops it to the terrain height at
 			// its world position.
-			float num2 = TerrainControl.code.GetYOnMap(array[num].position);
-			Vector3 position = array[num].position;
-			position.y = num2;
-			array[num].position = position;
+			float terrainY = TerrainControl.code.GetYOnMap(slots[index].position);
+			Vector3 position = slots[index].position;
+			position.y = terrainY;
+			slots[index].position = position;
 			this.i++;
 		}
 	}

@@ -15,7 +15,7 @@ public class WaypointGroup : MonoBehaviour
 	/// </summary>
 	public virtual void Start()
 	{
-		UnityScript.Lang.Array array = new UnityScript.Lang.Array();
+		UnityScript.Lang.Array waypointChildren = new UnityScript.Lang.Array();
 		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(transform);
 		while (enumerator.MoveNext())
 		{
@@ -23,19 +23,19 @@ public class WaypointGroup : MonoBehaviour
 			Transform child = ((current = enumerator.Current) is Transform) ? ((Transform)current) : ((Transform)RuntimeServices.Coerce(current, typeof(Transform)));
 			if ((bool)(UnityEngine.Object)(child.GetComponent(typeof(Waypoint)) as Waypoint))
 			{
-				array.Push(child);
+				waypointChildren.Push(child);
 				UnityRuntimeServices.Update(enumerator, child);
 			}
 		}
-		waypoints = (Transform[])array.ToBuiltin(typeof(Transform));
-		array = null;
+		waypoints = (Transform[])waypointChildren.ToBuiltin(typeof(Transform));
+		waypointChildren = null;
 	}
 
 	public virtual void OnDrawGizmos()
 	{
 		// The collection repeats on every gizmo draw, so the array tracks hierarchy edits in the
 		// editor.
-		UnityScript.Lang.Array array = new UnityScript.Lang.Array();
+		UnityScript.Lang.Array waypointChildren = new UnityScript.Lang.Array();
 		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(transform);
 		while (enumerator.MoveNext())
 		{
@@ -43,12 +43,12 @@ public class WaypointGroup : MonoBehaviour
 			Transform child = ((current = enumerator.Current) is Transform) ? ((Transform)current) : ((Transform)RuntimeServices.Coerce(current, typeof(Transform)));
 			if ((bool)(UnityEngine.Object)(child.GetComponent(typeof(Waypoint)) as Waypoint))
 			{
-				array.Push(child);
+				waypointChildren.Push(child);
 				UnityRuntimeServices.Update(enumerator, child);
 			}
 		}
-		waypoints = (Transform[])array.ToBuiltin(typeof(Transform));
-		array = null;
+		waypoints = (Transform[])waypointChildren.ToBuiltin(typeof(Transform));
+		waypointChildren = null;
 	}
 
 	public virtual void Main()
