@@ -125,7 +125,7 @@ public class UIPrisoners : MonoBehaviour
                     unit = g;
                     if (unit)
                     {
-                        squad = (Transform)Instantiate(squadButtonPref, this.transform.position, Quaternion.identity);
+                        squad = Instantiate(squadButtonPref, this.transform.position, Quaternion.identity);
                         ((PrisonerButton)squad.GetComponent(typeof(PrisonerButton))).Initiate(unit);
                         squad.parent = groupSquads;
                         squad.localScale = Vector3.one;
@@ -140,7 +140,7 @@ public class UIPrisoners : MonoBehaviour
                     unit = g;
                     if (unit)
                     {
-                        squad = (Transform)Instantiate(squadButtonPref, this.transform.position, Quaternion.identity);
+                        squad = Instantiate(squadButtonPref, this.transform.position, Quaternion.identity);
                         ((PrisonerButton)squad.GetComponent(typeof(PrisonerButton))).Initiate(unit);
                         squad.parent = groupSquads;
                         squad.localScale = Vector3.one;
@@ -189,9 +189,9 @@ public class UIPrisoners : MonoBehaviour
         btnConfirm.interactable = false;
 
 		// will is treated as a percentage, so 65 gives a bar scale of 0.65.
-		float malu2 = (float)gen.will*1.0f/100.0f;
+		float barScale = (float)gen.will*1.0f/100.0f;
 		Vector3 scl = complianceBar.localScale;
-		scl.x = malu2;
+		scl.x = barScale;
 		complianceBar.localScale = scl;
 
         int l = UISettings.code.language;
