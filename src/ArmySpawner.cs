@@ -17,7 +17,6 @@ public class ArmySpawner : UnityEngine.MonoBehaviour {
         InvokeRepeating("CS", 1, 1);
     }
     private void CS() {
-        ArmySpawner self_ = this;
         // Spawns one army per second only while the player exists and spawn budget remains.
         if (MapAgent.code && UnityScript.Lang.Extensions.get_length(possibleItems) > 0 && amount > 0) {
             UnityEngine.Transform item = possibleItems[UnityEngine.Random.Range(0, UnityScript.Lang.Extensions.get_length(possibleItems))];
@@ -27,7 +26,7 @@ public class ArmySpawner : UnityEngine.MonoBehaviour {
                 item.localPosition = UnityEngine.Vector3.zero;
                 spawnedItems.AddItem(item);
                 amount--;
-                StartCoroutine(self_.SetPosition(item));
+                StartCoroutine(this.SetPosition(item));
             }
         }
     }

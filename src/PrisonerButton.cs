@@ -35,11 +35,11 @@ public class PrisonerButton : MonoBehaviour {
 			// The mask shows when no attempts are left.
 			if(gen.attempts <= 0){
 				
-				(mask as GameObject).SetActive(true);
+				mask.SetActive(true);
 				
 			}else{
 				
-				(mask as GameObject).SetActive(false);
+				mask.SetActive(false);
 				
 			}
 			
@@ -66,11 +66,11 @@ public class PrisonerButton : MonoBehaviour {
 		if(UIPrisoners.code)
 			if(UIPrisoners.code.gen && prisoner)
 				if(UIPrisoners.code.gen.transform == prisoner)
-					(selectionBox as GameObject).SetActive(true);
+					selectionBox.SetActive(true);
 				else
-					(selectionBox as GameObject).SetActive(false);
+					selectionBox.SetActive(false);
 			else
-				(selectionBox as GameObject).SetActive(false);
+				selectionBox.SetActive(false);
 		
 	}
 }
