@@ -442,9 +442,9 @@ public class UIStrategy : MonoBehaviour{
 			(squad.GetComponent(typeof(Squad)) as Squad).Select();
 			selectSquadGui.position = DeploymentZone.code.transform.position + new Vector3(Random.Range(-20,20), 0,Random.Range(-20,20));
 			squad.position = selectSquadGui.position;
-			float newPos = TerrainControl.code.GetYOnMap(selectSquadGui.position);
+			float terrainY = TerrainControl.code.GetYOnMap(selectSquadGui.position);
 			Vector3 guiPos = selectSquadGui.position;
-			guiPos.y = newPos;
+			guiPos.y = terrainY;
 			selectSquadGui.position = guiPos;
 			(squad.GetComponent(typeof(Squad)) as Squad).GenerateSquadInfo();
 			
@@ -486,9 +486,9 @@ public class UIStrategy : MonoBehaviour{
 			Vector3 boxPos = inventoryBox.position;
 			boxPos.x = tempX;
 			inventoryBox.position = boxPos;
-			float newPos = TerrainControl.code.GetYOnMap(inventoryBox.position);
+			float terrainY = TerrainControl.code.GetYOnMap(inventoryBox.position);
 			boxPos = inventoryBox.position;
-			boxPos.y = newPos;
+			boxPos.y = terrainY;
 			inventoryBox.position = boxPos;
 		}
 		
