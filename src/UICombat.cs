@@ -331,10 +331,9 @@ public class UICombat : MonoBehaviour
 			hintPanel.SetActive(true);
 			hint.text = txt;
 			// Resets the hint background's vertical scale to 1 and keeps x and z.
-			int num = 1;
-			Vector3 vector = hintBG.localScale;
-			float num2 = vector.y = num;
-			Vector3 vector3 = (hintBG.localScale = vector);
+			Vector3 scale = hintBG.localScale;
+			scale.y = 1;
+			hintBG.localScale = scale;
 		}
 	}
 
@@ -409,7 +408,7 @@ public class UICombat : MonoBehaviour
 				{
 					squadNumber++;
 					((SquadInfo)child.GetComponent(typeof(SquadInfo))).squad.squadIndex = squadNumber;
-					((SquadInfo)child.GetComponent(typeof(SquadInfo))).txtName.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(squadNumber.ToString(), " "), ((Squad)((Component)((SquadInfo)child.GetComponent(typeof(SquadInfo))).squad).GetComponent(typeof(Squad))).GetName());
+					((SquadInfo)child.GetComponent(typeof(SquadInfo))).txtName.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(squadNumber.ToString(), " "), ((Squad)((SquadInfo)child.GetComponent(typeof(SquadInfo))).squad.GetComponent(typeof(Squad))).GetName());
 				}
 			}
 			medicalKitText.text = MapAgent.code.gen.GetMiscItemCount("First Aid Kit").ToString();
@@ -464,8 +463,8 @@ public class UICombat : MonoBehaviour
 	{
 		if ((bool)(UnityEngine.Object)item)
 		{
-			Item component = (Item)((Component)item).GetComponent(typeof(Item));
-			((Component)descriptionsPanel).gameObject.SetActive(true);
+			Item component = (Item)item.GetComponent(typeof(Item));
+			descriptionsPanel.gameObject.SetActive(true);
 			foreach (Transform item2 in descriptionHolder as IEnumerable)
 			{
 				if ((bool)(UnityEngine.Object)item2)
@@ -474,16 +473,16 @@ public class UICombat : MonoBehaviour
 					continue;
 				}
 			}
-			((Text)line1).text = ((Item)((Component)item).GetComponent(typeof(Item))).GetName();
+			line1.text = ((Item)item.GetComponent(typeof(Item))).GetName();
 			// Price lines: with the trading screen open, an item whose owner is a Merchant shows a
 			// buying price, and any other owned item shows a selling price. An item with no
 			// belongTo shows no price there. With trading closed, the sell cost is always shown.
-			if (((Component)UITrading.code).gameObject.activeSelf)
+			if (UITrading.code.gameObject.activeSelf)
 			{
 				if ((bool)(UnityEngine.Object)component.belongTo)
 				{
-					Merchant merchant = (Merchant)((Component)UITrading.code.merchantInventory.storage).GetComponent(typeof(Merchant));
-					if ((bool)(UnityEngine.Object)(Merchant)((Component)component.belongTo).GetComponent(typeof(Merchant)))
+					Merchant merchant = (Merchant)UITrading.code.merchantInventory.storage.GetComponent(typeof(Merchant));
+					if ((bool)(UnityEngine.Object)(Merchant)component.belongTo.GetComponent(typeof(Merchant)))
 					{
 						// When the merchant asks for this item by name, its buy cost is scaled by
 						// payMoreRate and floored. For example, buyCost 100 and payMoreRate 1.5
@@ -555,16 +554,16 @@ public class UICombat : MonoBehaviour
 			}
 			// Only the first matching component adds stat lines, in this priority: Weapon,
 			// Equipment, Ammo, HeavyEquipment, Food.
-			if ((bool)(UnityEngine.Object)(Weapon)((Component)item).GetComponent(typeof(Weapon)))
+			if ((bool)(UnityEngine.Object)(Weapon)item.GetComponent(typeof(Weapon)))
 			{
 				if (UISettings.code.language == 0)
 				{
-					CreateLine(RuntimeServices.op_Addition("Damage: ", ((Weapon)((Component)item).GetComponent(typeof(Weapon))).damage.ToString()));
-					CreateLine(RuntimeServices.op_Addition("Muzzle Velocity: ", ((Weapon)((Component)item).GetComponent(typeof(Weapon))).bulletSpeed.ToString()));
-					CreateLine(RuntimeServices.op_Addition("Capacity: ", ((Weapon)((Component)item).GetComponent(typeof(Weapon))).magSize.ToString()));
+					CreateLine(RuntimeServices.op_Addition("Damage: ", ((Weapon)item.GetComponent(typeof(Weapon))).damage.ToString()));
+					CreateLine(RuntimeServices.op_Addition("Muzzle Velocity: ", ((Weapon)item.GetComponent(typeof(Weapon))).bulletSpeed.ToString()));
+					CreateLine(RuntimeServices.op_Addition("Capacity: ", ((Weapon)item.GetComponent(typeof(Weapon))).magSize.ToString()));
 					// ammoPrefab must carry an Item component, or this line throws.
-					CreateLine(RuntimeServices.op_Addition("Ammunition: ", ((Item)((Component)((Weapon)((Component)item).GetComponent(typeof(Weapon))).ammoPrefab).GetComponent(typeof(Item))).GetName()));
-					WeaponType weaponType = ((Weapon)((Component)item).GetComponent(typeof(Weapon))).weaponType;
+					CreateLine(RuntimeServices.op_Addition("Ammunition: ", ((Item)((Weapon)item.GetComponent(typeof(Weapon))).ammoPrefab.GetComponent(typeof(Item))).GetName()));
+					WeaponType weaponType = ((Weapon)item.GetComponent(typeof(Weapon))).weaponType;
 					if (weaponType == WeaponType.pistol)
 					{
 						CreateLine("Weapon Type: Pistol");
@@ -596,11 +595,11 @@ public class UICombat : MonoBehaviour
 				}
                 else if (UISettings.code.language == 1)
                 {
-					CreateLine(RuntimeServices.op_Addition("威力: ", ((Weapon)((Component)item).GetComponent(typeof(Weapon))).damage.ToString()));
-					CreateLine(RuntimeServices.op_Addition("枪口初速: ", ((Weapon)((Component)item).GetComponent(typeof(Weapon))).bulletSpeed.ToString()));
-					CreateLine(RuntimeServices.op_Addition("弹容量: ", ((Weapon)((Component)item).GetComponent(typeof(Weapon))).magSize.ToString()));
-					CreateLine(RuntimeServices.op_Addition("弹药类型: ", ((Item)((Component)((Weapon)((Component)item).GetComponent(typeof(Weapon))).ammoPrefab).GetComponent(typeof(Item))).GetName()));
-					WeaponType weaponType = ((Weapon)((Component)item).GetComponent(typeof(Weapon))).weaponType;
+					CreateLine(RuntimeServices.op_Addition("威力: ", ((Weapon)item.GetComponent(typeof(Weapon))).damage.ToString()));
+					CreateLine(RuntimeServices.op_Addition("枪口初速: ", ((Weapon)item.GetComponent(typeof(Weapon))).bulletSpeed.ToString()));
+					CreateLine(RuntimeServices.op_Addition("弹容量: ", ((Weapon)item.GetComponent(typeof(Weapon))).magSize.ToString()));
+					CreateLine(RuntimeServices.op_Addition("弹药类型: ", ((Item)((Weapon)item.GetComponent(typeof(Weapon))).ammoPrefab.GetComponent(typeof(Item))).GetName()));
+					WeaponType weaponType = ((Weapon)item.GetComponent(typeof(Weapon))).weaponType;
 					if (weaponType == WeaponType.pistol)
                     {
 						CreateLine("武器类型: 手枪");
@@ -631,77 +630,77 @@ public class UICombat : MonoBehaviour
 					}
 				}
 			}
-            else if ((bool)(UnityEngine.Object)(Equipment)((Component)item).GetComponent(typeof(Equipment)))
+            else if ((bool)(UnityEngine.Object)(Equipment)item.GetComponent(typeof(Equipment)))
 			{
 				if (UISettings.code.language == 0)
 				{
 					// Stats of zero or below are omitted, so an item may show no stat lines at
 					// all.
-					if (((Equipment)((Component)item).GetComponent(typeof(Equipment))).armor > 0)
+					if (((Equipment)item.GetComponent(typeof(Equipment))).armor > 0)
 					{
-						CreateLine(RuntimeServices.op_Addition("Armor: ", ((Equipment)((Component)item).GetComponent(typeof(Equipment))).armor.ToString()));
+						CreateLine(RuntimeServices.op_Addition("Armor: ", ((Equipment)item.GetComponent(typeof(Equipment))).armor.ToString()));
 					}
-					if (((Equipment)((Component)item).GetComponent(typeof(Equipment))).health > 0)
+					if (((Equipment)item.GetComponent(typeof(Equipment))).health > 0)
 					{
-						CreateLine(RuntimeServices.op_Addition("Recover Health: ", ((Equipment)((Component)item).GetComponent(typeof(Equipment))).health.ToString()));
+						CreateLine(RuntimeServices.op_Addition("Recover Health: ", ((Equipment)item.GetComponent(typeof(Equipment))).health.ToString()));
 					}
-					if (((Equipment)((Component)item).GetComponent(typeof(Equipment))).camouflage > 0)
+					if (((Equipment)item.GetComponent(typeof(Equipment))).camouflage > 0)
 					{
-						CreateLine(RuntimeServices.op_Addition("Camouflage: ", ((Equipment)((Component)item).GetComponent(typeof(Equipment))).camouflage.ToString()));
+						CreateLine(RuntimeServices.op_Addition("Camouflage: ", ((Equipment)item.GetComponent(typeof(Equipment))).camouflage.ToString()));
 					}
                 }
                 else if (UISettings.code.language == 1)
                 {
-					if (((Equipment)((Component)item).GetComponent(typeof(Equipment))).armor > 0)
+					if (((Equipment)item.GetComponent(typeof(Equipment))).armor > 0)
 					{
-						CreateLine(RuntimeServices.op_Addition("护甲: ", ((Equipment)((Component)item).GetComponent(typeof(Equipment))).armor.ToString()));
+						CreateLine(RuntimeServices.op_Addition("护甲: ", ((Equipment)item.GetComponent(typeof(Equipment))).armor.ToString()));
 					}
-					if (((Equipment)((Component)item).GetComponent(typeof(Equipment))).health > 0)
+					if (((Equipment)item.GetComponent(typeof(Equipment))).health > 0)
 					{
-						CreateLine(RuntimeServices.op_Addition("生命恢复: ", ((Equipment)((Component)item).GetComponent(typeof(Equipment))).health.ToString()));
+						CreateLine(RuntimeServices.op_Addition("生命恢复: ", ((Equipment)item.GetComponent(typeof(Equipment))).health.ToString()));
 					}
-					if (((Equipment)((Component)item).GetComponent(typeof(Equipment))).camouflage > 0)
+					if (((Equipment)item.GetComponent(typeof(Equipment))).camouflage > 0)
 					{
-						CreateLine(RuntimeServices.op_Addition("伪装: ", ((Equipment)((Component)item).GetComponent(typeof(Equipment))).camouflage.ToString()));
+						CreateLine(RuntimeServices.op_Addition("伪装: ", ((Equipment)item.GetComponent(typeof(Equipment))).camouflage.ToString()));
 					}
 				}
 			}
-            else if ((bool)(UnityEngine.Object)(Ammo)((Component)item).GetComponent(typeof(Ammo)))
+            else if ((bool)(UnityEngine.Object)(Ammo)item.GetComponent(typeof(Ammo)))
 			{
 				// This line is the same for every language.
-				CreateLine(RuntimeServices.op_Addition(((Ammo)((Component)item).GetComponent(typeof(Ammo))).amount.ToString(), " Rounds"));
+				CreateLine(RuntimeServices.op_Addition(((Ammo)item.GetComponent(typeof(Ammo))).amount.ToString(), " Rounds"));
 			}
-            else if ((bool)(UnityEngine.Object)(HeavyEquipment)((Component)item).GetComponent(typeof(HeavyEquipment)))
+            else if ((bool)(UnityEngine.Object)(HeavyEquipment)item.GetComponent(typeof(HeavyEquipment)))
 			{
 				if (UISettings.code.language == 0)
 				{
-					CreateLine(RuntimeServices.op_Addition("Cooldown Time: ", ((HeavyEquipment)((Component)item).GetComponent(typeof(HeavyEquipment))).maxCD.ToString()));
-					CreateLine(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Range: ", ((HeavyEquipment)((Component)item).GetComponent(typeof(HeavyEquipment))).range.ToString()), "m"));
-					CreateLine(RuntimeServices.op_Addition("Ammo: ", ((Item)((Component)((HeavyEquipment)((Component)item).GetComponent(typeof(HeavyEquipment))).ammo).GetComponent(typeof(Item))).GetName()));
+					CreateLine(RuntimeServices.op_Addition("Cooldown Time: ", ((HeavyEquipment)item.GetComponent(typeof(HeavyEquipment))).maxCD.ToString()));
+					CreateLine(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Range: ", ((HeavyEquipment)item.GetComponent(typeof(HeavyEquipment))).range.ToString()), "m"));
+					CreateLine(RuntimeServices.op_Addition("Ammo: ", ((Item)((HeavyEquipment)item.GetComponent(typeof(HeavyEquipment))).ammo.GetComponent(typeof(Item))).GetName()));
 				}
                 else if (UISettings.code.language == 1)
                 {
-					CreateLine(RuntimeServices.op_Addition("准备时间: ", ((HeavyEquipment)((Component)item).GetComponent(typeof(HeavyEquipment))).maxCD.ToString()));
-					CreateLine(RuntimeServices.op_Addition(RuntimeServices.op_Addition("射程: ", ((HeavyEquipment)((Component)item).GetComponent(typeof(HeavyEquipment))).range.ToString()), "米"));
-					CreateLine(RuntimeServices.op_Addition("弹药: ", ((Item)((Component)((HeavyEquipment)((Component)item).GetComponent(typeof(HeavyEquipment))).ammo).GetComponent(typeof(Item))).GetName()));
+					CreateLine(RuntimeServices.op_Addition("准备时间: ", ((HeavyEquipment)item.GetComponent(typeof(HeavyEquipment))).maxCD.ToString()));
+					CreateLine(RuntimeServices.op_Addition(RuntimeServices.op_Addition("射程: ", ((HeavyEquipment)item.GetComponent(typeof(HeavyEquipment))).range.ToString()), "米"));
+					CreateLine(RuntimeServices.op_Addition("弹药: ", ((Item)((HeavyEquipment)item.GetComponent(typeof(HeavyEquipment))).ammo.GetComponent(typeof(Item))).GetName()));
 				}
 			}
-            else if ((bool)(UnityEngine.Object)(Food)((Component)item).GetComponent(typeof(Food)))
+            else if ((bool)(UnityEngine.Object)(Food)item.GetComponent(typeof(Food)))
 			{
 				if (UISettings.code.language == 0)
 				{
-					CreateLine(RuntimeServices.op_Addition("Food Amount: ", ((Item)((Component)item).GetComponent(typeof(Item))).amount.ToString()));
-					if (((Food)((Component)item).GetComponent(typeof(Food))).moraleBuff != 0)
+					CreateLine(RuntimeServices.op_Addition("Food Amount: ", ((Item)item.GetComponent(typeof(Item))).amount.ToString()));
+					if (((Food)item.GetComponent(typeof(Food))).moraleBuff != 0)
 					{
-						CreateLine(RuntimeServices.op_Addition("Morale + ", ((Food)((Component)item).GetComponent(typeof(Food))).moraleBuff.ToString()));
+						CreateLine(RuntimeServices.op_Addition("Morale + ", ((Food)item.GetComponent(typeof(Food))).moraleBuff.ToString()));
 					}
                 }
                 else if (UISettings.code.language == 1)
                 {
-					CreateLine(RuntimeServices.op_Addition("食物含量: ", ((Item)((Component)item).GetComponent(typeof(Item))).amount.ToString()));
-					if (((Food)((Component)item).GetComponent(typeof(Food))).moraleBuff != 0)
+					CreateLine(RuntimeServices.op_Addition("食物含量: ", ((Item)item.GetComponent(typeof(Item))).amount.ToString()));
+					if (((Food)item.GetComponent(typeof(Food))).moraleBuff != 0)
 					{
-						CreateLine(RuntimeServices.op_Addition("士气 + ", ((Food)((Component)item).GetComponent(typeof(Food))).moraleBuff.ToString()));
+						CreateLine(RuntimeServices.op_Addition("士气 + ", ((Food)item.GetComponent(typeof(Food))).moraleBuff.ToString()));
 					}
 				}
 			}
@@ -713,19 +712,18 @@ public class UICombat : MonoBehaviour
 	/// </summary>
 	public virtual void CreateLine(string txt)
 	{
-		Transform transform = null;
-		transform = Utility.Instantiate(descriptionLinePrefab);
-		((Component)transform).gameObject.SetActive(true);
-		transform.SetParent(descriptionHolder);
+		Transform descriptionLine = Utility.Instantiate(descriptionLinePrefab);
+		descriptionLine.gameObject.SetActive(true);
+		descriptionLine.SetParent(descriptionHolder);
 		// SetParent keeps the world transform by default, so local scale is reset to 1 under the
 		// holder.
-		transform.localScale = Vector3.one;
-		((Text)transform.GetComponent(typeof(Text))).text = txt;
+		descriptionLine.localScale = Vector3.one;
+		((Text)descriptionLine.GetComponent(typeof(Text))).text = txt;
 	}
 
 	public virtual void HideInfo()
 	{
-		((Component)descriptionsPanel).gameObject.SetActive(false);
+		descriptionsPanel.gameObject.SetActive(false);
 	}
 
 	public virtual void ShowArmyInfo(Army army)
@@ -753,7 +751,7 @@ public class UICombat : MonoBehaviour
 					continue;
 				}
 			}
-			armyNameText.text = ((Army)((Component)army).GetComponent(typeof(Army))).GetName();
+			armyNameText.text = ((Army)army.GetComponent(typeof(Army))).GetName();
 			armyInfoPanel.SetActive(true);
 			Transform transform2;
 			foreach (string txt in GetArmySquadList(army))
@@ -824,7 +822,7 @@ public class UICombat : MonoBehaviour
 			}
 			// The label uses the Squad's GetName of the first squad in each group, while grouping
 			// and counting compare GameObject names, so the two can differ.
-			array.Add(((Squad)((Component)uniqueSquads[uniqueIndex]).GetComponent(typeof(Squad))).GetName() + "(" + count + ")");
+			array.Add(((Squad)uniqueSquads[uniqueIndex].GetComponent(typeof(Squad))).GetName() + "(" + count + ")");
 		}
 		result = (string[])array.ToBuiltin(typeof(string));
 		array = null;
@@ -837,10 +835,10 @@ public class UICombat : MonoBehaviour
 		// frames. The rate depends on frame rate, and alpha may end slightly below zero.
 		if (!(((Graphic)hitIndicator).color.a <= 0f))
 		{
-			float num = ((Graphic)hitIndicator).color.a - 0.06f;
+			float fadedAlpha = ((Graphic)hitIndicator).color.a - 0.06f;
 			Color color = (((Graphic)hitIndicator)).color;
-			float num2 = color.a = num;
-			Color color3 = (((Graphic)hitIndicator).color = color);
+			color.a = fadedAlpha;
+			((Graphic)hitIndicator).color = color;
 		}
 		if ((bool)tooltipPanel)
 		{
@@ -879,17 +877,17 @@ public class UICombat : MonoBehaviour
 		// The held item's icon follows the cursor, and selectedItem must carry an Item component.
 		if ((bool)selectedItem)
 		{
-			((Component)selectItemGui).gameObject.SetActive(true);
-			((RawImage)((Component)selectItemGui).GetComponent(typeof(RawImage))).texture = ((Item)((Component)selectedItem).GetComponent(typeof(Item))).icon;
+			selectItemGui.gameObject.SetActive(true);
+			((RawImage)selectItemGui.GetComponent(typeof(RawImage))).texture = ((Item)selectedItem.GetComponent(typeof(Item))).icon;
 			((Transform)selectItemGui).position = Input.mousePosition;
 		}
 		else
 		{
-			((RawImage)((Component)selectItemGui).GetComponent(typeof(RawImage))).texture = null;
-			((Component)selectItemGui).gameObject.SetActive(false);
+			((RawImage)selectItemGui.GetComponent(typeof(RawImage))).texture = null;
+			selectItemGui.gameObject.SetActive(false);
 		}
 		// The item description panel follows the cursor while open.
-		if (((Component)descriptionsPanel).gameObject.activeSelf)
+		if (descriptionsPanel.gameObject.activeSelf)
 		{
 			((Transform)descriptionsPanel).position = Input.mousePosition;
 		}
@@ -921,7 +919,7 @@ public class UICombat : MonoBehaviour
 	public virtual void ConfirmChangeName()
 	{
 		panelNameChanger.SetActive(false);
-		if (((Component)UIInventory.code).gameObject.activeSelf)
+		if (UIInventory.code.gameObject.activeSelf)
 		{
 			if ((bool)UIInventory.code.gen)
 			{
@@ -929,9 +927,9 @@ public class UICombat : MonoBehaviour
 				UIInventory.code.nameText.text = UIInventory.code.gen.GetName();
 			}
 		}
-        else if (((Component)UIParty.code).gameObject.activeSelf && (bool)UIParty.code.selectedSquad)
+        else if (UIParty.code.gameObject.activeSelf && (bool)UIParty.code.selectedSquad)
         {
-			((Squad)((Component)UIParty.code.selectedSquad).GetComponent(typeof(Squad))).SetName(inputCharacterName);
+			((Squad)UIParty.code.selectedSquad.GetComponent(typeof(Squad))).SetName(inputCharacterName);
 			// After the refresh the squad is selected again, so the party panel shows the new
 			// name.
 			UIParty.code.RefreshSquad();
@@ -993,17 +991,17 @@ public class UICombat : MonoBehaviour
 		Transform button = null;
 		// Lists every item in MapAgent's Storage of the chosen type, one button each. Each stored
 		// item needs an Item component.
-		IEnumerator enumerator = ((Storage)((Component)MapAgent.code).GetComponent(typeof(Storage))).items.items.GetEnumerator();
+		IEnumerator enumerator = ((Storage)MapAgent.code.GetComponent(typeof(Storage))).items.items.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
 			storedItem = (Transform)enumerator.Current;
-			if ((bool)(UnityEngine.Object)storedItem && ((Item)((Component)storedItem).GetComponent(typeof(Item))).itemType == itemType)
+			if ((bool)(UnityEngine.Object)storedItem && ((Item)storedItem.GetComponent(typeof(Item))).itemType == itemType)
 			{
 				button = UnityEngine.Object.Instantiate(itemSelectorButtonPrefab, this.transform.position, Quaternion.identity);
 				button.SetParent(itemSelectorButtonHolder);
 				button.localScale = Vector3.one;
-				((ItemSelectorButton)((Component)button).GetComponent(typeof(ItemSelectorButton))).item = storedItem;
-				((RawImage)((Component)button.GetChild(0)).GetComponent(typeof(RawImage))).texture = ((Item)((Component)storedItem).GetComponent(typeof(Item))).icon;
+				((ItemSelectorButton)button.GetComponent(typeof(ItemSelectorButton))).item = storedItem;
+				((RawImage)button.GetChild(0).GetComponent(typeof(RawImage))).texture = ((Item)storedItem.GetComponent(typeof(Item))).icon;
 			}
 		}
 	}
