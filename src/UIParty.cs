@@ -222,8 +222,8 @@ public class UIParty : MonoBehaviour
         RefreshSquad();
         // After the lists are rebuilt, the first squad is selected. With no squads, null is passed
         // to hide the squad sub-panel.
-        if (((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).squads.items.Length > 0)
-            ButtonSelectSquad(((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).squads.items[0]);
+        if (((Army)MapAgent.code.GetComponent(typeof(Army))).squads.items.Length > 0)
+            ButtonSelectSquad(((Army)MapAgent.code.GetComponent(typeof(Army))).squads.items[0]);
         else
             ButtonSelectSquad(null);
     }
@@ -235,7 +235,7 @@ public class UIParty : MonoBehaviour
     /// </summary>
     public virtual void OpenHireSquad(Transform squad)
     {
-        ((Component)UITown.code).gameObject.SetActive(false);
+        UITown.code.gameObject.SetActive(false);
         Vector3 localPosition = this.transform.localPosition;
         localPosition.x = -413f;
         this.transform.localPosition = localPosition;
@@ -252,7 +252,7 @@ public class UIParty : MonoBehaviour
         btnChangeIcon.gameObject.SetActive(false);
         issuedEquipmentGroup.SetActive(false);
         int num = 0;
-        Transform[] originalUnits = ((Squad)((Component)squad).GetComponent(typeof(Squad))).originalUnits;
+        Transform[] originalUnits = ((Squad)squad.GetComponent(typeof(Squad))).originalUnits;
         // Previews each unit of the hired squad in turn. The unit panel ends on the last non-null
         // unit.
         for (int length = originalUnits.Length; num < length; num++)
@@ -266,16 +266,16 @@ public class UIParty : MonoBehaviour
         switch (UISettings.code.language)
         {
             case 0:
-                ((Text)((Component)((Component)btnRecruit.transform.GetChild(0)).GetComponent(typeof(Text)))).text =
+                ((Text)btnRecruit.transform.GetChild(0).GetComponent(typeof(Text))).text =
                     RuntimeServices.op_Addition(
                         RuntimeServices.op_Addition("Hire($",
-                            ((Squad)((Component)squad).GetComponent(typeof(Squad))).GetCost().ToString()), ")");
+                            ((Squad)squad.GetComponent(typeof(Squad))).GetCost().ToString()), ")");
                 break;
             case 1:
-                ((Text)((Component)((Component)btnRecruit.transform.GetChild(0)).GetComponent(typeof(Text)))).text =
+                ((Text)btnRecruit.transform.GetChild(0).GetComponent(typeof(Text))).text =
                     RuntimeServices.op_Addition(
                         RuntimeServices.op_Addition("雇佣($",
-                            ((Squad)((Component)squad).GetComponent(typeof(Squad))).GetCost().ToString()), ")");
+                            ((Squad)squad.GetComponent(typeof(Squad))).GetCost().ToString()), ")");
                 break;
         }
     }
@@ -307,7 +307,7 @@ public class UIParty : MonoBehaviour
             transform = Utility.Instantiate(squadIconButtonPrefab);
             transform.SetParent(squadIconButtonGroup);
             transform.localScale = Vector3.one;
-            ((RawImage)((Component)transform.GetChild(0)).GetComponent(typeof(RawImage))).texture = squadIcons[i];
+            ((RawImage)transform.GetChild(0).GetComponent(typeof(RawImage))).texture = squadIcons[i];
         }
     }
 
@@ -320,8 +320,8 @@ public class UIParty : MonoBehaviour
         iconChangerPanel.SetActive(false);
         if ((bool)selectedSquad)
         {
-            ((Squad)((Component)selectedSquad).GetComponent(typeof(Squad))).icon =
-                (Texture2D)((RawImage)((Component)btn).GetComponent(typeof(RawImage))).texture;
+            ((Squad)selectedSquad.GetComponent(typeof(Squad))).icon =
+                (Texture2D)((RawImage)btn.GetComponent(typeof(RawImage))).texture;
             RefreshSquad();
             ButtonSelectSquad(selectedSquad);
         }
@@ -334,7 +334,7 @@ public class UIParty : MonoBehaviour
 
     public virtual void ButtonCancelHireSquad()
     {
-        ((Component)UITown.code).gameObject.SetActive(true);
+        UITown.code.gameObject.SetActive(true);
         gameObject.SetActive(false);
     }
 
@@ -354,7 +354,7 @@ public class UIParty : MonoBehaviour
             btnDisband.interactable = false;
             btnRecruit.SetActive(false);
             btnCancel.SetActive(false);
-            Army army = (Army)((Component)MapAgent.code).GetComponent(typeof(Army));
+            Army army = (Army)MapAgent.code.GetComponent(typeof(Army));
             switch (UISettings.code.language)
             {
                 case 0:
@@ -410,9 +410,9 @@ public class UIParty : MonoBehaviour
                 }
 
                 transform2 = UnityEngine.Object.Instantiate<Transform>(RM.code.squadButton,
-                        ((Component)this).transform.position,
+                        this.transform.position,
                         Quaternion.identity);
-                ((SquadMemberButton)((Component)transform2).GetComponent(typeof(SquadMemberButton))).Initiate(
+                ((SquadMemberButton)transform2.GetComponent(typeof(SquadMemberButton))).Initiate(
                     (Transform)transform);
                 transform2.parent = groupSquads;
                 transform2.localScale = Vector3.one;
@@ -423,16 +423,16 @@ public class UIParty : MonoBehaviour
             if (MapAgent.code.wageDue > 0)
             {
                 btnPaySalery.interactable = true;
-                ((Graphic)((Image)((Component)btnPaySalery).GetComponent(typeof(Image)))).color = Color.red;
-                ((Text)((Component)((Component)btnPaySalery.transform.GetChild(0)).GetComponent(typeof(Text)))).text =
+                ((Graphic)((Image)btnPaySalery.GetComponent(typeof(Image)))).color = Color.red;
+                ((Text)btnPaySalery.transform.GetChild(0).GetComponent(typeof(Text))).text =
                     RuntimeServices.op_Addition(
                         RuntimeServices.op_Addition("Pay Salary", MapAgent.code.wageDue.ToString()), " (Due)");
             }
             else
             {
                 btnPaySalery.interactable = false;
-                ((Graphic)((Image)((Component)btnPaySalery).GetComponent(typeof(Image)))).color = Color.white;
-                ((Text)((Component)((Component)btnPaySalery.transform.GetChild(0)).GetComponent(typeof(Text)))).text =
+                ((Graphic)((Image)btnPaySalery.GetComponent(typeof(Image)))).color = Color.white;
+                ((Text)btnPaySalery.transform.GetChild(0).GetComponent(typeof(Text))).text =
                     "Pay Salary";
             }
 
@@ -449,8 +449,8 @@ public class UIParty : MonoBehaviour
                 }
 
                 transform2 = UnityEngine.Object.Instantiate<Transform>(unassignedUnitButtonPrefab,
-                    ((Component)this).transform.position, Quaternion.identity);
-                ((UnitButton)((Component)transform2).GetComponent(typeof(UnitButton))).Initiate(
+                    this.transform.position, Quaternion.identity);
+                ((UnitButton)transform2.GetComponent(typeof(UnitButton))).Initiate(
                     unassignedUnits[num], 0);
                 transform2.SetParent(unassignedUnitsGroup);
                 transform2.localScale = Vector3.one;
@@ -463,14 +463,14 @@ public class UIParty : MonoBehaviour
                     title.text = RuntimeServices.op_Addition(
                         RuntimeServices.op_Addition(
                             RuntimeServices.op_Addition("Party Size: ",
-                                ((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).GetUnitsLeft()
+                                ((Army)MapAgent.code.GetComponent(typeof(Army))).GetUnitsLeft()
                                 .ToString()), "/"), MapAgent.code.GetPopulationCap().ToString());
                     break;
                 case 1:
                     title.text = RuntimeServices.op_Addition(
                         RuntimeServices.op_Addition(
                             RuntimeServices.op_Addition("部队人数: ",
-                                ((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).GetUnitsLeft()
+                                ((Army)MapAgent.code.GetComponent(typeof(Army))).GetUnitsLeft()
                                 .ToString()), "/"), MapAgent.code.GetPopulationCap().ToString());
                     break;
             }
@@ -484,7 +484,7 @@ public class UIParty : MonoBehaviour
         if (MapAgent.code.AddCoin(-MapAgent.code.wageDue))
         {
             MapAgent.code.wageDue = 0;
-            ((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).AddMorale(20f, false);
+            ((Army)MapAgent.code.GetComponent(typeof(Army))).AddMorale(20f, false);
             RefreshSquad();
         }
     }
@@ -497,7 +497,7 @@ public class UIParty : MonoBehaviour
     {
         selectedUnit = gen;
         unitInfoSubPanel.SetActive(true);
-        NPCGen nPCGen = (NPCGen)((Component)gen).GetComponent(typeof(NPCGen));
+        NPCGen nPCGen = (NPCGen)gen.GetComponent(typeof(NPCGen));
         Transform transform = default(Transform);
         IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(weaponsHolder);
         while (enumerator.MoveNext())
@@ -513,7 +513,7 @@ public class UIParty : MonoBehaviour
             }
         }
 
-        nPCGen = (NPCGen)((Component)gen).GetComponent(typeof(NPCGen));
+        nPCGen = (NPCGen)gen.GetComponent(typeof(NPCGen));
         unitProfile.texture = nPCGen.icon;
         unitRankIcon.texture = nPCGen.GetRank().icon;
         switch (UISettings.code.language)
@@ -572,27 +572,27 @@ public class UIParty : MonoBehaviour
             InstantiateEquipmentIcon(nPCGen.rifleScope);
         if ((bool)nPCGen.rifleSilencer)
             InstantiateEquipmentIcon(nPCGen.rifleSilencer);
-        ((IssuedEquipmentSlot)((Component)issuedRifleSlot).GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
+        ((IssuedEquipmentSlot)issuedRifleSlot.GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
             nPCGen.issuedRifle);
-        ((IssuedEquipmentSlot)((Component)issuedPistolSlot).GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
+        ((IssuedEquipmentSlot)issuedPistolSlot.GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
             nPCGen.issuedPistol);
-        ((IssuedEquipmentSlot)((Component)issuedLauncherSlot).GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
+        ((IssuedEquipmentSlot)issuedLauncherSlot.GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
             nPCGen.issuedLauncher);
-        ((IssuedEquipmentSlot)((Component)issuedArmorSlot).GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
+        ((IssuedEquipmentSlot)issuedArmorSlot.GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
             nPCGen.issuedArmor);
-        ((IssuedEquipmentSlot)((Component)issuedShirtSlot).GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
+        ((IssuedEquipmentSlot)issuedShirtSlot.GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
             nPCGen.issuedShirt);
-        ((IssuedEquipmentSlot)((Component)issuedPantsSlot).GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
+        ((IssuedEquipmentSlot)issuedPantsSlot.GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
             nPCGen.issuedPants);
-        ((IssuedEquipmentSlot)((Component)issuedGloveSlot).GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
+        ((IssuedEquipmentSlot)issuedGloveSlot.GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
             nPCGen.issuedGlove);
-        ((IssuedEquipmentSlot)((Component)issuedShoesSlot).GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
+        ((IssuedEquipmentSlot)issuedShoesSlot.GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
             nPCGen.issuedShoes);
-        ((IssuedEquipmentSlot)((Component)issuedHelmetSlot).GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
+        ((IssuedEquipmentSlot)issuedHelmetSlot.GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
             nPCGen.issuedHelmet);
-        ((IssuedEquipmentSlot)((Component)issuedMaskSlot).GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
+        ((IssuedEquipmentSlot)issuedMaskSlot.GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
             nPCGen.issuedMask);
-        ((IssuedEquipmentSlot)((Component)issuedRifleScopeSlot).GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
+        ((IssuedEquipmentSlot)issuedRifleScopeSlot.GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
             nPCGen.issuedRifleScope);
         Transform transform2 = default(Transform);
         IEnumerator enumerator2 = UnityRuntimeServices.GetEnumerator(upgradeButtonGroup);
@@ -629,19 +629,19 @@ public class UIParty : MonoBehaviour
             transform3 = Utility.Instantiate(btnUpgradePrefab);
             // The upgrade is enabled only when the current level is at least the target unit's
             // level. The button is still created, but disabled, otherwise.
-            if (nPCGen.level >= ((NPCGen)((Component)nextUnits[num2]).GetComponent(typeof(NPCGen))).level)
-                ((Button)((Component)transform3).GetComponent(typeof(Button))).interactable = true;
+            if (nPCGen.level >= ((NPCGen)nextUnits[num2].GetComponent(typeof(NPCGen))).level)
+                ((Button)transform3.GetComponent(typeof(Button))).interactable = true;
             else
-                ((Button)((Component)transform3).GetComponent(typeof(Button))).interactable = false;
+                ((Button)transform3.GetComponent(typeof(Button))).interactable = false;
             transform3.name = nextUnits[num2].name;
             transform3.parent = upgradeButtonGroup;
             transform3.localScale = Vector3.one;
-            ((Text)((Component)((Component)transform3).transform.GetChild(0)).GetComponent(typeof(Text))).text =
+            ((Text)transform3.transform.GetChild(0).GetComponent(typeof(Text))).text =
                 RuntimeServices.op_Addition(
                     RuntimeServices.op_Addition(
                         RuntimeServices.op_Addition(
-                            ((NPCGen)((Component)nextUnits[num2]).GetComponent(typeof(NPCGen))).GetName(), " ($"),
-                        (((NPCGen)((Component)nextUnits[num2]).GetComponent(typeof(NPCGen))).GetCost() * 0.35f)
+                            ((NPCGen)nextUnits[num2].GetComponent(typeof(NPCGen))).GetName(), " ($"),
+                        (((NPCGen)nextUnits[num2].GetComponent(typeof(NPCGen))).GetCost() * 0.35f)
                         .ToString()), ")");
         }
     }
@@ -652,11 +652,11 @@ public class UIParty : MonoBehaviour
     public virtual void InstantiateEquipmentIcon(Transform item)
     {
         Transform transform = UnityEngine.Object.Instantiate<Transform>(weaponIconPref,
-            ((Component)this).transform.position, Quaternion.identity);
-        ((UnitEquipmentSlot)((Component)transform).GetComponent(typeof(UnitEquipmentSlot))).Initiate(item);
+            this.transform.position, Quaternion.identity);
+        ((UnitEquipmentSlot)transform.GetComponent(typeof(UnitEquipmentSlot))).Initiate(item);
         transform.SetParent(weaponsHolder);
         transform.localScale = Vector3.one;
-        ((Item)((Component)item).GetComponent(typeof(Item))).GetName();
+        ((Item)item.GetComponent(typeof(Item))).GetName();
     }
 
     /// <summary>
@@ -667,20 +667,20 @@ public class UIParty : MonoBehaviour
     {
         if ((bool)selectedSquad)
         {
-            ((Component)UIConfirmation.code).gameObject.SetActive(true);
+            UIConfirmation.code.gameObject.SetActive(true);
             switch (UISettings.code.language)
             {
                 case 0:
                     UIConfirmation.code.txt.text =
                         RuntimeServices.op_Addition(
                             RuntimeServices.op_Addition("Disband ",
-                                ((Squad)((Component)selectedSquad).GetComponent(typeof(Squad))).GetName()), "?");
+                                ((Squad)selectedSquad.GetComponent(typeof(Squad))).GetName()), "?");
                     break;
                 case 1:
                     UIConfirmation.code.txt.text =
                         RuntimeServices.op_Addition(
                             RuntimeServices.op_Addition("确定解散 ",
-                                ((Squad)((Component)selectedSquad).GetComponent(typeof(Squad))).GetName()), "?");
+                                ((Squad)selectedSquad.GetComponent(typeof(Squad))).GetName()), "?");
                     break;
             }
 
@@ -698,7 +698,7 @@ public class UIParty : MonoBehaviour
         UIParty uIParty = this;
         if ((bool)selectedUnit)
         {
-            ((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).unassignedUnits.RemoveItem(selectedUnit);
+            ((Army)MapAgent.code.GetComponent(typeof(Army))).unassignedUnits.RemoveItem(selectedUnit);
             UnityEngine.Object.Destroy(selectedUnit.gameObject);
             StartCoroutine(uIParty.DoDisbandUnit());
         }
@@ -720,15 +720,15 @@ public class UIParty : MonoBehaviour
     {
         if ((bool)selectedSquad)
         {
-            foreach (Transform unit in ((Squad)((Component)selectedSquad).GetComponent(typeof(Squad))).originalUnits)
-                ((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).AddUnit(unit);
-            ((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).squads.RemoveItem(selectedSquad);
+            foreach (Transform unit in ((Squad)selectedSquad.GetComponent(typeof(Squad))).originalUnits)
+                ((Army)MapAgent.code.GetComponent(typeof(Army))).AddUnit(unit);
+            ((Army)MapAgent.code.GetComponent(typeof(Army))).squads.RemoveItem(selectedSquad);
             UnityEngine.Object.Destroy(selectedSquad.gameObject);
         }
 
         RefreshSquad();
-        if (((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).squads.items.Length > 0)
-            ButtonSelectSquad(((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).squads.items[0]);
+        if (((Army)MapAgent.code.GetComponent(typeof(Army))).squads.items.Length > 0)
+            ButtonSelectSquad(((Army)MapAgent.code.GetComponent(typeof(Army))).squads.items[0]);
         else
             ButtonSelectSquad(null);
     }
@@ -741,12 +741,12 @@ public class UIParty : MonoBehaviour
     {
         Transform squad = null;
         squad =
-            ((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).InstantiateSquad(RM.code.emptySquadPrefab);
+            ((Army)MapAgent.code.GetComponent(typeof(Army))).InstantiateSquad(RM.code.emptySquadPrefab);
         squad.name = "New Squad";
-        ((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).AddSquad(squad);
+        ((Army)MapAgent.code.GetComponent(typeof(Army))).AddSquad(squad);
         RefreshSquad();
-        if (((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).squads.items.Length > 0)
-            ButtonSelectSquad(((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).squads.items[0]);
+        if (((Army)MapAgent.code.GetComponent(typeof(Army))).squads.items.Length > 0)
+            ButtonSelectSquad(((Army)MapAgent.code.GetComponent(typeof(Army))).squads.items[0]);
         else
             ButtonSelectSquad(null);
     }
@@ -777,12 +777,12 @@ public class UIParty : MonoBehaviour
             squadSubPanel.SetActive(true);
             btnDisband.interactable = true;
             selectedSquad = squad;
-            _Squad = (Squad)((Component)squad).GetComponent(typeof(Squad));
+            _Squad = (Squad)squad.GetComponent(typeof(Squad));
             // One queue icon stands for each replacement the squad waits for; Update fills the first.
             foreach (Transform icon in refillIconGroup)
                 UnityEngine.Object.Destroy(icon.gameObject);
             for (int i = 0; i < _Squad.refillAmount; i++)
-                UnityEngine.Object.Instantiate<Transform>(refillIconPrefab, ((Component)this).transform.position,
+                UnityEngine.Object.Instantiate<Transform>(refillIconPrefab, this.transform.position,
                     Quaternion.identity).SetParent(refillIconGroup);
             txtSquadName.text = _Squad.GetName();
             squadProfile.texture = _Squad.icon;
@@ -792,21 +792,21 @@ public class UIParty : MonoBehaviour
             squadProfile.color = color;
             // Morale bands set the icon colour: red below 30, yellow below 60, green below 80, and
             // cyan at 80 or above.
-            if (((Squad)((Component)squad).GetComponent(typeof(Squad))).GetMorale() < 30)
+            if (((Squad)squad.GetComponent(typeof(Squad))).GetMorale() < 30)
                 moraleIcon.color = Color.red;
-            else if (((Squad)((Component)squad).GetComponent(typeof(Squad))).GetMorale() < 60)
+            else if (((Squad)squad.GetComponent(typeof(Squad))).GetMorale() < 60)
                 moraleIcon.color = Color.yellow;
-            else if (((Squad)((Component)squad).GetComponent(typeof(Squad))).GetMorale() < 80)
+            else if (((Squad)squad.GetComponent(typeof(Squad))).GetMorale() < 80)
                 moraleIcon.color = Color.green;
             else
                 moraleIcon.color = Color.cyan;
             if (UISettings.code.language == 0)
                 moraleText.text = RuntimeServices.op_Addition("Average Morale: ",
-                    Mathf.Floor((float)((Squad)((Component)squad).GetComponent(typeof(Squad))).GetMorale())
+                    Mathf.Floor((float)((Squad)squad.GetComponent(typeof(Squad))).GetMorale())
                     .ToString());
             else if (UISettings.code.language == 1)
                 moraleText.text = RuntimeServices.op_Addition("平均士气: ",
-                    Mathf.Floor((float)((Squad)((Component)squad).GetComponent(typeof(Squad))).GetMorale())
+                    Mathf.Floor((float)((Squad)squad.GetComponent(typeof(Squad))).GetMorale())
                     .ToString());
             Transform transform2 = null;
             int num = 0;
@@ -818,15 +818,15 @@ public class UIParty : MonoBehaviour
                 switch (UISettings.code.language)
                 {
                     case 0:
-                        ((Text)((Component)((Component)btnRewardSquad.transform.GetChild(0)).GetComponent(
-                                typeof(Text)))).text =
+                        ((Text)btnRewardSquad.transform.GetChild(0).GetComponent(
+                                typeof(Text))).text =
                             RuntimeServices.op_Addition(
                                 RuntimeServices.op_Addition("Reward Troops($", (_Squad.GetCost() * 0.05f).ToString()),
                                 ")");
                         break;
                     case 1:
-                        ((Text)((Component)((Component)btnRewardSquad.transform.GetChild(0)).GetComponent(
-                                typeof(Text)))).text =
+                        ((Text)btnRewardSquad.transform.GetChild(0).GetComponent(
+                                typeof(Text))).text =
                             RuntimeServices.op_Addition(
                                 RuntimeServices.op_Addition("奖励战士($", (_Squad.GetCost() * 0.05f).ToString()), ")");
                         break;
@@ -838,12 +838,12 @@ public class UIParty : MonoBehaviour
                 switch (UISettings.code.language)
                 {
                     case 0:
-                        ((Text)((Component)((Component)btnRewardSquad.transform.GetChild(0)).GetComponent(
-                            typeof(Text)))).text = "Reward Troops";
+                        ((Text)btnRewardSquad.transform.GetChild(0).GetComponent(
+                            typeof(Text))).text = "Reward Troops";
                         break;
                     case 1:
-                        ((Text)((Component)((Component)btnRewardSquad.transform.GetChild(0)).GetComponent(
-                            typeof(Text)))).text = "奖励战士";
+                        ((Text)btnRewardSquad.transform.GetChild(0).GetComponent(
+                            typeof(Text))).text = "奖励战士";
                         break;
                 }
             }
@@ -862,23 +862,23 @@ public class UIParty : MonoBehaviour
                     // the copy, its NavMeshAgent is removed so the locator position holds, and it
                     // is kept in tempNPCGens and agents so the next selection clears it.
                     transform2 =
-                        ((NPCGen)((Component)transform2).GetComponent(typeof(NPCGen))).Generate(-1);
+                        ((NPCGen)transform2.GetComponent(typeof(NPCGen))).Generate(-1);
                     tempNPCGens.AddItem(transform2);
                     transform2.SendMessage("DestroySelf", SendMessageOptions.DontRequireReceiver);
-                    ((Animator)((Component)transform2).GetComponent(typeof(Animator))).cullingMode =
+                    ((Animator)transform2.GetComponent(typeof(Animator))).cullingMode =
                         AnimatorCullingMode.AlwaysAnimate;
-                    ((Character)((Component)transform2).GetComponent(typeof(Character))).isDisplay = true;
+                    ((Character)transform2.GetComponent(typeof(Character))).isDisplay = true;
                     DoRifle(transform2, num);
-                    UnityEngine.Object.Destroy((NavMeshAgent)((Component)transform2).GetComponent(typeof(NavMeshAgent)));
+                    UnityEngine.Object.Destroy((NavMeshAgent)transform2.GetComponent(typeof(NavMeshAgent)));
                     // Each slot index uses the locator at the same index, so agentLocators needs
                     // at least as many entries as the largest squad.
                     SetPosition(transform2, agentLocators[num]);
                     agents.AddItem(transform2);
                     transform3 = UnityEngine.Object.Instantiate<Transform>(unassignedUnitButtonPrefab,
-                            ((Component)this).transform.position, Quaternion.identity);
-                    ((UnitButton)((Component)transform3).GetComponent(typeof(UnitButton))).Initiate(
+                            this.transform.position, Quaternion.identity);
+                    ((UnitButton)transform3.GetComponent(typeof(UnitButton))).Initiate(
                         _Squad.originalUnits[num], num);
-                    ((UnitButton)((Component)transform3).GetComponent(typeof(UnitButton))).isInSquad = true;
+                    ((UnitButton)transform3.GetComponent(typeof(UnitButton))).isInSquad = true;
                     transform3.SetParent(squadUnitsGroup);
                     transform3.localScale = Vector3.one;
                     num++;
@@ -886,8 +886,8 @@ public class UIParty : MonoBehaviour
                 }
 
                 transform3 = UnityEngine.Object.Instantiate<Transform>(unassignedUnitButtonPrefab,
-                        ((Component)this).transform.position, Quaternion.identity);
-                ((UnitButton)((Component)transform3).GetComponent(typeof(UnitButton))).Initiate(null, num);
+                        this.transform.position, Quaternion.identity);
+                ((UnitButton)transform3.GetComponent(typeof(UnitButton))).Initiate(null, num);
                 transform3.SetParent(squadUnitsGroup);
                 transform3.localScale = Vector3.one;
                 num++;
@@ -905,64 +905,64 @@ public class UIParty : MonoBehaviour
     /// </summary>
     public virtual void DoRifle(Transform agent, int i)
     {
-        if ((bool)((Character)((Component)agent).GetComponent(typeof(Character))).gen.rifle)
+        if ((bool)((Character)agent.GetComponent(typeof(Character))).gen.rifle)
         {
             if (i == 0)
             {
-                if (((Character)((Component)agent).GetComponent(typeof(Character))).gen.sex == Sex.female)
-                    ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8005);
+                if (((Character)agent.GetComponent(typeof(Character))).gen.sex == Sex.female)
+                    ((Animator)agent.GetComponent(typeof(Animator))).SetInteger("Action", 8005);
                 else
-                    ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8005);
+                    ((Animator)agent.GetComponent(typeof(Animator))).SetInteger("Action", 8005);
             }
             else if (i == 1)
             {
-                ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8003);
+                ((Animator)agent.GetComponent(typeof(Animator))).SetInteger("Action", 8003);
             }
             else if (i == 2)
             {
-                ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8004);
+                ((Animator)agent.GetComponent(typeof(Animator))).SetInteger("Action", 8004);
             }
             else if (i == 3)
             {
-                ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8005);
+                ((Animator)agent.GetComponent(typeof(Animator))).SetInteger("Action", 8005);
             }
             else if (i == 4)
             {
-                ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8003);
+                ((Animator)agent.GetComponent(typeof(Animator))).SetInteger("Action", 8003);
             }
             else if (i > 4)
             {
-                ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8002);
+                ((Animator)agent.GetComponent(typeof(Animator))).SetInteger("Action", 8002);
             }
         }
-        else if ((bool)((Character)((Component)agent).GetComponent(typeof(Character))).gen.pistol)
+        else if ((bool)((Character)agent.GetComponent(typeof(Character))).gen.pistol)
         {
             if (i == 0)
             {
-                if (((Character)((Component)agent).GetComponent(typeof(Character))).gen.sex == Sex.female)
-                    ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8006);
+                if (((Character)agent.GetComponent(typeof(Character))).gen.sex == Sex.female)
+                    ((Animator)agent.GetComponent(typeof(Animator))).SetInteger("Action", 8006);
                 else
-                    ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8006);
+                    ((Animator)agent.GetComponent(typeof(Animator))).SetInteger("Action", 8006);
             }
             else if (i == 1)
             {
-                ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8008);
+                ((Animator)agent.GetComponent(typeof(Animator))).SetInteger("Action", 8008);
             }
             else if (i == 2)
             {
-                ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8008);
+                ((Animator)agent.GetComponent(typeof(Animator))).SetInteger("Action", 8008);
             }
             else if (i == 3)
             {
-                ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8008);
+                ((Animator)agent.GetComponent(typeof(Animator))).SetInteger("Action", 8008);
             }
             else if (i == 4)
             {
-                ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8008);
+                ((Animator)agent.GetComponent(typeof(Animator))).SetInteger("Action", 8008);
             }
             else if (i > 4)
             {
-                ((Animator)((Component)agent).GetComponent(typeof(Animator))).SetInteger("Action", 8007);
+                ((Animator)agent.GetComponent(typeof(Animator))).SetInteger("Action", 8007);
             }
         }
     }
@@ -991,9 +991,9 @@ public class UIParty : MonoBehaviour
         // The army-wide reward costs 2.5% of total army strength. For example, a strength of 4000
         // costs 100 coins. Payment has to succeed before any morale is added.
         if (MapAgent.code.AddCoin(
-                (int)(-((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).GetStrength() * 0.025f)))
+                (int)(-((Army)MapAgent.code.GetComponent(typeof(Army))).GetStrength() * 0.025f)))
         {
-            ((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).AddMorale(20f, true);
+            ((Army)MapAgent.code.GetComponent(typeof(Army))).AddMorale(20f, true);
             RefreshSquad();
         }
     }
@@ -1006,19 +1006,19 @@ public class UIParty : MonoBehaviour
         {
             _Squad.AddMorale(30f);
             RefreshSquad();
-            ButtonSelectSquad(((Component)_Squad).transform);
+            ButtonSelectSquad(_Squad.transform);
         }
     }
 
     public virtual void ButtonUpgrade(Transform button)
     {
         // Returns early when no unit is selected or the unit has no upgrade paths.
-        if (!selectedUnit || ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).nextUnits.Length <= 0)
+        if (!selectedUnit || ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).nextUnits.Length <= 0)
         {
             return;
         }
 
-        NPCGen nPCGen = (NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen));
+        NPCGen nPCGen = (NPCGen)selectedUnit.GetComponent(typeof(NPCGen));
         Transform transform2 = null;
         int num = 0;
         Transform[] nextUnits = nPCGen.nextUnits;
@@ -1037,7 +1037,7 @@ public class UIParty : MonoBehaviour
             // The price is 35% of the target unit's cost, the same figure shown on the upgrade
             // button. For example, a cost of 1000 charges 350. If AddCoin refuses the payment,
             // nothing changes.
-            if (!MapAgent.code.AddCoin((int)(-((NPCGen)((Component)nextUnits[num]).GetComponent(typeof(NPCGen)))
+            if (!MapAgent.code.AddCoin((int)(-((NPCGen)nextUnits[num].GetComponent(typeof(NPCGen)))
             .GetCost() * 0.35f)))
             {
                 return;
@@ -1046,8 +1046,8 @@ public class UIParty : MonoBehaviour
             // The upgraded unit is a fresh instance of the chosen prefab. It keeps the experience
             // of the unit being replaced, and AddExp(0) is called afterwards.
             transform2 = Utility.Instantiate(nextUnits[num]);
-            ((NPCGen)((Component)transform2).GetComponent(typeof(NPCGen))).curExp = nPCGen.curExp;
-            ((NPCGen)((Component)transform2).GetComponent(typeof(NPCGen))).AddExp(0);
+            ((NPCGen)transform2.GetComponent(typeof(NPCGen))).curExp = nPCGen.curExp;
+            ((NPCGen)transform2.GetComponent(typeof(NPCGen))).AddExp(0);
             // A squad member is replaced in the same slot index it held. An unassigned unit is
             // swapped in the army's unassigned list and parented under the map agent instead.
             if ((bool)nPCGen.squad)
@@ -1058,24 +1058,24 @@ public class UIParty : MonoBehaviour
             }
             else
             {
-                ((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).unassignedUnits.RemoveItem(selectedUnit);
-                ((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).unassignedUnits.AddItem(transform2);
-                transform2.parent = ((Component)MapAgent.code).transform;
+                ((Army)MapAgent.code.GetComponent(typeof(Army))).unassignedUnits.RemoveItem(selectedUnit);
+                ((Army)MapAgent.code.GetComponent(typeof(Army))).unassignedUnits.AddItem(transform2);
+                transform2.parent = MapAgent.code.transform;
             }
 
             // Every issued item goes back to storage before the old unit is destroyed.
             if ((bool)nPCGen.issuedRifle)
-                ((Storage)((Component)MapAgent.code).GetComponent(typeof(Storage))).AddItem(nPCGen.issuedRifle);
+                ((Storage)MapAgent.code.GetComponent(typeof(Storage))).AddItem(nPCGen.issuedRifle);
             if ((bool)nPCGen.issuedHelmet)
-                ((Storage)((Component)MapAgent.code).GetComponent(typeof(Storage))).AddItem(nPCGen.issuedHelmet);
+                ((Storage)MapAgent.code.GetComponent(typeof(Storage))).AddItem(nPCGen.issuedHelmet);
             if ((bool)nPCGen.issuedArmor)
-                ((Storage)((Component)MapAgent.code).GetComponent(typeof(Storage))).AddItem(nPCGen.issuedArmor);
+                ((Storage)MapAgent.code.GetComponent(typeof(Storage))).AddItem(nPCGen.issuedArmor);
             if ((bool)nPCGen.issuedRifleScope)
-                ((Storage)((Component)MapAgent.code).GetComponent(typeof(Storage))).AddItem(nPCGen.issuedRifleScope);
+                ((Storage)MapAgent.code.GetComponent(typeof(Storage))).AddItem(nPCGen.issuedRifleScope);
             foreach (Transform issued in new Transform[] { nPCGen.issuedPistol, nPCGen.issuedLauncher, nPCGen.issuedShirt,
                 nPCGen.issuedPants, nPCGen.issuedGlove, nPCGen.issuedShoes, nPCGen.issuedMask })
                 if ((bool)issued)
-                    ((Storage)((Component)MapAgent.code).GetComponent(typeof(Storage))).AddItem(issued);
+                    ((Storage)MapAgent.code.GetComponent(typeof(Storage))).AddItem(issued);
             UnityEngine.Object.Destroy(selectedUnit.gameObject);
             StartCoroutine(UpgradeUnit(transform2));
             break;
@@ -1152,14 +1152,14 @@ public class UIParty : MonoBehaviour
             UICombat.code.HidePanels();
         agents.DeleteItems();
         if ((bool)MapAgent.code && (bool)MapAgent.code.curLocation &&
-            (bool)(Location)((Component)MapAgent.code.curLocation).GetComponent(typeof(Location)) &&
+            (bool)(Location)MapAgent.code.curLocation.GetComponent(typeof(Location)) &&
             SceneManager.GetActiveScene().name == "World")
-            ((Component)UITown.code).gameObject.SetActive(true);
+            UITown.code.gameObject.SetActive(true);
     }
 
     public virtual void AddExp()
     {
-        ((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).AddExpToAllUnits(10000);
+        ((Army)MapAgent.code.GetComponent(typeof(Army))).AddExpToAllUnits(10000);
     }
 
     /// <summary>
@@ -1171,7 +1171,7 @@ public class UIParty : MonoBehaviour
         if ((bool)_Squad && _Squad.refillAmount > 0)
         {
             if (refillIconGroup.childCount > 0)
-                ((RefillQueueIcon)((Component)refillIconGroup.GetChild(0)).GetComponent(typeof(RefillQueueIcon)))
+                ((RefillQueueIcon)refillIconGroup.GetChild(0).GetComponent(typeof(RefillQueueIcon)))
                 .progressBar.fillAmount = _Squad.refillProgress;
         }
 
@@ -1183,8 +1183,8 @@ public class UIParty : MonoBehaviour
             // button is removed.
             if (Input.GetMouseButtonDown(1))
             {
-                ((Army)((Component)MapAgent.code).GetComponent(typeof(Army))).unassignedUnits.AddItem(
-                    ((UnitButton)((Component)draggingUnitButton).GetComponent(typeof(UnitButton))).gen);
+                ((Army)MapAgent.code.GetComponent(typeof(Army))).unassignedUnits.AddItem(
+                    ((UnitButton)draggingUnitButton.GetComponent(typeof(UnitButton))).gen);
                 UnityEngine.Object.Destroy(draggingUnitButton.gameObject);
                 RefreshSquad();
             }
@@ -1206,64 +1206,64 @@ public class UIParty : MonoBehaviour
     /// </summary>
     public virtual void AssignEquipment(Transform item)
     {
-        ItemType itemType = ((Item)((Component)item).GetComponent(typeof(Item))).itemType;
+        ItemType itemType = ((Item)item.GetComponent(typeof(Item))).itemType;
         if (itemType == ItemType.rifle)
         {
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).rifle = item;
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedRifle = item;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).rifle = item;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).issuedRifle = item;
         }
         else if (itemType == ItemType.pistol)
         {
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).pistol = item;
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedPistol = item;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).pistol = item;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).issuedPistol = item;
         }
         else if (itemType == ItemType.launcher)
         {
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).launcher = item;
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedLauncher = item;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).launcher = item;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).issuedLauncher = item;
         }
         else if (itemType == ItemType.helmet)
         {
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).helmet = item;
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedHelmet = item;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).helmet = item;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).issuedHelmet = item;
         }
         else if (itemType == ItemType.armor)
         {
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).armor = item;
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedArmor = item;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).armor = item;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).issuedArmor = item;
         }
         else if (itemType == ItemType.shirt)
         {
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).shirt = item;
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedShirt = item;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).shirt = item;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).issuedShirt = item;
         }
         else if (itemType == ItemType.glove)
         {
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).glove = item;
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedGlove = item;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).glove = item;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).issuedGlove = item;
         }
         else if (itemType == ItemType.pants)
         {
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).pants = item;
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedPants = item;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).pants = item;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).issuedPants = item;
         }
         else if (itemType == ItemType.shoes)
         {
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).shoes = item;
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedShoes = item;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).shoes = item;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).issuedShoes = item;
         }
         else if (itemType == ItemType.mask)
         {
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).mask = item;
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedMask = item;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).mask = item;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).issuedMask = item;
         }
         else if (itemType == ItemType.rifleScope)
         {
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).rifleScope = item;
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedRifleScope = item;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).rifleScope = item;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).issuedRifleScope = item;
         }
 
-        ((Storage)((Component)MapAgent.code).GetComponent(typeof(Storage))).RemoveItem(item);
+        ((Storage)MapAgent.code.GetComponent(typeof(Storage))).RemoveItem(item);
         ShowUnit(selectedUnit);
         if ((bool)selectedSquad)
             ButtonSelectSquad(selectedSquad);
@@ -1275,64 +1275,64 @@ public class UIParty : MonoBehaviour
     /// </summary>
     public virtual void UnassignEquipment(Transform item)
     {
-        ItemType itemType = ((Item)((Component)item).GetComponent(typeof(Item))).itemType;
+        ItemType itemType = ((Item)item.GetComponent(typeof(Item))).itemType;
         if (itemType == ItemType.rifle)
         {
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).rifle = null;
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedRifle = null;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).rifle = null;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).issuedRifle = null;
         }
         else if (itemType == ItemType.pistol)
         {
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).pistol = null;
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedPistol = null;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).pistol = null;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).issuedPistol = null;
         }
         else if (itemType == ItemType.launcher)
         {
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).launcher = null;
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedLauncher = null;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).launcher = null;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).issuedLauncher = null;
         }
         else if (itemType == ItemType.helmet)
         {
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).helmet = null;
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedHelmet = null;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).helmet = null;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).issuedHelmet = null;
         }
         else if (itemType == ItemType.armor)
         {
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).armor = null;
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedArmor = null;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).armor = null;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).issuedArmor = null;
         }
         else if (itemType == ItemType.shirt)
         {
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).shirt = null;
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedShirt = null;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).shirt = null;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).issuedShirt = null;
         }
         else if (itemType == ItemType.glove)
         {
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).glove = null;
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedGlove = null;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).glove = null;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).issuedGlove = null;
         }
         else if (itemType == ItemType.pants)
         {
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).pants = null;
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedPants = null;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).pants = null;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).issuedPants = null;
         }
         else if (itemType == ItemType.shoes)
         {
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).shoes = null;
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedShoes = null;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).shoes = null;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).issuedShoes = null;
         }
         else if (itemType == ItemType.mask)
         {
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).mask = null;
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedMask = null;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).mask = null;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).issuedMask = null;
         }
         else if (itemType == ItemType.rifleScope)
         {
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).rifleScope = null;
-            ((NPCGen)((Component)selectedUnit).GetComponent(typeof(NPCGen))).issuedRifleScope = null;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).rifleScope = null;
+            ((NPCGen)selectedUnit.GetComponent(typeof(NPCGen))).issuedRifleScope = null;
         }
 
-        ((Storage)((Component)MapAgent.code).GetComponent(typeof(Storage))).AddItem(item);
+        ((Storage)MapAgent.code.GetComponent(typeof(Storage))).AddItem(item);
         ShowUnit(selectedUnit);
         if ((bool)selectedSquad)
             ButtonSelectSquad(selectedSquad);
@@ -1346,8 +1346,8 @@ public class UIParty : MonoBehaviour
     {
         if ((bool)draggingUnitButton)
         {
-            ((Army)((Component)MapAgent.code).GetComponent(typeof(Army)))
-            .AddUnit(((UnitButton)((Component)draggingUnitButton).GetComponent(typeof(UnitButton))).gen);
+            ((Army)MapAgent.code.GetComponent(typeof(Army)))
+            .AddUnit(((UnitButton)draggingUnitButton.GetComponent(typeof(UnitButton))).gen);
             UnityEngine.Object.Destroy(draggingUnitButton.gameObject);
             RefreshSquad();
             ButtonSelectSquad(selectedSquad);
