@@ -18,11 +18,11 @@ public class Mainframe : MonoBehaviour
 			if(!(bool)((UnityEngine.Object)code)) 
 			{
 				code = ((Mainframe)(object)this);
-				UnityEngine.Object.DontDestroyOnLoad((UnityEngine.Object)(((Component)(this)).gameObject));
+				UnityEngine.Object.DontDestroyOnLoad((UnityEngine.Object)(this.gameObject));
 			}
 			else
 			{
-				UnityEngine.Object.Destroy(((Component)(this)).gameObject);
+				UnityEngine.Object.Destroy(this.gameObject);
 			}
 		}
 		
@@ -38,11 +38,11 @@ public class Mainframe : MonoBehaviour
 			((Graphic)(Fader.code.img)).color = faderColor;
 			if((bool)((UnityEngine.Object)(WorldCamera.code)))
 			{
-				((Behaviour)((Camera)(((Component)(WorldCamera.code)).GetComponent(typeof(Camera))))).enabled = false;
+				((Behaviour)((Camera)(WorldCamera.code.GetComponent(typeof(Camera))))).enabled = false;
 			}
 			newgamePressed = true;
 			// Core is destroyed so the World scene can build a fresh one.
-			UnityEngine.Object.Destroy(((Component)(Core.code)).gameObject);
+			UnityEngine.Object.Destroy(Core.code.gameObject);
 			StartCoroutine(LoadWorld());
 		}
 		
