@@ -131,26 +131,24 @@ public class UITrading : MonoBehaviour
 				switch (UISettings.code.language)
 				{
 				case 0:
-					discountText.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("This trader will pay ", Mathf.Floor(((Merchant)merchantInventory.storage.GetComponent(typeof(Merchant))).payMoreRate * 100f)), "% for "), (((Item)((UnityEngine.Component)((Merchant)merchantInventory.storage.GetComponent(typeof(Merchant))).needItem).GetComponent(typeof(Item))).GetName()));
+					discountText.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("This trader will pay ", Mathf.Floor(((Merchant)merchantInventory.storage.GetComponent(typeof(Merchant))).payMoreRate * 100f)), "% for "), (((Item)((Merchant)merchantInventory.storage.GetComponent(typeof(Merchant))).needItem.GetComponent(typeof(Item))).GetName()));
 					break;
 				case 1:
-					discountText.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("商人愿意支付", Mathf.Floor(((Merchant)merchantInventory.storage.GetComponent(typeof(Merchant))).payMoreRate * 100f)), "% 来采购 "), (((Item)((UnityEngine.Component)((Merchant)merchantInventory.storage.GetComponent(typeof(Merchant))).needItem).GetComponent(typeof(Item))).GetName()));
+					discountText.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("商人愿意支付", Mathf.Floor(((Merchant)merchantInventory.storage.GetComponent(typeof(Merchant))).payMoreRate * 100f)), "% 来采购 "), (((Item)((Merchant)merchantInventory.storage.GetComponent(typeof(Merchant))).needItem.GetComponent(typeof(Item))).GetName()));
 					break;
 				}
-				discountIcon.texture = ((Item)((UnityEngine.Component)((Merchant)merchantInventory.storage.GetComponent(typeof(Merchant))).needItem).GetComponent(typeof(Item))).icon;
-				int num = 1;
+				discountIcon.texture = ((Item)((Merchant)merchantInventory.storage.GetComponent(typeof(Merchant))).needItem.GetComponent(typeof(Item))).icon;
 				Color color = discountIcon.color;
 				// Alpha 1 shows the needed item's icon. The else branch sets alpha 0 to hide it.
-				float num2 = (color.a = num);
-				Color color2 = (discountIcon.color = color);
+				color.a = 1;
+				discountIcon.color = color;
 			}
 			else
 			{
 				discountText.text = string.Empty;
-				int num3 = 0;
-				Color color3 = discountIcon.color;
-				float num4 = (color3.a = num3);
-				Color color4 = (discountIcon.color = color3);
+				Color color = discountIcon.color;
+				color.a = 0;
+				discountIcon.color = color;
 			}
 		}
 		else
@@ -210,20 +208,20 @@ public class UITrading : MonoBehaviour
 		if (Application.loadedLevelName != "World" && (bool)(UnityEngine.Object)MapAgent.code.curArmy && !isTrading)
 		{
 			Global.code.surrenderedUnits.ArrangeItems();
-			bool flag = default(bool);
+			bool anySurrendered = default(bool);
 			// The array can contain null slots, so a live entry is searched for instead of
 			// trusting Length.
 			if (Global.code.surrenderedUnits.items.Length > 0)
 			{
-				foreach (Transform transform in Global.code.surrenderedUnits.items)
+				foreach (Transform unit in Global.code.surrenderedUnits.items)
 				{
-					if ((bool)(UnityEngine.Object)transform)
+					if ((bool)(UnityEngine.Object)unit)
 					{
-						flag = true;
+						anySurrendered = true;
 						break;
 					}
 				}
-				if (flag)
+				if (anySurrendered)
 				{
 					UIPrisoners.code.isCapture = true;
 					UIPrisoners.code.gameObject.SetActive(true);
@@ -249,21 +247,21 @@ public class UITrading : MonoBehaviour
 		// Items the player holds whose belongTo is not the map agent go back to the merchant. The
 		// mirror loop returns the merchant's foreign items to the player.
 		Transform[] items = playerInventory.storage.items.items;
-		foreach (Transform transform in items)
+		foreach (Transform playerItem in items)
 		{
-			if ((bool)(UnityEngine.Object)transform && (UnityEngine.Object)(transform.GetComponent(typeof(Item)) as Item).belongTo != (UnityEngine.Object)((UnityEngine.Component)MapAgent.code).transform)
+			if ((bool)(UnityEngine.Object)playerItem && (UnityEngine.Object)(playerItem.GetComponent(typeof(Item)) as Item).belongTo != (UnityEngine.Object)MapAgent.code.transform)
 			{
-				merchantInventory.storage.AddItem(transform);
-				playerInventory.storage.RemoveItem(transform);
+				merchantInventory.storage.AddItem(playerItem);
+				playerInventory.storage.RemoveItem(playerItem);
 			}
 		}
 		Transform[] items2 = merchantInventory.storage.items.items;
-		foreach (Transform transform2 in items2)
+		foreach (Transform merchantItem in items2)
 		{
-			if ((bool)(UnityEngine.Object)transform2 && (UnityEngine.Object)(transform2.GetComponent(typeof(Item)) as Item).belongTo != (UnityEngine.Object)((UnityEngine.Component)merchantInventory.storage).transform)
+			if ((bool)(UnityEngine.Object)merchantItem && (UnityEngine.Object)(merchantItem.GetComponent(typeof(Item)) as Item).belongTo != (UnityEngine.Object)merchantInventory.storage.transform)
 			{
-				playerInventory.storage.AddItem(transform2);
-				merchantInventory.storage.RemoveItem(transform2);
+				playerInventory.storage.AddItem(merchantItem);
+				merchantInventory.storage.RemoveItem(merchantItem);
 			}
 		}
 	}
@@ -312,20 +310,20 @@ public class UITrading : MonoBehaviour
 
 	public virtual void TakeAll()
 	{
-		bool flag = true;
+		bool allTaken = true;
 		Transform[] items = merchantInventory.storage.items.items;
-		foreach (Transform transform in items)
+		foreach (Transform item in items)
 		{
-			if ((bool)(UnityEngine.Object)transform)
+			if ((bool)(UnityEngine.Object)item)
 			{
 				// Items that the player storage refuses stay with the merchant.
-				if (playerInventory.storage.AddItem(transform))
+				if (playerInventory.storage.AddItem(item))
 				{
-					merchantInventory.storage.RemoveItem(transform);
+					merchantInventory.storage.RemoveItem(item);
 				}
 				else
 				{
-					flag = false;
+					allTaken = false;
 				}
 			}
 		}
