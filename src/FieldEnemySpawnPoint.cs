@@ -23,8 +23,8 @@ public class FieldEnemySpawnPoint : MonoBehaviour
 	{
 		Global.code.cores.ArrangeItems();
 		// Assumes the cores list is non-empty; Range with 0 and 0 gives an index past the end.
-		Transform transform = Global.code.cores.items[UnityEngine.Random.Range(0, Global.code.cores.items.Length)];
-		this.transform.forward = transform.position - this.transform.position;
+		Transform targetCore = Global.code.cores.items[UnityEngine.Random.Range(0, Global.code.cores.items.Length)];
+		this.transform.forward = targetCore.position - this.transform.position;
 		// Int Range excludes the max, so the yaw offset is -20 to 19 degrees.
 		float y = this.transform.eulerAngles.y + (float)UnityEngine.Random.Range(-20, 20);
 		Vector3 eulerAngles = this.transform.eulerAngles;
