@@ -44,7 +44,7 @@ public class EquipmentSlot : MonoBehaviour
 				{
 					// Local copy keeps the old item so it can go onto the cursor after the field
 					// takes the new one.
-					Transform item = this.item;
+					Transform previousItem = this.item;
 					// The he and hea types are stored on MapAgent rather than on the gear object,
 					// so every branch picks the owner the same way.
 					if (itemType != ItemType.he && itemType != ItemType.hea)
@@ -60,7 +60,7 @@ public class EquipmentSlot : MonoBehaviour
 					this.item = UICombat.code.selectedItem;
 					// Swap: the previously equipped item becomes the held item rather than being
 					// dropped.
-					UICombat.code.selectedItem = item;
+					UICombat.code.selectedItem = previousItem;
 					StartCoroutine(UIInventory.code.RefreshEquipment());
 				}
 				else
@@ -138,18 +138,18 @@ public class EquipmentSlot : MonoBehaviour
 				// model name matches the scope's name.
 				if (((Item) _item.GetComponent(typeof(Item))).itemType == ItemType.rifleScope)
 				{
-					bool flag = default(bool);
+					bool scopeFits = default(bool);
 					if ((bool) UIInventory.code.gen.rifle)
 					{
 						if (((Weapon) UIInventory.code.gen.rifle.GetComponent(typeof(Weapon))).attachments.Length > 0)
 						{
 							int i = 0;
-							WeaponAttachment[] array = ((Weapon) UIInventory.code.gen.rifle.GetComponent(typeof(Weapon))).attachments;
-							for (int length = array.Length; i < length; i++)
+							WeaponAttachment[] rifleAttachments = ((Weapon) UIInventory.code.gen.rifle.GetComponent(typeof(Weapon))).attachments;
+							for (int length = rifleAttachments.Length; i < length; i++)
 							{
-								if ((bool) array[i].model && array[i].model.name == _item.name)
+								if ((bool) rifleAttachments[i].model && rifleAttachments[i].model.name == _item.name)
 								{
-									flag = true;
+									scopeFits = true;
 									break;
 								}
 							}
@@ -158,9 +158,9 @@ public class EquipmentSlot : MonoBehaviour
 					else
 					{
 						// With no rifle equipped the scope is never marked red.
-						flag = true;
+						scopeFits = true;
 					}
-					if (!flag)
+					if (!scopeFits)
 					{
 						((RawImage) GetComponent(typeof(RawImage))).color = Color.red;
 					}
