@@ -695,12 +695,11 @@ public class UIParty : MonoBehaviour
     /// </summary>
     public virtual void ButtonDisbandUnit()
     {
-        UIParty uIParty = this;
         if ((bool)selectedUnit)
         {
             ((Army)MapAgent.code.GetComponent(typeof(Army))).unassignedUnits.RemoveItem(selectedUnit);
             UnityEngine.Object.Destroy(selectedUnit.gameObject);
-            StartCoroutine(uIParty.DoDisbandUnit());
+            StartCoroutine(DoDisbandUnit());
         }
     }
 
@@ -787,8 +786,7 @@ public class UIParty : MonoBehaviour
             txtSquadName.text = _Squad.GetName();
             squadProfile.texture = _Squad.icon;
             Color color = squadProfile.color;
-            float x;
-            color.a = x = 1f;
+            color.a = 1f;
             squadProfile.color = color;
             // Morale bands set the icon colour: red below 30, yellow below 60, green below 80, and
             // cyan at 80 or above.
@@ -1090,12 +1088,10 @@ public class UIParty : MonoBehaviour
     public virtual IEnumerator UpgradeUnit(object newUnit)
     {
         yield return null;
-        UIParty uIParty = this;
-        UIParty uIParty2 = this;
         object obj = newUnit;
         if (!(obj is Transform))
             obj = RuntimeServices.Coerce(obj, typeof(Transform));
-        uIParty.StartCoroutine(uIParty2.Upgrade((Transform)obj));
+        StartCoroutine(Upgrade((Transform)obj));
         RefreshSquad();
         if ((bool)selectedSquad)
             ButtonSelectSquad(selectedSquad);
