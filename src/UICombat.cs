@@ -214,42 +214,37 @@ public class UICombat : MonoBehaviour
 
 	public virtual void SetActiveWorldPanels(bool inWorld)
 	{
-		GameObject gameObject = null;
 		if (inWorld)
 		{
-			foreach (GameObject item in hideInCombatPanels)
+			foreach (GameObject panel in hideInCombatPanels)
 			{
-				gameObject = item;
-				if ((bool)(UnityEngine.Object)gameObject)
+				if ((bool)(UnityEngine.Object)panel)
 				{
-					gameObject.SetActive(true);
+					panel.SetActive(true);
 				}
 			}
-			foreach (GameObject item2 in hideInWorldPanels)
+			foreach (GameObject panel in hideInWorldPanels)
 			{
-				gameObject = item2;
-				if ((bool)(UnityEngine.Object)gameObject)
+				if ((bool)(UnityEngine.Object)panel)
 				{
-					gameObject.SetActive(false);
+					panel.SetActive(false);
 				}
 			}
         }
         else
 		{
-			foreach (GameObject item3 in hideInCombatPanels)
+			foreach (GameObject panel in hideInCombatPanels)
 			{
-				gameObject = item3;
-				if ((bool)(UnityEngine.Object)gameObject)
+				if ((bool)(UnityEngine.Object)panel)
 				{
-					gameObject.SetActive(false);
+					panel.SetActive(false);
 				}
 			}
-			foreach (GameObject item4 in hideInWorldPanels)
+			foreach (GameObject panel in hideInWorldPanels)
 			{
-				gameObject = item4;
-				if ((bool)(UnityEngine.Object)gameObject)
+				if ((bool)(UnityEngine.Object)panel)
 				{
-					gameObject.SetActive(true);
+					panel.SetActive(true);
 				}
 			}
 		}
@@ -263,21 +258,21 @@ public class UICombat : MonoBehaviour
 	{
 		if ((bool)RM.code)
 		{
-			Transform transform = UnityEngine.Object.Instantiate(RM.code.rollHintText, this.transform.position, Quaternion.identity);
-			((Text)transform.GetComponent(typeof(Text))).text = txt;
-			((Graphic)(Text)transform.GetComponent(typeof(Text))).color = color;
-			transform.SetParent(rollHintPanel.transform);
-			transform.localScale = Vector3.one;
+			Transform hintLine = UnityEngine.Object.Instantiate(RM.code.rollHintText, this.transform.position, Quaternion.identity);
+			((Text)hintLine.GetComponent(typeof(Text))).text = txt;
+			((Graphic)(Text)hintLine.GetComponent(typeof(Text))).color = color;
+			hintLine.SetParent(rollHintPanel.transform);
+			hintLine.localScale = Vector3.one;
 			// This uses Unity's null comparison, so a destroyed texture also counts as absent.
 			if (tex != (UnityEngine.Object)null)
 			{
 				// Child 0 of the roll-hint prefab is the icon. It is shown only when a texture is
 				// given.
-				transform.GetChild(0).gameObject.SetActive(true);
-				((RawImage)transform.GetChild(0).GetComponent(typeof(RawImage))).texture = tex;
+				hintLine.GetChild(0).gameObject.SetActive(true);
+				((RawImage)hintLine.GetChild(0).GetComponent(typeof(RawImage))).texture = tex;
 				return;
 			}
-			transform.GetChild(0).gameObject.SetActive(false);
+			hintLine.GetChild(0).gameObject.SetActive(false);
 		}
 	}
 
@@ -732,22 +727,19 @@ public class UICombat : MonoBehaviour
 		// army can be shown.
 		if (!armyInfoPanel.activeSelf)
 		{
-			Transform transform;
-			foreach (Transform item in armyInfoHolder as IEnumerable)
+			foreach (Transform unitLine in armyInfoHolder as IEnumerable)
 			{
-				transform = item;
-				if ((bool)(UnityEngine.Object)transform)
+				if ((bool)(UnityEngine.Object)unitLine)
 				{
-					UnityEngine.Object.Destroy(transform.gameObject);
+					UnityEngine.Object.Destroy(unitLine.gameObject);
 					continue;
 				}
 			}
-			foreach (Transform item2 in starHolder as IEnumerable)
+			foreach (Transform star in starHolder as IEnumerable)
 			{
-				transform = item2;
-				if ((bool)(UnityEngine.Object)transform)
+				if ((bool)(UnityEngine.Object)star)
 				{
-					UnityEngine.Object.Destroy(transform.gameObject);
+					UnityEngine.Object.Destroy(star.gameObject);
 					continue;
 				}
 			}
@@ -772,11 +764,9 @@ public class UICombat : MonoBehaviour
 		{
 			return;
 		}
-		Transform transform;
-		foreach (Transform item in armyInfoHolder as IEnumerable)
+		foreach (Transform unitLine in armyInfoHolder as IEnumerable)
 		{
-			transform = item;
-			UnityEngine.Object.Destroy(transform.gameObject);
+			UnityEngine.Object.Destroy(unitLine.gameObject);
 		}
 		armyInfoPanel.SetActive(false);
 	}
@@ -939,12 +929,11 @@ public class UICombat : MonoBehaviour
 
 	public virtual void ShowItemSelector(string itemTypeString)
 	{
-		foreach (Transform item in itemSelectorButtonHolder as IEnumerable)
+		foreach (Transform oldButton in itemSelectorButtonHolder as IEnumerable)
 		{
-			Transform transform = item;
-			if ((bool)(UnityEngine.Object)transform)
+			if ((bool)(UnityEngine.Object)oldButton)
 			{
-				UnityEngine.Object.Destroy(transform.gameObject);
+				UnityEngine.Object.Destroy(oldButton.gameObject);
 				continue;
 			}
 		}
