@@ -745,14 +745,14 @@ public class UICombat : MonoBehaviour
 			}
 			armyNameText.text = ((Army)army.GetComponent(typeof(Army))).GetName();
 			armyInfoPanel.SetActive(true);
-			Transform transform2;
+			Transform nameLine;
 			foreach (string txt in GetArmySquadList(army))
 			{
-				transform2 = Utility.Instantiate(RM.code.unitNameText);
-				transform2.SetParent(armyInfoHolder);
+				nameLine = Utility.Instantiate(RM.code.unitNameText);
+				nameLine.SetParent(armyInfoHolder);
 				// Unit name lines are drawn slightly smaller than the prefab's own scale.
-				transform2.localScale = new Vector3(0.88f, 0.88f, 0.88f);
-				((Text)transform2.GetComponent(typeof(Text))).text = txt;
+				nameLine.localScale = new Vector3(0.88f, 0.88f, 0.88f);
+				((Text)nameLine.GetComponent(typeof(Text))).text = txt;
 			}
 		}
 	}
