@@ -17,7 +17,7 @@ public class Logics : MonoBehaviour
 		{
 			if(!(bool)((UnityEngine.Object)code)) 
 			{
-				code = ((Logics)(object)this);
+				code = this;
 			}
 			// Every mission setup starts hidden so that only the one matching the current action
 			// is shown by Initiate.

@@ -17,7 +17,7 @@ public class Mainframe : MonoBehaviour
 		{
 			if(!(bool)((UnityEngine.Object)code)) 
 			{
-				code = ((Mainframe)(object)this);
+				code = this;
 				UnityEngine.Object.DontDestroyOnLoad((UnityEngine.Object)(this.gameObject));
 			}
 			else

@@ -15,7 +15,7 @@ public class ReinforcementDropship: MonoBehaviour{
 	public virtual void  Start (){
 		// Dust stays hidden until the landing in Dropin.
 		dust.SetActive(false);
-		((Animation)(object)GetComponent(typeof(Animation))).Play("dropship in");
+		((Animation)GetComponent(typeof(Animation))).Play("dropship in");
 	}
 	
 	public virtual IEnumerator  Dropin (){
@@ -31,10 +31,10 @@ public class ReinforcementDropship: MonoBehaviour{
 		
 		}
 		dust.SetActive(true);
-		((Army)(object)army.GetComponent(typeof(Army))).Dropin();
+		((Army)army.GetComponent(typeof(Army))).Dropin();
 		yield return new WaitForSeconds(2f);
-		((Animation)(object)GetComponent(typeof(Animation))).Play("dropship out");
-		((AudioSource)(object)GetComponent(typeof(AudioSource))).PlayOneShot(sndTakeOff);
+		((Animation)GetComponent(typeof(Animation))).Play("dropship out");
+		((AudioSource)GetComponent(typeof(AudioSource))).PlayOneShot(sndTakeOff);
 	}
 	
 	public virtual void  Dropout (){

@@ -180,7 +180,7 @@ public class UICombat : MonoBehaviour
 			// does not disturb this loop.
 			foreach (Transform item in rollHintPanel.transform as IEnumerable)
 			{
-				if ((bool)(UnityEngine.Object)item)
+				if ((bool)item)
 				{
 					UnityEngine.Object.Destroy(item.gameObject);
 					continue;
@@ -218,14 +218,14 @@ public class UICombat : MonoBehaviour
 		{
 			foreach (GameObject panel in hideInCombatPanels)
 			{
-				if ((bool)(UnityEngine.Object)panel)
+				if ((bool)panel)
 				{
 					panel.SetActive(true);
 				}
 			}
 			foreach (GameObject panel in hideInWorldPanels)
 			{
-				if ((bool)(UnityEngine.Object)panel)
+				if ((bool)panel)
 				{
 					panel.SetActive(false);
 				}
@@ -235,14 +235,14 @@ public class UICombat : MonoBehaviour
 		{
 			foreach (GameObject panel in hideInCombatPanels)
 			{
-				if ((bool)(UnityEngine.Object)panel)
+				if ((bool)panel)
 				{
 					panel.SetActive(false);
 				}
 			}
 			foreach (GameObject panel in hideInWorldPanels)
 			{
-				if ((bool)(UnityEngine.Object)panel)
+				if ((bool)panel)
 				{
 					panel.SetActive(true);
 				}
@@ -321,7 +321,7 @@ public class UICombat : MonoBehaviour
 
 	public virtual void AddHint(string txt)
 	{
-		if ((bool)(UnityEngine.Object)hintPanel)
+		if ((bool)hintPanel)
 		{
 			hintPanel.SetActive(true);
 			hint.text = txt;
@@ -334,7 +334,7 @@ public class UICombat : MonoBehaviour
 
 	public virtual void HideHint()
 	{
-		if ((bool)(UnityEngine.Object)hintPanel)
+		if ((bool)hintPanel)
 		{
 			hintPanel.SetActive(false);
 		}
@@ -381,7 +381,7 @@ public class UICombat : MonoBehaviour
 		{
 			foreach (Transform item in leftRollHintPanel as IEnumerable)
 			{
-				if ((bool)(UnityEngine.Object)item)
+				if ((bool)item)
 				{
 					UnityEngine.Object.Destroy(item.gameObject);
 					continue;
@@ -399,7 +399,7 @@ public class UICombat : MonoBehaviour
 			while (enumerator.MoveNext())
 			{
 				Transform child = (Transform)enumerator.Current;
-				if ((bool)(UnityEngine.Object)child && (bool)child.GetComponent(typeof(SquadInfo)))
+				if ((bool)child && (bool)child.GetComponent(typeof(SquadInfo)))
 				{
 					squadNumber++;
 					((SquadInfo)child.GetComponent(typeof(SquadInfo))).squad.squadIndex = squadNumber;
@@ -456,13 +456,13 @@ public class UICombat : MonoBehaviour
 	/// </summary>
 	public virtual void ShowInfo(Transform item)
 	{
-		if ((bool)(UnityEngine.Object)item)
+		if ((bool)item)
 		{
 			Item component = (Item)item.GetComponent(typeof(Item));
 			descriptionsPanel.gameObject.SetActive(true);
 			foreach (Transform item2 in descriptionHolder as IEnumerable)
 			{
-				if ((bool)(UnityEngine.Object)item2)
+				if ((bool)item2)
 				{
 					UnityEngine.Object.Destroy(item2.gameObject);
 					continue;
@@ -474,15 +474,15 @@ public class UICombat : MonoBehaviour
 			// belongTo shows no price there. With trading closed, the sell cost is always shown.
 			if (UITrading.code.gameObject.activeSelf)
 			{
-				if ((bool)(UnityEngine.Object)component.belongTo)
+				if ((bool)component.belongTo)
 				{
 					Merchant merchant = (Merchant)UITrading.code.merchantInventory.storage.GetComponent(typeof(Merchant));
-					if ((bool)(UnityEngine.Object)(Merchant)component.belongTo.GetComponent(typeof(Merchant)))
+					if ((bool)(Merchant)component.belongTo.GetComponent(typeof(Merchant)))
 					{
 						// When the merchant asks for this item by name, its buy cost is scaled by
 						// payMoreRate and floored. For example, buyCost 100 and payMoreRate 1.5
 						// give 150.
-						if ((bool)(UnityEngine.Object)merchant && (bool)(UnityEngine.Object)merchant.needItem && ((UnityEngine.Object)item).name == ((UnityEngine.Object)merchant.needItem).name)
+						if ((bool)merchant && (bool)merchant.needItem && ((UnityEngine.Object)item).name == ((UnityEngine.Object)merchant.needItem).name)
 						{
 							switch (UISettings.code.language)
 							{
@@ -507,7 +507,7 @@ public class UICombat : MonoBehaviour
 							}
 						}
                     }
-                    else if ((bool)(UnityEngine.Object)merchant && (bool)(UnityEngine.Object)merchant.needItem && ((UnityEngine.Object)item).name == ((UnityEngine.Object)merchant.needItem).name)
+                    else if ((bool)merchant && (bool)merchant.needItem && ((UnityEngine.Object)item).name == ((UnityEngine.Object)merchant.needItem).name)
 					{
 						switch (UISettings.code.language)
 						{
@@ -549,7 +549,7 @@ public class UICombat : MonoBehaviour
 			}
 			// Only the first matching component adds stat lines, in this priority: Weapon,
 			// Equipment, Ammo, HeavyEquipment, Food.
-			if ((bool)(UnityEngine.Object)(Weapon)item.GetComponent(typeof(Weapon)))
+			if ((bool)(Weapon)item.GetComponent(typeof(Weapon)))
 			{
 				if (UISettings.code.language == 0)
 				{
@@ -625,7 +625,7 @@ public class UICombat : MonoBehaviour
 					}
 				}
 			}
-            else if ((bool)(UnityEngine.Object)(Equipment)item.GetComponent(typeof(Equipment)))
+            else if ((bool)(Equipment)item.GetComponent(typeof(Equipment)))
 			{
 				if (UISettings.code.language == 0)
 				{
@@ -660,12 +660,12 @@ public class UICombat : MonoBehaviour
 					}
 				}
 			}
-            else if ((bool)(UnityEngine.Object)(Ammo)item.GetComponent(typeof(Ammo)))
+            else if ((bool)(Ammo)item.GetComponent(typeof(Ammo)))
 			{
 				// This line is the same for every language.
 				CreateLine(RuntimeServices.op_Addition(((Ammo)item.GetComponent(typeof(Ammo))).amount.ToString(), " Rounds"));
 			}
-            else if ((bool)(UnityEngine.Object)(HeavyEquipment)item.GetComponent(typeof(HeavyEquipment)))
+            else if ((bool)(HeavyEquipment)item.GetComponent(typeof(HeavyEquipment)))
 			{
 				if (UISettings.code.language == 0)
 				{
@@ -680,7 +680,7 @@ public class UICombat : MonoBehaviour
 					CreateLine(RuntimeServices.op_Addition("弹药: ", ((Item)((HeavyEquipment)item.GetComponent(typeof(HeavyEquipment))).ammo.GetComponent(typeof(Item))).GetName()));
 				}
 			}
-            else if ((bool)(UnityEngine.Object)(Food)item.GetComponent(typeof(Food)))
+            else if ((bool)(Food)item.GetComponent(typeof(Food)))
 			{
 				if (UISettings.code.language == 0)
 				{
@@ -729,7 +729,7 @@ public class UICombat : MonoBehaviour
 		{
 			foreach (Transform unitLine in armyInfoHolder as IEnumerable)
 			{
-				if ((bool)(UnityEngine.Object)unitLine)
+				if ((bool)unitLine)
 				{
 					UnityEngine.Object.Destroy(unitLine.gameObject);
 					continue;
@@ -737,7 +737,7 @@ public class UICombat : MonoBehaviour
 			}
 			foreach (Transform star in starHolder as IEnumerable)
 			{
-				if ((bool)(UnityEngine.Object)star)
+				if ((bool)star)
 				{
 					UnityEngine.Object.Destroy(star.gameObject);
 					continue;
@@ -931,7 +931,7 @@ public class UICombat : MonoBehaviour
 	{
 		foreach (Transform oldButton in itemSelectorButtonHolder as IEnumerable)
 		{
-			if ((bool)(UnityEngine.Object)oldButton)
+			if ((bool)oldButton)
 			{
 				UnityEngine.Object.Destroy(oldButton.gameObject);
 				continue;
@@ -984,7 +984,7 @@ public class UICombat : MonoBehaviour
 		while (enumerator.MoveNext())
 		{
 			storedItem = (Transform)enumerator.Current;
-			if ((bool)(UnityEngine.Object)storedItem && ((Item)storedItem.GetComponent(typeof(Item))).itemType == itemType)
+			if ((bool)storedItem && ((Item)storedItem.GetComponent(typeof(Item))).itemType == itemType)
 			{
 				button = UnityEngine.Object.Instantiate(itemSelectorButtonPrefab, this.transform.position, Quaternion.identity);
 				button.SetParent(itemSelectorButtonHolder);

@@ -151,7 +151,7 @@ public class UIInventory : MonoBehaviour
 	public virtual void Awake()
 	{
 		// A second copy keeps code pointing at the first one, and it never hides itself.
-		if (!(bool)(UnityEngine.Object)code)
+		if (!(bool)code)
 		{
 			code = this;
 			StartCoroutine(Initiate());
@@ -168,7 +168,7 @@ public class UIInventory : MonoBehaviour
 
 	public virtual void Update()
 	{
-		if ((bool)(UnityEngine.Object)gen)
+		if ((bool)gen)
 		{
 			armorHead.text = gen.armorHead.ToString();
 			armorTorso.text = gen.armorTorso.ToString();
@@ -184,9 +184,9 @@ public class UIInventory : MonoBehaviour
 	{
 		// Both checks must pass. Without MapAgent.code there is no soldier or storage to show, so
 		// the screen opens with stale contents.
-		if ((bool)(UnityEngine.Object)MapAgent.code && (UnityEngine.Object)code == (UnityEngine.Object)this)
+		if ((bool)MapAgent.code && (UnityEngine.Object)code == (UnityEngine.Object)this)
 		{
-			if ((bool)(UnityEngine.Object)RM.code)
+			if ((bool)RM.code)
 			{
 				Cursor.SetCursor(RM.code.cursorNormal, Vector2.zero, CursorMode.Auto);
 			}
@@ -197,7 +197,7 @@ public class UIInventory : MonoBehaviour
 			playerInventory.storage = MapAgent.code._Storage;
 			MapAgent.code._Storage.inventory = playerInventory;
 			MapAgent.code._Storage.SetBelonging();
-			if ((bool)(UnityEngine.Object)UICombat.code)
+			if ((bool)UICombat.code)
 			{
 				UICombat.code.HidePanels();
 			}
@@ -205,7 +205,7 @@ public class UIInventory : MonoBehaviour
 			// over them does not break the loop.
 			foreach (Transform item in characterButtonGroup)
 			{
-				if ((bool)(UnityEngine.Object)item)
+				if ((bool)item)
 				{
 					UnityEngine.Object.Destroy(item.gameObject);
 				}
@@ -219,7 +219,7 @@ public class UIInventory : MonoBehaviour
 	{
 		yield return null;
 		gen = MapAgent.code.gen;
-		if ((bool)(UnityEngine.Object)people)
+		if ((bool)people)
 		{
 			// This is qualified because the class declares its own Destroy method, which would
 			// otherwise be called.
@@ -232,8 +232,8 @@ public class UIInventory : MonoBehaviour
 		// The display model has its NavMeshAgent removed so that navigation does not drive it.
 		// AlwaysAnimate keeps the Animator playing even when the model is not visible to any
 		// camera.
-		UnityEngine.Object.Destroy((NavMeshAgent)(object)people.GetComponent(typeof(NavMeshAgent)));
-		((Animator)(object)people.GetComponent(typeof(Animator))).cullingMode = AnimatorCullingMode.AlwaysAnimate;
+		UnityEngine.Object.Destroy((NavMeshAgent)people.GetComponent(typeof(NavMeshAgent)));
+		((Animator)people.GetComponent(typeof(Animator))).cullingMode = AnimatorCullingMode.AlwaysAnimate;
 		// The model is placed exactly on the locator, with zero local offset and rotation.
 		people.parent = locator;
 		people.localPosition = Vector3.zero;
@@ -241,55 +241,55 @@ public class UIInventory : MonoBehaviour
 		// The idle action value is chosen by sex.
 		if (gen.sex == Sex.male)
 		{
-			((Animator)(object)people.GetComponent(typeof(Animator))).SetInteger("Action", 7000);
+			((Animator)people.GetComponent(typeof(Animator))).SetInteger("Action", 7000);
 		}
 		else
 		{
-			((Animator)(object)people.GetComponent(typeof(Animator))).SetInteger("Action", 7001);
+			((Animator)people.GetComponent(typeof(Animator))).SetInteger("Action", 7001);
 		}
-		((EquipmentSlot)(object)rifleFlashlightSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.rifleFlashlight);
-		((EquipmentSlot)(object)pistolFlashlightSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.pistolFlashlight);
-		((EquipmentSlot)(object)rifleScopeSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.rifleScope);
-		((EquipmentSlot)(object)rifleSilencerSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.rifleSilencer);
-		((EquipmentSlot)(object)pistolSilencerSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.pistolSilencer);
-		((EquipmentSlot)(object)rifleSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.rifle);
-		((EquipmentSlot)(object)pistolSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.pistol);
-		((EquipmentSlot)(object)launcherSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.launcher);
-		((EquipmentSlot)(object)helmetSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.helmet);
-		((EquipmentSlot)(object)maskSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.mask);
-		((EquipmentSlot)(object)kneepadSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.kneepad);
-		((EquipmentSlot)(object)gloveSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.glove);
-		((EquipmentSlot)(object)shirtSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.shirt);
-		((EquipmentSlot)(object)armorSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.armor);
-		((EquipmentSlot)(object)pantsSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.pants);
-		((EquipmentSlot)(object)shoesSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.shoes);
-		((EquipmentSlot)(object)misc1Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.misc1);
-		((EquipmentSlot)(object)misc2Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.misc2);
-		((EquipmentSlot)(object)misc3Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.misc3);
-		((EquipmentSlot)(object)misc4Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.misc4);
-		((EquipmentSlot)(object)misc5Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.misc5);
-		((EquipmentSlot)(object)misc6Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.misc6);
-		((EquipmentSlot)(object)misc7Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.misc7);
-		((EquipmentSlot)(object)misc8Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.misc8);
-		((EquipmentSlot)(object)misc9Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.misc9);
-		((EquipmentSlot)(object)misc10Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.misc10);
-		((EquipmentSlot)(object)misc11Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.misc11);
-		((EquipmentSlot)(object)misc12Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.misc12);
-		((EquipmentSlot)(object)he1Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.he1);
-		((EquipmentSlot)(object)he2Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.he2);
-		((EquipmentSlot)(object)he3Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.he3);
-		((EquipmentSlot)(object)he4Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.he4);
-		((EquipmentSlot)(object)he5Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.he5);
-		((EquipmentSlot)(object)hea1Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.hea1);
-		((EquipmentSlot)(object)hea2Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.hea2);
-		((EquipmentSlot)(object)hea3Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.hea3);
-		((EquipmentSlot)(object)hea4Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.hea4);
-		((EquipmentSlot)(object)hea5Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.hea5);
-		((EquipmentSlot)(object)hea6Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.hea6);
-		((EquipmentSlot)(object)hea7Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.hea7);
-		((EquipmentSlot)(object)hea8Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.hea8);
-		((EquipmentSlot)(object)hea9Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.hea9);
-		((EquipmentSlot)(object)hea10Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.hea10);
+		((EquipmentSlot)rifleFlashlightSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.rifleFlashlight);
+		((EquipmentSlot)pistolFlashlightSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.pistolFlashlight);
+		((EquipmentSlot)rifleScopeSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.rifleScope);
+		((EquipmentSlot)rifleSilencerSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.rifleSilencer);
+		((EquipmentSlot)pistolSilencerSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.pistolSilencer);
+		((EquipmentSlot)rifleSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.rifle);
+		((EquipmentSlot)pistolSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.pistol);
+		((EquipmentSlot)launcherSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.launcher);
+		((EquipmentSlot)helmetSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.helmet);
+		((EquipmentSlot)maskSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.mask);
+		((EquipmentSlot)kneepadSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.kneepad);
+		((EquipmentSlot)gloveSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.glove);
+		((EquipmentSlot)shirtSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.shirt);
+		((EquipmentSlot)armorSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.armor);
+		((EquipmentSlot)pantsSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.pants);
+		((EquipmentSlot)shoesSlot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.shoes);
+		((EquipmentSlot)misc1Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.misc1);
+		((EquipmentSlot)misc2Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.misc2);
+		((EquipmentSlot)misc3Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.misc3);
+		((EquipmentSlot)misc4Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.misc4);
+		((EquipmentSlot)misc5Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.misc5);
+		((EquipmentSlot)misc6Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.misc6);
+		((EquipmentSlot)misc7Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.misc7);
+		((EquipmentSlot)misc8Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.misc8);
+		((EquipmentSlot)misc9Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.misc9);
+		((EquipmentSlot)misc10Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.misc10);
+		((EquipmentSlot)misc11Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.misc11);
+		((EquipmentSlot)misc12Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, gen.misc12);
+		((EquipmentSlot)he1Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.he1);
+		((EquipmentSlot)he2Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.he2);
+		((EquipmentSlot)he3Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.he3);
+		((EquipmentSlot)he4Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.he4);
+		((EquipmentSlot)he5Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.he5);
+		((EquipmentSlot)hea1Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.hea1);
+		((EquipmentSlot)hea2Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.hea2);
+		((EquipmentSlot)hea3Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.hea3);
+		((EquipmentSlot)hea4Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.hea4);
+		((EquipmentSlot)hea5Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.hea5);
+		((EquipmentSlot)hea6Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.hea6);
+		((EquipmentSlot)hea7Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.hea7);
+		((EquipmentSlot)hea8Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.hea8);
+		((EquipmentSlot)hea9Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.hea9);
+		((EquipmentSlot)hea10Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: false, MapAgent.code.hea10);
 		// Every heavy-equipment slot was first filled as not changeable. Each skill level then
 		// re-fills one more package as changeable, so this pass must come after that one. For
 		// example, level 3 unlocks he1 to he3 and hea1 to hea6. Level 0, or any value outside 1 to
@@ -330,13 +330,13 @@ public class UIInventory : MonoBehaviour
 		Transform[] items = attributeButons.items;
 		for (int length = items.Length; i < length; i++)
 		{
-			if ((bool)(UnityEngine.Object)items[i])
+			if ((bool)items[i])
 			{
-				((SkillButton)(object)items[i].GetComponent(typeof(SkillButton))).Refresh();
+				((SkillButton)items[i].GetComponent(typeof(SkillButton))).Refresh();
 			}
 		}
 		// Without UISettings, the point counters keep their previous text.
-		if (!((bool)(UnityEngine.Object)UISettings.code))
+		if (!((bool)UISettings.code))
 		{
 			yield break;
 		}
@@ -358,37 +358,37 @@ public class UIInventory : MonoBehaviour
 	/// </summary>
 	public virtual void ShowHESlotPackage1()
 	{
-		((EquipmentSlot)(object)he1Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.he1);
-		((EquipmentSlot)(object)hea1Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.hea1);
-		((EquipmentSlot)(object)hea2Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.hea2);
+		((EquipmentSlot)he1Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.he1);
+		((EquipmentSlot)hea1Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.hea1);
+		((EquipmentSlot)hea2Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.hea2);
 	}
 
 	public virtual void ShowHESlotPackage2()
 	{
-		((EquipmentSlot)(object)he2Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.he2);
-		((EquipmentSlot)(object)hea3Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.hea3);
-		((EquipmentSlot)(object)hea4Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.hea4);
+		((EquipmentSlot)he2Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.he2);
+		((EquipmentSlot)hea3Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.hea3);
+		((EquipmentSlot)hea4Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.hea4);
 	}
 
 	public virtual void ShowHESlotPackage3()
 	{
-		((EquipmentSlot)(object)he3Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.he3);
-		((EquipmentSlot)(object)hea5Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.hea5);
-		((EquipmentSlot)(object)hea6Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.hea6);
+		((EquipmentSlot)he3Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.he3);
+		((EquipmentSlot)hea5Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.hea5);
+		((EquipmentSlot)hea6Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.hea6);
 	}
 
 	public virtual void ShowHESlotPackage4()
 	{
-		((EquipmentSlot)(object)he4Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.he4);
-		((EquipmentSlot)(object)hea7Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.hea7);
-		((EquipmentSlot)(object)hea8Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.hea8);
+		((EquipmentSlot)he4Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.he4);
+		((EquipmentSlot)hea7Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.hea7);
+		((EquipmentSlot)hea8Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.hea8);
 	}
 
 	public virtual void ShowHESlotPackage5()
 	{
-		((EquipmentSlot)(object)he5Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.he5);
-		((EquipmentSlot)(object)hea9Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.hea9);
-		((EquipmentSlot)(object)hea10Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.hea10);
+		((EquipmentSlot)he5Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.he5);
+		((EquipmentSlot)hea9Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.hea9);
+		((EquipmentSlot)hea10Slot.GetComponent(typeof(EquipmentSlot))).SetItem(change: true, MapAgent.code.hea10);
 	}
 
 	public virtual IEnumerator Destroy()
@@ -402,12 +402,12 @@ public class UIInventory : MonoBehaviour
 	/// </summary>
 	public virtual void OnDisable()
 	{
-		if ((bool)(UnityEngine.Object)UICombat.code)
+		if ((bool)UICombat.code)
 		{
 			UICombat.code.HidePanels();
 		}
 		cameraGroup.SetActive(value: false);
-		if ((bool)(UnityEngine.Object)people)
+		if ((bool)people)
 		{
 			UnityEngine.Object.Destroy(people.gameObject);
 		}
@@ -422,10 +422,10 @@ public class UIInventory : MonoBehaviour
 	{
 		// UICombat.code is not checked for null here. Only items that carry a Medicine component
 		// are used, and they are applied to the displayed model.
-		if ((bool)(UnityEngine.Object)UICombat.code.selectedItem && (bool)(UnityEngine.Object)(Medicine)(object)UICombat.code.selectedItem.GetComponent(typeof(Medicine)))
+		if ((bool)UICombat.code.selectedItem && (bool)(Medicine)UICombat.code.selectedItem.GetComponent(typeof(Medicine)))
 		{
 			MonoBehaviour.print("DS");
-			((Medicine)(object)UICombat.code.selectedItem.GetComponent(typeof(Medicine))).Use(people);
+			((Medicine)UICombat.code.selectedItem.GetComponent(typeof(Medicine))).Use(people);
 		}
 	}
 

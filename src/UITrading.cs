@@ -94,13 +94,13 @@ public class UITrading : MonoBehaviour
 			{
 				btnDeal.interactable = false;
 			}
-			if ((bool)(UnityEngine.Object)merchantInventory.storage)
+			if ((bool)merchantInventory.storage)
 			{
 				creditsMerchant.text = merchantInventory.storage.credits.ToString();
 			}
 		}
 		// Player credits refresh in loot mode as well as in trade mode.
-		if ((bool)(UnityEngine.Object)playerInventory.storage)
+		if ((bool)playerInventory.storage)
 		{
 			creditsPlayer.text = playerInventory.storage.credits.ToString();
 		}
@@ -112,7 +112,7 @@ public class UITrading : MonoBehaviour
 		balance = 0;
 		scrollbarMerchant.SetActive(false);
 		scrollbarPlayer.SetActive(false);
-		if ((bool)(UnityEngine.Object)RM.code)
+		if ((bool)RM.code)
 		{
 			Cursor.SetCursor(RM.code.cursorNormal, Vector2.zero, CursorMode.Auto);
 		}
@@ -124,7 +124,7 @@ public class UITrading : MonoBehaviour
 			// The bonus line appears only when the merchant's storage has a Merchant component
 			// whose needItem is set. The rate is floored after scaling, so a payMoreRate of 1.257
 			// shows "125%".
-			if ((bool)(UnityEngine.Object)(merchantInventory.storage.GetComponent(typeof(Merchant)) as Merchant) && (bool)(UnityEngine.Object)((Merchant)merchantInventory.storage.GetComponent(typeof(Merchant))).needItem)
+			if ((bool)(merchantInventory.storage.GetComponent(typeof(Merchant)) as Merchant) && (bool)((Merchant)merchantInventory.storage.GetComponent(typeof(Merchant))).needItem)
 			{
 				// Only language values 0 and 1 write text. Any other value leaves the empty text
 				// set above.
@@ -156,28 +156,28 @@ public class UITrading : MonoBehaviour
 			lootOptionGroup.SetActive(true);
 			tradeOptionGroup.SetActive(false);
 		}
-		if ((bool)(UnityEngine.Object)MapAgent.code)
+		if ((bool)MapAgent.code)
 		{
 			// The player side is rebound to the map agent's storage on every opening, and that
 			// storage is pointed back at this inventory.
 			playerInventory.storage = MapAgent.code._Storage;
 			MapAgent.code._Storage.inventory = playerInventory;
-			if ((bool)(UnityEngine.Object)merchantInventory.storage)
+			if ((bool)merchantInventory.storage)
 			{
 				merchantNameText.text = ((UnityEngine.Object)merchantInventory.storage).name;
 			}
-			if ((bool)(UnityEngine.Object)merchantInventory.storage)
+			if ((bool)merchantInventory.storage)
 			{
 				// SetBelonging runs at opening and after each deal. Revert later compares each
 				// item's belongTo with its holder.
 				merchantInventory.storage.SetBelonging();
 			}
-			if ((bool)(UnityEngine.Object)playerInventory.storage)
+			if ((bool)playerInventory.storage)
 			{
 				playerInventory.storage.SetBelonging();
 			}
 		}
-		if ((bool)(UnityEngine.Object)UICombat.code)
+		if ((bool)UICombat.code)
 		{
 			UICombat.code.HidePanels();
 		}
@@ -190,22 +190,22 @@ public class UITrading : MonoBehaviour
 
 	public virtual void OnDisable()
 	{
-		if ((bool)(UnityEngine.Object)(UnityEngine.Object)playerInventory && (bool)(UnityEngine.Object)(UnityEngine.Object)playerInventory.storage)
+		if ((bool)playerInventory && (bool)playerInventory.storage)
 		{
 			playerInventory.storage.SetBelonging();
 		}
-		if ((bool)(UnityEngine.Object)(UnityEngine.Object)merchantInventory && (bool)(UnityEngine.Object)(UnityEngine.Object)merchantInventory.storage)
+		if ((bool)merchantInventory && (bool)merchantInventory.storage)
 		{
 			merchantInventory.storage.SetBelonging();
 		}
 		// The town screen returns only on the World level while standing at a Location.
-		if ((bool)(UnityEngine.Object)MapAgent.code && (bool)(UnityEngine.Object)MapAgent.code.curLocation && (bool)(UnityEngine.Object)(MapAgent.code.curLocation.GetComponent(typeof(Location)) as Location) && Application.loadedLevelName == "World")
+		if ((bool)MapAgent.code && (bool)MapAgent.code.curLocation && (bool)(MapAgent.code.curLocation.GetComponent(typeof(Location)) as Location) && Application.loadedLevelName == "World")
 		{
 			UITown.code.gameObject.SetActive(true);
 		}
 		// This applies after looting outside World. If any surrendered unit is present, the
 		// prisoner capture screen opens; otherwise the world loads.
-		if (Application.loadedLevelName != "World" && (bool)(UnityEngine.Object)MapAgent.code.curArmy && !isTrading)
+		if (Application.loadedLevelName != "World" && (bool)MapAgent.code.curArmy && !isTrading)
 		{
 			Global.code.surrenderedUnits.ArrangeItems();
 			bool anySurrendered = default(bool);
@@ -215,7 +215,7 @@ public class UITrading : MonoBehaviour
 			{
 				foreach (Transform unit in Global.code.surrenderedUnits.items)
 				{
-					if ((bool)(UnityEngine.Object)unit)
+					if ((bool)unit)
 					{
 						anySurrendered = true;
 						break;
@@ -236,7 +236,7 @@ public class UITrading : MonoBehaviour
 				MapAgent.code.LoadWorld();
 			}
 		}
-		if ((bool)(UnityEngine.Object)UICombat.code)
+		if ((bool)UICombat.code)
 		{
 			UICombat.code.HidePanels();
 		}
@@ -249,7 +249,7 @@ public class UITrading : MonoBehaviour
 		Transform[] items = playerInventory.storage.items.items;
 		foreach (Transform playerItem in items)
 		{
-			if ((bool)(UnityEngine.Object)playerItem && (UnityEngine.Object)(playerItem.GetComponent(typeof(Item)) as Item).belongTo != (UnityEngine.Object)MapAgent.code.transform)
+			if ((bool)playerItem && (UnityEngine.Object)(playerItem.GetComponent(typeof(Item)) as Item).belongTo != (UnityEngine.Object)MapAgent.code.transform)
 			{
 				merchantInventory.storage.AddItem(playerItem);
 				playerInventory.storage.RemoveItem(playerItem);
@@ -258,7 +258,7 @@ public class UITrading : MonoBehaviour
 		Transform[] items2 = merchantInventory.storage.items.items;
 		foreach (Transform merchantItem in items2)
 		{
-			if ((bool)(UnityEngine.Object)merchantItem && (UnityEngine.Object)(merchantItem.GetComponent(typeof(Item)) as Item).belongTo != (UnityEngine.Object)merchantInventory.storage.transform)
+			if ((bool)merchantItem && (UnityEngine.Object)(merchantItem.GetComponent(typeof(Item)) as Item).belongTo != (UnityEngine.Object)merchantInventory.storage.transform)
 			{
 				playerInventory.storage.AddItem(merchantItem);
 				merchantInventory.storage.RemoveItem(merchantItem);
@@ -276,11 +276,11 @@ public class UITrading : MonoBehaviour
 			if (MapAgent.code.AddCoin(balance))
 			{
 				merchantInventory.storage.credits = merchantInventory.storage.credits - balance;
-				if ((bool)(UnityEngine.Object)(UnityEngine.Object)playerInventory && (bool)(UnityEngine.Object)(UnityEngine.Object)playerInventory.storage)
+				if ((bool)playerInventory && (bool)playerInventory.storage)
 				{
 					playerInventory.storage.SetBelonging();
 				}
-				if ((bool)(UnityEngine.Object)(UnityEngine.Object)merchantInventory && (bool)(UnityEngine.Object)(UnityEngine.Object)merchantInventory.storage)
+				if ((bool)merchantInventory && (bool)merchantInventory.storage)
 				{
 					merchantInventory.storage.SetBelonging();
 				}
@@ -291,11 +291,11 @@ public class UITrading : MonoBehaviour
 		{
 			MapAgent.code.AddCoin(balance);
 			merchantInventory.storage.credits = merchantInventory.storage.credits - balance;
-			if ((bool)(UnityEngine.Object)(UnityEngine.Object)playerInventory && (bool)(UnityEngine.Object)(UnityEngine.Object)playerInventory.storage)
+			if ((bool)playerInventory && (bool)playerInventory.storage)
 			{
 				playerInventory.storage.SetBelonging();
 			}
-			if ((bool)(UnityEngine.Object)(UnityEngine.Object)merchantInventory && (bool)(UnityEngine.Object)(UnityEngine.Object)merchantInventory.storage)
+			if ((bool)merchantInventory && (bool)merchantInventory.storage)
 			{
 				merchantInventory.storage.SetBelonging();
 			}
@@ -314,7 +314,7 @@ public class UITrading : MonoBehaviour
 		Transform[] items = merchantInventory.storage.items.items;
 		foreach (Transform item in items)
 		{
-			if ((bool)(UnityEngine.Object)item)
+			if ((bool)item)
 			{
 				// Items that the player storage refuses stay with the merchant.
 				if (playerInventory.storage.AddItem(item))

@@ -35,7 +35,7 @@ public class UnitButton : MonoBehaviour
 		// _index must hold a boxed int.
 		index = RuntimeServices.UnboxInt32(_index);
 		levelUpIcon.SetActive(false);
-		if ((bool)(UnityEngine.Object)_gen)
+		if ((bool)_gen)
 		{
 			gen = _gen;
 			NPCGen nPCGen = gen.GetComponent(typeof(NPCGen)) as NPCGen;
@@ -99,10 +99,10 @@ public class UnitButton : MonoBehaviour
 
 	public virtual void Click()
 	{
-		if ((bool)(UnityEngine.Object)gen)
+		if ((bool)gen)
 		{
 			// Clicks on occupied slots are ignored while a unit is being dragged.
-			if ((bool)(UnityEngine.Object)UIParty.code.draggingUnitButton)
+			if ((bool)UIParty.code.draggingUnitButton)
 			{
 				return;
 			}
@@ -133,7 +133,7 @@ public class UnitButton : MonoBehaviour
 		{
 			// An empty slot only reacts when something is being carried. Dropping places the unit
 			// at this index and destroys the carried button.
-			if (!(bool)(UnityEngine.Object)UIParty.code.draggingUnitButton)
+			if (!(bool)UIParty.code.draggingUnitButton)
 			{
 				return;
 			}
@@ -148,14 +148,14 @@ public class UnitButton : MonoBehaviour
 	{
 		// init marks the hover used by Update to open unit details on a right or middle click.
 		init = true;
-		if ((bool)(UnityEngine.Object)gen)
+		if ((bool)gen)
 		{
 			// Occupied buttons outside a squad leave the cursor unchanged.
 			if (!isInSquad)
 			{
 				return;
 			}
-			if ((bool)(UnityEngine.Object)UIParty.code.draggingUnitButton)
+			if ((bool)UIParty.code.draggingUnitButton)
 			{
 				Cursor.SetCursor(RM.code.cursorAdd, Vector2.zero, CursorMode.Auto);
 			}
@@ -164,7 +164,7 @@ public class UnitButton : MonoBehaviour
 				Cursor.SetCursor(RM.code.cursorRemove, Vector2.zero, CursorMode.Auto);
 			}
 		}
-		else if ((bool)(UnityEngine.Object)UIParty.code.draggingUnitButton)
+		else if ((bool)UIParty.code.draggingUnitButton)
 		{
 			Cursor.SetCursor(RM.code.cursorAdd, Vector2.zero, CursorMode.Auto);
 		}
@@ -178,11 +178,11 @@ public class UnitButton : MonoBehaviour
 
 	public virtual void Update()
 	{
-		if (init && (Input.GetMouseButton(1) || Input.GetMouseButton(2)) && (bool)(UnityEngine.Object)gen)
+		if (init && (Input.GetMouseButton(1) || Input.GetMouseButton(2)) && (bool)gen)
 		{
 			UIParty.code.ShowUnit(gen);
 		}
-		if ((bool)(UnityEngine.Object)gen && (bool)(UnityEngine.Object)UIParty.code.selectedUnit && (UnityEngine.Object)UIParty.code.selectedUnit == (UnityEngine.Object)gen)
+		if ((bool)gen && (bool)UIParty.code.selectedUnit && (UnityEngine.Object)UIParty.code.selectedUnit == (UnityEngine.Object)gen)
 		{
 			selectionBox.SetActive(true);
 		}

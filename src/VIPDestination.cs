@@ -28,7 +28,7 @@ public class VIPDestination : MonoBehaviour
 
 	public virtual void CS()
 	{
-		if ((bool)(UnityEngine.Object)vip && ((Squad)vip.GetComponent(typeof(Squad))).inCombat)
+		if ((bool)vip && ((Squad)vip.GetComponent(typeof(Squad))).inCombat)
 		{
 			if (Vector3.Distance(((Squad)vip.GetComponent(typeof(Squad))).GetSquadCenter(), transform.position) < 50f)
 			{
@@ -45,7 +45,7 @@ public class VIPDestination : MonoBehaviour
 			}
 		}
 		// Losing the VIP, its fleeing or losing every unit fails the mission.
-		if (!(bool)(UnityEngine.Object)vip || ((Squad)vip.GetComponent(typeof(Squad))).fleeing || ((Squad)vip.GetComponent(typeof(Squad))).GetUnitsLeft() <= 0)
+		if (!(bool)vip || ((Squad)vip.GetComponent(typeof(Squad))).fleeing || ((Squad)vip.GetComponent(typeof(Squad))).GetUnitsLeft() <= 0)
 		{
 			UIResult.code.LoseMission();
 			CancelInvoke("CS");
@@ -54,7 +54,7 @@ public class VIPDestination : MonoBehaviour
 
 	public virtual void OnDestroy()
 	{
-		if ((bool)(UnityEngine.Object)vip)
+		if ((bool)vip)
 		{
 			((Army)MapAgent.code.GetComponent(typeof(Army))).squads.RemoveItem(vip);
 			UnityEngine.Object.Destroy(vip.gameObject);

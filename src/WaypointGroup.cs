@@ -21,7 +21,7 @@ public class WaypointGroup : MonoBehaviour
 		{
 			object current;
 			Transform child = ((current = enumerator.Current) is Transform) ? ((Transform)current) : ((Transform)RuntimeServices.Coerce(current, typeof(Transform)));
-			if ((bool)(UnityEngine.Object)(child.GetComponent(typeof(Waypoint)) as Waypoint))
+			if ((bool)(child.GetComponent(typeof(Waypoint)) as Waypoint))
 			{
 				waypointChildren.Push(child);
 				UnityRuntimeServices.Update(enumerator, child);
@@ -41,7 +41,7 @@ public class WaypointGroup : MonoBehaviour
 		{
 			object current;
 			Transform child = ((current = enumerator.Current) is Transform) ? ((Transform)current) : ((Transform)RuntimeServices.Coerce(current, typeof(Transform)));
-			if ((bool)(UnityEngine.Object)(child.GetComponent(typeof(Waypoint)) as Waypoint))
+			if ((bool)(child.GetComponent(typeof(Waypoint)) as Waypoint))
 			{
 				waypointChildren.Push(child);
 				UnityRuntimeServices.Update(enumerator, child);
