@@ -73,8 +73,6 @@ public class Logics : MonoBehaviour
 			// With no current army nothing below runs and CheckCombat is never scheduled.
 			if((bool)((UnityEngine.Object)(MapAgent.code.curArmy))) 
 			{
-				Army att;
-				att = (Army)(MapAgent.code.curArmy.GetComponent(typeof(Army)));
 				Army def;
 				def = (Army)(MapAgent.code.GetComponent(typeof(Army)));
 				MapAgent.code.playerKills = 0;

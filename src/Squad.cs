@@ -459,12 +459,12 @@ public class Squad : MonoBehaviour
             else if (alertLevel <= 10)
             {
                 situation = "caution";
-                if (factionIndex == FactionIndex.player) if (factionIndex == FactionIndex.player) MusicPlayer.code.mediumTensionInt = 30;
+                if (factionIndex == FactionIndex.player) MusicPlayer.code.mediumTensionInt = 30;
             }
             else if (alertLevel > 10)
             {
                 situation = "danger";
-                if (factionIndex == FactionIndex.player) if (factionIndex == FactionIndex.player) MusicPlayer.code.mediumTensionInt = 30;
+                if (factionIndex == FactionIndex.player) MusicPlayer.code.mediumTensionInt = 30;
             }
 
             if (factionIndex == FactionIndex.player)
