@@ -749,7 +749,7 @@ public class Character : MonoBehaviour
                 return;
             if (!(_ID.faction))
                 return;
-            Transform target = Utility.GetNearestVisibleTargets(_ID.faction.targets.items, (transform));
+            Transform target = Utility.GetNearestVisibleTarget(_ID.faction.targets.items, (transform));
             if ((target))
             {
                 if (!(this.target))

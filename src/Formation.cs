@@ -8,7 +8,7 @@ public class Formation : MonoBehaviour
 
 	public Vector3[] originalPositions;
 
-	private int i;
+	private int positionIndex;
 
 	public new void Awake()
 	{
@@ -27,20 +27,20 @@ public class Formation : MonoBehaviour
 
 	public new void UpdatePos()
 	{
-		this.i = 0;
+		this.positionIndex = 0;
 		int index = 0;
 		Transform[] slots = this.locators;
 		for (int length = slots.Length; index < length; index++) {
 			// Empty slots have no stored position, as in Awake, so they are skipped here too.
 			if (!(bool)slots[index]) continue;
-			slots[index].localPosition = this.originalPositions[this.i];
+			slots[index].localPosition = this.originalPositions[this.positionIndex];
 			// Resets each slot to its stored offset first, then drops it to the terrain height at
 			// its world position.
 			float terrainY = TerrainControl.code.GetYOnMap(slots[index].position);
 			Vector3 position = slots[index].position;
 			position.y = terrainY;
 			slots[index].position = position;
-			this.i++;
+			this.positionIndex++;
 		}
 	}
 	

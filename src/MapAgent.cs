@@ -562,7 +562,7 @@ public class MapAgent : MonoBehaviour
 		}
 	}
 
-	public virtual void BinAttacked(Transform army)
+	public virtual void BeingAttacked(Transform army)
 	{
 		// An attack is ignored while the town panel is open.
 		if (!UITown.code.gameObject.activeSelf)

@@ -50,11 +50,11 @@ public class MapArmy : MonoBehaviour {
 					if(((Army) chaseTargetArmy.GetComponent (typeof(Army))).immuneOfAttack <= 0){
 						var dist = Vector3.Distance(chaseTargetArmy.position, transform.position);
 						// Contact range is 8 units; a chased army with a MapAgent goes through
-						// BinAttacked, any other army starts a 30-tick auto-combat.
+						// BeingAttacked, any other army starts a 30-tick auto-combat.
 						if(dist < 8){
 							if(((MapAgent) chaseTargetArmy.GetComponent (typeof(MapAgent)))){
 								if(!MapAgent.code.curArmy || MapAgent.code.curArmy != transform)
-									MapAgent.code.BinAttacked(transform);
+									MapAgent.code.BeingAttacked(transform);
 							}
 							else{
 								StartAutoCombat(chaseTargetArmy, 30);

@@ -137,7 +137,7 @@ public static class Utility
 	/// Skips entries tagged "D" and those not visible. With a 30% chance it picks a random visible
 	/// target, otherwise the nearest one. Returns null when none are visible.
 	/// </summary>
-	public static Transform GetNearestVisibleTargets(Transform[] @object, Transform origin)
+	public static Transform GetNearestVisibleTarget(Transform[] @object, Transform origin)
 	{
 		UnityScript.Lang.Array arr = new UnityScript.Lang.Array();
 		Transform[] candidates = @object;
