@@ -150,33 +150,33 @@ public class UIParty : MonoBehaviour
             // Initiate deactivates the panel one frame later, so Awake and Start have finished on
             // the panel and its children first.
             StartCoroutine(Initiate());
-            Transform transform = default(Transform);
+            Transform squadButton = default(Transform);
             IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(groupSquads);
             while (enumerator.MoveNext())
             {
                 object current = enumerator.Current;
                 if (!(current is Transform))
                     current = RuntimeServices.Coerce(current, typeof(Transform));
-                transform = (Transform)current;
-                if ((bool)transform)
+                squadButton = (Transform)current;
+                if ((bool)squadButton)
                 {
-                    UnityEngine.Object.Destroy(transform.gameObject);
-                    UnityRuntimeServices.Update(enumerator, transform);
+                    UnityEngine.Object.Destroy(squadButton.gameObject);
+                    UnityRuntimeServices.Update(enumerator, squadButton);
                 }
             }
 
-            Transform transform2 = default(Transform);
+            Transform upgradeButton = default(Transform);
             IEnumerator enumerator2 = UnityRuntimeServices.GetEnumerator(upgradeButtonGroup);
             while (enumerator2.MoveNext())
             {
                 object current2 = enumerator2.Current;
                 if (!(current2 is Transform))
                     current2 = RuntimeServices.Coerce(current2, typeof(Transform));
-                transform2 = (Transform)current2;
-                if ((bool)transform2)
+                upgradeButton = (Transform)current2;
+                if ((bool)upgradeButton)
                 {
-                    UnityEngine.Object.Destroy(transform2.gameObject);
-                    UnityRuntimeServices.Update(enumerator2, transform2);
+                    UnityEngine.Object.Destroy(upgradeButton.gameObject);
+                    UnityRuntimeServices.Update(enumerator2, upgradeButton);
                 }
             }
 
@@ -251,14 +251,14 @@ public class UIParty : MonoBehaviour
         btnChangeName.gameObject.SetActive(false);
         btnChangeIcon.gameObject.SetActive(false);
         issuedEquipmentGroup.SetActive(false);
-        int num = 0;
+        int i = 0;
         Transform[] originalUnits = ((Squad)squad.GetComponent(typeof(Squad))).originalUnits;
         // Previews each unit of the hired squad in turn. The unit panel ends on the last non-null
         // unit.
-        for (int length = originalUnits.Length; num < length; num++)
+        for (int length = originalUnits.Length; i < length; i++)
         {
-            if ((bool)originalUnits[num])
-                ShowUnit(originalUnits[num]);
+            if ((bool)originalUnits[i])
+                ShowUnit(originalUnits[i]);
         }
 
         // Only language codes 0 and 1 are handled. Any other code leaves the recruit label
@@ -283,18 +283,18 @@ public class UIParty : MonoBehaviour
     public virtual void ButtonChangeIcon()
     {
         iconChangerPanel.SetActive(true);
-        Transform transform = null;
+        Transform iconButton = null;
         IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(squadIconButtonGroup);
         while (enumerator.MoveNext())
         {
             object current = enumerator.Current;
             if (!(current is Transform))
                 current = RuntimeServices.Coerce(current, typeof(Transform));
-            transform = (Transform)current;
-            if ((bool)transform)
+            iconButton = (Transform)current;
+            if ((bool)iconButton)
             {
-                UnityEngine.Object.Destroy(transform.gameObject);
-                UnityRuntimeServices.Update(enumerator, transform);
+                UnityEngine.Object.Destroy(iconButton.gameObject);
+                UnityRuntimeServices.Update(enumerator, iconButton);
             }
         }
 
@@ -304,10 +304,10 @@ public class UIParty : MonoBehaviour
         int i = 0;
         for (int length = squadIcons.Length; i < length; i++)
         {
-            transform = Utility.Instantiate(squadIconButtonPrefab);
-            transform.SetParent(squadIconButtonGroup);
-            transform.localScale = Vector3.one;
-            ((RawImage)transform.GetChild(0).GetComponent(typeof(RawImage))).texture = squadIcons[i];
+            iconButton = Utility.Instantiate(squadIconButtonPrefab);
+            iconButton.SetParent(squadIconButtonGroup);
+            iconButton.localScale = Vector3.one;
+            ((RawImage)iconButton.GetChild(0).GetComponent(typeof(RawImage))).texture = squadIcons[i];
         }
     }
 
@@ -346,9 +346,9 @@ public class UIParty : MonoBehaviour
     {
         if ((bool)MapAgent.code)
         {
-            Transform transform = null;
-            Transform transform2 = null;
-            Transform transform3 = null;
+            Transform armySquad = null;
+            Transform button = null;
+            Transform child = null;
             // The disband button stays disabled until ButtonSelectSquad picks a squad, which
             // enables it again.
             btnDisband.interactable = false;
@@ -375,11 +375,11 @@ public class UIParty : MonoBehaviour
                 object current = enumerator.Current;
                 if (!(current is Transform))
                     current = RuntimeServices.Coerce(current, typeof(Transform));
-                transform2 = (Transform)current;
-                if ((bool)transform2)
+                button = (Transform)current;
+                if ((bool)button)
                 {
-                    UnityEngine.Object.Destroy(transform2.gameObject);
-                    UnityRuntimeServices.Update(enumerator, transform2);
+                    UnityEngine.Object.Destroy(button.gameObject);
+                    UnityRuntimeServices.Update(enumerator, button);
                 }
             }
 
@@ -389,11 +389,11 @@ public class UIParty : MonoBehaviour
                 object current2 = enumerator2.Current;
                 if (!(current2 is Transform))
                     current2 = RuntimeServices.Coerce(current2, typeof(Transform));
-                transform3 = (Transform)current2;
-                if ((bool)transform3)
+                child = (Transform)current2;
+                if ((bool)child)
                 {
-                    UnityEngine.Object.Destroy(transform3.gameObject);
-                    UnityRuntimeServices.Update(enumerator2, transform3);
+                    UnityEngine.Object.Destroy(child.gameObject);
+                    UnityRuntimeServices.Update(enumerator2, child);
                 }
             }
 
@@ -403,19 +403,19 @@ public class UIParty : MonoBehaviour
                 object current3 = enumerator3.Current;
                 if (!(current3 is Transform))
                     current3 = RuntimeServices.Coerce(current3, typeof(Transform));
-                transform = (Transform)current3;
-                if (!transform)
+                armySquad = (Transform)current3;
+                if (!armySquad)
                 {
                     continue;
                 }
 
-                transform2 = UnityEngine.Object.Instantiate<Transform>(RM.code.squadButton,
+                button = UnityEngine.Object.Instantiate<Transform>(RM.code.squadButton,
                         this.transform.position,
                         Quaternion.identity);
-                ((SquadMemberButton)transform2.GetComponent(typeof(SquadMemberButton))).Initiate(
-                    (Transform)transform);
-                transform2.parent = groupSquads;
-                transform2.localScale = Vector3.one;
+                ((SquadMemberButton)button.GetComponent(typeof(SquadMemberButton))).Initiate(
+                    armySquad);
+                button.parent = groupSquads;
+                button.localScale = Vector3.one;
             }
 
             // A positive wage due turns the pay button red and shows the amount. At zero or below,
@@ -439,21 +439,21 @@ public class UIParty : MonoBehaviour
             // The group is hidden while its children are added and shown again afterwards, so the
             // layout is rebuilt once.
             unassignedUnitsGroup.gameObject.SetActive(false);
-            int num = 0;
+            int i = 0;
             Transform[] unassignedUnits = army.unassignedUnits.items;
-            for (int length = unassignedUnits.Length; num < length; num++)
+            for (int length = unassignedUnits.Length; i < length; i++)
             {
-                if (!unassignedUnits[num])
+                if (!unassignedUnits[i])
                 {
                     continue;
                 }
 
-                transform2 = UnityEngine.Object.Instantiate<Transform>(unassignedUnitButtonPrefab,
+                button = UnityEngine.Object.Instantiate<Transform>(unassignedUnitButtonPrefab,
                     this.transform.position, Quaternion.identity);
-                ((UnitButton)transform2.GetComponent(typeof(UnitButton))).Initiate(
-                    unassignedUnits[num], 0);
-                transform2.SetParent(unassignedUnitsGroup);
-                transform2.localScale = Vector3.one;
+                ((UnitButton)button.GetComponent(typeof(UnitButton))).Initiate(
+                    unassignedUnits[i], 0);
+                button.SetParent(unassignedUnitsGroup);
+                button.localScale = Vector3.one;
             }
 
             unassignedUnitsGroup.gameObject.SetActive(true);
@@ -498,18 +498,18 @@ public class UIParty : MonoBehaviour
         selectedUnit = gen;
         unitInfoSubPanel.SetActive(true);
         NPCGen nPCGen = (NPCGen)gen.GetComponent(typeof(NPCGen));
-        Transform transform = default(Transform);
+        Transform equipmentIcon = default(Transform);
         IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(weaponsHolder);
         while (enumerator.MoveNext())
         {
             object current = enumerator.Current;
             if (!(current is Transform))
                 current = RuntimeServices.Coerce(current, typeof(Transform));
-            transform = (Transform)current;
-            if ((bool)transform)
+            equipmentIcon = (Transform)current;
+            if ((bool)equipmentIcon)
             {
-                UnityEngine.Object.Destroy(transform.gameObject);
-                UnityRuntimeServices.Update(enumerator, transform);
+                UnityEngine.Object.Destroy(equipmentIcon.gameObject);
+                UnityRuntimeServices.Update(enumerator, equipmentIcon);
             }
         }
 
@@ -594,18 +594,18 @@ public class UIParty : MonoBehaviour
             nPCGen.issuedMask);
         ((IssuedEquipmentSlot)issuedRifleScopeSlot.GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
             nPCGen.issuedRifleScope);
-        Transform transform2 = default(Transform);
+        Transform oldUpgradeButton = default(Transform);
         IEnumerator enumerator2 = UnityRuntimeServices.GetEnumerator(upgradeButtonGroup);
         while (enumerator2.MoveNext())
         {
             object current2 = enumerator2.Current;
             if (!(current2 is Transform))
                 current2 = RuntimeServices.Coerce(current2, typeof(Transform));
-            transform2 = (Transform)current2;
-            if ((bool)transform2)
+            oldUpgradeButton = (Transform)current2;
+            if ((bool)oldUpgradeButton)
             {
-                UnityEngine.Object.Destroy(transform2.gameObject);
-                UnityRuntimeServices.Update(enumerator2, transform2);
+                UnityEngine.Object.Destroy(oldUpgradeButton.gameObject);
+                UnityRuntimeServices.Update(enumerator2, oldUpgradeButton);
             }
         }
 
@@ -616,32 +616,32 @@ public class UIParty : MonoBehaviour
             return;
         }
 
-        Transform transform3 = null;
-        int num2 = 0;
+        Transform upgradeButton = null;
+        int i = 0;
         Transform[] nextUnits = nPCGen.nextUnits;
-        for (int length2 = nextUnits.Length; num2 < length2; num2++)
+        for (int length = nextUnits.Length; i < length; i++)
         {
-            if (!nextUnits[num2])
+            if (!nextUnits[i])
             {
                 continue;
             }
 
-            transform3 = Utility.Instantiate(btnUpgradePrefab);
+            upgradeButton = Utility.Instantiate(btnUpgradePrefab);
             // The upgrade is enabled only when the current level is at least the target unit's
             // level. The button is still created, but disabled, otherwise.
-            if (nPCGen.level >= ((NPCGen)nextUnits[num2].GetComponent(typeof(NPCGen))).level)
-                ((Button)transform3.GetComponent(typeof(Button))).interactable = true;
+            if (nPCGen.level >= ((NPCGen)nextUnits[i].GetComponent(typeof(NPCGen))).level)
+                ((Button)upgradeButton.GetComponent(typeof(Button))).interactable = true;
             else
-                ((Button)transform3.GetComponent(typeof(Button))).interactable = false;
-            transform3.name = nextUnits[num2].name;
-            transform3.parent = upgradeButtonGroup;
-            transform3.localScale = Vector3.one;
-            ((Text)transform3.transform.GetChild(0).GetComponent(typeof(Text))).text =
+                ((Button)upgradeButton.GetComponent(typeof(Button))).interactable = false;
+            upgradeButton.name = nextUnits[i].name;
+            upgradeButton.parent = upgradeButtonGroup;
+            upgradeButton.localScale = Vector3.one;
+            ((Text)upgradeButton.GetChild(0).GetComponent(typeof(Text))).text =
                 RuntimeServices.op_Addition(
                     RuntimeServices.op_Addition(
                         RuntimeServices.op_Addition(
-                            ((NPCGen)nextUnits[num2].GetComponent(typeof(NPCGen))).GetName(), " ($"),
-                        (((NPCGen)nextUnits[num2].GetComponent(typeof(NPCGen))).GetCost() * 0.35f)
+                            ((NPCGen)nextUnits[i].GetComponent(typeof(NPCGen))).GetName(), " ($"),
+                        (((NPCGen)nextUnits[i].GetComponent(typeof(NPCGen))).GetCost() * 0.35f)
                         .ToString()), ")");
         }
     }
@@ -651,11 +651,11 @@ public class UIParty : MonoBehaviour
     /// </summary>
     public virtual void InstantiateEquipmentIcon(Transform item)
     {
-        Transform transform = UnityEngine.Object.Instantiate<Transform>(weaponIconPref,
+        Transform equipmentIcon = UnityEngine.Object.Instantiate<Transform>(weaponIconPref,
             this.transform.position, Quaternion.identity);
-        ((UnitEquipmentSlot)transform.GetComponent(typeof(UnitEquipmentSlot))).Initiate(item);
-        transform.SetParent(weaponsHolder);
-        transform.localScale = Vector3.one;
+        ((UnitEquipmentSlot)equipmentIcon.GetComponent(typeof(UnitEquipmentSlot))).Initiate(item);
+        equipmentIcon.SetParent(weaponsHolder);
+        equipmentIcon.localScale = Vector3.one;
         ((Item)item.GetComponent(typeof(Item))).GetName();
     }
 
@@ -752,7 +752,7 @@ public class UIParty : MonoBehaviour
 
     public virtual void ButtonSelectSquad(Transform squad)
     {
-        Transform transform = null;
+        Transform child = null;
         // Clears the previous preview models and the slot buttons before building the new squad.
         // Passing null only hides the squad sub-panel after that clearing.
         agents.DeleteItems();
@@ -763,11 +763,11 @@ public class UIParty : MonoBehaviour
             object current = enumerator.Current;
             if (!(current is Transform))
                 current = RuntimeServices.Coerce(current, typeof(Transform));
-            transform = (Transform)current;
-            if ((bool)transform)
+            child = (Transform)current;
+            if ((bool)child)
             {
-                UnityEngine.Object.Destroy(transform.gameObject);
-                UnityRuntimeServices.Update(enumerator, transform);
+                UnityEngine.Object.Destroy(child.gameObject);
+                UnityRuntimeServices.Update(enumerator, child);
             }
         }
 
@@ -806,8 +806,8 @@ public class UIParty : MonoBehaviour
                 moraleText.text = RuntimeServices.op_Addition("平均士气: ",
                     Mathf.Floor((float)((Squad)squad.GetComponent(typeof(Squad))).GetMorale())
                     .ToString());
-            Transform transform2 = null;
-            int num = 0;
+            Transform previewUnit = null;
+            int slot = 0;
             // The reward is offered only below 100 morale. At 100 or more, the button is disabled
             // and shows its label without a price.
             if (_Squad.GetMorale() < 100)
@@ -846,49 +846,48 @@ public class UIParty : MonoBehaviour
                 }
             }
 
-            Transform transform3 = null;
-            num = 0;
+            Transform unitButton = null;
+            slot = 0;
             // One button is made per slot in originalUnits, and empty slots get a null placeholder
             // button. This keeps each button index equal to its squad slot index, which UnitButton
             // receives.
-            while (num < _Squad.originalUnits.Length)
+            while (slot < _Squad.originalUnits.Length)
             {
-                if ((bool)_Squad.originalUnits[num])
+                if ((bool)_Squad.originalUnits[slot])
                 {
-                    transform2 = _Squad.originalUnits[num];
                     // The 3D preview shows a generated copy of each unit. DestroySelf is sent to
                     // the copy, its NavMeshAgent is removed so the locator position holds, and it
                     // is kept in tempNPCGens and agents so the next selection clears it.
-                    transform2 =
-                        ((NPCGen)transform2.GetComponent(typeof(NPCGen))).Generate(-1);
-                    tempNPCGens.AddItem(transform2);
-                    transform2.SendMessage("DestroySelf", SendMessageOptions.DontRequireReceiver);
-                    ((Animator)transform2.GetComponent(typeof(Animator))).cullingMode =
+                    previewUnit =
+                        ((NPCGen)_Squad.originalUnits[slot].GetComponent(typeof(NPCGen))).Generate(-1);
+                    tempNPCGens.AddItem(previewUnit);
+                    previewUnit.SendMessage("DestroySelf", SendMessageOptions.DontRequireReceiver);
+                    ((Animator)previewUnit.GetComponent(typeof(Animator))).cullingMode =
                         AnimatorCullingMode.AlwaysAnimate;
-                    ((Character)transform2.GetComponent(typeof(Character))).isDisplay = true;
-                    DoRifle(transform2, num);
-                    UnityEngine.Object.Destroy((NavMeshAgent)transform2.GetComponent(typeof(NavMeshAgent)));
+                    ((Character)previewUnit.GetComponent(typeof(Character))).isDisplay = true;
+                    DoRifle(previewUnit, slot);
+                    UnityEngine.Object.Destroy((NavMeshAgent)previewUnit.GetComponent(typeof(NavMeshAgent)));
                     // Each slot index uses the locator at the same index, so agentLocators needs
                     // at least as many entries as the largest squad.
-                    SetPosition(transform2, agentLocators[num]);
-                    agents.AddItem(transform2);
-                    transform3 = UnityEngine.Object.Instantiate<Transform>(unassignedUnitButtonPrefab,
+                    SetPosition(previewUnit, agentLocators[slot]);
+                    agents.AddItem(previewUnit);
+                    unitButton = UnityEngine.Object.Instantiate<Transform>(unassignedUnitButtonPrefab,
                             this.transform.position, Quaternion.identity);
-                    ((UnitButton)transform3.GetComponent(typeof(UnitButton))).Initiate(
-                        _Squad.originalUnits[num], num);
-                    ((UnitButton)transform3.GetComponent(typeof(UnitButton))).isInSquad = true;
-                    transform3.SetParent(squadUnitsGroup);
-                    transform3.localScale = Vector3.one;
-                    num++;
+                    ((UnitButton)unitButton.GetComponent(typeof(UnitButton))).Initiate(
+                        _Squad.originalUnits[slot], slot);
+                    ((UnitButton)unitButton.GetComponent(typeof(UnitButton))).isInSquad = true;
+                    unitButton.SetParent(squadUnitsGroup);
+                    unitButton.localScale = Vector3.one;
+                    slot++;
                     continue;
                 }
 
-                transform3 = UnityEngine.Object.Instantiate<Transform>(unassignedUnitButtonPrefab,
+                unitButton = UnityEngine.Object.Instantiate<Transform>(unassignedUnitButtonPrefab,
                         this.transform.position, Quaternion.identity);
-                ((UnitButton)transform3.GetComponent(typeof(UnitButton))).Initiate(null, num);
-                transform3.SetParent(squadUnitsGroup);
-                transform3.localScale = Vector3.one;
-                num++;
+                ((UnitButton)unitButton.GetComponent(typeof(UnitButton))).Initiate(null, slot);
+                unitButton.SetParent(squadUnitsGroup);
+                unitButton.localScale = Vector3.one;
+                slot++;
             }
         }
         else
@@ -1016,26 +1015,26 @@ public class UIParty : MonoBehaviour
             return;
         }
 
-        NPCGen nPCGen = (NPCGen)selectedUnit.GetComponent(typeof(NPCGen));
-        Transform transform2 = null;
-        int num = 0;
-        Transform[] nextUnits = nPCGen.nextUnits;
+        NPCGen unitGen = (NPCGen)selectedUnit.GetComponent(typeof(NPCGen));
+        Transform upgradedUnit = null;
+        int i = 0;
+        Transform[] nextUnits = unitGen.nextUnits;
         int length = nextUnits.Length;
-        while (num < length)
+        while (i < length)
         {
             // The upgrade button was named after its target prefab in ShowUnit, so the name match
             // finds which next unit was clicked. Two next units with the same name would resolve
             // to the first one.
-            if (button.name != nextUnits[num].name)
+            if (button.name != nextUnits[i].name)
             {
-                num++;
+                i++;
                 continue;
             }
 
             // The price is 35% of the target unit's cost, the same figure shown on the upgrade
             // button. For example, a cost of 1000 charges 350. If AddCoin refuses the payment,
             // nothing changes.
-            if (!MapAgent.code.AddCoin((int)(-((NPCGen)nextUnits[num].GetComponent(typeof(NPCGen)))
+            if (!MapAgent.code.AddCoin((int)(-((NPCGen)nextUnits[i].GetComponent(typeof(NPCGen)))
             .GetCost() * 0.35f)))
             {
                 return;
@@ -1043,39 +1042,39 @@ public class UIParty : MonoBehaviour
 
             // The upgraded unit is a fresh instance of the chosen prefab. It keeps the experience
             // of the unit being replaced, and AddExp(0) is called afterwards.
-            transform2 = Utility.Instantiate(nextUnits[num]);
-            ((NPCGen)transform2.GetComponent(typeof(NPCGen))).curExp = nPCGen.curExp;
-            ((NPCGen)transform2.GetComponent(typeof(NPCGen))).AddExp(0);
+            upgradedUnit = Utility.Instantiate(nextUnits[i]);
+            ((NPCGen)upgradedUnit.GetComponent(typeof(NPCGen))).curExp = unitGen.curExp;
+            ((NPCGen)upgradedUnit.GetComponent(typeof(NPCGen))).AddExp(0);
             // A squad member is replaced in the same slot index it held. An unassigned unit is
             // swapped in the army's unassigned list and parented under the map agent instead.
-            if ((bool)nPCGen.squad)
+            if ((bool)unitGen.squad)
             {
-                Squad squad = nPCGen.squad;
+                Squad squad = unitGen.squad;
                 squad.RemoveUnit(selectedUnit);
-                squad.AddUnit(transform2, nPCGen.squadUnitIndex);
+                squad.AddUnit(upgradedUnit, unitGen.squadUnitIndex);
             }
             else
             {
                 ((Army)MapAgent.code.GetComponent(typeof(Army))).unassignedUnits.RemoveItem(selectedUnit);
-                ((Army)MapAgent.code.GetComponent(typeof(Army))).unassignedUnits.AddItem(transform2);
-                transform2.parent = MapAgent.code.transform;
+                ((Army)MapAgent.code.GetComponent(typeof(Army))).unassignedUnits.AddItem(upgradedUnit);
+                upgradedUnit.parent = MapAgent.code.transform;
             }
 
             // Every issued item goes back to storage before the old unit is destroyed.
-            if ((bool)nPCGen.issuedRifle)
-                ((Storage)MapAgent.code.GetComponent(typeof(Storage))).AddItem(nPCGen.issuedRifle);
-            if ((bool)nPCGen.issuedHelmet)
-                ((Storage)MapAgent.code.GetComponent(typeof(Storage))).AddItem(nPCGen.issuedHelmet);
-            if ((bool)nPCGen.issuedArmor)
-                ((Storage)MapAgent.code.GetComponent(typeof(Storage))).AddItem(nPCGen.issuedArmor);
-            if ((bool)nPCGen.issuedRifleScope)
-                ((Storage)MapAgent.code.GetComponent(typeof(Storage))).AddItem(nPCGen.issuedRifleScope);
-            foreach (Transform issued in new Transform[] { nPCGen.issuedPistol, nPCGen.issuedLauncher, nPCGen.issuedShirt,
-                nPCGen.issuedPants, nPCGen.issuedGlove, nPCGen.issuedShoes, nPCGen.issuedMask })
+            if ((bool)unitGen.issuedRifle)
+                ((Storage)MapAgent.code.GetComponent(typeof(Storage))).AddItem(unitGen.issuedRifle);
+            if ((bool)unitGen.issuedHelmet)
+                ((Storage)MapAgent.code.GetComponent(typeof(Storage))).AddItem(unitGen.issuedHelmet);
+            if ((bool)unitGen.issuedArmor)
+                ((Storage)MapAgent.code.GetComponent(typeof(Storage))).AddItem(unitGen.issuedArmor);
+            if ((bool)unitGen.issuedRifleScope)
+                ((Storage)MapAgent.code.GetComponent(typeof(Storage))).AddItem(unitGen.issuedRifleScope);
+            foreach (Transform issued in new Transform[] { unitGen.issuedPistol, unitGen.issuedLauncher, unitGen.issuedShirt,
+                unitGen.issuedPants, unitGen.issuedGlove, unitGen.issuedShoes, unitGen.issuedMask })
                 if ((bool)issued)
                     ((Storage)MapAgent.code.GetComponent(typeof(Storage))).AddItem(issued);
             UnityEngine.Object.Destroy(selectedUnit.gameObject);
-            StartCoroutine(UpgradeUnit(transform2));
+            StartCoroutine(UpgradeUnit(upgradedUnit));
             break;
         }
     }
@@ -1136,11 +1135,11 @@ public class UIParty : MonoBehaviour
             object current = enumerator.Current;
             if (!(current is Transform))
                 current = RuntimeServices.Coerce(current, typeof(Transform));
-            Transform transform = (Transform)current;
-            if ((bool)transform)
+            Transform squadButton = (Transform)current;
+            if ((bool)squadButton)
             {
-                UnityEngine.Object.Destroy(transform.gameObject);
-                UnityRuntimeServices.Update(enumerator, transform);
+                UnityEngine.Object.Destroy(squadButton.gameObject);
+                UnityRuntimeServices.Update(enumerator, squadButton);
             }
         }
 
