@@ -38,19 +38,19 @@ public class UnitButton : MonoBehaviour
 		if ((bool)_gen)
 		{
 			gen = _gen;
-			NPCGen nPCGen = gen.GetComponent(typeof(NPCGen)) as NPCGen;
+			NPCGen unitGen = gen.GetComponent(typeof(NPCGen)) as NPCGen;
 			rankIcon.gameObject.SetActive(true);
 			healthBar.gameObject.SetActive(true);
 			moraleIcon.gameObject.SetActive(true);
-			icon.texture = nPCGen.icon;
-			rankIcon.texture = nPCGen.GetRank().icon;
-			if (nPCGen.CanUpgrade())
+			icon.texture = unitGen.icon;
+			rankIcon.texture = unitGen.GetRank().icon;
+			if (unitGen.CanUpgrade())
 			{
 				levelUpIcon.SetActive(true);
 			}
 			// The health bar width is the health fraction. For example, 30 of 120 gives an x scale
 			// of 0.25.
-			float healthFraction = nPCGen.curHealth / nPCGen.maxHealth;
+			float healthFraction = unitGen.curHealth / unitGen.maxHealth;
 			Vector3 localScale = healthBar.localScale;
 			localScale.x = healthFraction;
 			healthBar.localScale = localScale;
@@ -63,15 +63,15 @@ public class UnitButton : MonoBehaviour
 				icon.color = Color.white;
 			}
 			// Morale bands: below 30 is red, 30–59 yellow, 60–79 green, and 80 and above cyan.
-			if (nPCGen.morale < 30)
+			if (unitGen.morale < 30)
 			{
 				moraleIcon.color = Color.red;
 			}
-			else if (nPCGen.morale < 60)
+			else if (unitGen.morale < 60)
 			{
 				moraleIcon.color = Color.yellow;
 			}
-			else if (nPCGen.morale < 80)
+			else if (unitGen.morale < 80)
 			{
 				moraleIcon.color = Color.green;
 			}
@@ -79,7 +79,7 @@ public class UnitButton : MonoBehaviour
 			{
 				moraleIcon.color = Color.cyan;
 			}
-			if (nPCGen.gameObject.tag == "D")
+			if (unitGen.gameObject.tag == "D")
 			{
 				icon.color = Color.red;
 			}

@@ -113,13 +113,13 @@ public class Weapon : MonoBehaviour
         IEnumerator iterator = attachments.GetEnumerator();
         while (iterator.MoveNext())
         {
-            object current2 = iterator.Current;
-            if (!(current2 is WeaponAttachment))
+            object current = iterator.Current;
+            if (!(current is WeaponAttachment))
             {
-                current2 = Boo.Lang.Runtime.RuntimeServices.Coerce(current2, typeof(WeaponAttachment));
+                current = Boo.Lang.Runtime.RuntimeServices.Coerce(current, typeof(WeaponAttachment));
             }
 
-            attachment = (WeaponAttachment)current2;
+            attachment = (WeaponAttachment)current;
             if (attachment != null && attachment.model)
             {
                 // Silencers also raise the pitch to 4, while flashlights only spawn their model.
@@ -220,13 +220,13 @@ public class Weapon : MonoBehaviour
                     IEnumerator iterator2 = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(childs);
                     while (iterator2.MoveNext())
                     {
-                        object current3 = iterator2.Current;
-                        if (!(current3 is Transform))
+                        object currentChild = iterator2.Current;
+                        if (!(currentChild is Transform))
                         {
-                            current3 = Boo.Lang.Runtime.RuntimeServices.Coerce(current3, typeof(Transform));
+                            currentChild = Boo.Lang.Runtime.RuntimeServices.Coerce(currentChild, typeof(Transform));
                         }
 
-                        var child = (Transform)current3;
+                        var child = (Transform)currentChild;
                         if (child)
                         {
                             child.gameObject.layer = 0;
