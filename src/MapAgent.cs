@@ -545,7 +545,7 @@ public class MapAgent : MonoBehaviour
 	{
 		this.agentAction = "Enter";
 		UITown.code.gameObject.SetActive(false);
-		this.LoadScene(((UnityEngine.Object)this.curLocation).name);
+		this.LoadScene(this.curLocation.name);
 		// This polls every second until StrategyCamera is present, which is after the battle scene
 		// has loaded, then opens the strategy UI and stops polling.
 		this.InvokeRepeating("InitiateEnter", 1, 1);
@@ -622,7 +622,7 @@ public class MapAgent : MonoBehaviour
 				this.agentAction = "Invasion";
 				this.curArmy = this.curLocation;
 			}
-			this.LoadScene(((UnityEngine.Object)this.curLocation).name);
+			this.LoadScene(this.curLocation.name);
 		}
 		else
 		{
@@ -1102,12 +1102,12 @@ public class MapAgent : MonoBehaviour
 			{
 				((AudioSource)RM.code.GetComponent(typeof(AudioSource)).GetComponent(typeof(AudioSource))).PlayOneShot(RM.code.sndCoin);
 				((Storage)this.GetComponent(typeof(Storage)).GetComponent(typeof(Storage))).credits = ((Storage)this.GetComponent(typeof(Storage)).GetComponent(typeof(Storage))).credits + amount;
-				int language2 = UISettings.code.language;
-				if (language2 == 0)
+				int language = UISettings.code.language;
+				if (language == 0)
 				{
 					UICombat.code.AddRollHint("Lost " + (-amount).ToString() + " Credits", Color.white, null);
 				}
-				else if (language2 == 1)
+				else if (language == 1)
 				{
 					UICombat.code.AddRollHint("失去 " + (-amount).ToString() + "金钱", Color.white, null);
 				}
@@ -1115,12 +1115,12 @@ public class MapAgent : MonoBehaviour
 			}
 			else
 			{
-				int language3 = UISettings.code.language;
-				if (language3 == 0)
+				int language = UISettings.code.language;
+				if (language == 0)
 				{
 					UICombat.code.AddPrompt("You have not enough credits");
 				}
-				else if (language3 == 1)
+				else if (language == 1)
 				{
 					UICombat.code.AddPrompt("余额不足");
 				}
@@ -1219,49 +1219,49 @@ public class MapAgent : MonoBehaviour
 	{
 		// Returns the first misc slot, from hea1 to hea10, whose object name matches. Returns null
 		// if none match.
-		return (!((bool)this.hea1) || !(((UnityEngine.Object)this.hea1).name==(itemName))) ? ((!((bool)this.hea2) || !(((UnityEngine.Object)this.hea2).name==(itemName))) ? ((!((bool)this.hea3) || !(((UnityEngine.Object)this.hea3).name==(itemName))) ? ((!((bool)this.hea4) || !(((UnityEngine.Object)this.hea4).name==(itemName))) ? ((!((bool)this.hea5) || !(((UnityEngine.Object)this.hea5).name==(itemName))) ? ((!((bool)this.hea6) || !(((UnityEngine.Object)this.hea6).name==(itemName))) ? ((!((bool)this.hea7) || !(((UnityEngine.Object)this.hea7).name==(itemName))) ? ((!((bool)this.hea8) || !(((UnityEngine.Object)this.hea8).name==(itemName))) ? ((!((bool)this.hea9) || !(((UnityEngine.Object)this.hea9).name==(itemName))) ? ((!((bool)this.hea10) || !(((UnityEngine.Object)this.hea10).name==(itemName))) ? null : this.hea10) : this.hea9) : this.hea8) : this.hea7) : this.hea6) : this.hea5) : this.hea4) : this.hea3) : this.hea2) : this.hea1;
+		return (!((bool)this.hea1) || !(this.hea1.name==(itemName))) ? ((!((bool)this.hea2) || !(this.hea2.name==(itemName))) ? ((!((bool)this.hea3) || !(this.hea3.name==(itemName))) ? ((!((bool)this.hea4) || !(this.hea4.name==(itemName))) ? ((!((bool)this.hea5) || !(this.hea5.name==(itemName))) ? ((!((bool)this.hea6) || !(this.hea6.name==(itemName))) ? ((!((bool)this.hea7) || !(this.hea7.name==(itemName))) ? ((!((bool)this.hea8) || !(this.hea8.name==(itemName))) ? ((!((bool)this.hea9) || !(this.hea9.name==(itemName))) ? ((!((bool)this.hea10) || !(this.hea10.name==(itemName))) ? null : this.hea10) : this.hea9) : this.hea8) : this.hea7) : this.hea6) : this.hea5) : this.hea4) : this.hea3) : this.hea2) : this.hea1;
 	}
 
 	public virtual int GetMiscItemCount(string itemName)
 	{
 		int count=default(int);
-		if ((bool)this.hea1 && ((UnityEngine.Object)this.hea1).name==(itemName))
+		if ((bool)this.hea1 && this.hea1.name==(itemName))
 		{
 			count++;
 		}
-		if ((bool)this.hea2 && ((UnityEngine.Object)this.hea2).name==(itemName))
+		if ((bool)this.hea2 && this.hea2.name==(itemName))
 		{
 			count++;
 		}
-		if ((bool)this.hea3 && ((UnityEngine.Object)this.hea3).name==(itemName))
+		if ((bool)this.hea3 && this.hea3.name==(itemName))
 		{
 			count++;
 		}
-		if ((bool)this.hea4 && ((UnityEngine.Object)this.hea4).name==(itemName))
+		if ((bool)this.hea4 && this.hea4.name==(itemName))
 		{
 			count++;
 		}
-		if ((bool)this.hea5 && ((UnityEngine.Object)this.hea5).name==(itemName))
+		if ((bool)this.hea5 && this.hea5.name==(itemName))
 		{
 			count++;
 		}
-		if ((bool)this.hea6 && ((UnityEngine.Object)this.hea6).name==(itemName))
+		if ((bool)this.hea6 && this.hea6.name==(itemName))
 		{
 			count++;
 		}
-		if ((bool)this.hea7 && ((UnityEngine.Object)this.hea7).name==(itemName))
+		if ((bool)this.hea7 && this.hea7.name==(itemName))
 		{
 			count++;
 		}
-		if ((bool)this.hea8 && ((UnityEngine.Object)this.hea8).name==(itemName))
+		if ((bool)this.hea8 && this.hea8.name==(itemName))
 		{
 			count++;
 		}
-		if ((bool)this.hea9 && ((UnityEngine.Object)this.hea9).name==(itemName))
+		if ((bool)this.hea9 && this.hea9.name==(itemName))
 		{
 			count++;
 		}
-		if ((bool)this.hea10 && ((UnityEngine.Object)this.hea10).name==(itemName))
+		if ((bool)this.hea10 && this.hea10.name==(itemName))
 		{
 			count++;
 		}
@@ -1272,52 +1272,52 @@ public class MapAgent : MonoBehaviour
 	{
 		// Only the first matching misc slot is destroyed and cleared, even if several slots hold
 		// the same item.
-		if ((bool)this.hea1 && ((UnityEngine.Object)this.hea1).name==(miscName))
+		if ((bool)this.hea1 && this.hea1.name==(miscName))
 		{
 			Object.Destroy(this.hea1.gameObject);
 			this.hea1 = null;
 		}
-		else if ((bool)this.hea2 && ((UnityEngine.Object)this.hea2).name==(miscName))
+		else if ((bool)this.hea2 && this.hea2.name==(miscName))
 		{
 			Object.Destroy(this.hea2.gameObject);
 			this.hea2 = null;
 		}
-		else if ((bool)this.hea3 && ((UnityEngine.Object)this.hea3).name==(miscName))
+		else if ((bool)this.hea3 && this.hea3.name==(miscName))
 		{
 			Object.Destroy(this.hea3.gameObject);
 			this.hea3 = null;
 		}
-		else if ((bool)this.hea4 && ((UnityEngine.Object)this.hea4).name==(miscName))
+		else if ((bool)this.hea4 && this.hea4.name==(miscName))
 		{
 			Object.Destroy(this.hea4.gameObject);
 			this.hea4 = null;
 		}
-		else if ((bool)this.hea5 && ((UnityEngine.Object)this.hea5).name==(miscName))
+		else if ((bool)this.hea5 && this.hea5.name==(miscName))
 		{
 			Object.Destroy(this.hea5.gameObject);
 			this.hea5 = null;
 		}
-		else if ((bool)this.hea6 && ((UnityEngine.Object)this.hea6).name==(miscName))
+		else if ((bool)this.hea6 && this.hea6.name==(miscName))
 		{
 			Object.Destroy(this.hea6.gameObject);
 			this.hea6 = null;
 		}
-		else if ((bool)this.hea7 && ((UnityEngine.Object)this.hea7).name==(miscName))
+		else if ((bool)this.hea7 && this.hea7.name==(miscName))
 		{
 			Object.Destroy(this.hea7.gameObject);
 			this.hea7 = null;
 		}
-		else if ((bool)this.hea8 && ((UnityEngine.Object)this.hea8).name==(miscName))
+		else if ((bool)this.hea8 && this.hea8.name==(miscName))
 		{
 			Object.Destroy(this.hea8.gameObject);
 			this.hea8 = null;
 		}
-		else if ((bool)this.hea9 && ((UnityEngine.Object)this.hea9).name==(miscName))
+		else if ((bool)this.hea9 && this.hea9.name==(miscName))
 		{
 			Object.Destroy(this.hea9.gameObject);
 			this.hea9 = null;
 		}
-		else if ((bool)this.hea10 && ((UnityEngine.Object)this.hea10).name==(miscName))
+		else if ((bool)this.hea10 && this.hea10.name==(miscName))
 		{
 			Object.Destroy(this.hea10.gameObject);
 			this.hea10 = null;
@@ -1330,102 +1330,102 @@ public class MapAgent : MonoBehaviour
 		// replaces the reference in that slot through AddItem.
 		if ((bool)this.he1 && !((this.he1.tag)==("Insta")))
 		{
-			Transform val = Utility.Instantiate(this.he1);
+			Transform clone = Utility.Instantiate(this.he1);
 			this.he1 = null;
-			this.AddItem(val, "he1", true);
+			this.AddItem(clone, "he1", true);
 		}
 		if ((bool)this.he2 && !((this.he2.tag)==("Insta")))
 		{
-			Transform val2 = Utility.Instantiate(this.he2);
+			Transform clone = Utility.Instantiate(this.he2);
 			this.he2 = null;
-			this.AddItem(val2, "he2", true);
+			this.AddItem(clone, "he2", true);
 		}
 		if ((bool)this.he3 && !((this.he3.tag)==("Insta")))
 		{
-			Transform item = Utility.Instantiate(this.he3);
+			Transform clone = Utility.Instantiate(this.he3);
 			this.he3 = null;
-			this.AddItem(item, "he3", true);
+			this.AddItem(clone, "he3", true);
 		}
 		if ((bool)this.he4 && !((this.he4.tag)==("Insta")))
 		{
-			Transform val3 = Utility.Instantiate(this.he4);
+			Transform clone = Utility.Instantiate(this.he4);
 			this.he4 = null;
-			this.AddItem(val3, "he4", true);
+			this.AddItem(clone, "he4", true);
 		}
 		if ((bool)this.he5 && !((this.he5.tag)==("Insta")))
 		{
-			Transform val4 = Utility.Instantiate(this.he5);
+			Transform clone = Utility.Instantiate(this.he5);
 			this.he5 = null;
-			this.AddItem(val4, "he5", true);
+			this.AddItem(clone, "he5", true);
 		}
 		if ((bool)this.hea1 && !((this.hea1.tag)==("Insta")))
 		{
-			Transform val5 = Utility.Instantiate(this.hea1);
+			Transform clone = Utility.Instantiate(this.hea1);
 			this.hea1 = null;
-			this.AddItem(val5, "hea1", true);
+			this.AddItem(clone, "hea1", true);
 		}
 		if ((bool)this.hea2 && !((this.hea2.tag)==("Insta")))
 		{
-			Transform val6 = Utility.Instantiate(this.hea2);
+			Transform clone = Utility.Instantiate(this.hea2);
 			this.hea2 = null;
-			this.AddItem(val6, "hea2", true);
+			this.AddItem(clone, "hea2", true);
 		}
 		if ((bool)this.hea3 && !((this.hea3.tag)==("Insta")))
 		{
-			Transform val7 = Utility.Instantiate(this.hea3);
+			Transform clone = Utility.Instantiate(this.hea3);
 			this.hea3 = null;
-			this.AddItem(val7, "hea3", true);
+			this.AddItem(clone, "hea3", true);
 		}
 		if ((bool)this.hea4 && !((this.hea4.tag)==("Insta")))
 		{
-			Transform val8 = Utility.Instantiate(this.hea4);
+			Transform clone = Utility.Instantiate(this.hea4);
 			this.hea4 = null;
-			this.AddItem(val8, "hea4", true);
+			this.AddItem(clone, "hea4", true);
 		}
 		if ((bool)this.hea5 && !((this.hea5.tag)==("Insta")))
 		{
-			Transform val9 = Utility.Instantiate(this.hea5);
+			Transform clone = Utility.Instantiate(this.hea5);
 			this.hea5 = null;
-			this.AddItem(val9, "hea5", true);
+			this.AddItem(clone, "hea5", true);
 		}
 		if ((bool)this.hea6 && !((this.hea6.tag)==("Insta")))
 		{
-			Transform val10 = Utility.Instantiate(this.hea6);
+			Transform clone = Utility.Instantiate(this.hea6);
 			this.hea6 = null;
-			this.AddItem(val10, "hea6", true);
+			this.AddItem(clone, "hea6", true);
 		}
 		if ((bool)this.hea7 && !((this.hea7.tag)==("Insta")))
 		{
-			Transform val11 = Utility.Instantiate(this.hea7);
+			Transform clone = Utility.Instantiate(this.hea7);
 			this.hea7 = null;
-			this.AddItem(val11, "hea7", true);
+			this.AddItem(clone, "hea7", true);
 		}
 		if ((bool)this.hea8 && !((this.hea8.tag)==("Insta")))
 		{
-			Transform val12 = Utility.Instantiate(this.hea8);
+			Transform clone = Utility.Instantiate(this.hea8);
 			this.hea8 = null;
-			this.AddItem(val12, "hea8", true);
+			this.AddItem(clone, "hea8", true);
 		}
 		if ((bool)this.hea9 && !((this.hea9.tag)==("Insta")))
 		{
-			Transform val13 = Utility.Instantiate(this.hea9);
+			Transform clone = Utility.Instantiate(this.hea9);
 			this.hea9 = null;
-			this.AddItem(val13, "hea9", true);
+			this.AddItem(clone, "hea9", true);
 		}
 		if ((bool)this.hea10 && !((this.hea10.tag)==("Insta")))
 		{
-			Transform val14 = Utility.Instantiate(this.hea10);
+			Transform clone = Utility.Instantiate(this.hea10);
 			this.hea10 = null;
-			this.AddItem(val14, "hea10", true);
+			this.AddItem(clone, "hea10", true);
 		}
 	}
 
 	public virtual bool AddItem(Transform _item, string place, bool forced)
 	{
-		int num;
+		int added;
 		if (!((bool)_item))
 		{
-			num = 0;
+			added = 0;
 		}
 		else
 		{
@@ -1573,9 +1573,9 @@ public class MapAgent : MonoBehaviour
 			item.GetCost();
 			item = null;
 			_item.gameObject.SetActive(false);
-			num = 0;
+			added = 0;
 		}
-		return num != 0;
+		return added != 0;
 	}
 
 	public virtual void RemoveItem(Transform _item)
