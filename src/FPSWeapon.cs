@@ -349,7 +349,7 @@ public class FPSWeapon : MonoBehaviour
 		Transform diskWeapon = null;
 		foreach (Transform weapKey in RM.code.weapons)
 		{
-			if ((bool)weapKey && ((UnityEngine.Object)weapKey).name == ((UnityEngine.Object)this.weapon).name)
+			if ((bool)weapKey && weapKey.name == this.weapon.name)
 			{
 				diskWeapon = weapKey;
 				break;
@@ -362,13 +362,13 @@ public class FPSWeapon : MonoBehaviour
             {
                 if ((bool)attachment.instantiated)
                 {
-                    MonoBehaviour.print(((UnityEngine.Object)this.transform).name + ((UnityEngine.Object)attachment.instantiated).name);
+                    MonoBehaviour.print(this.transform.name + attachment.instantiated.name);
                     attachment.pos = pos;
                     hasSightAttachment = true;
                 }
-                if (((UnityEngine.Object)attachment.model).name == "Iron Sight" && attachment.model.gameObject.activeSelf)
+                if (attachment.model.name == "Iron Sight" && attachment.model.gameObject.activeSelf)
                 {
-                    MonoBehaviour.print(((UnityEngine.Object)this.transform).name + " Iron Sight");
+                    MonoBehaviour.print(this.transform.name + " Iron Sight");
                     attachment.pos = pos;
                     hasSightAttachment = true;
                 }
@@ -378,7 +378,7 @@ public class FPSWeapon : MonoBehaviour
         if (!hasSightAttachment)
         {
             weapon.ironAimingPos = pos;
-            MonoBehaviour.print(((UnityEngine.Object)this.transform).name + " Iron Sight");
+            MonoBehaviour.print(this.transform.name + " Iron Sight");
         }
 		for (int i = 0; i < Extensions.get_length(this.weapon.attachments); i++)
 		{

@@ -15,29 +15,29 @@ public class Logics : MonoBehaviour
 		/// </summary>
 		public virtual void Awake()
 		{
-			if(!(bool)((UnityEngine.Object)code)) 
+			if(!(bool)code) 
 			{
 				code = this;
 			}
 			// Every mission setup starts hidden so that only the one matching the current action
 			// is shown by Initiate.
-			if((bool)((UnityEngine.Object)(setInvasion))) 
+			if((bool)setInvasion) 
 			{
 				setInvasion.SetActive(false);
 			}
-			if((bool)((UnityEngine.Object)(setDefence))) 
+			if((bool)setDefence) 
 			{
 				setDefence.SetActive(false);
 			}
-			if((bool)((UnityEngine.Object)(setSkirmish))) 
+			if((bool)setSkirmish) 
 			{
 				setSkirmish.SetActive(false);
 			}
-			if((bool)((UnityEngine.Object)(setEscort))) 
+			if((bool)setEscort) 
 			{
 				setEscort.SetActive(false);
 			}
-			if((bool)((UnityEngine.Object)(setDemolish))) 
+			if((bool)setDemolish) 
 			{
 				setDemolish.SetActive(false);
 			}
@@ -51,19 +51,19 @@ public class Logics : MonoBehaviour
 		public virtual IEnumerator Initiate()
 		{
 			yield return null;
-			if((MapAgent.code.agentAction == "Invasion") && (bool)((UnityEngine.Object)(setInvasion))) 
+			if((MapAgent.code.agentAction == "Invasion") && (bool)setInvasion) 
 			{
 				setInvasion.SetActive(true);
 			}
-			if((MapAgent.code.agentAction == "Defence") && (bool)((UnityEngine.Object)(setDefence))) 
+			if((MapAgent.code.agentAction == "Defence") && (bool)setDefence) 
 			{
 				setDefence.SetActive(true);
 			}
-			if((MapAgent.code.agentAction == "Skirmish") && (bool)((UnityEngine.Object)(setSkirmish))) 
+			if((MapAgent.code.agentAction == "Skirmish") && (bool)setSkirmish) 
 			{
 				setSkirmish.SetActive(true);
 			}
-			if((MapAgent.code.agentAction == "Escort") && (bool)((UnityEngine.Object)(setEscort))) 
+			if((MapAgent.code.agentAction == "Escort") && (bool)setEscort) 
 			{
 				setEscort.SetActive(true);
 			}
@@ -71,7 +71,7 @@ public class Logics : MonoBehaviour
 			// been activated.
 			yield return null;
 			// With no current army nothing below runs and CheckCombat is never scheduled.
-			if((bool)((UnityEngine.Object)(MapAgent.code.curArmy))) 
+			if((bool)MapAgent.code.curArmy) 
 			{
 				Army def;
 				def = (Army)(MapAgent.code.GetComponent(typeof(Army)));
@@ -118,7 +118,7 @@ public class Logics : MonoBehaviour
 				initiated = true;
 			}
 			// Nothing past here runs while there is no Player or while the Player is tagged "D".
-			if(initiated && (bool)((UnityEngine.Object)(Player.code)) && (((Player.code).tag != "D")))
+			if(initiated && (bool)Player.code && (((Player.code).tag != "D")))
 			{
 				UICombat.code.controlPointPanel.SetActive(false);
 				// Starts a new spawn coroutine on every tick, handing it all the registered

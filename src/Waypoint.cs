@@ -60,21 +60,21 @@ public class Waypoint : MonoBehaviour
 		switch (waypointType)
 		{
 		case WayPointType.core:
-			((UnityEngine.Object)transform).name = "core";
+			transform.name = "core";
 			Gizmos.color = Color.red;
 			break;
 		case WayPointType.secondary:
-			((UnityEngine.Object)transform).name = "secondary";
+			transform.name = "secondary";
 			Gizmos.color = Color.green;
 			break;
 		case WayPointType.reinforcement:
 			if (dropship)
 			{
-				((UnityEngine.Object)transform).name = "reinforcement dropship";
+				transform.name = "reinforcement dropship";
 			}
 			else
 			{
-				((UnityEngine.Object)transform).name = "reinforcement";
+				transform.name = "reinforcement";
 			}
 			Gizmos.color = Color.magenta;
 			break;
