@@ -52,11 +52,11 @@ public class FPSWeapon : MonoBehaviour
 		float noise = 0f;
 		if (this.silenced)
 		{
-			noise += (float)this.weapon.firingNoise * 0.2f;
+			noise += this.weapon.firingNoise * 0.2f;
 		}
 		else
 		{
-			noise += (float)this.weapon.firingNoise;
+			noise += this.weapon.firingNoise;
 		}
 		if (Global.code.atNight)
 		{

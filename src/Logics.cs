@@ -94,7 +94,7 @@ public class Logics : MonoBehaviour
 				// Cancelling first keeps a repeated Initiate from stacking two one-second
 				// CheckCombat loops.
 				CancelInvoke("CheckCombat");
-				InvokeRepeating("CheckCombat", ((float)(1)), ((float)(1)));
+				InvokeRepeating("CheckCombat", 1, 1);
 			}
 		}
 		

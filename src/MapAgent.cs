@@ -209,7 +209,7 @@ public class MapAgent : MonoBehaviour
 		if (!Global.code.onGUI && !UIDesktop.code.gameObject.activeSelf)
 		{
 			this.agent.SetDestination(dest);
-			this.targetLocation = (Transform)null;
+			this.targetLocation = null;
 		}
 	}
 
@@ -296,13 +296,13 @@ public class MapAgent : MonoBehaviour
 			}
 			else
 			{
-				this.aud.volume = (float)0;
-				this.anim.SetFloat("speed", (float)0);
+				this.aud.volume = 0;
+				this.anim.SetFloat("speed", 0);
 			}
 		}
 		else
 		{
-			this.aud.volume = (float)0;
+			this.aud.volume = 0;
 		}
 		if ((bool)this.targetLocation)
 		{
@@ -315,7 +315,7 @@ public class MapAgent : MonoBehaviour
 				// curLocation has to be set before targetLocation is cleared, because the UI shown
 				// next and the later Attack and Trade calls read curLocation.
 				this.curLocation = this.targetLocation;
-				this.targetLocation = (Transform)null;
+				this.targetLocation = null;
 				if ((bool)(Location)this.curLocation.GetComponent(typeof(Location)))
 				{
 					this.@event = "ApproachTown";
@@ -337,8 +337,8 @@ public class MapAgent : MonoBehaviour
 		// its path.
 		if (Global.code.onGUI || UIDesktop.code.gameObject.activeSelf)
 		{
-			this.anim.SetFloat("speed", (float)0);
-			this.agent.speed = (float)0;
+			this.anim.SetFloat("speed", 0);
+			this.agent.speed = 0;
 		}
 		else
 		{
@@ -352,7 +352,7 @@ public class MapAgent : MonoBehaviour
 			// cannot stop it.
 			if (!(this.agent.speed >= 1))
 			{
-				this.agent.speed = (float)1;
+				this.agent.speed = 1;
 			}
 		}
 	}
@@ -522,9 +522,9 @@ public class MapAgent : MonoBehaviour
 				}
 			}
 		}
-		this.targetLocation = (Transform)null;
-		this.curLocation = (Transform)null;
-		this.curArmy = (Transform)null;
+		this.targetLocation = null;
+		this.curLocation = null;
+		this.curArmy = null;
 		this.result = string.Empty;
 		this.agentAction = string.Empty;
 		this.@event = string.Empty;
@@ -568,7 +568,7 @@ public class MapAgent : MonoBehaviour
 		if (!UITown.code.gameObject.activeSelf)
 		{
 			this.agent.ResetPath();
-			this.targetLocation = (Transform)null;
+			this.targetLocation = null;
 			this.curLocation = army;
 			this.@event = "BeingAttacked";
 			UIDialog.code.ShowArmy();
@@ -1153,7 +1153,7 @@ public class MapAgent : MonoBehaviour
 		
 		for (var i = 0; i < weights.Length; i++)
 		{
-			weights[i] = (float)alphamaps[0, 0, i];
+			weights[i] = alphamaps[0, 0, i];
 		}
 		return weights;
 	}
