@@ -53,7 +53,7 @@ public static partial class Scenes
         foreach (var go in new[] { map, logics.gameObject, zone, ev, cam }) Blanks.Fill(go);
     }
 
-    // Each battle job area adds its own content in its own file (start/*Content.cs).
+    // Each part of the battle adds its own content in its own file (start/*Content.cs).
     static partial void OrdersContent(Logics logics, bool town);
     static partial void FightContent(Logics logics, bool town);
     static partial void PlayerContent(Logics logics, bool town);

@@ -9,7 +9,7 @@ public static partial class Scenes
 {
     public static partial class Prefabs
     {
-        // Each job area adds its own prefabs and Resources in its own file (start/*Content.cs).
+        // Each part of the game adds its own prefabs and Resources in its own file (start/*Content.cs).
         static partial void SettingsPrefabs(RM rm);
         static partial void TownPrefabs(RM rm);
         static partial void PartyPrefabs(RM rm);

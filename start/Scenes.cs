@@ -135,7 +135,7 @@ public static partial class Scenes
         canvas.Find("UIGovernment").GetComponent<UIGovernment>().playerGuildIcon = null;
     }
 
-    // Each job area adds its own scene content in its own file (start/*Content.cs).
+    // Each part of the game adds its own scene content in its own file (start/*Content.cs).
     static partial void SettingsContent(Transform core);
     static partial void TownContent(Transform core);
     static partial void PartyContent(Transform core);
