@@ -154,10 +154,10 @@ public class UITown : MonoBehaviour
                     ResetAllElements();
                     dialogTown.SetActive(true);
                     townInfoPanel.SetActive(true);
-                    townName.text = ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetName();
+                    townName.text = ((Army) location.GetComponent(typeof(Army))).GetName();
                     image.texture = RM.code.artEnterVillage;
-                    flag.texture = ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).faction.icon;
-                    if (((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).faction.IsEnemyFactionToPlayer())
+                    flag.texture = ((Army) location.GetComponent(typeof(Army))).faction.icon;
+                    if (((Army) location.GetComponent(typeof(Army))).faction.IsEnemyFactionToPlayer())
                     {
                         // For a hostile town the only choices are to pay, attack or leave. Once
                         // the entry fee has been paid, trading and recruiting open as well.
@@ -175,11 +175,11 @@ public class UITown : MonoBehaviour
                             int language = UISettings.code.language;
                             if (language == 0)
                             {
-                                desc.text = (("You are approaching the town of " + ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetName()) + ". This town is controlled by the ") + ((Faction) ((Army) location.GetComponent(typeof(Army))).faction.GetComponent(typeof(Faction))).GetName() + ". They are hostile to you.";
+                                desc.text = (("You are approaching the town of " + ((Army) location.GetComponent(typeof(Army))).GetName()) + ". This town is controlled by the ") + ((Army) location.GetComponent(typeof(Army))).faction.GetName() + ". They are hostile to you.";
                             }
                             else if (language == 1)
                             {
-                                desc.text = (("你抵达了" + ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetName()) + ". 这个城镇处于") + ((Faction) ((Army) location.GetComponent(typeof(Army))).faction.GetComponent(typeof(Faction))).GetName() + "的控制下. 他们和你是敌对关系.";
+                                desc.text = (("你抵达了" + ((Army) location.GetComponent(typeof(Army))).GetName()) + ". 这个城镇处于") + ((Army) location.GetComponent(typeof(Army))).faction.GetName() + "的控制下. 他们和你是敌对关系.";
                             }
                         }
                         else
@@ -193,17 +193,17 @@ public class UITown : MonoBehaviour
                             int language = UISettings.code.language;
                             if (language == 0)
                             {
-                                desc.text = (("You are approaching the town of " + ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetName()) + ". This town is controlled by the ") + ((Faction) ((Army) location.GetComponent(typeof(Army))).faction.GetComponent(typeof(Faction))).GetName() + ". They are hostile to you.";
+                                desc.text = (("You are approaching the town of " + ((Army) location.GetComponent(typeof(Army))).GetName()) + ". This town is controlled by the ") + ((Army) location.GetComponent(typeof(Army))).faction.GetName() + ". They are hostile to you.";
                             }
                             else if (language == 1)
                             {
-                                desc.text = (("你抵达了" + ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetName()) + ". 这个城镇处于") + ((Faction) ((Army) location.GetComponent(typeof(Army))).faction.GetComponent(typeof(Faction))).GetName() + "的控制下. 他们和你是敌对关系.";
+                                desc.text = (("你抵达了" + ((Army) location.GetComponent(typeof(Army))).GetName()) + ". 这个城镇处于") + ((Army) location.GetComponent(typeof(Army))).faction.GetName() + "的控制下. 他们和你是敌对关系.";
                             }
                         }
                     }
                     else
                     {
-                        if (((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).factionIndex == FactionIndex.player)
+                        if (((Army) location.GetComponent(typeof(Army))).factionIndex == FactionIndex.player)
                         {
                             // A town of the player's that is under siege offers Defend in place of
                             // Enter.
@@ -261,7 +261,7 @@ public class UITown : MonoBehaviour
                         btnRecruit.SetActive(true);
                         
                         int language;
-                        if (((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).factionIndex == FactionIndex.player)
+                        if (((Army) location.GetComponent(typeof(Army))).factionIndex == FactionIndex.player)
                         {
                             // This is the same siege test as above, used here to pick the text.
                             // The defend message names the besieging army's faction and how many
@@ -271,11 +271,11 @@ public class UITown : MonoBehaviour
                                 language = UISettings.code.language;
                                 if (language == 0)
                                 {
-                                    desc.text = ("You are approaching the town of " + ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetName()) + ". This town is controlled by you.";
+                                    desc.text = ("You are approaching the town of " + ((Army) location.GetComponent(typeof(Army))).GetName()) + ". This town is controlled by you.";
                                 }
                                 else if (language == 1)
                                 {
-                                    desc.text = ("你抵达了" + ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetName()) + ". 你的部队正控制着这个区域.";
+                                    desc.text = ("你抵达了" + ((Army) location.GetComponent(typeof(Army))).GetName()) + ". 你的部队正控制着这个区域.";
                                 }
                             }
                             else
@@ -283,11 +283,11 @@ public class UITown : MonoBehaviour
                                 language = UISettings.code.language;
                                 if (language == 0)
                                 {
-                                    desc.text = (((("You are approaching the town of " + ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetName()) + ", which is controlled by you. This town is under siege by a ") + ((Army) townArmy.autoCombatTargetArmy.GetComponent(typeof(Army))).faction.GetName()) + " army of ") + ((Army) townArmy.autoCombatTargetArmy.GetComponent(typeof(Army))).GetUnitsLeft().ToString() + " men. You need to defend your territory!";
+                                    desc.text = (((("You are approaching the town of " + ((Army) location.GetComponent(typeof(Army))).GetName()) + ", which is controlled by you. This town is under siege by a ") + ((Army) townArmy.autoCombatTargetArmy.GetComponent(typeof(Army))).faction.GetName()) + " army of ") + ((Army) townArmy.autoCombatTargetArmy.GetComponent(typeof(Army))).GetUnitsLeft().ToString() + " men. You need to defend your territory!";
                                 }
                                 else if (language == 1)
                                 {
-                                    desc.text = (((("你抵达了" + ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetName()) + ". 你的部队正控制着这片区域. 城镇正被一只") + ((Army) townArmy.autoCombatTargetArmy.GetComponent(typeof(Army))).faction.GetName()) + "的") + ((Army) townArmy.autoCombatTargetArmy.GetComponent(typeof(Army))).GetUnitsLeft().ToString() + "人的侵略军围攻。快拿起武器包围你的领土！";
+                                    desc.text = (((("你抵达了" + ((Army) location.GetComponent(typeof(Army))).GetName()) + ". 你的部队正控制着这片区域. 城镇正被一只") + ((Army) townArmy.autoCombatTargetArmy.GetComponent(typeof(Army))).faction.GetName()) + "的") + ((Army) townArmy.autoCombatTargetArmy.GetComponent(typeof(Army))).GetUnitsLeft().ToString() + "人的侵略军围攻。快拿起武器包围你的领土！";
                                 }
                             }
                         }
@@ -296,11 +296,11 @@ public class UITown : MonoBehaviour
                             language = UISettings.code.language;
                             if (language == 0)
                             {
-                                desc.text = (("You are approaching the town of " + ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetName()) + ". This town is controlled by friendly forces of ") + ((Faction) ((Army) location.GetComponent(typeof(Army))).faction.GetComponent(typeof(Faction))).GetName() + ".";
+                                desc.text = (("You are approaching the town of " + ((Army) location.GetComponent(typeof(Army))).GetName()) + ". This town is controlled by friendly forces of ") + ((Army) location.GetComponent(typeof(Army))).faction.GetName() + ".";
                             }
                             else if (language == 1)
                             {
-                                desc.text = (("你抵达了" + ((Army) ((Army) location.GetComponent(typeof(Army))).GetComponent(typeof(Army))).GetName()) + ". 这个城镇处于中立阵营") + ((Faction) ((Army) location.GetComponent(typeof(Army))).faction.GetComponent(typeof(Faction))).GetName() + "的控制之下";
+                                desc.text = (("你抵达了" + ((Army) location.GetComponent(typeof(Army))).GetName()) + ". 这个城镇处于中立阵营") + ((Army) location.GetComponent(typeof(Army))).faction.GetName() + "的控制之下";
                             }
                         }
             	}
@@ -400,7 +400,7 @@ public class UITown : MonoBehaviour
         Location location = (Location) MapAgent.code.curLocation.GetComponent(typeof(Location));
         // Shows the per-day rate. The Collect Tax label shows the stored amount.
         txtTax.text = location.taxperday.ToString();
-        txtFaction.text = ((Faction) ((Faction) ((Army) location.GetComponent(typeof(Army))).faction.GetComponent(typeof(Faction))).GetComponent(typeof(Faction))).GetName();
+        txtFaction.text = ((Army) location.GetComponent(typeof(Army))).faction.GetName();
         // Loyalty is shown with a percent sign. Security and prosperity are shown as plain
         // numbers.
         txtLoyalty.text = location.loyalty.ToString() + "%";
