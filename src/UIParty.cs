@@ -201,9 +201,9 @@ public class UIParty : MonoBehaviour
     /// </summary>
     public virtual void OpenPartyPanel()
     {
-        Vector3 localPosition2 = transform.localPosition;
-        localPosition2.x = -192f;
-        transform.localPosition = localPosition2;
+        Vector3 localPosition = transform.localPosition;
+        localPosition.x = -192f;
+        transform.localPosition = localPosition;
         gameObject.SetActive(true);
         panelParty.gameObject.SetActive(true);
         btnDisband.gameObject.SetActive(true);
@@ -497,7 +497,7 @@ public class UIParty : MonoBehaviour
     {
         selectedUnit = gen;
         unitInfoSubPanel.SetActive(true);
-        NPCGen nPCGen = (NPCGen)gen.GetComponent(typeof(NPCGen));
+        NPCGen unitGen = (NPCGen)gen.GetComponent(typeof(NPCGen));
         Transform equipmentIcon = default(Transform);
         IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(weaponsHolder);
         while (enumerator.MoveNext())
@@ -513,87 +513,87 @@ public class UIParty : MonoBehaviour
             }
         }
 
-        nPCGen = (NPCGen)gen.GetComponent(typeof(NPCGen));
-        unitProfile.texture = nPCGen.icon;
-        unitRankIcon.texture = nPCGen.GetRank().icon;
+        unitGen = (NPCGen)gen.GetComponent(typeof(NPCGen));
+        unitProfile.texture = unitGen.icon;
+        unitRankIcon.texture = unitGen.GetRank().icon;
         switch (UISettings.code.language)
         {
             case 0:
-                unitName.text = RuntimeServices.op_Addition("Name:", nPCGen.GetName());
-                unitClass.text = RuntimeServices.op_Addition("Class:", nPCGen.GetName());
-                unitWage.text = RuntimeServices.op_Addition("Daily Wage:", nPCGen.GetWage().ToString());
+                unitName.text = RuntimeServices.op_Addition("Name:", unitGen.GetName());
+                unitClass.text = RuntimeServices.op_Addition("Class:", unitGen.GetName());
+                unitWage.text = RuntimeServices.op_Addition("Daily Wage:", unitGen.GetWage().ToString());
                 unitExp.text = RuntimeServices.op_Addition(
-                    RuntimeServices.op_Addition(RuntimeServices.op_Addition("Exp:", nPCGen.curExp.ToString()),
-                        "/"), nPCGen.nextExp.ToString());
-                unitRank.text = RuntimeServices.op_Addition("Rank:", nPCGen.GetRank().GetName());
+                    RuntimeServices.op_Addition(RuntimeServices.op_Addition("Exp:", unitGen.curExp.ToString()),
+                        "/"), unitGen.nextExp.ToString());
+                unitRank.text = RuntimeServices.op_Addition("Rank:", unitGen.GetRank().GetName());
                 unitHealth.text = RuntimeServices.op_Addition(
-                    RuntimeServices.op_Addition(RuntimeServices.op_Addition("Health:", nPCGen.curHealth.ToString()),
-                        "/"), nPCGen.maxHealth.ToString());
-                unitArmor.text = RuntimeServices.op_Addition("Armor:", nPCGen.GetTotalArmor().ToString());
-                unitAccuracy.text = RuntimeServices.op_Addition("Accuracy:", nPCGen.marksmanship.ToString());
+                    RuntimeServices.op_Addition(RuntimeServices.op_Addition("Health:", unitGen.curHealth.ToString()),
+                        "/"), unitGen.maxHealth.ToString());
+                unitArmor.text = RuntimeServices.op_Addition("Armor:", unitGen.GetTotalArmor().ToString());
+                unitAccuracy.text = RuntimeServices.op_Addition("Accuracy:", unitGen.marksmanship.ToString());
                 break;
             default:
-                unitName.text = RuntimeServices.op_Addition("姓名:", nPCGen.GetName());
-                unitClass.text = RuntimeServices.op_Addition("类别:", nPCGen.GetName());
-                unitWage.text = RuntimeServices.op_Addition("日薪:", nPCGen.GetWage().ToString());
+                unitName.text = RuntimeServices.op_Addition("姓名:", unitGen.GetName());
+                unitClass.text = RuntimeServices.op_Addition("类别:", unitGen.GetName());
+                unitWage.text = RuntimeServices.op_Addition("日薪:", unitGen.GetWage().ToString());
                 unitExp.text = RuntimeServices.op_Addition(
-                    RuntimeServices.op_Addition(RuntimeServices.op_Addition("经验:", nPCGen.curExp.ToString()),
-                        "/"), nPCGen.nextExp.ToString());
-                unitRank.text = RuntimeServices.op_Addition("军衔:", nPCGen.GetRank().GetName());
+                    RuntimeServices.op_Addition(RuntimeServices.op_Addition("经验:", unitGen.curExp.ToString()),
+                        "/"), unitGen.nextExp.ToString());
+                unitRank.text = RuntimeServices.op_Addition("军衔:", unitGen.GetRank().GetName());
                 unitHealth.text = RuntimeServices.op_Addition(
-                    RuntimeServices.op_Addition(RuntimeServices.op_Addition("生命:", nPCGen.curHealth.ToString()),
-                        "/"), nPCGen.maxHealth.ToString());
-                unitArmor.text = RuntimeServices.op_Addition("护甲:", nPCGen.GetTotalArmor().ToString());
-                unitAccuracy.text = RuntimeServices.op_Addition("枪法:", nPCGen.marksmanship.ToString());
+                    RuntimeServices.op_Addition(RuntimeServices.op_Addition("生命:", unitGen.curHealth.ToString()),
+                        "/"), unitGen.maxHealth.ToString());
+                unitArmor.text = RuntimeServices.op_Addition("护甲:", unitGen.GetTotalArmor().ToString());
+                unitAccuracy.text = RuntimeServices.op_Addition("枪法:", unitGen.marksmanship.ToString());
                 break;
         }
 
-        if ((bool)nPCGen.rifle)
-            InstantiateEquipmentIcon(nPCGen.rifle);
-        if ((bool)nPCGen.launcher)
-            InstantiateEquipmentIcon(nPCGen.launcher);
-        if ((bool)nPCGen.pistol)
-            InstantiateEquipmentIcon(nPCGen.pistol);
-        if ((bool)nPCGen.armor)
-            InstantiateEquipmentIcon(nPCGen.armor);
-        if ((bool)nPCGen.shirt)
-            InstantiateEquipmentIcon(nPCGen.shirt);
-        if ((bool)nPCGen.helmet)
-            InstantiateEquipmentIcon(nPCGen.helmet);
-        if ((bool)nPCGen.mask)
-            InstantiateEquipmentIcon(nPCGen.mask);
-        if ((bool)nPCGen.pants)
-            InstantiateEquipmentIcon(nPCGen.pants);
-        if ((bool)nPCGen.shoes)
-            InstantiateEquipmentIcon(nPCGen.shoes);
-        if ((bool)nPCGen.glove)
-            InstantiateEquipmentIcon(nPCGen.glove);
-        if ((bool)nPCGen.rifleScope)
-            InstantiateEquipmentIcon(nPCGen.rifleScope);
-        if ((bool)nPCGen.rifleSilencer)
-            InstantiateEquipmentIcon(nPCGen.rifleSilencer);
+        if ((bool)unitGen.rifle)
+            InstantiateEquipmentIcon(unitGen.rifle);
+        if ((bool)unitGen.launcher)
+            InstantiateEquipmentIcon(unitGen.launcher);
+        if ((bool)unitGen.pistol)
+            InstantiateEquipmentIcon(unitGen.pistol);
+        if ((bool)unitGen.armor)
+            InstantiateEquipmentIcon(unitGen.armor);
+        if ((bool)unitGen.shirt)
+            InstantiateEquipmentIcon(unitGen.shirt);
+        if ((bool)unitGen.helmet)
+            InstantiateEquipmentIcon(unitGen.helmet);
+        if ((bool)unitGen.mask)
+            InstantiateEquipmentIcon(unitGen.mask);
+        if ((bool)unitGen.pants)
+            InstantiateEquipmentIcon(unitGen.pants);
+        if ((bool)unitGen.shoes)
+            InstantiateEquipmentIcon(unitGen.shoes);
+        if ((bool)unitGen.glove)
+            InstantiateEquipmentIcon(unitGen.glove);
+        if ((bool)unitGen.rifleScope)
+            InstantiateEquipmentIcon(unitGen.rifleScope);
+        if ((bool)unitGen.rifleSilencer)
+            InstantiateEquipmentIcon(unitGen.rifleSilencer);
         ((IssuedEquipmentSlot)issuedRifleSlot.GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
-            nPCGen.issuedRifle);
+            unitGen.issuedRifle);
         ((IssuedEquipmentSlot)issuedPistolSlot.GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
-            nPCGen.issuedPistol);
+            unitGen.issuedPistol);
         ((IssuedEquipmentSlot)issuedLauncherSlot.GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
-            nPCGen.issuedLauncher);
+            unitGen.issuedLauncher);
         ((IssuedEquipmentSlot)issuedArmorSlot.GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
-            nPCGen.issuedArmor);
+            unitGen.issuedArmor);
         ((IssuedEquipmentSlot)issuedShirtSlot.GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
-            nPCGen.issuedShirt);
+            unitGen.issuedShirt);
         ((IssuedEquipmentSlot)issuedPantsSlot.GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
-            nPCGen.issuedPants);
+            unitGen.issuedPants);
         ((IssuedEquipmentSlot)issuedGloveSlot.GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
-            nPCGen.issuedGlove);
+            unitGen.issuedGlove);
         ((IssuedEquipmentSlot)issuedShoesSlot.GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
-            nPCGen.issuedShoes);
+            unitGen.issuedShoes);
         ((IssuedEquipmentSlot)issuedHelmetSlot.GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
-            nPCGen.issuedHelmet);
+            unitGen.issuedHelmet);
         ((IssuedEquipmentSlot)issuedMaskSlot.GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
-            nPCGen.issuedMask);
+            unitGen.issuedMask);
         ((IssuedEquipmentSlot)issuedRifleScopeSlot.GetComponent(typeof(IssuedEquipmentSlot))).Initiate(
-            nPCGen.issuedRifleScope);
+            unitGen.issuedRifleScope);
         Transform oldUpgradeButton = default(Transform);
         IEnumerator enumerator2 = UnityRuntimeServices.GetEnumerator(upgradeButtonGroup);
         while (enumerator2.MoveNext())
@@ -611,14 +611,14 @@ public class UIParty : MonoBehaviour
 
         // A unit with no upgrade paths gets no upgrade buttons. The group was already emptied
         // above.
-        if (nPCGen.nextUnits.Length <= 0)
+        if (unitGen.nextUnits.Length <= 0)
         {
             return;
         }
 
         Transform upgradeButton = null;
         int i = 0;
-        Transform[] nextUnits = nPCGen.nextUnits;
+        Transform[] nextUnits = unitGen.nextUnits;
         for (int length = nextUnits.Length; i < length; i++)
         {
             if (!nextUnits[i])
@@ -629,7 +629,7 @@ public class UIParty : MonoBehaviour
             upgradeButton = Utility.Instantiate(btnUpgradePrefab);
             // The upgrade is enabled only when the current level is at least the target unit's
             // level. The button is still created, but disabled, otherwise.
-            if (nPCGen.level >= ((NPCGen)nextUnits[i].GetComponent(typeof(NPCGen))).level)
+            if (unitGen.level >= ((NPCGen)nextUnits[i].GetComponent(typeof(NPCGen))).level)
                 ((Button)upgradeButton.GetComponent(typeof(Button))).interactable = true;
             else
                 ((Button)upgradeButton.GetComponent(typeof(Button))).interactable = false;
